@@ -1,0 +1,48 @@
+using System;
+using System.ComponentModel;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using System.Data.SqlClient;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.CDR;
+using Welririx.AddressRules;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+
+namespace Welririx.CDR.Building
+{
+	/// <summary>
+	///		Summary description for BldgStatusGrids.
+	/// </summary>
+	public partial class BldgStatusGrids : System.Web.UI.UserControl
+	{
+
+		protected void Page_Load(object sender, System.EventArgs e)
+		{
+            
+		}
+
+		#region Web Form Designer generated code
+		protected override void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}

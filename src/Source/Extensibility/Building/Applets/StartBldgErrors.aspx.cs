@@ -1,0 +1,51 @@
+using System;
+using System.ComponentModel;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
+
+
+namespace Welririx.CDR.Building
+{
+	/// <summary>
+	/// Summary description for StartBldgErrors.
+	/// </summary>
+	public class StartBldgErrors : Welririx.UI.Web.Controls.Page
+	{
+		#region Web Form controls
+		protected Welririx.UI.Web.Controls.Grid gdErrors;
+		protected Welririx.UI.Web.Controls.GridColumn colKey;
+		protected Welririx.UI.Web.Controls.GridColumn colError;
+		protected Welririx.UI.Web.Controls.GridColumn colDescription;
+		#endregion
+        
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.HeaderTitle = "Building Application Summary";
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}
