@@ -245,12 +245,12 @@ namespace Welririx.CDR.Building
 					DBOperativeCollection Wheres1 = new DBOperativeCollection();
 					Wheres1.Add(new IDOperativeByCommonID("CDR.Building", "StatusCodeLink.StatusCode.EffectiveDate", ComparisonOperator.IsNULL, "null"));
 					Wheres1.Add(new IDOperativeByCommonID("CDR.Building", "StatusCodeLink.StatusCode.EffectiveDate", ComparisonOperator.LessThanOrEqual, ServerApplication.GetDateToday()));
-					wheres.Add(new IDOpNestCollection(Wheres1, Concatinator.And, Concatinator.Nothing));
+					wheres.Add(new IDOpNestCollection(Wheres1, Concatinator.Or, Concatinator.And));
 
 					DBOperativeCollection Wheres2 = new DBOperativeCollection();
 					Wheres2.Add(new IDOperativeByCommonID("CDR.Building", "StatusCodeLink.StatusCode.ExpireDate", ComparisonOperator.IsNULL, "null"));
 					Wheres2.Add(new IDOperativeByCommonID("CDR.Building", "StatusCodeLink.StatusCode.ExpireDate", ComparisonOperator.GreaterThanOrEqual, ServerApplication.GetDateToday()));
-					wheres.Add(new IDOpNestCollection(Wheres2, Concatinator.And, Concatinator.Nothing));
+					wheres.Add(new IDOpNestCollection(Wheres2, Concatinator.Or, Concatinator.And));
 					wheres.Add(new IDOperativeByCommonID("CDR.Building", "StatusCodeLink.StatusCode.Code", ComparisonOperator.NotEquals, " "));
 
 				}

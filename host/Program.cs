@@ -1,0 +1,166 @@
+// The start of the program: does the platform's part for the Building module's applets, one command a line.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Security;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.Host
+{
+	public class CommandHost
+	{
+		private readonly TextWriter m_output;
+		private readonly RunContext m_run;
+
+		public CommandHost(TextWriter output)
+		{
+			m_output = output;
+			Store.Reset();
+			m_run = new RunContext(new User("clerk"));
+			// the Building module's applets and pages
+			typeof(Welririx.CDR.Building.BldgChangeStatusStateApplet).Assembly.GetTypes();
+		}
+
+		public static int Main(string[] args)
+		{
+			using (TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In)
+				new CommandHost(Console.Out).Run(input);
+			return 0;
+		}
+
+		public void Run(TextReader input)
+		{
+			string line;
+			while ((line = input.ReadLine()) != null)
+				if (!Execute(line)) break;
+		}
+
+		// Runs one command; false after quit.
+		public bool Execute(string line)
+		{
+			List<string> words = Regex.Matches(line.Split('#')[0], "\"[^\"]*\"|\\S+").Cast<Match>().Select(m => m.Value.Trim('"')).ToList();
+			if (words.Count == 0) return true;
+			string command = words[0];
+			words.RemoveAt(0);
+			try
+			{
+				switch (command)
+				{
+					case "open": Report(VisualApplet.Create(words[0], m_run).Start(words.Skip(1).Select(Argument).ToArray())); break;
+					case "set": Set(words[0], words.Count > 1 ? words[1] : ""); break;
+					case "select": Grid(words[0]).State.Select(words.Skip(1).ToArray()); break;
+					case "click": Report(Screen().Dispatch(words[0], words.Skip(1).Select(Argument).ToArray())); break;
+					case "show": Show(words.FirstOrDefault()); break;
+					case "quit": return false;
+					default: m_output.WriteLine("host: unknown command " + command); break;
+				}
+			}
+			catch (Exception e)
+			{
+				m_output.WriteLine("host: " + e.Message);
+			}
+			return true;
+		}
+
+		private VisualApplet Screen()
+		{
+			if (m_run.Screens.Count == 0) throw new InvalidOperationException("no open screen");
+			return (VisualApplet)m_run.Screens[m_run.Screens.Count - 1];
+		}
+
+		private Grid Grid(string id)
+		{
+			Grid grid = Screen().View.Find(id) as Grid;
+			if (grid == null) throw new ArgumentException("no grid " + id);
+			return grid;
+		}
+
+		// An int, true/false, a list [a,b], Moniker:key (a component loaded by its key), or text.
+		private object Argument(string word)
+		{
+			int number;
+			bool flag;
+			if (int.TryParse(word, out number)) return number;
+			if (bool.TryParse(word, out flag)) return flag;
+			if (word.StartsWith("[") && word.EndsWith("]"))
+				return new ArrayList(word.Trim('[', ']').Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(Argument).ToArray());
+			string[] parts = word.Split(':');
+			BusinessComponent component = parts.Length == 2 && int.TryParse(parts[1], out number)
+				? ServerApplication.NewComponent("Welririx.CDR.Building." + parts[0], null, m_run.CurrentUser) as BusinessComponent : null;
+			if (component == null) return word;
+			component.KeyValue = number;
+			component.LoadByKey();
+			return component;
+		}
+
+		// A control of the open page (the source of the next click), or a property path of a component in the applet's list.
+		private void Set(string name, string value)
+		{
+			VisualApplet screen = Screen();
+			WelririxControl control = screen.View.Find(name);
+			if (control != null)
+			{
+				control.Value = value;
+				m_run.SourceID = control.ID;
+				return;
+			}
+			int dot = name.IndexOf('.');
+			object component = dot < 0 ? null : screen.CompList.GetByID(name.Substring(0, dot));
+			if (component == null) throw new ArgumentException("no control or component field " + name);
+			BusinessComponent.SetPath(component, name.Substring(dot + 1), value);
+		}
+
+		private void Report(Result result)
+		{
+			if (!result.IsSuccess && !m_run.Messages.Any(m => m.EndsWith(result.Description)))
+				m_run.Messages.Add("error: " + result.Description);
+		}
+
+		private void Show(string componentId)
+		{
+			if (componentId != null)
+			{
+				BusinessComponent component = Screen().CompList.GetByID(componentId) as BusinessComponent;
+				if (component == null) throw new ArgumentException("no component " + componentId);
+				m_output.WriteLine(componentId + ":");
+				foreach (var field in component.Fields("", true))
+					m_output.WriteLine("  " + field.Key + " = " + Text(field.Value));
+			}
+			else if (m_run.Screens.Count == 0)
+				m_output.WriteLine("(no open screen)");
+			else
+				ShowPage(Screen());
+			foreach (string message in m_run.Messages)
+				m_output.WriteLine(message);
+			m_run.Messages.Clear();
+		}
+
+		private void ShowPage(VisualApplet screen)
+		{
+			m_output.WriteLine("[" + screen.View.Title + "] " + screen.GetType().Name);
+			foreach (WelririxControl control in screen.View.Controls)
+			{
+				GridState state = control.Value as GridState;
+				if (state == null)
+				{
+					m_output.WriteLine("  " + control.ID + (control.Value == null ? "" : " = " + Text(control.Value)));
+					continue;
+				}
+				m_output.WriteLine("  " + control.ID + ": " + string.Join(" | ", state.Columns.Cast<GridColumn>().Select(c => c.Bind)));
+				foreach (GridState.GridRow row in state.Rows)
+					m_output.WriteLine("   " + (state.SelectedRows.Cast<GridState.GridRow>().Contains(row) ? "*" : " ") + string.Join(" | ", row.Cells.Cast<GridState.GridCell>().Select(c => Text(c.Value))));
+			}
+		}
+
+		private static string Text(object value)
+		{
+			return value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd") : Converter.CastToString(value);
+		}
+	}
+}

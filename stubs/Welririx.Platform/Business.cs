@@ -1,0 +1,309 @@
+// Stand-in of the application server's component layer: business components over one in-memory store per run,
+// filled at start from the seed data file shipped with the stand-in (seed.xml).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Welririx.Host")]
+
+namespace Welririx.Core.Business
+{
+	// The records of each component type by key; a record's first attribute in the seed is its key.
+	public static class Store
+	{
+		private static Dictionary<string, SortedDictionary<int, Dictionary<string, object>>> s_tables;
+
+		public static SortedDictionary<int, Dictionary<string, object>> Records(string entity)
+		{
+			if (s_tables == null) Reset();
+			SortedDictionary<int, Dictionary<string, object>> table;
+			if (!s_tables.TryGetValue(entity, out table))
+				s_tables[entity] = table = new SortedDictionary<int, Dictionary<string, object>>();
+			return table;
+		}
+
+		// Empties the store and fills it again from the seed data.
+		public static void Reset()
+		{
+			s_tables = new Dictionary<string, SortedDictionary<int, Dictionary<string, object>>>();
+			XmlDocument seed = new XmlDocument();
+			using (var stream = typeof(Store).Assembly.GetManifestResourceStream("seed.xml"))
+				seed.Load(stream);
+			foreach (XmlElement element in seed.DocumentElement.ChildNodes.OfType<XmlElement>())
+			{
+				var record = new Dictionary<string, object>();
+				foreach (XmlAttribute attribute in element.Attributes)
+					record[attribute.Name] = attribute.Value;
+				Records(element.Name)[int.Parse(element.Attributes[0].Value)] = record;
+			}
+		}
+
+		public static int NextKey(string entity)
+		{
+			var table = Records(entity);
+			return table.Count == 0 ? 2 : table.Keys.Max() + 1;
+		}
+	}
+
+	public interface IBusinessComponent
+	{
+		bool IsLoaded { get; }
+		Result Load();
+		Result LoadByKey();
+		Result LoadByID();
+		Result Save();
+		void Clear();
+	}
+
+	// A component is a record of the store: its scalar properties are the record's fields, a property that holds
+	// another component keeps that component's key. The first int property named ...Key is the component's key.
+	public abstract class BusinessComponent : IBusinessComponent
+	{
+		protected BusinessComponent()
+		{
+			foreach (PropertyInfo property in Properties(GetType()))
+				if (ComponentType(property.PropertyType) != null)
+					property.SetValue(this, Activator.CreateInstance(ComponentType(property.PropertyType)));
+		}
+
+		public bool IsLoaded { get; private set; }
+
+		// The properties that identify a record besides its key (LoadByID).
+		protected virtual string[] IdProperties { get { return new string[0]; } }
+
+		internal string Entity { get { return GetType().Name; } }
+
+		internal int KeyValue
+		{
+			get { PropertyInfo key = KeyProperty(GetType()); return key == null ? 0 : (int)key.GetValue(this); }
+			set { KeyProperty(GetType()).SetValue(this, value); }
+		}
+
+		public virtual Result LoadByKey()
+		{
+			Dictionary<string, object> record;
+			if (!Store.Records(Entity).TryGetValue(KeyValue, out record)) return Result.NoDataFound;
+			Fill(record);
+			return Result.Success;
+		}
+
+		public virtual Result LoadByID() { return LoadFirst(IdProperties); }
+
+		// Loads the first record that matches every property set on the component.
+		public virtual Result Load() { return LoadFirst(Properties(GetType()).Where(p => IsSet(p.GetValue(this))).Select(Name).ToArray()); }
+
+		public virtual Result Save()
+		{
+			if (KeyValue == 0) KeyValue = Store.NextKey(Entity);
+			var record = new Dictionary<string, object>();
+			foreach (PropertyInfo property in Properties(GetType()))
+			{
+				object value = property.GetValue(this);
+				record[Name(property)] = value is BusinessComponent ? ((BusinessComponent)value).KeyValue : value;
+			}
+			Store.Records(Entity)[KeyValue] = record;
+			IsLoaded = true;
+			return Result.Success;
+		}
+
+		public virtual void Clear()
+		{
+			BusinessComponent empty = (BusinessComponent)Activator.CreateInstance(GetType());
+			foreach (PropertyInfo property in Properties(GetType()))
+				property.SetValue(this, property.GetValue(empty));
+			IsLoaded = false;
+		}
+
+		private Result LoadFirst(string[] properties)
+		{
+			foreach (Dictionary<string, object> record in Store.Records(Entity).Values)
+				if (properties.All(name => Matches(record, Property(GetType(), name), Property(GetType(), name).GetValue(this))))
+				{
+					Fill(record);
+					return Result.Success;
+				}
+			return Result.NoDataFound;
+		}
+
+		internal void Fill(Dictionary<string, object> record)
+		{
+			foreach (PropertyInfo property in Properties(GetType()))
+			{
+				object value;
+				record.TryGetValue(Name(property), out value);
+				Type componentType = ComponentType(property.PropertyType);
+				if (componentType != null)
+				{
+					BusinessComponent child = (BusinessComponent)Activator.CreateInstance(componentType);
+					child.KeyValue = Converter.CastToInt(value);
+					if (child.KeyValue != 0) child.LoadByKey();
+					property.SetValue(this, child);
+				}
+				else
+					property.SetValue(this, ConvertTo(value, property.PropertyType));
+			}
+			IsLoaded = true;
+		}
+
+		// True where the record's field holds the value: a component by its key where it has one, else by what is set on it.
+		internal static bool Matches(Dictionary<string, object> record, PropertyInfo property, object value)
+		{
+			object field;
+			record.TryGetValue(Name(property), out field);
+			BusinessComponent child = value as BusinessComponent;
+			if (child == null && ComponentType(property.PropertyType) != null)
+				return Converter.CastToInt(field) == Converter.CastToInt(value);
+			if (child == null)
+				return Equal(ConvertTo(field, property.PropertyType), value);
+			if (child.KeyValue != 0)
+				return Converter.CastToInt(field) == child.KeyValue;
+			Dictionary<string, object> childRecord;
+			if (!Store.Records(child.Entity).TryGetValue(Converter.CastToInt(field), out childRecord)) return false;
+			return Properties(child.GetType()).Where(p => IsSet(p.GetValue(child))).All(p => Matches(childRecord, p, p.GetValue(child)));
+		}
+
+		internal static bool Equal(object left, object right)
+		{
+			if (left is string || right is string)
+				return string.Equals(Converter.CastToString(left).Trim(), Converter.CastToString(right).Trim(), StringComparison.OrdinalIgnoreCase);
+			return object.Equals(left, right);
+		}
+
+		internal static bool IsSet(object value)
+		{
+			if (value is BusinessComponent)
+			{
+				BusinessComponent child = (BusinessComponent)value;
+				return child.KeyValue != 0 || Properties(child.GetType()).Any(p => IsSet(p.GetValue(child)));
+			}
+			return value != null && !(value is string && ((string)value).Length == 0) && !(value is int && (int)value == 0) && !(value is bool && !(bool)value);
+		}
+
+		internal static object ConvertTo(object value, Type type)
+		{
+			Type target = Nullable.GetUnderlyingType(type) ?? type;
+			if (value == null || value is DBNull || (value is string && ((string)value).Length == 0 && target != typeof(string)))
+				return type.IsValueType && Nullable.GetUnderlyingType(type) == null ? Activator.CreateInstance(type) : (type == typeof(string) ? "" : null);
+			if (target.IsInstanceOfType(value)) return value;
+			if (target == typeof(DateTime)) return DateTime.Parse(value.ToString(), CultureInfo.InvariantCulture);
+			return System.Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
+		}
+
+		internal static IEnumerable<PropertyInfo> Properties(Type type)
+		{
+			return type.GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+				.Where(p => p.DeclaringType != typeof(BusinessComponent) && p.CanWrite && p.GetIndexParameters().Length == 0
+					&& (p.GetMethod.IsPublic || p.Name.Contains(".")))
+				.OrderBy(p => p.MetadataToken);
+		}
+
+		// A property by its name, where the class implements it explicitly too (ApplicationType.ApplicationType).
+		internal static PropertyInfo Property(Type type, string name)
+		{
+			return Properties(type).FirstOrDefault(p => Name(p) == name);
+		}
+
+		internal static string Name(PropertyInfo property) { return property.Name.Substring(property.Name.LastIndexOf('.') + 1); }
+
+		internal static PropertyInfo KeyProperty(Type type)
+		{
+			return Property(type, type.Name + "Key") ?? Properties(type).FirstOrDefault(p => p.PropertyType == typeof(int) && p.Name.EndsWith("Key"));
+		}
+
+		// The stand-in class of a component property's type: the type itself, or for an interface IX the class X beside it.
+		internal static Type ComponentType(Type type)
+		{
+			if (typeof(BusinessComponent).IsAssignableFrom(type)) return type;
+			if (!type.IsInterface || !type.Name.StartsWith("I")) return null;
+			Type found = type.Assembly.GetType(type.Namespace + "." + type.Name.Substring(1));
+			return found != null && typeof(BusinessComponent).IsAssignableFrom(found) ? found : null;
+		}
+
+		// Reads a property path below a component ("ProcessState.Code").
+		internal static object GetPath(object component, string path)
+		{
+			foreach (string name in path.Split('.'))
+			{
+				if (component == null) return null;
+				PropertyInfo property = Property(component.GetType(), name);
+				if (property == null) throw new ArgumentException("No property " + name + " in " + component.GetType().Name);
+				component = property.GetValue(component);
+			}
+			return component;
+		}
+
+		internal static void SetPath(object component, string path, object value)
+		{
+			int dot = path.LastIndexOf('.');
+			object owner = dot < 0 ? component : GetPath(component, path.Substring(0, dot));
+			PropertyInfo property = Property(owner.GetType(), path.Substring(dot + 1));
+			if (property == null) throw new ArgumentException("No property " + path);
+			property.SetValue(owner, ConvertTo(value, property.PropertyType));
+		}
+
+		// The component's fields as paths and values, a component property one level down.
+		internal IEnumerable<KeyValuePair<string, object>> Fields(string prefix, bool expand)
+		{
+			foreach (PropertyInfo property in Properties(GetType()))
+			{
+				object value = property.GetValue(this);
+				if (value is BusinessComponent && expand)
+					foreach (var field in ((BusinessComponent)value).Fields(prefix + Name(property) + ".", false))
+						yield return field;
+				else if (!(value is BusinessComponent))
+					yield return new KeyValuePair<string, object>(prefix + Name(property), value);
+			}
+		}
+	}
+
+	// A collection of components of one type: Load takes the records that match the filter properties set on it.
+	public abstract class ComponentCollection<T> : IEnumerable
+	{
+		private readonly ArrayList m_items = new ArrayList();
+
+		public Result Load()
+		{
+			m_items.Clear();
+			Type type = BusinessComponent.ComponentType(typeof(T));
+			var filters = GetType().GetProperties().Where(p => p.DeclaringType == GetType() && BusinessComponent.IsSet(p.GetValue(this))).ToList();
+			foreach (Dictionary<string, object> record in Store.Records(type.Name).Values)
+			{
+				if (!filters.All(p => BusinessComponent.Matches(record, BusinessComponent.Property(type, p.Name), p.GetValue(this)))) continue;
+				BusinessComponent item = (BusinessComponent)Activator.CreateInstance(type);
+				item.Fill(record);
+				m_items.Add(item);
+			}
+			return m_items.Count == 0 ? Result.NoDataFound : Result.Success;
+		}
+
+		public void Add(T item) { m_items.Add(item); }
+
+		public int Count { get { return m_items.Count; } }
+
+		public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
+	}
+
+	public class BusObjPageItem
+	{
+		public BusObjPageItem(string page, string moniker, string id)
+		{
+			Page = page;
+			Moniker = moniker;
+			ID = id;
+		}
+
+		public string Page { get; private set; }
+		public string Moniker { get; private set; }
+		public string ID { get; private set; }
+	}
+
+	// The pages of an applet and the component that each one shows.
+	public class BusObjPageCollection : ArrayList
+	{
+	}
+}

@@ -1,0 +1,140 @@
+// Stand-in of the Welririx platform core (Welririx.Core): results, the run's context, conversions and the component list.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Welririx.Core.Business;
+using Welririx.Core.Security;
+
+namespace Welririx.Core
+{
+	// One scale for every caller: the lower, the better; Success is the best.
+	public enum ResultSeverity { Success = 0, Error = 3 }
+
+	public class Result
+	{
+		private const long NoDataCode = 100;
+
+		public static Result Success { get { return new Result(0, ResultSeverity.Success, ""); } }
+		public static Result NoDataFound { get { return new Result(NoDataCode, ResultSeverity.Success, "No data found"); } }
+
+		public long Code { get; private set; }
+		public ResultSeverity Severity { get; private set; }
+		public string Description { get; private set; }
+		public Exception Exception { get; private set; }
+
+		public Result(long code, ResultSeverity severity, string description)
+		{
+			Code = code;
+			Severity = severity;
+			Description = description;
+		}
+
+		public Result(object sender, long code, ResultSeverity severity, string description) : this(code, severity, description) { }
+
+		public Result(long code, ResultSeverity severity, Exception exception) : this(code, severity, exception.Message)
+		{
+			Exception = exception;
+		}
+
+		public bool IsSuccess { get { return Severity == ResultSeverity.Success; } }
+		public bool IsNoDataFound { get { return Code == NoDataCode; } }
+
+		// Keeps the worse of the two; of two alike, the one that says more.
+		public static Result operator +(Result left, Result right)
+		{
+			if (left == null) return right;
+			if (right == null) return left;
+			if (right.Severity > left.Severity || (right.Severity == left.Severity && left.Code == 0)) return right;
+			return left;
+		}
+
+		public override string ToString() { return Severity + (Description.Length > 0 ? ": " + Description : ""); }
+	}
+
+	// The context of one applet in a run: its instance, the control that raised the event, and the session of the run.
+	public class Context
+	{
+		private static int s_nextInstance;
+
+		public Context(RunContext run)
+		{
+			Run = run;
+			InstanceId = "A" + (++s_nextInstance);
+		}
+
+		public RunContext Run { get; private set; }
+		public string InstanceId { get; private set; }
+		public string SourceID { get { return Run.SourceID; } }
+		public Hashtable Session { get { return Run.Session; } }
+		public User CurrentUser { get { return Run.CurrentUser; } }
+	}
+
+	// What all applets of one run share: the user, the session, the open screens and the messages raised.
+	public class RunContext
+	{
+		public RunContext(User user)
+		{
+			CurrentUser = user;
+			Session = new Hashtable();
+			Screens = new List<object>();
+			Messages = new List<string>();
+		}
+
+		public User CurrentUser { get; private set; }
+		public Hashtable Session { get; private set; }
+		public string SourceID { get; set; }
+		public List<object> Screens { get; private set; }
+		public List<string> Messages { get; private set; }
+	}
+
+	public static class Converter
+	{
+		public static int CastToInt(object value)
+		{
+			if (value == null || value is DBNull) return 0;
+			int number;
+			return int.TryParse(value.ToString(), out number) ? number : 0;
+		}
+
+		public static string CastToString(object value)
+		{
+			return value == null || value is DBNull ? "" : value.ToString();
+		}
+	}
+
+	public static class ServerApplication
+	{
+		// Creates the stand-in component whose full class name is the moniker; an unknown moniker gives null.
+		public static object NewComponent(string moniker, object parent, User user)
+		{
+			Type type = typeof(BusinessComponent).Assembly.GetType(moniker);
+			return type == null || type.IsAbstract ? null : Activator.CreateInstance(type);
+		}
+
+		public static DateTime GetDateToday() { return DateTime.Today; }
+	}
+
+	public class ComponentList
+	{
+		private readonly List<KeyValuePair<string, object>> m_items = new List<KeyValuePair<string, object>>();
+
+		public void Add(object component, string id)
+		{
+			RemoveByID(id);
+			m_items.Add(new KeyValuePair<string, object>(id, component));
+		}
+
+		public void RemoveByID(string id) { m_items.RemoveAll(item => item.Key == id); }
+
+		public void Clear() { m_items.Clear(); }
+
+		public object GetByID(string id)
+		{
+			foreach (KeyValuePair<string, object> item in m_items)
+				if (item.Key == id) return item.Value;
+			return null;
+		}
+
+		public T GetById<T>(string id) { return (T)GetByID(id); }
+	}
+}

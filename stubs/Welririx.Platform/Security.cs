@@ -1,0 +1,35 @@
+// Stand-in of the platform's security: the signed-in user and the access rights seeded for it.
+using System;
+using System.Collections.Generic;
+using Welririx.Core.Business;
+
+namespace Welririx.Core.Security
+{
+	public class User
+	{
+		public User(string name)
+		{
+			Name = name;
+			Rights = new List<string>();
+			foreach (Dictionary<string, object> record in Store.Records("User").Values)
+				if (Converter.CastToString(record["UserName"]) == name)
+					Rights.AddRange(Converter.CastToString(record["Rights"]).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
+		}
+
+		public string Name { get; private set; }
+		public List<string> Rights { get; private set; }
+
+		// True where the user holds every path given; a held right grants the paths below it.
+		public bool HaveAccRight(params string[] paths)
+		{
+			foreach (string path in paths)
+				if (!Rights.Exists(right => path == right || path.StartsWith(right + "/"))) return false;
+			return true;
+		}
+
+		// The licence server's stand-in refuses every licence: the code's unlicensed branch runs.
+		public bool HasLicense(string product) { return false; }
+
+		public bool HasPurchasedServerLicense(string product) { return false; }
+	}
+}

@@ -1,0 +1,77 @@
+using Welririx.Core.Business;
+using Xunit;
+
+namespace Welririx.CDR.Building.Tests
+{
+	public class ChangeStatusStateTests
+	{
+		[Fact]
+		public void SavesTheNewStatusAndMilestoneWithALogAndClosesTheWindow()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeStatusStateApplet 1001",
+				"set ebProcessStatus PERMIT",
+				"click OnProcessStateTextChanged",
+				"show",
+				"set BuildingApplication.ProcessState.Code PERMIT",
+				"set BuildingApplication.BuildingApplicationStatus.Code ISSUED",
+				"click OnChangeStateStatusSave",
+				"show",
+				"open BldgChangeStatusStateApplet 1001",
+				"show BuildingApplication");
+			Assert.Contains("ebApplicationState = ISSUED", output);
+			Assert.Contains("(no open screen)", output);
+			Assert.Contains("BuildingApplicationStatus.Code = ISSUED", output);
+			Assert.Contains("ProcessState.Code = PERMIT", output);
+			Assert.Contains("ProcessState.ProcessStateKey = 4", output);
+			Assert.Contains(Store.Records("StatusLog").Values, log => (string)log["StatusCode"] == "ISSUED" && (int)log["BuildingApplicationKey"] == 1001);
+		}
+
+		[Fact]
+		public void AStatusNotLinkedToTheTypeSavesNothing()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeStatusStateApplet 1002",
+				"set BuildingApplication.ProcessState.Code FINALINSP",
+				"set BuildingApplication.BuildingApplicationStatus.Code FINALED",
+				"click OnChangeStateStatusSave",
+				"show",
+				"open BldgChangeStatusStateApplet 1002",
+				"show BuildingApplication");
+			Assert.Contains("validation ebApplicationState: Invalid Status Code", output);
+			Assert.Contains("BuildingApplicationStatus.Code = INREVIEW", output);
+			Assert.Contains("ProcessState.Code = PLANREVIEW", output);
+		}
+
+		[Fact]
+		public void AProcessStatusThatDoesNotExistLeavesTheApplicationStatusAsItWas()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeStatusStateApplet 1001",
+				"set ebApplicationState APPLIED",
+				"set ebProcessStatus NOSUCHSTEP",
+				"click OnProcessStateTextChanged",
+				"show");
+			Assert.Contains("ebApplicationState = APPLIED", output);
+		}
+
+		[Fact]
+		public void ThePopupListsOnlyTheStatusesLinkedToTheTypeAndFillsTheFieldThatOpenedIt()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeStatusStateApplet 1002",
+				"set ebApplicationState \"\"",
+				"click OnApplicationStatusPopup",
+				"show",
+				"select gdSearch ISSUED",
+				"click OnSelect",
+				"show");
+			string popup = output.Substring(0, output.IndexOf("[Change Application Status"));
+			Assert.Contains("ISSUED | Permit issued", popup);
+			Assert.Contains("APPLIED", popup);
+			Assert.DoesNotContain("FINALED", popup);
+			Assert.DoesNotContain("HOLD", popup);
+			Assert.Contains("ebApplicationState = ISSUED", output);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using System.IO;
+using Welririx.Host;
+
+namespace Welririx.CDR.Building.Tests
+{
+	// Runs host commands, one a line, and gives what the host printed.
+	public static class HostScript
+	{
+		public static string Run(params string[] lines)
+		{
+			StringWriter output = new StringWriter();
+			new CommandHost(output).Run(new StringReader(string.Join("\n", lines)));
+			return output.ToString();
+		}
+	}
+}
