@@ -73,5 +73,37 @@ namespace Welririx.CDR.Building.Tests
 			Assert.DoesNotContain("HOLD", popup);
 			Assert.Contains("ebApplicationState = ISSUED", output);
 		}
+
+		[Fact]
+		public void ThePopupSearchesTheStatusCodeTypedIn()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeStatusStateApplet 1001",
+				"set ebApplicationState \"\"",
+				"click OnApplicationStatusPopup",
+				"set ebStatusCode INREVIEW",
+				"click PerformSearch",
+				"show");
+			Assert.Contains("INREVIEW | Plans in review", output);
+			Assert.DoesNotContain("APPLIED", output);
+		}
+
+		[Fact]
+		public void TheMilestonePopupListsTheMilestonesOfTheTypeAndFillsTheMilestoneAndItsStatus()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeStatusStateApplet 1002",
+				"set ebProcessStatus \"\"",
+				"click ProcessStatePopup",
+				"show",
+				"select gdSearch INTAKE",
+				"click OnSelect",
+				"show");
+			string popup = output.Substring(0, output.IndexOf("[Change Application Status"));
+			Assert.Contains("INTAKE | Intake | 3 | COMMERCIAL", popup);
+			Assert.DoesNotContain("PERMIT", popup);
+			Assert.Contains("ebProcessStatus = INTAKE", output);
+			Assert.Contains("ebApplicationState = APPLIED", output);
+		}
 	}
 }

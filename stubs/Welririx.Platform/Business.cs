@@ -95,7 +95,7 @@ namespace Welririx.Core.Business
 		public virtual Result LoadByID() { return LoadFirst(IdProperties); }
 
 		// Loads the first record that matches every property set on the component.
-		public virtual Result Load() { return LoadFirst(Properties(GetType()).Where(p => IsSet(p.GetValue(this))).Select(Name).ToArray()); }
+		public virtual Result Load() { return LoadFirst(SetProperties()); }
 
 		public virtual Result Save()
 		{
@@ -122,12 +122,19 @@ namespace Welririx.Core.Business
 		private Result LoadFirst(string[] properties)
 		{
 			foreach (Dictionary<string, object> record in Store.Records(Entity).Values)
-				if (properties.All(name => Matches(record, Property(GetType(), name), Property(GetType(), name).GetValue(this))))
+				if (Matches(record, properties))
 				{
 					Fill(record);
 					return Result.Success;
 				}
 			return Result.NoDataFound;
+		}
+
+		internal string[] SetProperties() { return Properties(GetType()).Where(p => IsSet(p.GetValue(this))).Select(Name).ToArray(); }
+
+		internal bool Matches(Dictionary<string, object> record, string[] properties)
+		{
+			return properties.All(name => Matches(record, Property(GetType(), name), Property(GetType(), name).GetValue(this)));
 		}
 
 		internal void Fill(Dictionary<string, object> record)

@@ -91,16 +91,19 @@ namespace Welririx.Core.Data
 			return result;
 		}
 
-		// The records of the component type that meet the criteria, as a table of their fields and of their components' fields.
-		internal DataTable Search(Type componentType)
+		// The records that match what is set on the example component and meet the criteria, as a table of their fields
+		// and of their components' fields.
+		internal DataTable Search(BusinessComponent example)
 		{
+			Type componentType = example.GetType();
+			string[] set = example.SetProperties();
 			DataTable table = new DataTable(componentType.Name);
 			var rows = new List<List<KeyValuePair<string, object>>>();
 			foreach (Dictionary<string, object> record in Store.Records(componentType.Name).Values)
 			{
 				BusinessComponent component = (BusinessComponent)Activator.CreateInstance(componentType);
 				component.Fill(record);
-				if (Evaluate(component)) rows.Add(component.Fields(componentType.Name + ".", true).ToList());
+				if (example.Matches(record, set) && Evaluate(component)) rows.Add(component.Fields(componentType.Name + ".", true).ToList());
 			}
 			for (int i = 0; rows.Count > 0 && i < rows[0].Count; i++)
 			{

@@ -33,15 +33,23 @@ namespace Welririx.Search
 			return result;
 		}
 
-		// Searches the component of the applet's main page on the criteria and shows what it found in the page's grid.
+		// Searches the components like the one of the applet's main page: those that match what is set on it and meet
+		// the criteria; the page's grid shows what it found.
 		protected virtual Result PerformSearch(DBOperativeCollection wheres, bool substitute)
 		{
 			BusObjPageCollection pages;
 			GetMainBusObjPageCollection(out pages);
-			Type type = ServerApplication.NewComponent(((BusObjPageItem)pages[0]).Moniker, null, CurrentUser).GetType();
-			var table = (wheres ?? new DBOperativeCollection()).Search(type);
+			BusObjPageItem main = (BusObjPageItem)pages[0];
+			var example = CompList.GetByID(main.ID) ?? ServerApplication.NewComponent(main.Moniker, null, CurrentUser);
+			var table = (wheres ?? new DBOperativeCollection()).Search((BusinessComponent)example);
 			View.Controls.OfType<Grid>().First().LoadTable(table);
 			return table.Rows.Count == 0 ? Result.NoDataFound : Result.Success;
+		}
+
+		// The Search button.
+		public virtual Result PerformSearch()
+		{
+			return PerformSearch(null, false);
 		}
 
 		// The Clear button: empties the criteria and the grid.

@@ -12,6 +12,7 @@ namespace Welririx.UI.Web
 	internal class View
 	{
 		private static ModuleBuilder s_module;
+		private static readonly Dictionary<Type, Type> s_concrete = new Dictionary<Type, Type>();
 
 		private View(object page, string title)
 		{
@@ -66,11 +67,13 @@ namespace Welririx.UI.Web
 		// A user control's code-behind is abstract: its markup would derive from it; this derives from it with nothing more.
 		private static Type Concrete(Type type)
 		{
+			Type concrete;
+			if (s_concrete.TryGetValue(type, out concrete)) return concrete;
 			if (s_module == null)
 				s_module = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("Welririx.Markup"), AssemblyBuilderAccess.Run).DefineDynamicModule("Welririx.Markup");
 			TypeBuilder builder = s_module.DefineType(type.Name + "_ascx", TypeAttributes.Public, type);
 			builder.DefineDefaultConstructor(MethodAttributes.Public);
-			return builder.CreateType();
+			return s_concrete[type] = builder.CreateType();
 		}
 	}
 }
