@@ -56,7 +56,6 @@ namespace Welririx.Core.Business
 		Result Load();
 		Result LoadByKey();
 		Result LoadByID();
-		Result Save();
 		void Clear();
 	}
 
@@ -64,11 +63,14 @@ namespace Welririx.Core.Business
 	// another component keeps that component's key. The first int property named ...Key is the component's key.
 	public abstract class BusinessComponent : IBusinessComponent
 	{
+		// A new component's text is empty, and each component it holds is new.
 		protected BusinessComponent()
 		{
 			foreach (PropertyInfo property in Properties(GetType()))
 				if (ComponentType(property.PropertyType) != null)
 					property.SetValue(this, Activator.CreateInstance(ComponentType(property.PropertyType)));
+				else if (property.PropertyType == typeof(string))
+					property.SetValue(this, "");
 		}
 
 		public bool IsLoaded { get; private set; }
@@ -290,8 +292,6 @@ namespace Welririx.Core.Business
 
 		public void Add(T item) { m_items.Add(item); }
 
-		public int Count { get { return m_items.Count; } }
-
 		public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
 	}
 
@@ -299,12 +299,10 @@ namespace Welririx.Core.Business
 	{
 		public BusObjPageItem(string page, string moniker, string id)
 		{
-			Page = page;
 			Moniker = moniker;
 			ID = id;
 		}
 
-		public string Page { get; private set; }
 		public string Moniker { get; private set; }
 		public string ID { get; private set; }
 	}

@@ -123,7 +123,7 @@ namespace Welririx.UI.Web.Controls
 			}
 
 			public GridColumn Column { get; private set; }
-			public object Value { get; set; }
+			public object Value { get; private set; }
 		}
 	}
 }

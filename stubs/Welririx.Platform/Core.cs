@@ -47,8 +47,6 @@ namespace Welririx.Core
 			if (right.Severity > left.Severity || (right.Severity == left.Severity && left.Code == 0)) return right;
 			return left;
 		}
-
-		public override string ToString() { return Severity + (Description.Length > 0 ? ": " + Description : ""); }
 	}
 
 	// The context of one applet in a run: its instance, the control that raised the event, and the session of the run.

@@ -14,7 +14,7 @@ namespace Welririx.Core.Data
 
 	public abstract class IDOperative
 	{
-		public object Value { get; set; }
+		public object Value { get; protected set; }
 
 		// How this criterion joins the ones before it.
 		public Concatinator Concatinator { get; protected set; }
@@ -32,8 +32,8 @@ namespace Welririx.Core.Data
 			Concatinator = Concatinator.And;
 		}
 
-		public string Path { get; private set; }
-		public ComparisonOperator Comparison { get; private set; }
+		private string Path { get; set; }
+		private ComparisonOperator Comparison { get; set; }
 
 		internal override bool Evaluate(BusinessComponent component)
 		{

@@ -9,14 +9,12 @@ namespace Welririx.Core.Security
 	{
 		public User(string name)
 		{
-			Name = name;
 			Rights = new List<string>();
 			foreach (Dictionary<string, object> record in Store.Records("User").Values)
 				if (Converter.CastToString(record["UserName"]) == name)
 					Rights.AddRange(Converter.CastToString(record["Rights"]).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
 		}
 
-		public string Name { get; private set; }
 		public List<string> Rights { get; private set; }
 
 		// True where the user holds every path given; a held right grants the paths below it.
