@@ -60,7 +60,7 @@ namespace Welririx.Core.Business
 	}
 
 	// A component is a record of the store: its scalar properties are the record's fields, a property that holds
-	// another component keeps that component's key. The first int property named ...Key is the component's key.
+	// another component keeps that component's key. Its key is the int property <Entity>Key, else the first int ...Key.
 	public abstract class BusinessComponent : IBusinessComponent
 	{
 		// A new component's text is empty, and each component it holds is new.
@@ -173,7 +173,7 @@ namespace Welririx.Core.Business
 				return Converter.CastToInt(field) == child.KeyValue;
 			Dictionary<string, object> childRecord;
 			if (!Store.Records(child.Entity).TryGetValue(Converter.CastToInt(field), out childRecord)) return false;
-			return Properties(child.GetType()).Where(p => IsSet(p.GetValue(child))).All(p => Matches(childRecord, p, p.GetValue(child)));
+			return child.Matches(childRecord, child.SetProperties());
 		}
 
 		internal static bool Equal(object left, object right)
