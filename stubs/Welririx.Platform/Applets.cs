@@ -54,7 +54,7 @@ namespace Welririx.UI.Web
 		// Creates the applet by its full or short class name, as the platform does.
 		internal static VisualApplet Create(string name, RunContext run)
 		{
-			Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+			Type type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => a.GetTypes())
 				.FirstOrDefault(t => typeof(VisualApplet).IsAssignableFrom(t) && !t.IsAbstract && (t.FullName == name || t.Name == name));
 			if (type == null) throw new ArgumentException("No applet " + name);
 			VisualApplet applet = (VisualApplet)Activator.CreateInstance(type);
