@@ -104,7 +104,7 @@ namespace Welririx.UI.Web
 			catch (TargetInvocationException e)
 			{
 				OpenErrorBox(e.InnerException);
-				return new Result(-1, ResultSeverity.Error, e.InnerException);
+				return new Result(-1, ResultSeverity.Error, e.InnerException.Message);
 			}
 		}
 
@@ -145,8 +145,6 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
-		protected Result OpenModalWindow(string url, int width, int height) { return OpenWindow(url, width, height); }
-
 		// Closes the applet's window; the parent's callback gets what it returns.
 		protected Result CloseView(params object[] info)
 		{
@@ -155,8 +153,6 @@ namespace Welririx.UI.Web
 			CleanUpStateSettings();
 			return ParentCallback == null ? Result.Success : ParentCallback(info);
 		}
-
-		protected Result CloseModalView(params object[] info) { return CloseView(info); }
 
 		protected Result CallChildApplet(string name, EventDelegate callback, params object[] args)
 		{
@@ -167,12 +163,6 @@ namespace Welririx.UI.Web
 		#endregion
 
 		#region controls
-		protected object GetControlValue(string id)
-		{
-			WelririxControl control = View == null ? null : View.Find(id);
-			return control == null ? null : control.Value;
-		}
-
 		protected object GetControlValueContaining(string part)
 		{
 			WelririxControl control = View == null ? null : View.Controls.FirstOrDefault(c => c.ID.Contains(part));
@@ -191,13 +181,6 @@ namespace Welririx.UI.Web
 			if (control == null) return new Result(-1, ResultSeverity.Error, "No control " + id + " on the page");
 			control.Value = value;
 			return Result.Success;
-		}
-
-		// The full id of the page's control whose id ends with the name; null where there is none.
-		protected string GetDecoratedName(string name)
-		{
-			WelririxControl control = View == null ? null : View.Find(name);
-			return control == null ? null : control.ID;
 		}
 
 		protected bool ValidatePageControls() { return m_invalid.Count == 0; }

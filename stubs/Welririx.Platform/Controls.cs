@@ -92,8 +92,6 @@ namespace Welririx.UI.Web.Controls
 
 		public class GridRowCollection : CollectionBase
 		{
-			public GridRow this[int index] { get { return (GridRow)List[index]; } }
-
 			internal void Add(GridRow row) { List.Add(row); }
 		}
 

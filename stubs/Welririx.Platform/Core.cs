@@ -20,7 +20,6 @@ namespace Welririx.Core
 		public long Code { get; private set; }
 		public ResultSeverity Severity { get; private set; }
 		public string Description { get; private set; }
-		public Exception Exception { get; private set; }
 
 		public Result(long code, ResultSeverity severity, string description)
 		{
@@ -30,11 +29,6 @@ namespace Welririx.Core
 		}
 
 		public Result(object sender, long code, ResultSeverity severity, string description) : this(code, severity, description) { }
-
-		public Result(long code, ResultSeverity severity, Exception exception) : this(code, severity, exception.Message)
-		{
-			Exception = exception;
-		}
 
 		public bool IsSuccess { get { return Severity == ResultSeverity.Success; } }
 		public bool IsNoDataFound { get { return Code == NoDataCode; } }
@@ -118,11 +112,9 @@ namespace Welririx.Core
 
 		public void Add(object component, string id)
 		{
-			RemoveByID(id);
+			m_items.RemoveAll(item => item.Key == id);
 			m_items.Add(new KeyValuePair<string, object>(id, component));
 		}
-
-		public void RemoveByID(string id) { m_items.RemoveAll(item => item.Key == id); }
 
 		public void Clear() { m_items.Clear(); }
 

@@ -14,10 +14,10 @@ namespace Welririx.Core.Data
 
 	public abstract class IDOperative
 	{
-		public object Value { get; protected set; }
+		public object Value { get; internal set; }
 
 		// How this criterion joins the ones before it.
-		public Concatinator Concatinator { get; protected set; }
+		internal Concatinator Concatinator { get; set; }
 
 		internal abstract bool Evaluate(BusinessComponent component);
 	}

@@ -23,7 +23,7 @@ namespace Welririx.Search
 		{
 			m_searchOnOpen = search;
 			m_openWheres = wheres;
-			return modal ? OpenModalWindow(url, 0, 0) : OpenWindow(url, 0, 0);
+			return OpenWindow(url, 0, 0);
 		}
 
 		protected internal override Result InitialLoad()
@@ -64,7 +64,7 @@ namespace Welririx.Search
 		// The select action: the popup closes and hands its grid's state, with the selected rows, to its caller.
 		public Result OnSelect()
 		{
-			return CloseModalView(View.Controls.OfType<Grid>().First().State);
+			return CloseView(View.Controls.OfType<Grid>().First().State);
 		}
 	}
 }
