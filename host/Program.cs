@@ -103,7 +103,7 @@ namespace Welririx.Host
 		private void Set(string name, string value)
 		{
 			VisualApplet screen = Screen();
-			WelririxControl control = screen.View.Find(name);
+			IWelririxControl control = screen.View.Find(name);
 			if (control != null)
 			{
 				control.Value = value;
@@ -144,12 +144,12 @@ namespace Welririx.Host
 		private void ShowPage(VisualApplet screen)
 		{
 			m_output.WriteLine("[" + screen.View.Title + "] " + screen.GetType().Name);
-			foreach (WelririxControl control in screen.View.Controls)
+			foreach (IWelririxControl control in screen.View.Controls)
 			{
 				GridState state = control.Value as GridState;
 				if (state == null)
 				{
-					m_output.WriteLine("  " + control.ID + (control.Value == null ? "" : " = " + Text(control.Value)));
+					if (control.Value != null) m_output.WriteLine("  " + control.ID + " = " + Text(control.Value));
 					continue;
 				}
 				m_output.WriteLine("  " + control.ID + ": " + string.Join(" | ", state.Columns.Cast<GridColumn>().Select(c => c.Bind)));

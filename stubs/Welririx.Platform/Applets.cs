@@ -2,10 +2,12 @@
 // child applets with their callbacks, as the platform runs them.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
 using Welririx.Core.Security;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
@@ -37,6 +39,13 @@ namespace Welririx.UI.Web
 
 		internal View View { get; private set; }
 		internal EventDelegate ParentCallback { get; set; }
+		private View m_underModal;
+		private bool m_pageOpened;
+
+		// The parent that called this applet, and the applets contained in its page (none are, in the stand-in's pages).
+		protected VisualDelegate ParentDelegate { get; private set; }
+		protected ArrayList ChildDelegates { get { return new ArrayList(); } }
+		protected VisualPage Page { get; private set; }
 
 		#region lifecycle
 		protected internal virtual Result SetDefaultValues() { return Result.Success; }
@@ -59,6 +68,7 @@ namespace Welririx.UI.Web
 			if (type == null) throw new ArgumentException("No applet " + name);
 			VisualApplet applet = (VisualApplet)Activator.CreateInstance(type);
 			applet.VContext = new Context(run);
+			applet.Page = new VisualPage();
 			return applet;
 		}
 
@@ -87,7 +97,9 @@ namespace Welririx.UI.Web
 			Result result = RetrieveStateSettings();
 			MethodInfo method = FindMethod(handler, args);
 			if (method == null) throw new ArgumentException("No handler " + handler + " in " + GetType().Name + " takes " + args.Length + " such arguments");
+			m_pageOpened = false;
 			result += Invoke(method, args);
+			if (View != null && m_pageOpened) result += InitialLoad();
 			if (View != null) SaveStateSettings(false);
 			return result;
 		}
@@ -136,37 +148,134 @@ namespace Welririx.UI.Web
 		#region components
 		protected object NewComponent(string moniker) { return ServerApplication.NewComponent(moniker, null, CurrentUser); }
 		protected object NewComponent(string moniker, User user) { return ServerApplication.NewComponent(moniker, null, user); }
+
+		// The component of an interface IX is the stand-in class X beside it.
+		protected T NewComponent<T>() { return (T)Activator.CreateInstance(BusinessComponent.ComponentType(typeof(T))); }
 		#endregion
 
 		#region windows
 		protected Result OpenWindow(string url, int width, int height)
 		{
 			View = View.Load(GetType().Assembly, url);
+			m_pageOpened = true;
 			return Result.Success;
 		}
 
-		// Closes the applet's window; the parent's callback gets what it returns.
+		// Opens a page over the applet's page; closing it shows the page under it again.
+		protected Result OpenModalWindow(string url, int width, int height, string title)
+		{
+			m_underModal = View;
+			return OpenWindow(url, width, height);
+		}
+
+		// Closes the modal page, then runs the applet's own public method of that name.
+		protected Result CloseModalView(string method)
+		{
+			View = m_underModal;
+			m_underModal = null;
+			m_pageOpened = false;
+			return Invoke(FindMethod(method, new object[0]), new object[0]);
+		}
+
+		// Closes the applet's window (or only its modal page, where one is open); the parent's callback gets what it returns.
 		protected Result CloseView(params object[] info)
 		{
+			if (m_underModal != null)
+			{
+				View = m_underModal;
+				m_underModal = null;
+				return Result.Success;
+			}
 			VContext.Run.Screens.Remove(this);
 			View = null;
-			CleanUpStateSettings();
+			CleanUp();
 			return ParentCallback == null ? Result.Success : ParentCallback(info);
+		}
+
+		public virtual Result CleanUp()
+		{
+			CleanUpStateSettings();
+			return Result.Success;
 		}
 
 		protected Result CallChildApplet(string name, EventDelegate callback, params object[] args)
 		{
 			VisualApplet child = Create(name, VContext.Run);
 			child.ParentCallback = callback;
+			child.ParentDelegate = new VisualDelegate(this);
 			return child.Start(args ?? new object[0]);
+		}
+
+		// Runs the parent's public method of that name.
+		protected Result CallParentDelegate(string method)
+		{
+			return ParentDelegate.Applet.Dispatch(method, new object[0]);
+		}
+
+		protected VisualDelegate FindChild(string moniker)
+		{
+			return ChildDelegates.Cast<VisualDelegate>().FirstOrDefault(child => child.Moniker == moniker);
+		}
+
+		// No page of the stand-in contains another applet: there is no instance to give.
+		public static Result GetAppletInstance(out VisualApplet applet, VisualContext context)
+		{
+			applet = null;
+			return Result.NoDataFound;
+		}
+
+		// What a contained search control adds to its container's criteria; a plain applet adds none.
+		public virtual Result GetSearchParams(IDictionaryEnumerator controls, string productFamily, string path, object tables, DBOperativeCollection wheres, object orderBy, bool substitute)
+		{
+			return Result.Success;
+		}
+
+		public virtual Result GetSearchParams(string productFamily, string path, object tables, DBOperativeCollection wheres, object orderBy, bool substitute)
+		{
+			return Result.Success;
 		}
 		#endregion
 
 		#region controls
+		// The values of the page's controls by id.
+		internal virtual Hashtable ControlValues()
+		{
+			Hashtable values = new Hashtable();
+			if (View != null)
+				foreach (IWelririxControl control in View.Controls) values[control.ID] = control.Value;
+			return values;
+		}
+
+		internal IEnumerable<IWelririxControl> Controls { get { return View == null ? new IWelririxControl[0] : (IEnumerable<IWelririxControl>)View.Controls; } }
+
+		protected System.Web.UI.Control FindControl(string id)
+		{
+			return View == null ? null : View.Find(id) as System.Web.UI.Control;
+		}
+
+		// The id of the control whose id ends with the name, or null.
+		protected string GetDecoratedName(string name)
+		{
+			IWelririxControl control = View == null ? null : View.Find(name);
+			return control == null ? null : control.ID;
+		}
+
+		protected object GetControlValue(string id)
+		{
+			IWelririxControl control = View == null ? null : View.Find(id);
+			return control == null ? null : control.Value;
+		}
+
 		protected object GetControlValueContaining(string part)
 		{
-			WelririxControl control = View == null ? null : View.Controls.FirstOrDefault(c => c.ID.Contains(part));
+			IWelririxControl control = Controls.FirstOrDefault(c => c.ID.Contains(part));
 			return control == null ? null : control.Value;
+		}
+
+		protected Result SetControlValueContaining(string part, object value)
+		{
+			IWelririxControl control = Controls.FirstOrDefault(c => c.ID.Contains(part));
+			return control == null ? SetControlValue(part, value) : SetControlValue(control.ID, value);
 		}
 
 		protected T GetControlValContaining<T>(string part)
@@ -177,7 +286,7 @@ namespace Welririx.UI.Web
 
 		protected Result SetControlValue(string id, object value)
 		{
-			WelririxControl control = View == null ? null : View.Find(id);
+			IWelririxControl control = View == null ? null : View.Find(id);
 			if (control == null) return new Result(-1, ResultSeverity.Error, "No control " + id + " on the page");
 			control.Value = value;
 			return Result.Success;
@@ -191,12 +300,60 @@ namespace Welririx.UI.Web
 
 		protected void OpenErrorBox(Exception exception) { VContext.Run.Messages.Add("error: " + exception.Message); }
 
+		// A string of the module's resources, from the seed data; one that is not there leaves the text as it was.
+		protected Result LoadLocalString(ref string text, string id)
+		{
+			Dictionary<string, object> record = Store.Records("LocalString").Values.FirstOrDefault(r => (string)r["Id"] == id);
+			if (record == null) return Result.NoDataFound;
+			text = (string)record["Text"];
+			return Result.Success;
+		}
+
+		protected string LoadLocalString(string id)
+		{
+			string text = "";
+			LoadLocalString(ref text, id);
+			return text;
+		}
+
 		protected void SetValidationMessage(string id, string message)
 		{
 			m_invalid.Add(id);
 			VContext.Run.Messages.Add("validation " + id + ": " + message);
 		}
 		#endregion
+	}
+
+	// An applet as another applet knows it: its id and its class name.
+	public class VisualDelegate
+	{
+		internal VisualDelegate(VisualApplet applet)
+		{
+			Applet = applet;
+			AppletID = applet.VContext.InstanceId;
+			Moniker = applet.GetType().FullName;
+		}
+
+		internal VisualApplet Applet { get; private set; }
+		public string AppletID { get; private set; }
+		public string Moniker { get; private set; }
+	}
+
+	public class VisualContext
+	{
+		public VisualContext(object request, VisualPage page, object response, string appletId, string moniker, object data) { }
+	}
+
+	// The page in the browser, as the handlers command it: the commands given since the page was sent.
+	public class VisualPage
+	{
+		private readonly ArrayList m_commands = new ArrayList();
+
+		public Result AddCommand(PageCommand command)
+		{
+			m_commands.Add(command);
+			return Result.Success;
+		}
 	}
 
 	public abstract class ChildVisualApplet : VisualApplet

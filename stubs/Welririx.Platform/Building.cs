@@ -2,8 +2,11 @@
 // that its moniker names, over the in-memory store.
 using System;
 using System.Collections;
+using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.Property;
 
 namespace Welririx.CDR.Building
 {
@@ -41,10 +44,75 @@ namespace Welririx.CDR.Building
 	public interface IStatusCodeCollection : IEnumerable
 	{
 		void Add(IStatusCode statusCode);
+		Result Load();
 	}
 
 	public interface IStatusLog : IBusinessComponent
 	{
+		string Comments { get; set; }
+	}
+
+	public enum BuildingApplicantType { All = 0, Agent, Owner, Contractor, Individual, Organization, Agency }
+
+	public interface IConstraint : IBusinessComponent
+	{
+		CDRConstraintsEnum Setting { get; }
+		Result Load(DBOperativeCollection wheres);
+	}
+
+	// What a milestone allows of an action.
+	public class Constraint : BusinessComponent, IConstraint
+	{
+		public int ConstraintKey { get; set; }
+		public CDRConstraintControlEnum ConstraintControlType { get; set; }
+		public IApplicationProcessState Milestone { get; set; }
+		public CDRConstraintsEnum Setting { get; set; }
+	}
+
+	public interface IAssociatedProperty : IBusinessComponent
+	{
+	}
+
+	// A site of an application: a parcel or a property, linked to it ("Y") or its original location.
+	public class AssociatedProperty : BusinessComponent, IAssociatedProperty
+	{
+		public int AssociatedPropertyKey { get; set; }
+		public int BuildingApplicationKey { get; set; }
+		public string isLinkedLocation { get; set; }
+		public IParcel Parcel { get; set; }
+		public IPropertyInformation Property { get; set; }
+	}
+
+	public interface IAssociatedPropertyCollection : IEnumerable
+	{
+	}
+
+	public class AssociatedPropertyCollection : ComponentCollection<IAssociatedProperty>, IAssociatedPropertyCollection
+	{
+		public int BuildingApplicationKey { get; set; }
+	}
+
+	public interface IApplicant : IBusinessComponent
+	{
+	}
+
+	public class Applicant : BusinessComponent, IApplicant
+	{
+		public int ApplicantKey { get; set; }
+		public int BuildingApplicationKey { get; set; }
+		public BuildingApplicantType ApplicantType { get; set; }
+		public string IsPrimaryApplicant { get; set; }
+		public string LastName { get; set; }
+		public string FirstName { get; set; }
+	}
+
+	public interface IApplicantCollection : IEnumerable
+	{
+	}
+
+	public class ApplicantCollection : ComponentCollection<IApplicant>, IApplicantCollection
+	{
+		public int BuildingApplicationKey { get; set; }
 	}
 
 	public interface IBuildingApplication : IBusinessComponent
@@ -54,6 +122,9 @@ namespace Welririx.CDR.Building
 		IApplicationType ApplicationType { get; }
 		IStatusCode BuildingApplicationStatus { get; }
 		IApplicationProcessState ProcessState { get; }
+		IApplication Application { get; }
+		Result DeleteApplication();
+		Result ProcessNextState();
 		Result UpdateProcessState(IStatusLog statusLog);
 		Result UpdateStatusMilestoneForMultipleApplications(ArrayList keys, IStatusLog statusLog, bool bDifferentTypes);
 	}
@@ -61,8 +132,12 @@ namespace Welririx.CDR.Building
 	public class ApplicationType : BusinessComponent, IApplicationType
 	{
 		public int ApplicationTypeKey { get; set; }
-		string IApplicationType.ApplicationType { get; set; }
+		[DBColumn("APTYPE")] string IApplicationType.ApplicationType { get; set; }
 		public string Description { get; set; }
+		public string UseEstimation { get; set; }
+		public string IsForModelHomes { get; set; }
+		public DateTime? EffectiveDate { get; set; }
+		public DateTime? ExpireDate { get; set; }
 		protected override string[] IdProperties { get { return new[] { "ApplicationType" }; } }
 	}
 
@@ -74,6 +149,17 @@ namespace Welririx.CDR.Building
 		public DateTime? ExpireDate { get; set; }
 		public int StatusCodeKey { get; set; }
 		protected override string[] IdProperties { get { return new[] { "Code" }; } }
+	}
+
+	// A kind of condition that applications of a type may be given.
+	public class ConditionType : BusinessComponent
+	{
+		public int ConditionTypeKey { get; set; }
+		public string Code { get; set; }
+		public string Description { get; set; }
+		public IApplicationType ApplicationType { get; set; }
+		public DateTime? EffectiveDate { get; set; }
+		public DateTime? ExpireDate { get; set; }
 	}
 
 	// A milestone of an application type, and the application status that goes with it.
@@ -121,8 +207,41 @@ namespace Welririx.CDR.Building
 		public IApplicationType ApplicationType { get; set; }
 		public IStatusCode BuildingApplicationStatus { get; set; }
 		public IApplicationProcessState ProcessState { get; set; }
-		public int BuildingApplicationKey { get; set; }
+		[DBColumn("APBLDGKEY")] public int BuildingApplicationKey { get; set; }
+		public IApplication Application { get; set; }
+		public string WorkType { get; set; }
+		public string OccupancyType { get; set; }
+		public DateTime? ExpireDateTime { get; set; }
+		public IParcel Parcel { get; set; }
+		public IPropertyInformation Property { get; set; }
+		public IAssociatedPropertyCollection AssociatedProperties { get { return Children<AssociatedPropertyCollection>(); } }
+		public IApplicantCollection Applicants { get { return Children<ApplicantCollection>(); } }
 		protected override string[] IdProperties { get { return new[] { "ApplicationNumber" }; } }
+
+		// Removes the application with its sites and applicants; its fees stay on its CDR application record.
+		public Result DeleteApplication()
+		{
+			foreach (string entity in new[] { "AssociatedProperty", "Applicant" })
+				foreach (int key in Store.Records(entity).Where(r => Converter.CastToInt(r.Value["BuildingApplicationKey"]) == BuildingApplicationKey).Select(r => r.Key).ToList())
+					Store.Records(entity).Remove(key);
+			return Delete();
+		}
+
+		// Moves the application on to the next milestone of its type, with the status that goes with it.
+		public Result ProcessNextState()
+		{
+			ApplicationProcessState next = Store.Records("ApplicationProcessState").Where(r => r.Key > ProcessState.ProcessStateKey
+				&& Converter.CastToInt(r.Value["ApplicationType"]) == ApplicationType.ApplicationTypeKey).Select(r =>
+				{
+					ApplicationProcessState state = new ApplicationProcessState();
+					state.Fill(r.Value);
+					return state;
+				}).FirstOrDefault();
+			if (next == null) return Result.NoDataFound;
+			ProcessState = next;
+			BuildingApplicationStatus = next.BuildingApplicationStatus;
+			return UpdateProcessState(new StatusLog { Comments = "Next milestone" });
+		}
 
 		// Gives the application the status and the milestone (of its type) that their codes name, and logs the change.
 		public Result UpdateProcessState(IStatusLog statusLog)

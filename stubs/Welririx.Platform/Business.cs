@@ -99,6 +99,36 @@ namespace Welririx.Core.Business
 		// Loads the first record that matches every property set on the component.
 		public virtual Result Load() { return LoadFirst(SetProperties()); }
 
+		// Loads the first record that meets the criteria.
+		public Result Load(Welririx.Core.Data.DBOperativeCollection wheres)
+		{
+			foreach (Dictionary<string, object> record in Store.Records(Entity).Values)
+			{
+				BusinessComponent candidate = (BusinessComponent)Activator.CreateInstance(GetType());
+				candidate.Fill(record);
+				if (!wheres.Evaluate(candidate)) continue;
+				Fill(record);
+				return Result.Success;
+			}
+			return Result.NoDataFound;
+		}
+
+		// Removes the component's record from the store.
+		protected Result Delete()
+		{
+			IsLoaded = false;
+			return Store.Records(Entity).Remove(KeyValue) ? Result.Success : Result.NoDataFound;
+		}
+
+		// The records of a collection that belong to this component: those whose <Entity>Key is this component's key.
+		protected T Children<T>() where T : new()
+		{
+			T children = new T();
+			typeof(T).GetProperty(Entity + "Key").SetValue(children, KeyValue);
+			typeof(T).GetMethod("Load", Type.EmptyTypes).Invoke(children, null);
+			return children;
+		}
+
 		public virtual Result Save()
 		{
 			if (KeyValue == 0) KeyValue = Store.NextKey(Entity);
@@ -200,6 +230,7 @@ namespace Welririx.Core.Business
 				return type.IsValueType && Nullable.GetUnderlyingType(type) == null ? Activator.CreateInstance(type) : (type == typeof(string) ? "" : null);
 			if (target.IsInstanceOfType(value)) return value;
 			if (target == typeof(DateTime)) return DateTime.Parse(value.ToString(), CultureInfo.InvariantCulture);
+			if (target.IsEnum) return Enum.Parse(target, value.ToString(), true);
 			return System.Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
 		}
 
@@ -291,6 +322,8 @@ namespace Welririx.Core.Business
 		}
 
 		public void Add(T item) { m_items.Add(item); }
+
+		public int Count { get { return m_items.Count; } }
 
 		public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
 	}

@@ -2,13 +2,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Welririx.Core.Business;
 using Welririx.Core.Security;
 
 namespace Welririx.Core
 {
-	// One scale for every caller: the lower, the better; Success is the best.
-	public enum ResultSeverity { Success = 0, Error = 3 }
+	// One scale for every caller: the lower, the better; a plain success is Success, Default and Info alike.
+	public enum ResultSeverity { Success = 0, Default = 0, Info = 0, Information, Warning, Validation, Error, Severe, Critical }
 
 	public class Result
 	{
@@ -58,7 +59,11 @@ namespace Welririx.Core
 		public string InstanceId { get; private set; }
 		public string SourceID { get { return Run.SourceID; } }
 		public Hashtable Session { get { return Run.Session; } }
+		public object Data { get { return Run.Session; } }
 		public User CurrentUser { get { return Run.CurrentUser; } }
+
+		// The values of the controls of the page that raised the event (the open screen's), by id.
+		public Hashtable ControlValues { get { return Run.Screens.Count == 0 ? new Hashtable() : ((Welririx.UI.Web.VisualApplet)Run.Screens[Run.Screens.Count - 1]).ControlValues(); } }
 	}
 
 	// What all applets of one run share: the user, the session, the open screens and the messages raised.
@@ -104,9 +109,11 @@ namespace Welririx.Core
 		}
 
 		public static DateTime GetDateToday() { return DateTime.Today; }
+
+		public static DateTime GetDateNow() { return DateTime.Now; }
 	}
 
-	public class ComponentList
+	public class ComponentList : IEnumerable<object>
 	{
 		private readonly List<KeyValuePair<string, object>> m_items = new List<KeyValuePair<string, object>>();
 
@@ -126,5 +133,11 @@ namespace Welririx.Core
 		}
 
 		public T GetById<T>(string id) { return (T)GetByID(id); }
+
+		public int Count { get { return m_items.Count; } }
+
+		public IEnumerator<object> GetEnumerator() { return m_items.Select(item => item.Value).GetEnumerator(); }
+
+		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 	}
 }

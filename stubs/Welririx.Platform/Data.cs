@@ -1,70 +1,126 @@
 // Stand-in of the platform's search criteria (Welririx.Core.Data), evaluated on the property paths of the store's components.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Welririx.Core.Business;
+using Welririx.Core.Data.Paging;
+
+namespace Welririx.Core.Data.Paging
+{
+	// A page of what a search found.
+	public class DataTablePager : DataTable
+	{
+	}
+}
 
 namespace Welririx.Core.Data
 {
-	public enum ComparisonOperator { Equals, NotEquals, Like, IsNULL, LessThanOrEqual, GreaterThanOrEqual }
-
-	public enum Concatinator { Nothing, And, Or }
-
-	public abstract class IDOperative
+	// The callers spell some operators several ways: each spelling is the same operator.
+	public enum ComparisonOperator
 	{
+		Equals, Equal = Equals, EqualTo = Equals, EqualsTo = Equals,
+		NotEquals, Like, StartingWith, NotIn, NOTIN = NotIn,
+		IsNULL, IsNull = IsNULL, First = IsNULL,
+		LessThanOrEqual, LessThanOrEqualTo = LessThanOrEqual, IsLessThanOrEqualTo = LessThanOrEqual,
+		GreaterThanOrEqual, GreaterThanOrEqualTo = GreaterThanOrEqual, FirstGreaterEqual = GreaterThanOrEqual,
+		IsGreaterThan
+	}
+
+	public enum Concatinator { Nothing, And, Or, AND = And, OR = Or }
+
+	public enum UnionType { Union, UNION = Union }
+
+	public class ProductFamilyAndTable
+	{
+		public string sProductFamily;
+		public string sTable;
+	}
+
+	// A column of the database (an order-by), and the base of every criterion.
+	public class IDOperative
+	{
+		public IDOperative(string productFamily, string column)
+		{
+			Column = column;
+			ProductFamilyAndTableArray = new List<ProductFamilyAndTable> { new ProductFamilyAndTable { sProductFamily = productFamily, sTable = column.Split('.')[0] } };
+			Concatinator = Concatinator.And;
+		}
+
 		public object Value { get; internal set; }
+		public List<ProductFamilyAndTable> ProductFamilyAndTableArray { get; private set; }
+		internal string Column { get; private set; }
 
 		// How this criterion joins the ones before it.
 		internal Concatinator Concatinator { get; set; }
 
-		internal abstract bool Evaluate(BusinessComponent component);
+		internal virtual bool Evaluate(BusinessComponent component) { return true; }
 	}
 
 	public class IDOperativeByCommonID : IDOperative
 	{
-		public IDOperativeByCommonID(string productFamily, string path, ComparisonOperator comparison, object value)
+		public IDOperativeByCommonID(string productFamily, string path, ComparisonOperator comparison, object value) : base(productFamily, path)
 		{
-			Path = path;
 			Comparison = comparison;
 			Value = value;
-			Concatinator = Concatinator.And;
 		}
 
-		private string Path { get; set; }
 		private ComparisonOperator Comparison { get; set; }
 
+		// A path through a collection (Applicants.ApplicantType) holds the values of each of its items: the criterion
+		// holds where one of them meets it; NotEquals and NotIn where none is excluded.
 		internal override bool Evaluate(BusinessComponent component)
 		{
-			string path = Path.StartsWith(component.Entity + ".") ? Path.Substring(component.Entity.Length + 1) : Path;
-			object field = BusinessComponent.GetPath(component, path);
+			string path = Column.StartsWith(component.Entity + ".") ? Column.Substring(component.Entity.Length + 1) : Column;
+			List<object> fields = Values(component, path.Split('.'), 0).ToList();
+			if (Comparison == ComparisonOperator.IsNULL) return fields.Count == 0 || fields.Any(f => Converter.CastToString(f).Length == 0);
+			if (Comparison == ComparisonOperator.NotEquals || Comparison == ComparisonOperator.NotIn) return fields.All(Holds);
+			return fields.Any(Holds);
+		}
+
+		private bool Holds(object field)
+		{
 			switch (Comparison)
 			{
-				case ComparisonOperator.IsNULL:
-					return field == null || Converter.CastToString(field).Length == 0;
 				case ComparisonOperator.Equals:
 					return BusinessComponent.Equal(field, BusinessComponent.ConvertTo(Value, field == null ? typeof(string) : field.GetType()));
 				case ComparisonOperator.NotEquals:
 					return !BusinessComponent.Equal(field, BusinessComponent.ConvertTo(Value, field == null ? typeof(string) : field.GetType()));
+				case ComparisonOperator.NotIn:
+					return !((IEnumerable)Value).Cast<object>().Any(value => BusinessComponent.Equal(field, value));
 				case ComparisonOperator.Like:
-					string pattern = "^" + Regex.Escape(Converter.CastToString(Value)).Replace("%", ".*").Replace("_", ".") + "$";
+				case ComparisonOperator.StartingWith:
+					string pattern = "^" + Regex.Escape(Converter.CastToString(Value)).Replace("%", ".*").Replace("_", ".") + (Comparison == ComparisonOperator.Like ? "$" : "");
 					return Regex.IsMatch(Converter.CastToString(field), pattern, RegexOptions.IgnoreCase);
 				default:
 					if (field == null || Value == null) return false;
 					int order = ((IComparable)field).CompareTo(BusinessComponent.ConvertTo(Value, field.GetType()));
-					return Comparison == ComparisonOperator.LessThanOrEqual ? order <= 0 : order >= 0;
+					return Comparison == ComparisonOperator.LessThanOrEqual ? order <= 0 : Comparison == ComparisonOperator.IsGreaterThan ? order > 0 : order >= 0;
 			}
+		}
+
+		private static IEnumerable<object> Values(object owner, string[] names, int index)
+		{
+			if (index == names.Length) return new[] { owner };
+			if (owner is IEnumerable && !(owner is string)) return ((IEnumerable)owner).Cast<object>().SelectMany(item => Values(item, names, index));
+			if (owner == null) return new object[0];
+			PropertyInfo property = BusinessComponent.Property(owner.GetType(), names[index]) ?? owner.GetType().GetProperty(names[index]);
+			if (property == null) throw new ArgumentException("No property " + names[index] + " in " + owner.GetType().Name);
+			return Values(property.GetValue(owner), names, index + 1);
 		}
 	}
 
-	// A group of criteria joined among themselves by the first concatenator, and to the criteria before it by the second.
+	// A group of criteria joined among themselves by the first concatenator (Nothing: each by its own), and to the
+	// criteria before it by the second.
 	public class IDOpNestCollection : IDOperative
 	{
 		private readonly DBOperativeCollection m_inner;
 		private readonly Concatinator m_innerConcatinator;
 
-		public IDOpNestCollection(DBOperativeCollection inner, Concatinator innerConcatinator, Concatinator outerConcatinator)
+		public IDOpNestCollection(DBOperativeCollection inner, Concatinator innerConcatinator, Concatinator outerConcatinator) : base("", "")
 		{
 			m_inner = inner;
 			m_innerConcatinator = innerConcatinator;
@@ -77,8 +133,32 @@ namespace Welririx.Core.Data
 		}
 	}
 
+	// The tables of a query and its order; the store's components reach their related records through their paths,
+	// so a table needs no join.
+	public class SqlBuilder
+	{
+		public SqlBuilder(string provider) { }
+
+		internal string OrderBy { get; private set; }
+
+		public void AddTableToQuery(string productFamily, string path) { }
+
+		public void AddOrderBy(IDOperative column) { OrderBy = column.Column.Substring(column.Column.IndexOf('.') + 1); }
+	}
+
+	// Marks a stand-in component's property with the name of its database column, where the callers read that name.
+	[AttributeUsage(AttributeTargets.Property)]
+	internal class DBColumnAttribute : Attribute
+	{
+		public DBColumnAttribute(string name) { Name = name; }
+		public string Name { get; private set; }
+	}
+
 	public class DBOperativeCollection : List<IDOperative>
 	{
+		// A group of criteria, joined to the ones before it by And.
+		public void Add(DBOperativeCollection group) { Add(new IDOpNestCollection(group, Concatinator.Nothing, Concatinator.And)); }
+
 		internal bool Evaluate(BusinessComponent component, Concatinator joiner = Concatinator.Nothing)
 		{
 			bool result = true;
@@ -91,28 +171,49 @@ namespace Welririx.Core.Data
 			return result;
 		}
 
-		// The records that match what is set on the example component and meet the criteria, as a table of their fields
-		// and of their components' fields.
-		internal DataTable Search(BusinessComponent example)
+		internal DataTablePager Search(BusinessComponent example) { return Search(example, new[] { this }, null); }
+
+		// The records that match what is set on the example component and meet one of the groups of criteria (a union),
+		// once each, as a table of their fields and of their components' fields: a column is named by its database column
+		// where the stand-in knows one, else by its path, and its caption is its path.
+		internal static DataTablePager Search(BusinessComponent example, IEnumerable<DBOperativeCollection> union, string orderBy)
 		{
 			Type componentType = example.GetType();
 			string[] set = example.SetProperties();
-			DataTable table = new DataTable(componentType.Name);
+			DataTablePager table = new DataTablePager();
 			var rows = new List<List<KeyValuePair<string, object>>>();
 			foreach (Dictionary<string, object> record in Store.Records(componentType.Name).Values)
 			{
 				BusinessComponent component = (BusinessComponent)Activator.CreateInstance(componentType);
 				component.Fill(record);
-				if (example.Matches(record, set) && Evaluate(component)) rows.Add(component.Fields(componentType.Name + ".", true).ToList());
+				if (example.Matches(record, set) && union.Any(wheres => wheres.Evaluate(component))) rows.Add(component.Fields(componentType.Name + ".", true).ToList());
 			}
 			for (int i = 0; rows.Count > 0 && i < rows[0].Count; i++)
 			{
 				object sample = rows.Select(row => row[i].Value).FirstOrDefault(value => value != null);
-				table.Columns.Add(rows[0][i].Key, sample == null ? typeof(string) : sample.GetType());
+				string path = rows[0][i].Key;
+				DBColumnAttribute column = PathProperty(componentType, path.Substring(componentType.Name.Length + 1)).GetCustomAttribute<DBColumnAttribute>();
+				table.Columns.Add(column == null ? path : column.Name, sample == null ? typeof(string) : sample.GetType()).Caption = path;
+			}
+			if (orderBy != null && table.Columns.Contains(orderBy))
+			{
+				int index = table.Columns.IndexOf(orderBy);
+				rows = rows.OrderBy(row => row[index].Value).ToList();
 			}
 			foreach (var row in rows)
 				table.Rows.Add(row.Select(field => field.Value ?? DBNull.Value).ToArray());
 			return table;
+		}
+
+		private static PropertyInfo PathProperty(Type type, string path)
+		{
+			PropertyInfo property = null;
+			foreach (string name in path.Split('.'))
+			{
+				property = BusinessComponent.Property(type, name);
+				type = BusinessComponent.ComponentType(property.PropertyType) ?? property.PropertyType;
+			}
+			return property;
 		}
 	}
 }

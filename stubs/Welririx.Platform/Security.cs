@@ -17,6 +17,9 @@ namespace Welririx.Core.Security
 
 		public List<string> Rights { get; private set; }
 
+		// The database the user's searches go to: the one store of the run.
+		public string UsersDefaultProvider { get { return "store"; } }
+
 		// True where the user holds every path given; a held right grants the paths below it.
 		public bool HaveAccRight(params string[] paths)
 		{

@@ -1,10 +1,13 @@
-// Stand-in of the platform's page loading: the page (.aspx) or user control (.ascx) that a URL names, by its class.
+// Stand-in of the platform's page loading: the page (.aspx) or user control (.ascx) that a URL names, by its class, with
+// what its markup (where the module ships it) says of its controls.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
+using System.Text.RegularExpressions;
+using Welririx.Core.Business;
 using Welririx.UI.Web.Controls;
 
 namespace Welririx.UI.Web
@@ -18,45 +21,80 @@ namespace Welririx.UI.Web
 		{
 			Page = page;
 			Title = title;
-			Controls = new List<WelririxControl>();
+			Controls = new List<IWelririxControl>();
 		}
 
 		public object Page { get; private set; }
 		public string Title { get; private set; }
-		public List<WelririxControl> Controls { get; private set; }
+		public List<IWelririxControl> Controls { get; private set; }
 
 		// The control of that id, or whose decorated id ends with it.
-		public WelririxControl Find(string id)
+		public IWelririxControl Find(string id)
 		{
 			return Controls.FirstOrDefault(c => c.ID == id) ?? Controls.FirstOrDefault(c => c.ID.EndsWith("_" + id));
 		}
 
-		// Loads the page of the URL: its class by name, OnInit, its declared controls created with their field names as
-		// ids (a user control's decorated as <container>_<id>), then Load.
+		// Loads the page of the URL: its class by name, its declared controls created with their field names as ids (a user
+		// control's decorated as <container>_<id>), the controls of its markup with their attributes, OnInit, then Load.
 		public static View Load(Assembly assembly, string url)
 		{
 			string name = Path.GetFileNameWithoutExtension(url);
 			Type type = assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(System.Web.UI.Control).IsAssignableFrom(t));
 			if (type == null) throw new ArgumentException("No page " + url);
 			object page = Activator.CreateInstance(type.IsAbstract ? Concrete(type) : type);
-			Call(page, "OnInit");
-			View view = new View(page, page is Controls.Page ? ((Controls.Page)page).HeaderTitle : name);
 			string prefix = url.EndsWith(".ascx") ? name + "_" : "";
+			var controls = new List<IWelririxControl>();
 			for (Type declaring = type; declaring.Assembly == type.Assembly; declaring = declaring.BaseType)
 				foreach (FieldInfo field in declaring.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-					if (typeof(WelririxControl).IsAssignableFrom(field.FieldType))
+					if (typeof(IWelririxControl).IsAssignableFrom(field.FieldType))
 					{
-						WelririxControl control = (WelririxControl)field.GetValue(page);
+						IWelririxControl control = (IWelririxControl)field.GetValue(page);
 						if (control == null)
 						{
-							control = (WelririxControl)Activator.CreateInstance(field.FieldType);
+							control = (IWelririxControl)Activator.CreateInstance(field.FieldType);
 							control.ID = prefix + field.Name;
 							field.SetValue(page, control);
 						}
-						view.Controls.Add(control);
+						controls.Add(control);
 					}
+			ApplyMarkup(assembly, Path.GetFileName(url), prefix, controls);
+			Call(page, "OnInit");
+			View view = new View(page, page is Controls.Page ? ((Controls.Page)page).HeaderTitle : name);
+			view.Controls.AddRange(controls);
 			Call(page, "OnLoad");
 			return view;
+		}
+
+		// The markup's tags <prefix:Type id="..." Attribute="..." />: a control that the code-behind does not declare is
+		// created from its tag; each attribute sets the control's property of that name.
+		private static void ApplyMarkup(Assembly assembly, string file, string prefix, List<IWelririxControl> controls)
+		{
+			Stream stream = assembly.GetManifestResourceStream(file);
+			if (stream == null) return;
+			string markup;
+			using (StreamReader reader = new StreamReader(stream))
+				markup = reader.ReadToEnd();
+			foreach (Match tag in Regex.Matches(markup, @"<\w+:(\w+)\s([^>]*)>"))
+			{
+				var attributes = Regex.Matches(tag.Groups[2].Value, "(\\w+)=\"([^\"]*)\"").Cast<Match>()
+					.ToDictionary(a => a.Groups[1].Value, a => a.Groups[2].Value, StringComparer.OrdinalIgnoreCase);
+				string id;
+				if (!attributes.TryGetValue("id", out id)) continue;
+				IWelririxControl control = controls.FirstOrDefault(c => c.ID == prefix + id);
+				if (control == null)
+				{
+					control = (IWelririxControl)Activator.CreateInstance(typeof(Grid).Assembly.GetType(typeof(Grid).Namespace + "." + tag.Groups[1].Value, true));
+					control.ID = prefix + id;
+					controls.Add(control);
+				}
+				foreach (var attribute in attributes.Where(a => a.Key != "id" && a.Key != "runat"))
+				{
+					PropertyInfo property = control.GetType().GetProperty(attribute.Key);
+					object value = attribute.Value;
+					if (property.Name == "Value" && control.Value != null) value = BusinessComponent.ConvertTo(value, control.Value.GetType());
+					property.SetValue(control, BusinessComponent.ConvertTo(value, property.PropertyType));
+				}
+			}
 		}
 
 		private static void Call(object page, string method)

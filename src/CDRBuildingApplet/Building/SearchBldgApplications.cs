@@ -4,18 +4,10 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using Welririx.Core;
-using Welririx.Core.Server;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Rendering;
-using Welririx.Security;
-using Welririx.Batch;
 using Welririx.CDR.Building;
-using Welririx.CDR.DataObjects;
-using Welririx.CDRCommon.MappingExtn;
-using Welririx.CDRCommon;
 using System.Xml.Serialization;
-using AgencyAttributes = Welririx.Core.AgencyAttributes;
 
 namespace Welririx.CDR.Building
 {

@@ -3,16 +3,10 @@ namespace Welririx.CDR.Building
 	using System;
 	using System.Data;
 	using System.Web.UI.WebControls;
-	using Welririx.AddressPicker;
 	using Welririx.Core;
 	using Welririx.Core.Data;
 	using Welririx.Core.Data.Paging;
-	using Welririx.Common;
-	using Welririx.DBProcessModel;
-	using Welririx.DBProcessModel.DataSets;
-	using Welririx.Processes;
 	using Welririx.Search;
-	using Welririx.UI.Core;
 	using Welririx.UI.Web.Controls;
 
 	public class BldgApplTypePopupApplet : SearchApplet

@@ -1,7 +1,6 @@
 using System;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
-using Welririx.CDR.Common;
 using System.Web.UI.WebControls;
 
 namespace Welririx.CDR.Building

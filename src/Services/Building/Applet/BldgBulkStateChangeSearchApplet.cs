@@ -7,7 +7,6 @@ using Welririx.Core.Data;
 using Welririx.Search;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
-using Welririx.CDR.Common;
 
 namespace Welririx.CDR.Building
 {

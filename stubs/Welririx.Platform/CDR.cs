@@ -1,0 +1,139 @@
+// Stand-in of the application server's CDR-wide and Property components (Welririx.CDR, Welririx.Property): each class is
+// the component that its moniker names, over the in-memory store.
+using System;
+using System.Collections;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.CDR
+{
+	public enum CDRProductFamily { Building = 1, Planning, Project }
+
+	public enum CDRFilterCodeGroupType { WorkType = 1, Occupancy, PermitWorkType, PermitOccupancyType }
+
+	public enum CDRConstraintControlEnum { Application = 1 }
+
+	// What a milestone's constraint does to an action; not set is 0, no constraint.
+	public enum CDRConstraintsEnum { RestrictAction = 1, NotifyAndContinue, CancelAction }
+
+	public interface IApplication : IBusinessComponent
+	{
+		int ApplicationKey { get; set; }
+	}
+
+	// The record that every CDR application (building, planning, project) has, and that groups and fees refer to.
+	public class Application : BusinessComponent, IApplication
+	{
+		public int ApplicationKey { get; set; }
+	}
+
+	public interface ITemplateSetup : IBusinessComponent
+	{
+		CDRProductFamily CDRProductFamily { get; set; }
+		bool ShowAsset { get; }
+	}
+
+	// The setup of a product family, found by the family.
+	public class TemplateSetup : BusinessComponent, ITemplateSetup
+	{
+		public int TemplateSetupKey { get; set; }
+		public CDRProductFamily CDRProductFamily { get; set; }
+		public bool ShowAsset { get; set; }
+		protected override string[] IdProperties { get { return new[] { "CDRProductFamily" }; } }
+		public override Result LoadByKey() { return LoadByID(); }
+	}
+
+	public interface IApplicationGroup : IBusinessComponent
+	{
+		int ApplicationGroupKey { get; set; }
+	}
+
+	public class ApplicationGroup : BusinessComponent, IApplicationGroup
+	{
+		public int ApplicationGroupKey { get; set; }
+		public string ApplicationGroupName { get; set; }
+		public CDRProductFamily ProductFamily { get; set; }
+	}
+
+	public interface IApplicationGroupLink : IBusinessComponent
+	{
+		IApplication Application { get; }
+		IApplicationGroup ApplicationGroup { get; }
+		bool CheckForDuplicate();
+		Result AddApplicationGroupLink();
+	}
+
+	// An application's membership of a group.
+	public class ApplicationGroupLink : BusinessComponent, IApplicationGroupLink
+	{
+		public int ApplicationGroupLinkKey { get; set; }
+		public IApplication Application { get; set; }
+		public IApplicationGroup ApplicationGroup { get; set; }
+
+		// True where the application is in the group already.
+		public bool CheckForDuplicate()
+		{
+			ApplicationGroupLink existing = new ApplicationGroupLink();
+			existing.Application.ApplicationKey = Application.ApplicationKey;
+			existing.ApplicationGroup.ApplicationGroupKey = ApplicationGroup.ApplicationGroupKey;
+			return !existing.Load().IsNoDataFound;
+		}
+
+		public Result AddApplicationGroupLink()
+		{
+			ApplicationGroupLinkKey = 0;
+			return Save();
+		}
+	}
+
+	public interface IFee : IBusinessComponent
+	{
+	}
+
+	// A fee charged to an application.
+	public class Fee : BusinessComponent, IFee
+	{
+		public int FeeKey { get; set; }
+		public int Application { get; set; }
+		public decimal Amount { get; set; }
+	}
+
+	public interface IFeeCollection : IEnumerable
+	{
+		int Application { get; set; }
+		int Count { get; }
+		Result Load();
+	}
+
+	public class FeeCollection : ComponentCollection<IFee>, IFeeCollection
+	{
+		public int Application { get; set; }
+	}
+}
+
+namespace Welririx.Property
+{
+	public interface IParcel : IBusinessComponent
+	{
+		int ParcelKey { get; set; }
+		string ParcelID { get; }
+	}
+
+	public class Parcel : BusinessComponent, IParcel
+	{
+		public int ParcelKey { get; set; }
+		public string ParcelID { get; set; }
+	}
+
+	public interface IPropertyInformation : IBusinessComponent
+	{
+		int PropertyKey { get; set; }
+		string PropertyID { get; }
+	}
+
+	public class PropertyInformation : BusinessComponent, IPropertyInformation
+	{
+		public int PropertyKey { get; set; }
+		public string PropertyID { get; set; }
+	}
+}

@@ -1,0 +1,116 @@
+// Stand-in of applets of the CDR module that the Building screens call (Welririx.CDR): the group popup and the editor of
+// an application's related project or planning applications, doing their work on the store.
+using System;
+using System.Collections;
+using System.Linq;
+using Welririx.CDR.Building;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.Search;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.CDR
+{
+	// The application groups of a product family, searched by name; the caller gets the grid's state.
+	public class ApplicationGroupPopupApplet : SearchApplet
+	{
+		public override Result GetMainBusObjPageCollection(out BusObjPageCollection BusObjColl)
+		{
+			BusObjColl = new BusObjPageCollection();
+			BusObjColl.Add(new BusObjPageItem("ApplicationGroupPopup.ascx", "Welririx.CDR.ApplicationGroup", "ApplicationGroup"));
+			return Result.Success;
+		}
+
+		protected internal override Result SetDefaultValues()
+		{
+			CompList.Add(NewComponent("Welririx.CDR.ApplicationGroup"), "ApplicationGroup");
+			return base.SetDefaultValues();
+		}
+
+		public Result InitView(bool modal, CDRProductFamily family)
+		{
+			return InitView(modal, family, "");
+		}
+
+		public Result InitView(bool modal, CDRProductFamily family, string groupName)
+		{
+			CompList.GetById<ApplicationGroup>("ApplicationGroup").ProductFamily = family;
+			Result result = InitView(modal, true, "/ApplicationGroupPopup.ascx");
+			SetControlValue("ebGroupName", groupName);
+			return result;
+		}
+
+		protected override Result PerformSearch(DBOperativeCollection wheres, bool substitute)
+		{
+			CompList.GetById<ApplicationGroup>("ApplicationGroup").ApplicationGroupName = Converter.CastToString(GetControlValueContaining("ebGroupName"));
+			return base.PerformSearch(wheres, substitute);
+		}
+	}
+
+	public abstract class ApplicationGroupPopup : System.Web.UI.UserControl
+	{
+		protected EditBox ebGroupName;
+		protected Grid gdSearch;
+	}
+
+	// A relation of an application to an application of another product family.
+	public class ApplicationRelation : BusinessComponent
+	{
+		public int ApplicationRelationKey { get; set; }
+		public IApplication Application { get; set; }
+		public IApplication RelatedApplication { get; set; }
+		public CDRProductFamily RelatedFamily { get; set; }
+	}
+
+	// Relates the given building applications to the project or planning application typed in; closes with true and the
+	// keys of those that were related to one of that family already, which it leaves as they were.
+	public class RelatedApplicationsEditorApplet : ChildVisualApplet
+	{
+		public Result InitView(CDRProductFamily family, CDRProductFamily relatedFamily, ArrayList keys)
+		{
+			SaveStateValue("RelatedFamily", relatedFamily);
+			SaveStateValue("Keys", keys);
+			return OpenWindow("/RelatedApplicationsEditor.aspx", 600, 400);
+		}
+
+		public Result OnSave()
+		{
+			Application related = new Application { ApplicationKey = Converter.CastToInt(GetControlValue("ebRelatedApplication")) };
+			if (related.ApplicationKey == 0 || related.LoadByKey().IsNoDataFound)
+			{
+				SetValidationMessage("ebRelatedApplication", "No such application");
+				return Result.Success;
+			}
+			CDRProductFamily family = (CDRProductFamily)GetStateValue("RelatedFamily");
+			ArrayList linked = new ArrayList();
+			Result result = Result.Success;
+			foreach (int key in (ArrayList)GetStateValue("Keys"))
+			{
+				BuildingApplication application = new BuildingApplication { BuildingApplicationKey = key };
+				result += application.LoadByKey();
+				ApplicationRelation relation = new ApplicationRelation { RelatedFamily = family };
+				relation.Application.ApplicationKey = application.Application.ApplicationKey;
+				if (!relation.Load().IsNoDataFound)
+				{
+					linked.Add(key);
+					continue;
+				}
+				relation.RelatedApplication = related;
+				result += relation.Save();
+			}
+			return result + CloseView(true, string.Join(",", linked.Cast<int>()));
+		}
+
+		public Result OnCancel()
+		{
+			return CloseView(false, "");
+		}
+	}
+
+	public class RelatedApplicationsEditor : Page
+	{
+		protected EditBox ebRelatedApplication;
+	}
+}
