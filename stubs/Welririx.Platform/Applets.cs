@@ -161,6 +161,12 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
+		// Shows another page in the applet's window.
+		protected Result SetViewPage(string url)
+		{
+			return OpenWindow(url, 0, 0);
+		}
+
 		// Opens a page over the applet's page; closing it shows the page under it again.
 		protected Result OpenModalWindow(string url, int width, int height, string title)
 		{

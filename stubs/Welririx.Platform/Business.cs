@@ -328,6 +328,10 @@ namespace Welririx.Core.Business
 		public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
 	}
 
+}
+
+namespace Welririx.Core
+{
 	public class BusObjPageItem
 	{
 		public BusObjPageItem(string page, string moniker, string id)

@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI;
 
 using Welririx.Core;
-using Welririx.Core.Configuration;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 

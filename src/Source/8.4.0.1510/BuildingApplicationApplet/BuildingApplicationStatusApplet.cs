@@ -2,7 +2,6 @@ using System;
 using System.Web.UI;
 
 using Welririx.Core;
-using Welririx.Core.Logging;
 using Welririx.Core.Security;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
