@@ -106,7 +106,7 @@ namespace Welririx.Host
 			IWelririxControl control = screen.View.Find(name);
 			if (control != null)
 			{
-				control.Value = value;
+				control.Value = control.Value == null ? value : BusinessComponent.ConvertTo(value, control.Value.GetType());
 				m_run.SourceID = control.ID;
 				return;
 			}

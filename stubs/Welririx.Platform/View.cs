@@ -59,7 +59,7 @@ namespace Welririx.UI.Web
 					}
 			ApplyMarkup(assembly, Path.GetFileName(url), prefix, controls);
 			Call(page, "OnInit");
-			View view = new View(page, page is Controls.Page ? ((Controls.Page)page).HeaderTitle : name);
+			View view = new View(page, page is Controls.Page && !string.IsNullOrEmpty(((Controls.Page)page).HeaderTitle) ? ((Controls.Page)page).HeaderTitle : name);
 			view.Controls.AddRange(controls);
 			Call(page, "OnLoad");
 			return view;

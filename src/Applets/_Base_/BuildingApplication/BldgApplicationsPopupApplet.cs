@@ -322,7 +322,7 @@ namespace Welririx.CDR.Building
 				DBOperativeCollection oNoExpireDateCollection = new DBOperativeCollection();
 				oNoExpireDateCollection.Add(new IDOperativeByCommonID("CDR.Building", "BuildingApplication.ExpireDateTime", ComparisonOperator.First, "null"));
 				oNoExpireDateCollection.Add(new IDOperativeByCommonID("CDR.Building", "BuildingApplication.ExpireDateTime", ComparisonOperator.FirstGreaterEqual, ServerApplication.GetDateToday()));
-				oWhere.Add(new IDOpNestCollection(oNoExpireDateCollection, Concatinator.AND, Concatinator.OR));
+				oWhere.Add(new IDOpNestCollection(oNoExpireDateCollection, Concatinator.OR, Concatinator.AND));
 			}
 			
 			// go through all search parameters

@@ -1,0 +1,219 @@
+using System.Linq;
+using Welririx.Core.Business;
+using Xunit;
+
+namespace Welririx.CDR.Building.Tests
+{
+	public class SearchAndPopupsTests
+	{
+		private static string Grid(string output)
+		{
+			return output.Substring(output.LastIndexOf("gdSearch:"));
+		}
+
+		[Fact]
+		public void TheSearchListsTheApplicationsThatMeetTheCriteria()
+		{
+			string output = HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"set ebAPNo B2026-0001",
+				"click PerformSearch",
+				"show");
+			Assert.Contains("B2026-0001 | 2 | RESIDENTIAL", Grid(output));
+			Assert.DoesNotContain("B2026-0003", Grid(output));
+		}
+
+		[Fact]
+		public void AParcelFindsTheApplicationsOnItAndThoseWithASiteOnIt()
+		{
+			string output = HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"set ebParcel 1234",
+				"click PerformSearch",
+				"show",
+				"set ddbApplicantType Contractor",
+				"set ebParcel \"\"",
+				"click PerformSearch",
+				"show");
+			string parcels = output.Substring(0, output.IndexOf("[SearchBldgApplications]", 10));
+			Assert.Contains("B2026-0001", Grid(parcels));
+			Assert.Contains("B2026-0003", Grid(parcels));
+			Assert.DoesNotContain("B2026-0002", Grid(parcels));
+			Assert.Contains("B2026-0001", Grid(output));
+			Assert.DoesNotContain("B2026-0002", Grid(output));
+		}
+
+		[Fact]
+		public void AStatusChangedFromTheSearchShowsTheOutcome()
+		{
+			string output = HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"click PerformSearch",
+				"select gdSearch B2026-0001",
+				"click OnChangeStatusState",
+				"set BuildingApplication.ProcessState.Code PERMIT",
+				"set BuildingApplication.BuildingApplicationStatus.Code ISSUED",
+				"click OnChangeStateStatusSave",
+				"show");
+			Assert.Contains("[Building Application Status] BuildingApplicationStatusApplet", output);
+			Assert.Contains("tbBeginMsg = Successfully changed the Application Status and Milestone for Application #", output);
+			Assert.Contains("tbZoomMsg = B2026-0001", output);
+		}
+
+		[Fact]
+		public void ApplicationsOfDifferentTypesDoNotOpenTheStatusChange()
+		{
+			string output = HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"click PerformSearch",
+				"select gdSearch B2026-0001 B2026-0002",
+				"click OnChangeStatusState",
+				"show",
+				"select gdSearch",
+				"click OnChangeStatusState",
+				"show");
+			Assert.Contains("message: Milestone and Application Status cannot be changed for selected applications with different application types", output);
+			Assert.Contains("message: Select an entry from the grid first.", output);
+			Assert.DoesNotContain("BldgChangeStatusStateApplet", output);
+		}
+
+		[Fact]
+		public void DeletingAnApplicationAsksFirstAndKeepsTheFeesOfOneThatHasThem()
+		{
+			string output = HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"click PerformSearch",
+				"select gdSearch B2026-0001 B2026-0003",
+				"click OnDeleteApplication",
+				"show",
+				"select gdSearch B2026-0003",
+				"click OnDeleteApplication",
+				"show",
+				"click OnDeleteConfirmOK",
+				"select gdSearch B2026-0002",
+				"click OnDeleteApplication",
+				"click OnDeleteConfirmOK",
+				"show");
+			Assert.Contains("message: Select only one entry from the grid for this action.", output);
+			Assert.Contains("tbBldgDeleteConfirm =   Delete A/P # B2026-0003?", output);
+			Assert.Contains("message: The application was deleted.", output);
+			Assert.Contains("message: The application has fees: it was marked as deleted and its fees kept.", output);
+			Assert.DoesNotContain("B2026-0003", Grid(output));
+			Assert.False(Store.Records("BuildingApplication").ContainsKey(1002));
+			Assert.True(Store.Records("Fee").ContainsKey(2));
+		}
+
+		[Fact]
+		public void TheSelectedApplicationsJoinTheGroupOnce()
+		{
+			HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"click PerformSearch",
+				"select gdSearch B2026-0001 B2026-0003",
+				"click OnAddToGroup",
+				"select gdSearch 3",
+				"click OnSelect",
+				"click OnAddToGroup",
+				"select gdSearch 3",
+				"click OnSelect");
+			var links = Store.Records("ApplicationGroupLink").Values.ToList();
+			Assert.Equal(2, links.Count);
+			Assert.All(links, link => Assert.Equal(3, link["ApplicationGroup"]));
+			Assert.Equal(new[] { 3001, 3003 }, links.Select(link => (int)link["Application"]).OrderBy(key => key));
+		}
+
+		[Fact]
+		public void LinkingToAProjectMovesTheApplicationOnAndNamesThoseLinkedAlready()
+		{
+			string output = HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"click PerformSearch",
+				"select gdSearch B2026-0001 B2026-0002",
+				"click OnSetProject",
+				"set ebRelatedApplication 9999",
+				"click OnSave",
+				"show",
+				"set ebRelatedApplication 3900",
+				"click OnSave",
+				"show",
+				"open BldgChangeStatusStateApplet 1001",
+				"show BuildingApplication");
+			Assert.Contains("validation ebRelatedApplication: No such application", output);
+			Assert.Contains("message: Application(s) B2026-0002 already linked to Project application.", output);
+			Assert.Contains("ProcessState.Code = PLANREVIEW", output);
+			Assert.Contains("BuildingApplicationStatus.Code = INREVIEW", output);
+		}
+
+		[Fact]
+		public void TheApplicationPopupLeavesOutExpiredApplicationsWhenAsked()
+		{
+			string output = HostScript.Run(
+				"open BldgApplicationsPopupApplet true false",
+				"show",
+				"open BldgApplicationsPopupApplet true",
+				"show");
+			string withoutExpired = output.Substring(0, output.IndexOf("[BldgApplicationsPopup]", 10));
+			Assert.Contains("B2026-0001", withoutExpired);
+			Assert.DoesNotContain("B2025-0107", withoutExpired);
+			Assert.Contains("B2025-0107", Grid(output));
+		}
+
+		[Fact]
+		public void TheTypePopupListsEffectiveTypesAndModelHomeTypesWhenAsked()
+		{
+			string output = HostScript.Run(
+				"open BldgApplTypePopupApplet true \"/Application/Start Application/Start Application\"",
+				"show",
+				"open BldgApplTypePopupApplet true /x true",
+				"show");
+			string all = output.Substring(0, output.IndexOf("[BldgApplTypePopup]", 10));
+			Assert.Contains("3 | COMMERCIAL", all);
+			Assert.DoesNotContain("SIGN", all);
+			Assert.Contains("4 | MODELHOME", Grid(output));
+			Assert.DoesNotContain("RESIDENTIAL", Grid(output));
+		}
+
+		[Fact]
+		public void TheConditionTypePopupListsTheTypesConditionsInEffectOrAll()
+		{
+			string output = HostScript.Run(
+				"open BldgConditionTypePopupApplet true 2",
+				"show",
+				"set cbEffectiveOnly false",
+				"click PerformSearch",
+				"show");
+			string effective = output.Substring(0, output.IndexOf("[BldgConditionTypePopup]", 10));
+			Assert.Contains("SETBACK", effective);
+			Assert.DoesNotContain("FENCE", effective);
+			Assert.DoesNotContain("PARKING", output);
+			Assert.Contains("FENCE", Grid(output));
+		}
+
+		[Fact]
+		public void TheBulkChangeGivesEachSelectedApplicationTheStatusWithALog()
+		{
+			string output = HostScript.Run(
+				"open BldgBulkStateChangeSearchApplet",
+				"click OnChangeAPState",
+				"show",
+				"set ebApplType RESIDENTIAL",
+				"click PerformSearch",
+				"select gdSearch B2026-0001 B2026-0003",
+				"click OnChangeAPState",
+				"set ebApplicationState NOPE",
+				"click OnBulkChangeStateSave",
+				"show",
+				"set ebApplicationState FINALED",
+				"set ebStateReason \"all inspections passed\"",
+				"click OnBulkChangeStateSave",
+				"show");
+			Assert.Contains("message: Select at least one entry from the grid.", output);
+			Assert.Contains("validation ebApplicationState: Invalid Status Code", output);
+			Assert.Contains("[BldgBulkStateChangeSearch] BldgBulkStateChangeSearchApplet", output.Substring(output.LastIndexOf("validation")));
+			var logs = Store.Records("StatusLog").Values.ToList();
+			Assert.Equal(new[] { 1001, 1003 }, logs.Select(log => (int)log["BuildingApplicationKey"]).OrderBy(key => key));
+			Assert.All(logs, log => Assert.Equal("all inspections passed", log["Comments"]));
+			Assert.Equal(5, Store.Records("BuildingApplication")[1003]["BuildingApplicationStatus"]);
+		}
+	}
+}
