@@ -42,9 +42,12 @@ namespace Welririx.CDR
 			return result;
 		}
 
+		// The groups whose name is like the one typed in.
 		protected override Result PerformSearch(DBOperativeCollection wheres, bool substitute)
 		{
-			CompList.GetById<ApplicationGroup>("ApplicationGroup").ApplicationGroupName = Converter.CastToString(GetControlValueContaining("ebGroupName"));
+			string name = Converter.CastToString(GetControlValueContaining("ebGroupName")).Trim();
+			wheres = wheres ?? new DBOperativeCollection();
+			if (name.Length > 0) wheres.Add(new IDOperativeByCommonID("CDR", "ApplicationGroup.ApplicationGroupName", ComparisonOperator.Like, name));
 			return base.PerformSearch(wheres, substitute);
 		}
 	}

@@ -1544,7 +1544,7 @@ namespace Welririx.CDR.Building
 
       IApplicationType oAppType = (IApplicationType)NewComponent("Welririx.CDR.Building.ApplicationType");
       VContext.Session[SessionPopupSource] = VContext.SourceID;
-      string strAppTypeKey = (string)GetControlValue("_ctl0_SearchEdit_ebApplType");
+      string strAppTypeKey = (string)GetControlValue(GetDecoratedName("ebApplType"));
       if (oAppType != null)
       {
         if (!oAppType.IsLoaded)
