@@ -18,11 +18,12 @@ namespace Welririx.Host
 		private readonly TextWriter m_output;
 		private readonly RunContext m_run;
 
-		public CommandHost(TextWriter output)
+		// A run of the seeded user, the clerk unless another is named.
+		public CommandHost(TextWriter output, string userName = "clerk")
 		{
 			m_output = output;
 			Store.Reset();
-			m_run = new RunContext(new User("clerk"));
+			m_run = new RunContext(new User(userName));
 			// the Building module's applets and pages
 			typeof(Welririx.CDR.Building.BldgChangeStatusStateApplet).Assembly.GetTypes();
 		}

@@ -8,8 +8,13 @@ namespace Welririx.CDR.Building.Tests
 	{
 		public static string Run(params string[] lines)
 		{
+			return RunAs("clerk", lines);
+		}
+
+		public static string RunAs(string userName, params string[] lines)
+		{
 			StringWriter output = new StringWriter();
-			new CommandHost(output).Run(new StringReader(string.Join("\n", lines)));
+			new CommandHost(output, userName).Run(new StringReader(string.Join("\n", lines)));
 			return output.ToString();
 		}
 	}

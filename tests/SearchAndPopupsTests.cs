@@ -44,6 +44,30 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
+		public void AUserSeesAndChangesOnlyWhatTheRightsAllow()
+		{
+			string output = HostScript.RunAs("intake",
+				"open SearchBldgApplicationsApplet",
+				"click PerformSearch",
+				"show",
+				"select gdSearch B2026-0001",
+				"click OnChangeStatusState",
+				"open BldgApplicationsPopupApplet true",
+				"show",
+				"open BldgApplTypePopupApplet true \"/Application/Start Application/Start Application\"",
+				"show");
+			string search = output.Substring(0, output.IndexOf("[BldgApplicationsPopup]"));
+			string popup = output.Substring(search.Length, output.IndexOf("[BldgApplTypePopup]") - search.Length);
+			Assert.Contains("B2026-0001", Grid(search));
+			Assert.DoesNotContain("B2026-0003", Grid(search));
+			Assert.Contains("message: User has insufficent access to Change Application Status/Milestone.", output);
+			Assert.Contains("B2025-0107", Grid(popup));
+			Assert.DoesNotContain("B2026-0002", Grid(popup));
+			Assert.Contains("2 | RESIDENTIAL", Grid(output));
+			Assert.DoesNotContain("COMMERCIAL", Grid(output));
+		}
+
+		[Fact]
 		public void AStatusChangedFromTheSearchShowsTheOutcome()
 		{
 			string output = HostScript.Run(

@@ -609,7 +609,7 @@ namespace Welririx.CDR.Building
             if (removeList.Count > 0)
             {
               lSearchTableBldgAppOpCol.Add(new IDOperativeByCommonID(
-                 buildOp, "BuildingApplication.BuildingApplicationStatus", ComparisonOperator.NotIn, removeList));
+                 buildOp, "BuildingApplication.BuildingApplicationStatus.Code", ComparisonOperator.NotIn, removeList));
             }
           }
         }
