@@ -24,6 +24,23 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
+		public void TheGroupNameFindsTheApplicationsOfThatGroup()
+		{
+			string output = HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"click PerformSearch",
+				"select gdSearch B2026-0003",
+				"click OnAddToGroup",
+				"select gdSearch 2",
+				"click OnSelect",
+				"set ebGroupName \"Maple%\"",
+				"click PerformSearch",
+				"show");
+			Assert.Contains("B2026-0003", Grid(output));
+			Assert.DoesNotContain("B2026-0001", Grid(output));
+		}
+
+		[Fact]
 		public void AParcelFindsTheApplicationsOnItAndThoseWithASiteOnIt()
 		{
 			string output = HostScript.Run(
@@ -41,6 +58,34 @@ namespace Welririx.CDR.Building.Tests
 			Assert.DoesNotContain("B2026-0002", Grid(parcels));
 			Assert.Contains("B2026-0001", Grid(output));
 			Assert.DoesNotContain("B2026-0002", Grid(output));
+		}
+
+		[Fact]
+		public void TheLookupsBesideTheCriteriaFillTheirField()
+		{
+			string output = HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"set ebApplType RESIDENTIAL",
+				"set ebWorkType \"\"",
+				"click OnWorkTypePopup",
+				"show",
+				"select gdSearch ADDITION",
+				"click OnSelect",
+				"set ebApplStatus \"\"",
+				"click OnApplicationStatusPopup",
+				"set ebSearch APP%",
+				"click PerformSearch",
+				"select gdSearch APPLIED",
+				"click OnSelect",
+				"set ebGroupName Harbor%",
+				"click OnGroupNamePopup",
+				"select gdSearch 3",
+				"click OnSelect",
+				"show");
+			Assert.DoesNotContain("ALTER", output.Substring(0, output.IndexOf("[SearchBldgApplications]")));
+			Assert.Contains("ebWorkType = ADDITION", output);
+			Assert.Contains("ebApplStatus = APPLIED", output);
+			Assert.Contains("ebGroupName = Harbor Plaza", output);
 		}
 
 		[Fact]

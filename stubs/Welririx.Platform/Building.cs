@@ -209,13 +209,24 @@ namespace Welririx.CDR.Building
 		public IApplicationProcessState ProcessState { get; set; }
 		[DBColumn("APBLDGKEY")] public int BuildingApplicationKey { get; set; }
 		public IApplication Application { get; set; }
-		public string WorkType { get; set; }
-		public string OccupancyType { get; set; }
+		public IFilterCode WorkType { get; set; }
+		public IFilterCode OccupancyType { get; set; }
 		public DateTime? ExpireDateTime { get; set; }
 		public IParcel Parcel { get; set; }
 		public IPropertyInformation Property { get; set; }
 		public IAssociatedPropertyCollection AssociatedProperties { get { return Children<AssociatedPropertyCollection>(); } }
 		public IApplicantCollection Applicants { get { return Children<ApplicantCollection>(); } }
+
+		// The groups the application is in, through its CDR application record.
+		public IEnumerable ApplicationGroupLinks
+		{
+			get
+			{
+				ApplicationGroupLinkCollection links = new ApplicationGroupLinkCollection { Application = Application.ApplicationKey };
+				links.Load();
+				return links;
+			}
+		}
 		protected override string[] IdProperties { get { return new[] { "ApplicationNumber" }; } }
 
 		// Removes the application with its sites and applicants; its fees stay on its CDR application record.

@@ -220,7 +220,8 @@ namespace Welririx.Core.Business
 				BusinessComponent child = (BusinessComponent)value;
 				return child.KeyValue != 0 || Properties(child.GetType()).Any(p => IsSet(p.GetValue(child)));
 			}
-			return value != null && !(value is string && ((string)value).Length == 0) && !(value is int && (int)value == 0) && !(value is bool && !(bool)value);
+			return value != null && !(value is string && ((string)value).Length == 0) && !(value is int && (int)value == 0) && !(value is bool && !(bool)value)
+				&& !(value is Enum && System.Convert.ToInt64(value) == 0);
 		}
 
 		internal static object ConvertTo(object value, Type type)

@@ -9,7 +9,8 @@ namespace Welririx.CDR
 {
 	public enum CDRProductFamily { Building = 1, Planning, Project }
 
-	public enum CDRFilterCodeGroupType { WorkType = 1, Occupancy, PermitWorkType, PermitOccupancyType }
+	// The filter lists: work types (under an application type) and occupancy types (under a work type).
+	public enum CDRFilterCodeGroupType { WorkType = 1, Occupancy, PermitWorkType = WorkType, PermitOccupancyType = Occupancy }
 
 	public enum CDRConstraintControlEnum { Application = 1 }
 
@@ -84,6 +85,26 @@ namespace Welririx.CDR
 			ApplicationGroupLinkKey = 0;
 			return Save();
 		}
+	}
+
+	public class ApplicationGroupLinkCollection : ComponentCollection<IApplicationGroupLink>
+	{
+		public int Application { get; set; }
+	}
+
+	public interface IFilterCode : IBusinessComponent
+	{
+		string Code { get; }
+	}
+
+	// A code of a filter list (work types, occupancy types), under the code of its parent list where it has one.
+	public class FilterCode : BusinessComponent, IFilterCode
+	{
+		public string Code { get; set; }
+		public string Description { get; set; }
+		public CDRFilterCodeGroupType GroupType { get; set; }
+		public string ParentCode { get; set; }
+		public int FilterCodeKey { get; set; }
 	}
 
 	public interface IFee : IBusinessComponent

@@ -145,7 +145,7 @@ namespace Welririx.Search
 		}
 
 		// The select action: the popup closes and hands its grid's state, with the selected rows, to its caller.
-		public Result OnSelect()
+		public virtual Result OnSelect()
 		{
 			return CloseView(Controls.OfType<Grid>().First().State);
 		}
