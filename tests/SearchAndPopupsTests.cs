@@ -18,9 +18,28 @@ namespace Welririx.CDR.Building.Tests
 				"open SearchBldgApplicationsApplet",
 				"set ebAPNo B2026-0001",
 				"click PerformSearch",
+				"show",
+				"set ebAPNo \"\"",
+				"set srExpireDate ..2025-12-31",
+				"click PerformSearch",
 				"show");
-			Assert.Contains("B2026-0001 | 2 | RESIDENTIAL", Grid(output));
-			Assert.DoesNotContain("B2026-0003", Grid(output));
+			string byNumber = output.Substring(0, output.IndexOf("[SearchBldgApplications]", 10));
+			Assert.Contains("B2026-0001 | 2 | RESIDENTIAL", Grid(byNumber));
+			Assert.DoesNotContain("B2026-0003", Grid(byNumber));
+			Assert.Contains("B2025-0107", Grid(output));
+			Assert.DoesNotContain("B2026-0001", Grid(output));
+		}
+
+		[Fact]
+		public void ASaveOfSeveralApplicationsReportedBackRefreshesTheSearch()
+		{
+			string output = HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"set ebAPNo B2026-0002",
+				"click OnCallApplicationStatus true Save",
+				"show");
+			Assert.Contains("message: The applications were updated successfully.", output);
+			Assert.Contains("B2026-0002", Grid(output));
 		}
 
 		[Fact]

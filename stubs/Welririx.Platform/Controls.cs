@@ -52,7 +52,7 @@ namespace Welririx.UI.Web.Controls
 		public DropDownBox() { Value = ""; }
 	}
 
-	// A from/to range of a search criterion.
+	// A from/to range of a search criterion, typed as from..to.
 	public class SearchRange : WelririxControl
 	{
 		public SearchRange() { Value = ""; }

@@ -96,7 +96,15 @@ namespace Welririx.Search
 			{
 				DBOperativeCollection all = new DBOperativeCollection();
 				foreach (IWelririxControl control in Controls.Where(c => c.Bind != null && !(c is GridColumn) && Converter.CastToString(c.Value).Trim().Length > 0))
-					all.Add(new IDOperativeByCommonID("", control.Bind, ComparisonOperator.Like, Converter.CastToString(control.Value).Trim()));
+					if (control is SearchRange)
+					{
+						// from..to, either end may be left open
+						string[] range = Converter.CastToString(control.Value).Split(new[] { ".." }, StringSplitOptions.None);
+						if (range[0].Trim().Length > 0) all.Add(new IDOperativeByCommonID("", control.Bind, ComparisonOperator.GreaterThanOrEqual, range[0].Trim()));
+						if (range.Length > 1 && range[1].Trim().Length > 0) all.Add(new IDOperativeByCommonID("", control.Bind, ComparisonOperator.LessThanOrEqual, range[1].Trim()));
+					}
+					else
+						all.Add(new IDOperativeByCommonID("", control.Bind, ComparisonOperator.Like, Converter.CastToString(control.Value).Trim()));
 				all.AddRange(wheres);
 				return all;
 			}).ToList();

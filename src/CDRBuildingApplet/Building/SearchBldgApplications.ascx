@@ -9,5 +9,6 @@
 <wx:EditBox id="ebLastName" runat="server" Bind="BuildingApplication.Applicants.LastName" />
 <wx:EditBox id="ebFirstName" runat="server" Bind="BuildingApplication.Applicants.FirstName" />
 <wx:EditBox id="ebGroupName" runat="server" Bind="BuildingApplication.ApplicationGroupLinks.ApplicationGroup.ApplicationGroupName" />
+<wx:SearchRange id="srExpireDate" runat="server" Bind="BuildingApplication.ExpireDateTime" />
 <wx:DropDownBox id="ddbLocationType" runat="server" Value="Y" />
 <wx:Grid id="gdSearch" runat="server" Moniker="Welririx.CDR.Building.BuildingApplication" />
