@@ -350,14 +350,11 @@ namespace Welririx.UI.Web
 		public VisualContext(object request, VisualPage page, object response, string appletId, string moniker, object data) { }
 	}
 
-	// The page in the browser, as the handlers command it: the commands given since the page was sent.
+	// The page in the browser, as the handlers command it (focus, tabs); the host has no browser that shows these.
 	public class VisualPage
 	{
-		private readonly ArrayList m_commands = new ArrayList();
-
 		public Result AddCommand(PageCommand command)
 		{
-			m_commands.Add(command);
 			return Result.Success;
 		}
 	}

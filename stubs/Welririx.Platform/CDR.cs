@@ -116,7 +116,6 @@ namespace Welririx.CDR
 	{
 		public int FeeKey { get; set; }
 		public int Application { get; set; }
-		public decimal Amount { get; set; }
 	}
 
 	public interface IFeeCollection : IEnumerable

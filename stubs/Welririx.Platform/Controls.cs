@@ -87,14 +87,12 @@ namespace Welririx.UI.Web.Controls
 
 	public class CmdSetFocus : PageCommand
 	{
-		public CmdSetFocus(string controlId) { ControlId = controlId; }
-		public string ControlId { get; private set; }
+		public CmdSetFocus(string controlId) { }
 	}
 
 	public class CmdSetCurrentTab : PageCommand
 	{
-		public CmdSetCurrentTab(string tabPaneId, string tab) { Tab = tab; }
-		public string Tab { get; private set; }
+		public CmdSetCurrentTab(string tabPaneId, string tab) { }
 	}
 
 	// A grid holds its GridState; the component its search lists is the grid's Moniker, set by the page's markup.
