@@ -142,21 +142,38 @@ namespace Welririx.Host
 			m_run.Messages.Clear();
 		}
 
+		// Each shown control with its value; a grid with its rows (* selected), a sub-grid's rows under their master row,
+		// and the colour of a row or cell where one is set.
 		private void ShowPage(VisualApplet screen)
 		{
 			m_output.WriteLine("[" + screen.View.Title + "] " + screen.GetType().Name);
 			foreach (IWelririxControl control in screen.View.Controls)
 			{
+				if (control is System.Web.UI.Control && !((System.Web.UI.Control)control).Visible) continue;
 				GridState state = control.Value as GridState;
 				if (state == null)
 				{
 					if (control.Value != null) m_output.WriteLine("  " + control.ID + " = " + Text(control.Value));
 					continue;
 				}
-				m_output.WriteLine("  " + control.ID + ": " + string.Join(" | ", state.Columns.Cast<GridColumn>().Select(c => c.Bind)));
+				m_output.WriteLine("  " + control.ID + ": " + string.Join(" | ", state.Columns.Cast<GridColumn>().Where(c => !(c is GridSubColumnBind)).Select(c => c.Bind)));
 				foreach (GridState.GridRow row in state.Rows)
-					m_output.WriteLine("   " + (state.SelectedRows.Cast<GridState.GridRow>().Contains(row) ? "*" : " ") + string.Join(" | ", row.Cells.Cast<GridState.GridCell>().Select(c => Text(c.Value))));
+				{
+					m_output.WriteLine("   " + (state.SelectedRows.Cast<GridState.GridRow>().Contains(row) ? "*" : " ") + Row(row));
+					foreach (GridState.GridRow child in row.Children)
+						m_output.WriteLine("      > " + Row(child));
+				}
 			}
+		}
+
+		private static string Row(GridState.GridRow row)
+		{
+			return string.Join(" | ", row.Cells.Cast<GridState.GridCell>().Select(c => Text(c.Value) + Colour(c.Foreground))) + Colour(row.Foreground);
+		}
+
+		private static string Colour(System.Drawing.Color colour)
+		{
+			return colour.IsEmpty || colour == System.Drawing.Color.Black ? "" : " {" + colour.Name + "}";
 		}
 
 		private static string Text(object value)

@@ -174,7 +174,7 @@ namespace Welririx.CDR.Building.Tests
 				"select gdSearch B2026-0001 B2026-0003",
 				"click OnDeleteApplication",
 				"show",
-				"select gdSearch B2026-0003",
+				"select gdSearch B2025-0107",
 				"click OnDeleteApplication",
 				"show",
 				"click OnDeleteConfirmOK",
@@ -183,10 +183,10 @@ namespace Welririx.CDR.Building.Tests
 				"click OnDeleteConfirmOK",
 				"show");
 			Assert.Contains("message: Select only one entry from the grid for this action.", output);
-			Assert.Contains("tbBldgDeleteConfirm =   Delete A/P # B2026-0003?", output);
+			Assert.Contains("tbBldgDeleteConfirm =   Delete A/P # B2025-0107?", output);
 			Assert.Contains("message: The application was deleted.", output);
 			Assert.Contains("message: The application has fees: it was marked as deleted and its fees kept.", output);
-			Assert.DoesNotContain("B2026-0003", Grid(output));
+			Assert.DoesNotContain("B2025-0107", Grid(output));
 			Assert.False(Store.Records("BuildingApplication").ContainsKey(1002));
 			Assert.True(Store.Records("Fee").ContainsKey(2));
 		}

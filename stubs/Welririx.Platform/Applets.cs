@@ -54,6 +54,9 @@ namespace Welririx.UI.Web
 		protected internal virtual void CleanUpStateSettings() { m_state.Clear(); }
 		protected internal virtual Result InitialLoad() { return Result.Success; }
 
+		// The initial load of a user control swapped into the container of that id.
+		protected virtual Result InitialLoad(string containerId) { return Result.Success; }
+
 		public virtual Result GetMainBusObjPageCollection(out BusObjPageCollection BusObjColl)
 		{
 			BusObjColl = new BusObjPageCollection();
@@ -85,6 +88,7 @@ namespace Welririx.UI.Web
 			{
 				VContext.Run.Screens.Add(this);
 				result += InitialLoad();
+				FillBoundControls();
 				SaveStateSettings(false);
 			}
 			return result;
@@ -99,7 +103,11 @@ namespace Welririx.UI.Web
 			if (method == null) throw new ArgumentException("No handler " + handler + " in " + GetType().Name + " takes " + args.Length + " such arguments");
 			m_pageOpened = false;
 			result += Invoke(method, args);
-			if (View != null && m_pageOpened) result += InitialLoad();
+			if (View != null && m_pageOpened)
+			{
+				result += InitialLoad();
+				FillBoundControls();
+			}
 			if (View != null) SaveStateSettings(false);
 			return result;
 		}
@@ -161,6 +169,27 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
+		// Loads a user control into the container of that id, in place of the one it held, and runs its initial load.
+		protected Result SwapView(string containerId, string url)
+		{
+			View control = View.Load(GetType().Assembly, url, containerId);
+			View.Controls.RemoveAll(c => c.ID.StartsWith(containerId + "_"));
+			View.Controls.AddRange(control.Controls);
+			Result result = InitialLoad(containerId);
+			FillBoundControls();
+			return result;
+		}
+
+		// A page shows the fields of the applet's components that its markup binds its controls to.
+		internal virtual void FillBoundControls()
+		{
+			foreach (IWelririxControl control in Controls.Where(c => c.Bind != null && c.Bind.Contains(".")))
+			{
+				BusinessComponent component = CompList.GetByID(control.Bind.Substring(0, control.Bind.IndexOf('.'))) as BusinessComponent;
+				if (component != null) control.Value = BusinessComponent.GetPath(component, control.Bind.Substring(control.Bind.IndexOf('.') + 1));
+			}
+		}
+
 		// Shows another page in the applet's window.
 		protected Result SetViewPage(string url)
 		{
@@ -174,11 +203,13 @@ namespace Welririx.UI.Web
 			return OpenWindow(url, width, height);
 		}
 
-		// Closes the modal page, then runs the applet's own public method of that name.
+		// Closes the modal page (an applet whose only page it was has no window left), then runs the applet's own public
+		// method of that name.
 		protected Result CloseModalView(string method)
 		{
 			View = m_underModal;
 			m_underModal = null;
+			if (View == null) VContext.Run.Screens.Remove(this);
 			m_pageOpened = false;
 			return Invoke(FindMethod(method, new object[0]), new object[0]);
 		}

@@ -2,6 +2,8 @@
 // that its moniker names, over the in-memory store.
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
@@ -25,8 +27,90 @@ namespace Welririx.CDR.Building
 	{
 		int ProcessStateKey { get; set; }
 		string Code { get; set; }
+		string Comments { get; }
 		IApplicationType ApplicationType { get; set; }
 		IStatusCode BuildingApplicationStatus { get; }
+		IEnumerable ProcessStateStatusChecks { get; }
+	}
+
+	// What a milestone checks before an application may go on from it.
+	public enum BuildingCheckType { FeeA = 1, ConditionA, ConditionC, Inspection, Review, ProfLicense, OpenCases, Miscellaneous }
+
+	public interface IProcessStateStatusCheck : IBusinessComponent
+	{
+		bool IsEffective { get; }
+		BuildingCheckType CheckType { get; }
+		IEnumerable ProcessStateCaseStatusChecks { get; }
+	}
+
+	public class ProcessStateStatusCheck : BusinessComponent, IProcessStateStatusCheck
+	{
+		public int ProcessStateStatusCheckKey { get; set; }
+		public int ProcessState { get; set; }
+		public BuildingCheckType CheckType { get; set; }
+		public DateTime? EffectiveDate { get; set; }
+		public DateTime? ExpireDate { get; set; }
+
+		public bool IsEffective
+		{
+			get { return (EffectiveDate == null || EffectiveDate <= ServerApplication.GetDateToday()) && (ExpireDate == null || ExpireDate >= ServerApplication.GetDateToday()); }
+		}
+
+		// The code enforcement case statuses that the check looks for.
+		public IEnumerable ProcessStateCaseStatusChecks { get { return Children<ProcessStateCaseStatusCheckCollection>(); } }
+	}
+
+	public interface IProcessStateStatusCheckCollection : IEnumerable
+	{
+		int ProcessState { get; set; }
+		Result Load();
+	}
+
+	public class ProcessStateStatusCheckCollection : ComponentCollection<IProcessStateStatusCheck>, IProcessStateStatusCheckCollection
+	{
+		public int ProcessState { get; set; }
+	}
+
+	public interface IProcessStateCaseStatusCheck : IBusinessComponent
+	{
+		string CaseInfoStatus { get; }
+	}
+
+	public class ProcessStateCaseStatusCheck : BusinessComponent, IProcessStateCaseStatusCheck
+	{
+		public int ProcessStateCaseStatusCheckKey { get; set; }
+		public int ProcessStateStatusCheckKey { get; set; }
+		public string CaseInfoStatus { get; set; }
+	}
+
+	public class ProcessStateCaseStatusCheckCollection : ComponentCollection<IProcessStateCaseStatusCheck>
+	{
+		public int ProcessStateStatusCheckKey { get; set; }
+	}
+
+	// An inspection, a plan review or a condition of an application, with its status.
+	public class Inspection : BusinessComponent
+	{
+		public int InspectionKey { get; set; }
+		public int BuildingApplicationKey { get; set; }
+		public string Description { get; set; }
+		public string Status { get; set; }
+	}
+
+	public class Review : BusinessComponent
+	{
+		public int ReviewKey { get; set; }
+		public int BuildingApplicationKey { get; set; }
+		public string Description { get; set; }
+		public string Status { get; set; }
+	}
+
+	public class Condition : BusinessComponent
+	{
+		public int ConditionKey { get; set; }
+		public int BuildingApplicationKey { get; set; }
+		public string Description { get; set; }
+		public string Status { get; set; }
 	}
 
 	public interface IStatusCodeLink : IBusinessComponent
@@ -123,8 +207,11 @@ namespace Welririx.CDR.Building
 		IStatusCode BuildingApplicationStatus { get; }
 		IApplicationProcessState ProcessState { get; }
 		IApplication Application { get; }
+		bool ProcessCollectionsRecursively { set; }
 		Result DeleteApplication();
 		Result ProcessNextState();
+		bool IsCurrentMilestoneValid();
+		Result CheckApplicationStatus(bool showAll, ref DataTable status, ArrayList caseStatusCodes);
 		Result UpdateProcessState(IStatusLog statusLog);
 		Result UpdateStatusMilestoneForMultipleApplications(ArrayList keys, IStatusLog statusLog, bool bDifferentTypes);
 	}
@@ -170,7 +257,18 @@ namespace Welririx.CDR.Building
 		public IApplicationType ApplicationType { get; set; }
 		public IStatusCode BuildingApplicationStatus { get; set; }
 		public int ProcessStateKey { get; set; }
+		public string Comments { get; set; }
 		protected override string[] IdProperties { get { return new[] { "Code", "ApplicationType" }; } }
+
+		public IEnumerable ProcessStateStatusChecks
+		{
+			get
+			{
+				ProcessStateStatusCheckCollection checks = new ProcessStateStatusCheckCollection { ProcessState = ProcessStateKey };
+				checks.Load();
+				return checks;
+			}
+		}
 	}
 
 	// A status code that applications of a type may take.
@@ -238,20 +336,93 @@ namespace Welririx.CDR.Building
 			return Delete();
 		}
 
-		// Moves the application on to the next milestone of its type, with the status that goes with it.
+		// Moves the application on to the next milestone of its type, with the status that goes with it, once every status
+		// check of its milestone is met.
 		public Result ProcessNextState()
 		{
-			ApplicationProcessState next = Store.Records("ApplicationProcessState").Where(r => r.Key > ProcessState.ProcessStateKey
-				&& Converter.CastToInt(r.Value["ApplicationType"]) == ApplicationType.ApplicationTypeKey).Select(r =>
-				{
-					ApplicationProcessState state = new ApplicationProcessState();
-					state.Fill(r.Value);
-					return state;
-				}).FirstOrDefault();
+			DataTable status = null;
+			CheckApplicationStatus(false, ref status, new ArrayList());
+			if (status.Rows.Cast<DataRow>().Any(row => (string)row[0] != "Successful")) return Result.Success;
+			ApplicationProcessState next = Milestones().FirstOrDefault(state => state.ProcessStateKey > ProcessState.ProcessStateKey);
 			if (next == null) return Result.NoDataFound;
 			ProcessState = next;
 			BuildingApplicationStatus = next.BuildingApplicationStatus;
 			return UpdateProcessState(new StatusLog { Comments = "Next milestone" });
+		}
+
+		// The milestones of the application's type, in their order.
+		private IEnumerable<ApplicationProcessState> Milestones()
+		{
+			return Store.Records("ApplicationProcessState").Where(r => Converter.CastToInt(r.Value["ApplicationType"]) == ApplicationType.ApplicationTypeKey).Select(r =>
+			{
+				ApplicationProcessState state = new ApplicationProcessState();
+				state.Fill(r.Value);
+				return state;
+			});
+		}
+
+		public bool IsCurrentMilestoneValid()
+		{
+			return Milestones().Any(state => state.ProcessStateKey == ProcessState.ProcessStateKey);
+		}
+
+		// Each collection of the component loads when it is read: nothing more to load.
+		public bool ProcessCollectionsRecursively { set { } }
+
+		// A row for a current milestone that is not one of the application's type; the status checks of the current
+		// milestone (of every milestone of the type with showAll), a row each, "Successful"
+		// where every item it checks passes, followed by a row for each item: status, title, item description, item status,
+		// type, key ("0" on the milestone's row), DP description, milestone key, assigned to, due date, SOP, item type,
+		// series number, partial.
+		public Result CheckApplicationStatus(bool showAll, ref DataTable status, ArrayList caseStatusCodes)
+		{
+			status = new DataTable();
+			foreach (string column in new[] { "Status", "Title", "ItemDescription", "ItemStatus", "Type", "Key", "DPDesc", "ProcessStateKey", "AssignedTo", "DueDate", "Sop", "ItemType", "SeriesNum", "IsPartial" })
+				status.Columns.Add(column, typeof(string));
+			if (!IsCurrentMilestoneValid())
+				status.Rows.Add("Failed", "Milestone", "Milestone " + ProcessState.Code + " is not one of type " + ApplicationType.ApplicationType, "Pending", "Formula", "0", "", ProcessState.ProcessStateKey, "", "", "", "", "", "");
+			foreach (ApplicationProcessState milestone in Milestones().Where(state => showAll || state.ProcessStateKey == ProcessState.ProcessStateKey))
+				foreach (ProcessStateStatusCheck check in milestone.ProcessStateStatusChecks)
+				{
+					if (!check.IsEffective) continue;
+					string type;
+					var items = CheckedItems(check.CheckType, out type);
+					bool met = items.All(item => item.Item4);
+					status.Rows.Add(met ? "Successful" : "Failed", milestone.Description, type, met ? "Successful" : "Failed", type, "0", "", milestone.ProcessStateKey, "", "", "", "", "", "");
+					foreach (var item in items)
+						status.Rows.Add(item.Item4 ? "Successful" : "Failed", milestone.Description, item.Item2, item.Item3, type, item.Item1, "", milestone.ProcessStateKey, "", "", "", type, "", "");
+				}
+			return Result.Success;
+		}
+
+		// The items of the application that a check looks at: key, description, status, and whether it passes.
+		private List<Tuple<int, string, string, bool>> CheckedItems(BuildingCheckType checkType, out string type)
+		{
+			string entity = null;
+			string[] passing = new string[0];
+			switch (checkType)
+			{
+				case BuildingCheckType.FeeA: type = "Fee"; entity = "Fee"; passing = new[] { "Y" }; break;
+				case BuildingCheckType.ConditionA:
+				case BuildingCheckType.ConditionC: type = "Condition"; entity = "Condition"; passing = new[] { "Satisfied" }; break;
+				case BuildingCheckType.Inspection: type = "Inspection"; entity = "Inspection"; passing = new[] { "Passed" }; break;
+				case BuildingCheckType.Review: type = "Review"; entity = "Review"; passing = new[] { "Passed", "Approved" }; break;
+				case BuildingCheckType.ProfLicense: type = "Required License"; break;
+				case BuildingCheckType.OpenCases: type = "Open Case"; break;
+				default: type = "Formula"; break;
+			}
+			var items = new List<Tuple<int, string, string, bool>>();
+			if (entity == null) return items;
+			string owner = entity == "Fee" ? "Application" : "BuildingApplicationKey";
+			int ownerKey = entity == "Fee" ? Application.ApplicationKey : BuildingApplicationKey;
+			Func<Dictionary<string, object>, string, string> field = (record, name) => record.ContainsKey(name) ? Converter.CastToString(record[name]) : "";
+			foreach (var record in Store.Records(entity).Where(r => field(r.Value, owner) == ownerKey.ToString()))
+			{
+				string state = field(record.Value, entity == "Fee" ? "Paid" : "Status");
+				string text = entity == "Fee" ? (state == "Y" ? "Paid" : "Unpaid") : state;
+				items.Add(Tuple.Create(record.Key, field(record.Value, "Description"), text, passing.Contains(state)));
+			}
+			return items;
 		}
 
 		// Gives the application the status and the milestone (of its type) that their codes name, and logs the change.

@@ -238,7 +238,7 @@ namespace Welririx.Core.Business
 		internal static IEnumerable<PropertyInfo> Properties(Type type)
 		{
 			return type.GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-				.Where(p => p.DeclaringType != typeof(BusinessComponent) && p.CanWrite && p.GetIndexParameters().Length == 0
+				.Where(p => p.DeclaringType != typeof(BusinessComponent) && p.CanWrite && p.CanRead && p.GetIndexParameters().Length == 0
 					&& (p.GetMethod.IsPublic || p.Name.Contains(".")))
 				.OrderBy(p => p.MetadataToken);
 		}

@@ -111,11 +111,13 @@ namespace Welririx.CDR
 	{
 	}
 
-	// A fee charged to an application.
+	// A fee charged to an application, paid ("Y") or not.
 	public class Fee : BusinessComponent, IFee
 	{
 		public int FeeKey { get; set; }
 		public int Application { get; set; }
+		public string Description { get; set; }
+		public string Paid { get; set; }
 	}
 
 	public interface IFeeCollection : IEnumerable

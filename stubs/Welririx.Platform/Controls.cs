@@ -2,8 +2,11 @@
 // or the user set, what the page's markup binds them to, and the grid's state.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Linq;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 using Welririx.Core;
 
@@ -60,7 +63,22 @@ namespace Welririx.UI.Web.Controls
 
 	public class NavigationBar : WelririxControl { }
 
-	public class GroupBox : WelririxControl { }
+	// A control removed from a group box is no longer shown.
+	public class GroupBox : WelririxControl
+	{
+		protected override ControlCollection CreateControlCollection() { return new GroupControls(this); }
+
+		private class GroupControls : ControlCollection
+		{
+			public GroupControls(System.Web.UI.Control owner) : base(owner) { }
+
+			public override void Remove(System.Web.UI.Control value)
+			{
+				value.Visible = false;
+				base.Remove(value);
+			}
+		}
+	}
 
 	public class DropDownItem : WelririxControl { }
 
@@ -80,7 +98,38 @@ namespace Welririx.UI.Web.Controls
 
 	public class Label : WelririxControl { }
 
-	public class GridColumn : WelririxControl { }
+	public enum DataType { Number }
+
+	public class GridColumn : WelririxControl
+	{
+		public GridColumn() { }
+
+		public GridColumn(string id, string caption, string bind)
+		{
+			ID = id;
+			Bind = bind;
+		}
+
+		public bool HideAlways { get; set; }
+		public bool UseHTMLEditor { get; set; }
+		public DataType DataType { get; set; }
+		// The applet that a click on the column's cell opens, on the key of the ZoomColumn, and the method called back.
+		public string Zoom { get; set; }
+		public string ZoomColumn { get; set; }
+		public string ZoomDelegate { get; set; }
+	}
+
+	// The column of a master grid that holds the rows of its sub-grid: those whose PrimaryColumn holds the master row's.
+	public class GridSubColumnBind : GridColumn
+	{
+		public GridSubColumnBind() { Columns = new ArrayList(); }
+
+		public string PrimaryColumn { get; set; }
+		public ArrayList Columns { get; private set; }
+
+		// The hidden columns that carry each row's style.
+		public void AddStyleColumn() { }
+	}
 
 	// Commands that a handler gives the page in the browser: set the focus on a control, show a tab.
 	public abstract class PageCommand { }
@@ -95,7 +144,8 @@ namespace Welririx.UI.Web.Controls
 		public CmdSetCurrentTab(string tabPaneId, string tab) { }
 	}
 
-	// A grid holds its GridState; the component its search lists is the grid's Moniker, set by the page's markup.
+	// A grid holds its GridState; the component its search lists is the grid's Moniker, and the column that keys its
+	// rows its KeyColumn (else its first), both set by the page's markup.
 	public class Grid : WelririxControl
 	{
 		public Grid() { Value = new GridState(); }
@@ -103,6 +153,22 @@ namespace Welririx.UI.Web.Controls
 		public GridState State { get { return (GridState)Value; } }
 
 		public string Moniker { get; set; }
+		public string KeyColumn { get { return State.KeyColumn; } set { State.KeyColumn = value; } }
+		public ArrayList Columns { get { return State.Columns; } }
+		public DataTable SubDataSource { set { State.SubDataSource = value; } }
+
+		public void AddData(DataTable table) { State.AddData(table); }
+
+		public void SetRowForeground(DataRow row, Color color) { State.SetRowForeground(row, color); }
+
+		public Result SetRowForeground(string key, Color color) { return State.Style(key, null, row => row.Foreground = color); }
+
+		// The host shows no backgrounds and fonts: these only find the row.
+		public Result SetRowBackground(string key, Color color) { return State.Style(key, null, row => { }); }
+
+		public Result SetRowStyle(string key, bool bold, bool italic, bool underline) { return State.Style(key, null, row => { }); }
+
+		public Result SetCellForeground(string key, string columnId, Color color) { return State.SetCellForeground(key, columnId, color); }
 	}
 
 	public class GridState
@@ -118,8 +184,9 @@ namespace Welririx.UI.Web.Controls
 		public GridRowCollection Rows { get; private set; }
 		public GridRowCollection SelectedRows { get; private set; }
 		public object SelectedKey { get; private set; }
+		internal string KeyColumn { get; set; }
 
-		// The rows of a table, keyed by its first column; a column's caption is the component path it shows.
+		// The rows of a table, keyed by the key column; a column's caption is the component path it shows.
 		internal void Load(DataTable table)
 		{
 			Columns.Clear();
@@ -128,12 +195,57 @@ namespace Welririx.UI.Web.Controls
 			foreach (DataColumn column in table.Columns)
 				Columns.Add(new GridColumn { ID = column.ColumnName, Bind = column.Caption });
 			foreach (DataRow row in table.Rows)
+				Rows.Add(NewRow(row, Columns));
+		}
+
+		private GridRow NewRow(DataRow row, IList columns)
+		{
+			int key = KeyColumn != null && row.Table.Columns.Contains(KeyColumn) ? row.Table.Columns.IndexOf(KeyColumn) : 0;
+			GridRow gridRow = new GridRow(row[key]) { Source = row };
+			for (int i = 0; i < row.Table.Columns.Count; i++)
+				gridRow.Cells.Add(new GridCell(i < columns.Count ? (GridColumn)columns[i] : new GridColumn(row.Table.Columns[i].ColumnName, "", row.Table.Columns[i].ColumnName), row[i] is DBNull ? null : row[i]));
+			return gridRow;
+		}
+
+		// The grid's data is the table's rows.
+		public void AddData(DataTable table) { Load(table); }
+
+		// The rows of the sub-grid: each under the master row whose primary column holds the same value.
+		public DataTable SubDataSource
+		{
+			set
 			{
-				GridRow gridRow = new GridRow(row[0]);
-				for (int i = 0; i < table.Columns.Count; i++)
-					gridRow.Cells.Add(new GridCell((GridColumn)Columns[i], row[i] is DBNull ? null : row[i]));
-				Rows.Add(gridRow);
+				GridSubColumnBind sub = Columns.OfType<GridSubColumnBind>().First();
+				foreach (GridRow master in Rows)
+				{
+					master.Children.Clear();
+					foreach (DataRow row in value.Rows)
+						if (Equals(Convert.ToString(row[sub.PrimaryColumn]), Convert.ToString(master.Source[sub.PrimaryColumn])))
+							master.Children.Add(NewRow(row, new ArrayList()));
+				}
 			}
+		}
+
+		// The page shows the grid's state as it is at each show.
+		public void Refresh(bool reload) { }
+
+		public void SetRowForeground(DataRow row, Color color)
+		{
+			foreach (GridRow gridRow in Rows.Cast<GridRow>().SelectMany(r => new[] { r }.Concat(r.Children.Cast<GridRow>())).Where(r => r.Source == row))
+				gridRow.Foreground = color;
+		}
+
+		public Result SetCellForeground(string key, string columnId, Color color)
+		{
+			return Style(key, columnId, row => row.Cells.Cast<GridCell>().First(c => c.Column.ID == columnId).Foreground = color);
+		}
+
+		// Styles the (master) rows of that key.
+		internal Result Style(string key, string columnId, Action<GridRow> style)
+		{
+			GridRow[] rows = Rows.Cast<GridRow>().Where(r => Convert.ToString(r.Key) == key && (columnId == null || r.Cells.Cast<GridCell>().Any(c => c.Column.ID == columnId))).ToArray();
+			foreach (GridRow row in rows) style(row);
+			return rows.Length == 0 ? Result.NoDataFound : Result.Success;
 		}
 
 		// The user selects the rows with these keys; the first is the selected key.
@@ -163,10 +275,14 @@ namespace Welririx.UI.Web.Controls
 			{
 				Key = key;
 				Cells = new GridCellCollection();
+				Children = new GridRowCollection();
 			}
 
 			public object Key { get; private set; }
 			public GridCellCollection Cells { get; private set; }
+			public GridRowCollection Children { get; private set; }
+			public Color Foreground { get; internal set; }
+			internal DataRow Source { get; set; }
 		}
 
 		public class GridCellCollection : CollectionBase
@@ -187,6 +303,7 @@ namespace Welririx.UI.Web.Controls
 
 			public GridColumn Column { get; private set; }
 			public object Value { get; private set; }
+			public Color Foreground { get; internal set; }
 		}
 	}
 }

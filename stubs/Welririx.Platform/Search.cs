@@ -53,6 +53,9 @@ namespace Welririx.Search
 			return result;
 		}
 
+		// The bound fields of a search page are its criteria: they keep what is typed.
+		internal override void FillBoundControls() { }
+
 		internal override Hashtable ControlValues()
 		{
 			Hashtable values = base.ControlValues();

@@ -36,13 +36,13 @@ namespace Welririx.UI.Web
 
 		// Loads the page of the URL: its class by name, its declared controls created with their field names as ids (a user
 		// control's decorated as <container>_<id>), the controls of its markup with their attributes, OnInit, then Load.
-		public static View Load(Assembly assembly, string url)
+		public static View Load(Assembly assembly, string url, string container = null)
 		{
 			string name = Path.GetFileNameWithoutExtension(url);
 			Type type = assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(System.Web.UI.Control).IsAssignableFrom(t));
 			if (type == null) throw new ArgumentException("No page " + url);
 			object page = Activator.CreateInstance(type.IsAbstract ? Concrete(type) : type);
-			string prefix = url.EndsWith(".ascx") ? name + "_" : "";
+			string prefix = container != null ? container + "_" : url.EndsWith(".ascx") ? name + "_" : "";
 			var controls = new List<IWelririxControl>();
 			for (Type declaring = type; declaring.Assembly == type.Assembly; declaring = declaring.BaseType)
 				foreach (FieldInfo field in declaring.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))

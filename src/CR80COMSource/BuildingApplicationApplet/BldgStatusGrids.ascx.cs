@@ -8,7 +8,6 @@ using System.Data.SqlClient;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.CDR;
-using Welririx.AddressRules;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 

@@ -11,15 +11,10 @@ using Welririx.Core.Security;
 using Welririx.Core.Business;
 
 //Used by security constant
-using Welririx.Security;
 
 using Welririx.UI.Web;
-using Welririx.UI.Web.Configuration;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Page;
-using Welririx.UI.Web.Schema;
 using Welririx.UI.Web.Events;
-using Welririx.CDR.CodeEnforcement;
 
 namespace Welririx.CDR.Building
 {

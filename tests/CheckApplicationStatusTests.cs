@@ -1,0 +1,56 @@
+using Xunit;
+
+namespace Welririx.CDR.Building.Tests
+{
+	public class CheckApplicationStatusTests
+	{
+		[Fact]
+		public void AnUnpaidFeeShowsRedInTheFeeGridAndKeepsTheMilestone()
+		{
+			string output = HostScript.Run(
+				"open BldgCheckApplicationStatusApplet true 1003",
+				"show",
+				"show BuildingApplication");
+			Assert.Contains("ebAPNo = B2026-0003", output);
+			Assert.Contains("ebProcessState = PLANREVIEW", output);
+			Assert.Contains("    Failed {Red} | Plan review | Fee | Failed | Fee | 0 |", output);
+			Assert.Contains("      > Failed | Plan review | Plan check fee | Unpaid | Fee | 3 |  | 3 |  |  |  |  |  |  {Red}", output);
+			Assert.Contains("      > Successful | Plan review | Permit fee | Paid | Fee | 4 |", output);
+			Assert.Contains("uccStatusGrids_grevStatus", output);
+			Assert.DoesNotContain("uccStatusGrids_gInspStatus", output);
+			Assert.Contains("ProcessState.Code = PLANREVIEW", output);
+		}
+
+		[Fact]
+		public void AnApplicationWhoseChecksAllPassMovesOn()
+		{
+			string output = HostScript.Run(
+				"open BldgCheckApplicationStatusApplet true 1002",
+				"show BuildingApplication");
+			Assert.Contains("ProcessState.Code = FINALINSP", output);
+			Assert.Contains("BuildingApplicationStatus.Code = FINALED", output);
+		}
+
+		[Fact]
+		public void ShowAllListsTheRowsOfEveryMilestone()
+		{
+			string output = HostScript.Run(
+				"open BldgCheckApplicationStatusApplet true 1003",
+				"set cbShowAll true",
+				"click OnShowAllChecked",
+				"show");
+			Assert.Contains("    Failed {Red} | Permit issuance | Fee | Failed | Fee | 0 |  | 4 |", output);
+			Assert.DoesNotContain("Footing", output);
+		}
+
+		[Fact]
+		public void AMilestoneNotOfTheTypeShowsOnlyTheMiscellaneousGrid()
+		{
+			string output = HostScript.Run(
+				"open BldgCheckApplicationStatusApplet true 1005",
+				"show");
+			Assert.Contains("Milestone INTAKE is not one of type RESIDENTIAL | Pending", output);
+			Assert.DoesNotContain("uccStatusGrids_gFeeStatus", output);
+		}
+	}
+}
