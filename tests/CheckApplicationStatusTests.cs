@@ -22,6 +22,21 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
+		public void TheStatusWindowOfAChangeOpensTheCheck()
+		{
+			string output = HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"click PerformSearch",
+				"select gdSearch B2026-0003",
+				"click OnChangeStatusState",
+				"click OnChangeStateStatusSave",
+				"click OnCheckStatus",
+				"show");
+			Assert.Contains("[BldgCheckApplicationStatus] BldgCheckApplicationStatusApplet", output);
+			Assert.Contains("Plan check fee | Unpaid", output);
+		}
+
+		[Fact]
 		public void AnApplicationWhoseChecksAllPassMovesOn()
 		{
 			string output = HostScript.Run(
