@@ -37,6 +37,9 @@ namespace Welririx.UI.Web
 		// Pages are found by their class name: the applet's page path is the root.
 		public string PagePath { get { return ""; } }
 
+		// The applet's own page.
+		protected virtual string PageUrl { get { return ""; } }
+
 		internal View View { get; private set; }
 		internal EventDelegate ParentCallback { get; set; }
 		private View m_underModal;
@@ -103,11 +106,8 @@ namespace Welririx.UI.Web
 			if (method == null) throw new ArgumentException("No handler " + handler + " in " + GetType().Name + " takes " + args.Length + " such arguments");
 			m_pageOpened = false;
 			result += Invoke(method, args);
-			if (View != null && m_pageOpened)
-			{
-				result += InitialLoad();
-				FillBoundControls();
-			}
+			if (View != null && m_pageOpened) result += InitialLoad();
+			if (View != null) FillBoundControls();
 			if (View != null) SaveStateSettings(false);
 			return result;
 		}
@@ -180,13 +180,19 @@ namespace Welririx.UI.Web
 			return result;
 		}
 
-		// A page shows the fields of the applet's components that its markup binds its controls to.
+		// A page shows the fields of the applet's components that its markup binds its controls to; a grid bound to a
+		// collection lists its items.
 		internal virtual void FillBoundControls()
 		{
-			foreach (IWelririxControl control in Controls.Where(c => c.Bind != null && c.Bind.Contains(".")))
+			foreach (IWelririxControl control in Controls.Where(c => c.Bind != null && c.Bind.Contains(".") && !(c is GridColumn)))
 			{
 				BusinessComponent component = CompList.GetByID(control.Bind.Substring(0, control.Bind.IndexOf('.'))) as BusinessComponent;
-				if (component != null) control.Value = BusinessComponent.GetPath(component, control.Bind.Substring(control.Bind.IndexOf('.') + 1));
+				if (component == null) continue;
+				object value = BusinessComponent.GetPath(component, control.Bind.Substring(control.Bind.IndexOf('.') + 1));
+				if (control is Grid)
+					((Grid)control).State.Load(DBOperativeCollection.Table(((IEnumerable)value).Cast<BusinessComponent>().ToList()));
+				else
+					control.Value = value;
 			}
 		}
 
@@ -200,7 +206,9 @@ namespace Welririx.UI.Web
 		protected Result OpenModalWindow(string url, int width, int height, string title)
 		{
 			m_underModal = View;
-			return OpenWindow(url, width, height);
+			Result result = OpenWindow(url, width, height);
+			View.Title = title;
+			return result;
 		}
 
 		// Closes the modal page (an applet whose only page it was has no window left), then runs the applet's own public
@@ -212,6 +220,17 @@ namespace Welririx.UI.Web
 			if (View == null) VContext.Run.Screens.Remove(this);
 			m_pageOpened = false;
 			return Invoke(FindMethod(method, new object[0]), new object[0]);
+		}
+
+		// Closes the modal page; an applet whose only page it was closes, and its parent's callback gets the items.
+		protected Result CloseModalView(bool close, object[] items)
+		{
+			View = m_underModal;
+			m_underModal = null;
+			if (View != null) return Result.Success;
+			VContext.Run.Screens.Remove(this);
+			CleanUp();
+			return ParentCallback == null ? Result.Success : ParentCallback(items);
 		}
 
 		// Closes the applet's window (or only its modal page, where one is open); the parent's callback gets what it returns.

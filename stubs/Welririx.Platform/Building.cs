@@ -136,6 +136,54 @@ namespace Welririx.CDR.Building
 		string Comments { get; set; }
 	}
 
+	public interface IValuation : IBusinessComponent
+	{
+		int ValuationKey { get; set; }
+		IBuildingApplication BuildingApplication { get; }
+		IValuationSetup ValuationSetup { get; set; }
+		double Multiplier { get; set; }
+		double BuildingArea { get; }
+		decimal CalculatedValuation { get; set; }
+		Result AddValuation();
+		Result UpdateValuation();
+	}
+
+	// A valuation of an application's building: its area at the multiplier of a valuation setup.
+	public class Valuation : BusinessComponent, IValuation
+	{
+		public int ValuationKey { get; set; }
+		public IBuildingApplication BuildingApplication { get; set; }
+		public IValuationSetup ValuationSetup { get; set; }
+		public double Multiplier { get; set; }
+		public double BuildingArea { get; set; }
+		public decimal CalculatedValuation { get; set; }
+		public decimal ActualValuation { get; set; }
+		public string Description { get; set; }
+
+		public Result AddValuation()
+		{
+			ValuationKey = 0;
+			return Save();
+		}
+
+		public Result UpdateValuation() { return Save(); }
+	}
+
+	// An account that holds an application's deposits.
+	public class DepositAccount : BusinessComponent
+	{
+		public int DepositAccountKey { get; set; }
+		public int BuildingApplicationKey { get; set; }
+		public string AccountNumber { get; set; }
+		public string Description { get; set; }
+		public decimal Balance { get; set; }
+	}
+
+	public class DepositAccountCollection : ComponentCollection<DepositAccount>
+	{
+		public int BuildingApplicationKey { get; set; }
+	}
+
 	public enum BuildingApplicantType { All = 0, Agent, Owner, Contractor, Individual, Organization, Agency }
 
 	public interface IConstraint : IBusinessComponent
@@ -212,6 +260,7 @@ namespace Welririx.CDR.Building
 		Result ProcessNextState();
 		bool IsCurrentMilestoneValid();
 		Result CheckApplicationStatus(bool showAll, ref DataTable status, ArrayList caseStatusCodes);
+		Result UpdateApplicationValuation();
 		Result UpdateProcessState(IStatusLog statusLog);
 		Result UpdateStatusMilestoneForMultipleApplications(ArrayList keys, IStatusLog statusLog, bool bDifferentTypes);
 	}
@@ -314,6 +363,16 @@ namespace Welririx.CDR.Building
 		public IPropertyInformation Property { get; set; }
 		public IAssociatedPropertyCollection AssociatedProperties { get { return Children<AssociatedPropertyCollection>(); } }
 		public IApplicantCollection Applicants { get { return Children<ApplicantCollection>(); } }
+		public decimal Valuation { get; set; }
+		public DepositAccountCollection DepositAccounts { get { return Children<DepositAccountCollection>(); } }
+
+		// The application's valuation is the sum of its valuations (the actual one where it has one).
+		public Result UpdateApplicationValuation()
+		{
+			Valuation = Store.Records("Valuation").Values.Where(v => Converter.CastToInt(v["BuildingApplication"]) == BuildingApplicationKey)
+				.Sum(v => Converter.CastToDecimal(v.ContainsKey("ActualValuation") && Converter.CastToDecimal(v["ActualValuation"]) != 0 ? v["ActualValuation"] : v["CalculatedValuation"]));
+			return Save();
+		}
 
 		// The groups the application is in, through its CDR application record.
 		public IEnumerable ApplicationGroupLinks

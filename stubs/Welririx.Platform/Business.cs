@@ -220,8 +220,8 @@ namespace Welririx.Core.Business
 				BusinessComponent child = (BusinessComponent)value;
 				return child.KeyValue != 0 || Properties(child.GetType()).Any(p => IsSet(p.GetValue(child)));
 			}
-			return value != null && !(value is string && ((string)value).Length == 0) && !(value is int && (int)value == 0) && !(value is bool && !(bool)value)
-				&& !(value is Enum && System.Convert.ToInt64(value) == 0);
+			return value != null && !(value is string && ((string)value).Length == 0) && !(value is bool && !(bool)value)
+				&& !((value is int || value is decimal || value is double || value is Enum) && System.Convert.ToDecimal(value) == 0);
 		}
 
 		internal static object ConvertTo(object value, Type type)
@@ -271,7 +271,7 @@ namespace Welririx.Core.Business
 			foreach (string name in path.Split('.'))
 			{
 				if (component == null) return null;
-				PropertyInfo property = Property(component.GetType(), name);
+				PropertyInfo property = Property(component.GetType(), name) ?? component.GetType().GetProperty(name);
 				if (property == null) throw new ArgumentException("No property " + name + " in " + component.GetType().Name);
 				component = property.GetValue(component);
 			}

@@ -2,8 +2,10 @@
 // the component that its moniker names, over the in-memory store.
 using System;
 using System.Collections;
+using System.Data;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
 
 namespace Welririx.CDR
 {
@@ -20,12 +22,20 @@ namespace Welririx.CDR
 	public interface IApplication : IBusinessComponent
 	{
 		int ApplicationKey { get; set; }
+		Result LoadFeeTransactionsBilling(ref DataTable transactions);
 	}
 
 	// The record that every CDR application (building, planning, project) has, and that groups and fees refer to.
 	public class Application : BusinessComponent, IApplication
 	{
 		public int ApplicationKey { get; set; }
+
+		// The fees charged to the application.
+		public Result LoadFeeTransactionsBilling(ref DataTable transactions)
+		{
+			transactions = new DBOperativeCollection().Search(new Fee { Application = ApplicationKey });
+			return transactions.Rows.Count == 0 ? Result.NoDataFound : Result.Success;
+		}
 	}
 
 	public interface ITemplateSetup : IBusinessComponent
@@ -105,6 +115,64 @@ namespace Welririx.CDR
 		public CDRFilterCodeGroupType GroupType { get; set; }
 		public string ParentCode { get; set; }
 		public int FilterCodeKey { get; set; }
+	}
+
+	public interface IUseGroup : IBusinessComponent
+	{
+		string Code { get; set; }
+	}
+
+	public class UseGroup : BusinessComponent, IUseGroup
+	{
+		public int UseGroupKey { get; set; }
+		public string Code { get; set; }
+	}
+
+	public interface IConstructionType : IBusinessComponent
+	{
+		string Code { get; set; }
+	}
+
+	public class ConstructionType : BusinessComponent, IConstructionType
+	{
+		public int ConstructionTypeKey { get; set; }
+		public string Code { get; set; }
+	}
+
+	// A factor that a valuation applies on top of its setup's multiplier.
+	public interface IValuationModifier : IBusinessComponent
+	{
+		string Code { get; set; }
+		decimal ValuationModifier { get; set; }
+	}
+
+	public class ValuationModifier : BusinessComponent, IValuationModifier
+	{
+		public int ValuationModifierKey { get; set; }
+		public string Code { get; set; }
+		decimal IValuationModifier.ValuationModifier { get; set; }
+	}
+
+	// The valuation per unit of a use group, construction type and modifier, and whether it counts by square footage.
+	public interface IValuationSetup : IBusinessComponent
+	{
+		int ValuationSetupKey { get; set; }
+		IUseGroup UseGroup { get; }
+		IConstructionType ConstructionType { get; }
+		IValuationModifier ValuationModifier { get; }
+		double Multiplier { get; }
+		bool UseSquareFootage { get; }
+	}
+
+	public class ValuationSetup : BusinessComponent, IValuationSetup
+	{
+		public int ValuationSetupKey { get; set; }
+		public IUseGroup UseGroup { get; set; }
+		public IConstructionType ConstructionType { get; set; }
+		public IValuationModifier ValuationModifier { get; set; }
+		public double Multiplier { get; set; }
+		public bool UseSquareFootage { get; set; }
+		protected override string[] IdProperties { get { return new[] { "UseGroup", "ConstructionType", "ValuationModifier" }; } }
 	}
 
 	public interface IFee : IBusinessComponent

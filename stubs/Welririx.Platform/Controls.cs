@@ -98,6 +98,10 @@ namespace Welririx.UI.Web.Controls
 
 	public class Label : WelririxControl { }
 
+	public class TextTemplate : WelririxControl { }
+
+	public class GroupArea : WelririxControl { }
+
 	public enum DataType { Number }
 
 	public class GridColumn : WelririxControl
@@ -157,7 +161,7 @@ namespace Welririx.UI.Web.Controls
 		public ArrayList Columns { get { return State.Columns; } }
 		public DataTable SubDataSource { set { State.SubDataSource = value; } }
 
-		public void AddData(DataTable table) { State.AddData(table); }
+		public Result AddData(DataTable table) { return State.AddData(table); }
 
 		public void SetRowForeground(DataRow row, Color color) { State.SetRowForeground(row, color); }
 
@@ -208,7 +212,11 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		// The grid's data is the table's rows.
-		public void AddData(DataTable table) { Load(table); }
+		public Result AddData(DataTable table)
+		{
+			Load(table);
+			return Result.Success;
+		}
 
 		// The rows of the sub-grid: each under the master row whose primary column holds the same value.
 		public DataTable SubDataSource

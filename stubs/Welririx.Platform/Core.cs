@@ -93,6 +93,12 @@ namespace Welririx.Core
 			return int.TryParse(value.ToString(), out number) ? number : 0;
 		}
 
+		public static decimal CastToDecimal(object value)
+		{
+			decimal number;
+			return value != null && decimal.TryParse(value.ToString(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out number) ? number : 0;
+		}
+
 		public static string CastToString(object value)
 		{
 			return value == null || value is DBNull ? "" : value.ToString();

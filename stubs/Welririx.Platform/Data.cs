@@ -180,14 +180,23 @@ namespace Welririx.Core.Data
 		{
 			Type componentType = example.GetType();
 			string[] set = example.SetProperties();
-			DataTablePager table = new DataTablePager();
-			var rows = new List<List<KeyValuePair<string, object>>>();
+			var found = new List<BusinessComponent>();
 			foreach (Dictionary<string, object> record in Store.Records(componentType.Name).Values)
 			{
 				BusinessComponent component = (BusinessComponent)Activator.CreateInstance(componentType);
 				component.Fill(record);
-				if (example.Matches(record, set) && union.Any(wheres => wheres.Evaluate(component))) rows.Add(component.Fields(componentType.Name + ".", true).ToList());
+				if (example.Matches(record, set) && union.Any(wheres => wheres.Evaluate(component))) found.Add(component);
 			}
+			return Table(found, orderBy);
+		}
+
+		// The components' fields and their components' fields as a table.
+		internal static DataTablePager Table(List<BusinessComponent> components, string orderBy = null)
+		{
+			DataTablePager table = new DataTablePager();
+			if (components.Count == 0) return table;
+			Type componentType = components[0].GetType();
+			var rows = components.Select(component => component.Fields(componentType.Name + ".", true).ToList()).ToList();
 			for (int i = 0; rows.Count > 0 && i < rows[0].Count; i++)
 			{
 				object sample = rows.Select(row => row[i].Value).FirstOrDefault(value => value != null);

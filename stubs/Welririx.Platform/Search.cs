@@ -26,8 +26,6 @@ namespace Welririx.Search
 		// Each record is listed once: the store's search gives distinct rows.
 		public bool UseDistinctSelect { get; set; }
 
-		protected virtual string PageUrl { get { return ""; } }
-
 		public virtual Result InitView() { return InitView(false, PageUrl); }
 
 		protected Result InitView(string url) { return InitView(false, false, url, null); }

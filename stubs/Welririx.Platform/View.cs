@@ -25,7 +25,7 @@ namespace Welririx.UI.Web
 		}
 
 		public object Page { get; private set; }
-		public string Title { get; private set; }
+		public string Title { get; set; }
 		public List<IWelririxControl> Controls { get; private set; }
 
 		// The control of that id, or whose decorated id ends with it.

@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.Forms;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 

@@ -2,7 +2,6 @@ namespace Welririx.CDR.Building
 {
   using System;
   using Welririx.Core;
-  using Welririx.Core.AccessControl;
   using Welririx.Core.Business;
   using Welririx.UI.Web;
   using Welririx.UI.Web.Controls;

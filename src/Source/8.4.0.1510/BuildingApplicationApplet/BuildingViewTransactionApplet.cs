@@ -2,12 +2,10 @@ using System;
 using System.Web.UI;
 
 using Welririx.Core;
-using Welririx.Core.Logging;
 using Welririx.Core.Security;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 
-using Welririx.CDR.Common.Controls;
 
 namespace Welririx.CDR.Building
 {
