@@ -181,14 +181,15 @@ namespace Welririx.UI.Web
 		}
 
 		// A page shows the fields of the applet's components that its markup binds its controls to; a grid bound to a
-		// collection lists its items.
+		// collection (of the list, or of a component) lists its items.
 		internal virtual void FillBoundControls()
 		{
-			foreach (IWelririxControl control in Controls.Where(c => c.Bind != null && c.Bind.Contains(".") && !(c is GridColumn)))
+			foreach (IWelririxControl control in Controls.Where(c => c.Bind != null && !(c is GridColumn)))
 			{
-				BusinessComponent component = CompList.GetByID(control.Bind.Substring(0, control.Bind.IndexOf('.'))) as BusinessComponent;
-				if (component == null) continue;
-				object value = BusinessComponent.GetPath(component, control.Bind.Substring(control.Bind.IndexOf('.') + 1));
+				string[] path = control.Bind.Split(new[] { '.' }, 2);
+				object value = CompList.GetByID(path[0]);
+				if (value == null || (path.Length == 1 && !(value is IEnumerable))) continue;
+				if (path.Length > 1) value = BusinessComponent.GetPath(value, path[1]);
 				if (control is Grid)
 					((Grid)control).State.Load(DBOperativeCollection.Table(((IEnumerable)value).Cast<BusinessComponent>().ToList()));
 				else

@@ -184,6 +184,39 @@ namespace Welririx.CDR.Building
 		public int BuildingApplicationKey { get; set; }
 	}
 
+	public interface IApplicationDetail : IBusinessComponent
+	{
+		int ApplicationDetailKey { get; set; }
+	}
+
+	// A detail of an application (a work type, an occupancy, a characteristic), and the log of its changes.
+	public class ApplicationDetail : BusinessComponent, IApplicationDetail
+	{
+		public int ApplicationDetailKey { get; set; }
+		public int BuildingApplicationKey { get; set; }
+		public string Description { get; set; }
+	}
+
+	public class ApplicationDetailLog : BusinessComponent
+	{
+		public int ApplicationDetailLogKey { get; set; }
+		public int ApplicationDetail { get; set; }
+		public DateTime? LogDate { get; set; }
+		public string ChangedBy { get; set; }
+		public string Comments { get; set; }
+	}
+
+	public interface IApplicationDetailLogCollection : IEnumerable
+	{
+		int ApplicationDetail { get; set; }
+		Result Load();
+	}
+
+	public class ApplicationDetailLogCollection : ComponentCollection<ApplicationDetailLog>, IApplicationDetailLogCollection
+	{
+		public int ApplicationDetail { get; set; }
+	}
+
 	public enum BuildingApplicantType { All = 0, Agent, Owner, Contractor, Individual, Organization, Agency }
 
 	public interface IConstraint : IBusinessComponent

@@ -1,8 +1,6 @@
 using System;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Data;
-using Welririx.Core.Data.CollectionFilter;
 using Welririx.Core.Data.Paging;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
