@@ -117,6 +117,7 @@ namespace Welririx.UI.Web
 			ParameterInfo[] parameters = method.GetParameters();
 			if (parameters.Length == 1 && parameters[0].ParameterType == typeof(object[]) && !(args.Length == 1 && args[0] is object[]))
 				args = new object[] { args };
+			args = args.Select((arg, i) => i < parameters.Length && parameters[i].ParameterType == typeof(string) && arg != null ? arg.ToString() : arg).ToArray();
 			try
 			{
 				return method.Invoke(this, args) as Result ?? Result.Success;
@@ -142,7 +143,8 @@ namespace Welririx.UI.Web
 			if (parameters.Length == 1 && parameters[0].ParameterType == typeof(object[])) return true;
 			if (parameters.Length != args.Length) return false;
 			for (int i = 0; i < args.Length; i++)
-				if (args[i] == null ? parameters[i].ParameterType.IsValueType : !parameters[i].ParameterType.IsInstanceOfType(args[i])) return false;
+				if (args[i] == null ? parameters[i].ParameterType.IsValueType : !parameters[i].ParameterType.IsInstanceOfType(args[i])
+					&& !(parameters[i].ParameterType == typeof(string) && args[i].GetType().IsPrimitive)) return false;
 			return true;
 		}
 		#endregion
@@ -408,6 +410,20 @@ namespace Welririx.UI.Web
 		{
 			return Result.Success;
 		}
+	}
+
+	// The detail pane of a browser: the page of the record that the browser's row names.
+	public abstract class BrowserDetailApplet : VisualApplet
+	{
+		// The key of the record shown, which the browser's action filter goes by.
+		public int PrimaryKey { get; set; }
+
+		public Result InitViewEx(object key, string id)
+		{
+			return OpenWindow(PageUrl, 0, 0);
+		}
+
+		public virtual Result OnValidate() { return Result.Success; }
 	}
 
 	public abstract class ChildVisualApplet : VisualApplet

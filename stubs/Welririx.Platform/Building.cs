@@ -12,10 +12,14 @@ using Welririx.Property;
 
 namespace Welririx.CDR.Building
 {
-	public interface IApplicationType : IBusinessComponent
+	public interface IApplicationTypeBase : IBusinessComponent
+	{
+		string ApplicationType { get; set; }
+	}
+
+	public interface IApplicationType : IApplicationTypeBase
 	{
 		int ApplicationTypeKey { get; set; }
-		string ApplicationType { get; set; }
 	}
 
 	public interface IStatusCode : IBusinessComponent
@@ -257,14 +261,32 @@ namespace Welririx.CDR.Building
 		public int BuildingApplicationKey { get; set; }
 	}
 
-	public interface IApplicant : IBusinessComponent
+	public interface IApplicantBase : IBusinessComponent
 	{
+		IBuildingApplicationBase BuildingApplication { get; }
+	}
+
+	public interface IApplicant : IApplicantBase
+	{
+		int ApplicantKey { get; set; }
 	}
 
 	public class Applicant : BusinessComponent, IApplicant
 	{
 		public int ApplicantKey { get; set; }
 		public int BuildingApplicationKey { get; set; }
+
+		// The application the applicant is on.
+		IBuildingApplicationBase IApplicantBase.BuildingApplication
+		{
+			get
+			{
+				BuildingApplication application = new BuildingApplication { BuildingApplicationKey = BuildingApplicationKey };
+				application.LoadByKey();
+				return application;
+			}
+		}
+
 		public BuildingApplicantType ApplicantType { get; set; }
 		public string IsPrimaryApplicant { get; set; }
 		public string LastName { get; set; }
@@ -280,9 +302,13 @@ namespace Welririx.CDR.Building
 		public int BuildingApplicationKey { get; set; }
 	}
 
-	public interface IBuildingApplication : IBusinessComponent
+	public interface IBuildingApplicationBase : IBusinessComponent
 	{
 		int BuildingApplicationKey { get; set; }
+	}
+
+	public interface IBuildingApplication : IBuildingApplicationBase
+	{
 		string ApplicationNumber { get; }
 		IApplicationType ApplicationType { get; }
 		IStatusCode BuildingApplicationStatus { get; }
@@ -301,7 +327,7 @@ namespace Welririx.CDR.Building
 	public class ApplicationType : BusinessComponent, IApplicationType
 	{
 		public int ApplicationTypeKey { get; set; }
-		[DBColumn("APTYPE")] string IApplicationType.ApplicationType { get; set; }
+		[DBColumn("APTYPE")] string IApplicationTypeBase.ApplicationType { get; set; }
 		public string Description { get; set; }
 		public string UseEstimation { get; set; }
 		public string IsForModelHomes { get; set; }

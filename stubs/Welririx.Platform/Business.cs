@@ -56,7 +56,7 @@ namespace Welririx.Core.Business
 		Result Load();
 		Result LoadByKey();
 		Result LoadByID();
-		void Clear();
+		Result Clear();
 	}
 
 	// A component is a record of the store: its scalar properties are the record's fields, a property that holds
@@ -143,12 +143,13 @@ namespace Welririx.Core.Business
 			return Result.Success;
 		}
 
-		public virtual void Clear()
+		public virtual Result Clear()
 		{
 			BusinessComponent empty = (BusinessComponent)Activator.CreateInstance(GetType());
 			foreach (PropertyInfo property in Properties(GetType()))
 				property.SetValue(this, property.GetValue(empty));
 			IsLoaded = false;
+			return Result.Success;
 		}
 
 		private Result LoadFirst(string[] properties)
