@@ -74,7 +74,7 @@ namespace Welririx.UI.Web
 			if (type == null) throw new ArgumentException("No applet " + name);
 			VisualApplet applet = (VisualApplet)Activator.CreateInstance(type);
 			applet.VContext = new Context(run);
-			applet.Page = new VisualPage();
+			applet.Page = new VisualPage(applet);
 			return applet;
 		}
 
@@ -84,7 +84,7 @@ namespace Welririx.UI.Web
 		{
 			Result result = RetrieveStateSettings();
 			result += SetDefaultValues();
-			MethodInfo initView = FindMethod("InitView", args) ?? FindMethod("InitViewEx", args);
+			MethodInfo initView = FindMethod("InitView", args) ?? FindMethod("InitViewEx", args) ?? Padded(ref args);
 			if (initView == null) throw new ArgumentException("No InitView of " + GetType().Name + " takes " + args.Length + " such arguments");
 			result += Invoke(initView, args);
 			if (View != null)
@@ -110,6 +110,20 @@ namespace Welririx.UI.Web
 			if (View != null) FillBoundControls();
 			if (View != null) SaveStateSettings(false);
 			return result;
+		}
+
+		// The InitViewEx that takes more arguments than given: the platform hands a contained applet the container it
+		// shows it in, and nothing for the others.
+		private MethodInfo Padded(ref object[] args)
+		{
+			object[] given = args;
+			MethodInfo method = GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+				.Where(m => m.Name == "InitViewEx" && m.GetParameters().Length > given.Length)
+				.FirstOrDefault(m => Fits(m.GetParameters().Take(given.Length).ToArray(), given));
+			if (method != null)
+				args = given.Concat(method.GetParameters().Skip(given.Length).Select(p =>
+					p.ParameterType == typeof(UserControlContainer) ? (object)new UserControlContainer { ID = "ucc" + GetType().Name } : null)).ToArray();
+			return method;
 		}
 
 		private Result Invoke(MethodInfo method, object[] args)
@@ -197,6 +211,12 @@ namespace Welririx.UI.Web
 				else
 					control.Value = value;
 			}
+		}
+
+		internal Result FillTab(CmdFillTab command)
+		{
+			View = View.Load(GetType().Assembly, command.Url, command.TabId);
+			return Result.Success;
 		}
 
 		// Shows another page in the applet's window.
@@ -403,13 +423,34 @@ namespace Welririx.UI.Web
 		public VisualContext(object request, VisualPage page, object response, string appletId, string moniker, object data) { }
 	}
 
-	// The page in the browser, as the handlers command it (focus, tabs); the host has no browser that shows these.
+	// The page in the browser, as the handlers command it (focus, tabs); the host has no browser that shows these,
+	// but a tab filled with a user control loads its controls into the applet's page.
 	public class VisualPage
 	{
+		internal VisualPage(VisualApplet applet) { Applet = applet; }
+
+		internal VisualApplet Applet { get; private set; }
+
 		public Result AddCommand(PageCommand command)
 		{
+			if (command is CmdFillTab) ((CmdFillTab)command).Preload = Applet.FillTab;
 			return Result.Success;
 		}
+	}
+
+	// An applet contained in another's page: it loads its page into the container it is given.
+	public abstract class ContainedVisualApplet : VisualApplet
+	{
+		public virtual Result InitViewEx(object key, UserControlContainer ucc)
+		{
+			Result result = SetViewPage(PageUrl);
+			System.Web.UI.WebControls.Panel panel = new System.Web.UI.WebControls.Panel();
+			foreach (System.Web.UI.Control control in Controls.OfType<System.Web.UI.Control>().ToList()) panel.Controls.Add(control);
+			ucc.Controls.Add(panel);
+			return result;
+		}
+
+		public virtual Result OnValidate() { return Result.Success; }
 	}
 
 	// The detail pane of a browser: the page of the record that the browser's row names.

@@ -8,7 +8,9 @@ using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
+using Welririx.Core.Data.Paging;
 using Welririx.Property;
+using Welririx.Resources;
 
 namespace Welririx.CDR.Building
 {
@@ -269,6 +271,8 @@ namespace Welririx.CDR.Building
 	public interface IApplicant : IApplicantBase
 	{
 		int ApplicantKey { get; set; }
+		IContact Contact { get; }
+		Result LoadAPInfoByContractorID(out DataSetPager applications);
 	}
 
 	public class Applicant : BusinessComponent, IApplicant
@@ -291,6 +295,16 @@ namespace Welririx.CDR.Building
 		public string IsPrimaryApplicant { get; set; }
 		public string LastName { get; set; }
 		public string FirstName { get; set; }
+		public IContact Contact { get; set; }
+
+		// The applications that have an applicant with the contractor id of this one's contact.
+		public Result LoadAPInfoByContractorID(out DataSetPager applications)
+		{
+			DBOperativeCollection wheres = new DBOperativeCollection();
+			wheres.Add(new IDOperativeByCommonID("CDR.Building", "BuildingApplication.Applicants.Contact.Identity.ContractorId", ComparisonOperator.Equals, Contact.Identity.ContractorId));
+			applications = new DataSetPager(wheres.Search(new BuildingApplication()));
+			return Result.Success;
+		}
 	}
 
 	public interface IApplicantCollection : IEnumerable
@@ -320,6 +334,8 @@ namespace Welririx.CDR.Building
 		bool IsCurrentMilestoneValid();
 		Result CheckApplicationStatus(bool showAll, ref DataTable status, ArrayList caseStatusCodes);
 		Result UpdateApplicationValuation();
+		IAddress Address { get; set; }
+		Result LoadAPInfoByAddressKey(out DataSetPager applications);
 		Result UpdateProcessState(IStatusLog statusLog);
 		Result UpdateStatusMilestoneForMultipleApplications(ArrayList keys, IStatusLog statusLog, bool bDifferentTypes);
 	}
@@ -411,9 +427,10 @@ namespace Welririx.CDR.Building
 	{
 		public string ApplicationNumber { get; set; }
 		public IApplicationType ApplicationType { get; set; }
-		public IStatusCode BuildingApplicationStatus { get; set; }
+		[DBColumn("BLDGAPPLSTATUS", "Code")] public IStatusCode BuildingApplicationStatus { get; set; }
 		public IApplicationProcessState ProcessState { get; set; }
 		[DBColumn("APBLDGKEY")] public int BuildingApplicationKey { get; set; }
+		public IAddress Address { get; set; }
 		public IApplication Application { get; set; }
 		public IFilterCode WorkType { get; set; }
 		public IFilterCode OccupancyType { get; set; }
@@ -424,6 +441,15 @@ namespace Welririx.CDR.Building
 		public IApplicantCollection Applicants { get { return Children<ApplicantCollection>(); } }
 		public decimal Valuation { get; set; }
 		public DepositAccountCollection DepositAccounts { get { return Children<DepositAccountCollection>(); } }
+
+		// The applications at this one's address.
+		public Result LoadAPInfoByAddressKey(out DataSetPager applications)
+		{
+			DBOperativeCollection wheres = new DBOperativeCollection();
+			wheres.Add(new IDOperativeByCommonID("CDR.Building", "BuildingApplication.Address.AddressKey", ComparisonOperator.Equals, Address.AddressKey));
+			applications = new DataSetPager(wheres.Search(new BuildingApplication()));
+			return Result.Success;
+		}
 
 		// The application's valuation is the sum of its valuations (the actual one where it has one).
 		public Result UpdateApplicationValuation()

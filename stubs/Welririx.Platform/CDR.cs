@@ -226,4 +226,43 @@ namespace Welririx.Property
 		public int PropertyKey { get; set; }
 		public string PropertyID { get; set; }
 	}
+
+	public interface IAddress : IBusinessComponent
+	{
+		int AddressKey { get; set; }
+	}
+
+	public class Address : BusinessComponent, IAddress
+	{
+		public int AddressKey { get; set; }
+		public string StreetNumber { get; set; }
+		public string StreetName { get; set; }
+	}
+}
+
+namespace Welririx.Resources
+{
+	public interface IIdentity : IBusinessComponent
+	{
+		string ContractorId { get; set; }
+	}
+
+	// How a contact is known: a contractor by the licence id.
+	public class Identity : BusinessComponent, IIdentity
+	{
+		public int IdentityKey { get; set; }
+		public string ContractorId { get; set; }
+	}
+
+	public interface IContact : IBusinessComponent
+	{
+		IIdentity Identity { get; }
+	}
+
+	public class Contact : BusinessComponent, IContact
+	{
+		public int ContactKey { get; set; }
+		public string LastName { get; set; }
+		public IIdentity Identity { get; set; }
+	}
 }

@@ -143,6 +143,22 @@ namespace Welririx.UI.Web.Controls
 		public CmdSetFocus(string controlId) { }
 	}
 
+	// Fills a tab with a user control: its controls become the applet's page.
+	public class CmdFillTab : PageCommand
+	{
+		public CmdFillTab(string sourceId, string tabId, string url, bool modal, string title)
+		{
+			TabId = tabId;
+			Url = url;
+		}
+
+		internal string TabId { get; private set; }
+		internal string Url { get; private set; }
+		internal Func<CmdFillTab, Result> Preload { get; set; }
+
+		public Result PreloadChildControls() { return Preload(this); }
+	}
+
 	public class CmdSetCurrentTab : PageCommand
 	{
 		public CmdSetCurrentTab(string tabPaneId, string tab) { }
@@ -157,6 +173,8 @@ namespace Welririx.UI.Web.Controls
 		public GridState State { get { return (GridState)Value; } }
 
 		public string Moniker { get; set; }
+		// The grid's rows are keyed by the column bound to the key, not by their place.
+		public bool UseBindForId { get; set; }
 		public string KeyColumn { get { return State.KeyColumn; } set { State.KeyColumn = value; } }
 		public ArrayList Columns { get { return State.Columns; } }
 		public DataTable SubDataSource { set { State.SubDataSource = value; } }

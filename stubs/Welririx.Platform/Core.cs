@@ -123,6 +123,12 @@ namespace Welririx.Core
 	{
 		private readonly List<KeyValuePair<string, object>> m_items = new List<KeyValuePair<string, object>>();
 
+		// A new component of that moniker.
+		public void Add(string moniker, string id)
+		{
+			Add(ServerApplication.NewComponent(moniker, null, null), id);
+		}
+
 		public void Add(object component, string id)
 		{
 			m_items.RemoveAll(item => item.Key == id);

@@ -15,6 +15,14 @@ namespace Welririx.Core.Data.Paging
 	public class DataTablePager : DataTable
 	{
 	}
+
+	// The pages of tables that a query found.
+	public class DataSetPager
+	{
+		public DataSetPager(params DataTablePager[] tables) { Tables = new List<DataTablePager>(tables); }
+
+		public List<DataTablePager> Tables { get; private set; }
+	}
 }
 
 namespace Welririx.Core.Data
@@ -146,12 +154,19 @@ namespace Welririx.Core.Data
 		public void AddOrderBy(IDOperative column) { OrderBy = column.Column.Substring(column.Column.IndexOf('.') + 1); }
 	}
 
-	// Marks a stand-in component's property with the name of its database column, where the callers read that name.
+	// Marks a stand-in component's property (or a field of the component it holds) with the name of its database column,
+	// where the callers read that name.
 	[AttributeUsage(AttributeTargets.Property)]
 	internal class DBColumnAttribute : Attribute
 	{
-		public DBColumnAttribute(string name) { Name = name; }
+		public DBColumnAttribute(string name, string field = "")
+		{
+			Name = name;
+			Field = field;
+		}
+
 		public string Name { get; private set; }
+		public string Field { get; private set; }
 	}
 
 	public class DBOperativeCollection : List<IDOperative>
@@ -201,8 +216,7 @@ namespace Welririx.Core.Data
 			{
 				object sample = rows.Select(row => row[i].Value).FirstOrDefault(value => value != null);
 				string path = rows[0][i].Key;
-				DBColumnAttribute column = PathProperty(componentType, path.Substring(componentType.Name.Length + 1)).GetCustomAttribute<DBColumnAttribute>();
-				table.Columns.Add(column == null ? path : column.Name, sample == null ? typeof(string) : sample.GetType()).Caption = path;
+				table.Columns.Add(ColumnName(componentType, path.Substring(componentType.Name.Length + 1)) ?? path, sample == null ? typeof(string) : sample.GetType()).Caption = path;
 			}
 			if (orderBy != null && table.Columns.Contains(orderBy))
 			{
@@ -214,15 +228,18 @@ namespace Welririx.Core.Data
 			return table;
 		}
 
-		private static PropertyInfo PathProperty(Type type, string path)
+		// The database column of a path where the stand-in knows one.
+		private static string ColumnName(Type type, string path)
 		{
-			PropertyInfo property = null;
-			foreach (string name in path.Split('.'))
+			string[] names = path.Split('.');
+			for (int i = 0; i < names.Length; i++)
 			{
-				property = BusinessComponent.Property(type, name);
+				PropertyInfo property = BusinessComponent.Property(type, names[i]);
+				DBColumnAttribute column = property.GetCustomAttribute<DBColumnAttribute>();
+				if (column != null && column.Field == string.Join(".", names.Skip(i + 1))) return column.Name;
 				type = BusinessComponent.ComponentType(property.PropertyType) ?? property.PropertyType;
 			}
-			return property;
+			return null;
 		}
 	}
 }
