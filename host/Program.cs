@@ -45,7 +45,8 @@ namespace Welririx.Host
 		// Runs one command; false after quit.
 		public bool Execute(string line)
 		{
-			List<string> words = Regex.Matches(line.Split('#')[0], "\"[^\"]*\"|\\S+").Cast<Match>().Select(m => m.Value.Trim('"')).ToList();
+			List<string> words = Regex.Matches(line, "\"[^\"]*\"|[^\\s#]\\S*|#.*").Cast<Match>().Select(m => m.Value)
+				.TakeWhile(word => !word.StartsWith("#")).Select(word => word.Trim('"')).ToList();
 			if (words.Count == 0) return true;
 			string command = words[0];
 			words.RemoveAt(0);
@@ -147,6 +148,8 @@ namespace Welririx.Host
 		private void ShowPage(VisualApplet screen)
 		{
 			m_output.WriteLine("[" + screen.View.Title + "] " + screen.GetType().Name);
+			if (screen is Welririx.Core.BatchProcessing.ITaskApplet)
+				m_output.WriteLine("  TaskConfig = " + ((Welririx.Core.BatchProcessing.ITaskApplet)screen).TaskConfig);
 			foreach (IWelririxControl control in screen.View.Controls)
 			{
 				if (control is System.Web.UI.Control && !((System.Web.UI.Control)control).Visible) continue;

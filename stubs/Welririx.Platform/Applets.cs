@@ -118,7 +118,7 @@ namespace Welririx.UI.Web
 		{
 			object[] given = args;
 			MethodInfo method = GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-				.Where(m => m.Name == "InitViewEx" && m.GetParameters().Length > given.Length)
+				.Where(m => m.Name == "InitViewEx" && m.GetParameters().Length > given.Length).OrderBy(m => m.GetParameters().Length)
 				.FirstOrDefault(m => Fits(m.GetParameters().Take(given.Length).ToArray(), given));
 			if (method != null)
 				args = given.Concat(method.GetParameters().Skip(given.Length).Select(p =>
@@ -164,7 +164,19 @@ namespace Welririx.UI.Web
 		#endregion
 
 		#region state bag
-		protected object GetStateValue(string key) { return m_state[key]; }
+		// The platform keeps the state between requests serialized: what the applet reads is a copy of what it saved.
+		protected object GetStateValue(string key)
+		{
+			object value = m_state[key];
+			if (value == null || !value.GetType().IsClass || value is string || !value.GetType().IsSerializable) return value;
+			var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+			using (var stream = new System.IO.MemoryStream())
+			{
+				formatter.Serialize(stream, value);
+				stream.Position = 0;
+				return formatter.Deserialize(stream);
+			}
+		}
 		protected void SaveStateValue(string key, object value) { m_state[key] = value; }
 		protected void ClearStateValue(string key) { m_state.Remove(key); }
 		#endregion
@@ -448,6 +460,12 @@ namespace Welririx.UI.Web
 			foreach (System.Web.UI.Control control in Controls.OfType<System.Web.UI.Control>().ToList()) panel.Controls.Add(control);
 			ucc.Controls.Add(panel);
 			return result;
+		}
+
+		// The page shown in the pane of that id.
+		public Result InitViewEx(object key, string id)
+		{
+			return SetViewPage(PageUrl);
 		}
 
 		public virtual Result OnValidate() { return Result.Success; }

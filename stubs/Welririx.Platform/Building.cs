@@ -223,6 +223,42 @@ namespace Welririx.CDR.Building
 		public int ApplicationDetail { get; set; }
 	}
 
+	public interface IWorkType : IBusinessComponent
+	{
+		string Code { get; set; }
+	}
+
+	// The kind of work an application is for.
+	public class WorkType : BusinessComponent, IWorkType
+	{
+		public int WorkTypeKey { get; set; }
+		public string Code { get; set; }
+		public string Description { get; set; }
+	}
+
+	public interface IOccupancyType : IBusinessComponent
+	{
+		string Code { get; set; }
+	}
+
+	public class OccupancyType : BusinessComponent, IOccupancyType
+	{
+		public int OccupancyTypeKey { get; set; }
+		public string Code { get; set; }
+		public string Description { get; set; }
+	}
+
+	public interface IPriority : IBusinessComponent
+	{
+		string Code { get; set; }
+	}
+
+	public class Priority : BusinessComponent, IPriority
+	{
+		public int PriorityKey { get; set; }
+		public string Code { get; set; }
+	}
+
 	public enum BuildingApplicantType { All = 0, Agent, Owner, Contractor, Individual, Organization, Agency }
 
 	public interface IConstraint : IBusinessComponent
@@ -432,8 +468,8 @@ namespace Welririx.CDR.Building
 		[DBColumn("APBLDGKEY")] public int BuildingApplicationKey { get; set; }
 		public IAddress Address { get; set; }
 		public IApplication Application { get; set; }
-		public IFilterCode WorkType { get; set; }
-		public IFilterCode OccupancyType { get; set; }
+		public IWorkType WorkType { get; set; }
+		public IOccupancyType OccupancyType { get; set; }
 		public DateTime? ExpireDateTime { get; set; }
 		public IParcel Parcel { get; set; }
 		public IPropertyInformation Property { get; set; }

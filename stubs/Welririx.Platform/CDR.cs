@@ -102,13 +102,8 @@ namespace Welririx.CDR
 		public int Application { get; set; }
 	}
 
-	public interface IFilterCode : IBusinessComponent
-	{
-		string Code { get; }
-	}
-
 	// A code of a filter list (work types, occupancy types), under the code of its parent list where it has one.
-	public class FilterCode : BusinessComponent, IFilterCode
+	public class FilterCode : BusinessComponent
 	{
 		public string Code { get; set; }
 		public string Description { get; set; }

@@ -6,6 +6,15 @@ using System.Linq;
 using Welririx.Core.Business;
 using Welririx.Core.Security;
 
+namespace Welririx.Core.BatchProcessing
+{
+	// An applet that configures a task of the batch scheduler: the scheduler keeps its configuration as text.
+	public interface ITaskApplet
+	{
+		string TaskConfig { get; set; }
+	}
+}
+
 namespace Welririx.Core
 {
 	// One scale for every caller: the lower, the better; a plain success is Success, Default and Info alike.

@@ -2,10 +2,7 @@ using System;
 using System.Text;
 using Welririx.UI.Web;
 using Welririx.Core;
-using Welririx.Core.Server;
 using Welririx.UI.Web.Controls;
-using Welririx.Security;
-using Welririx.CDR.BuildingServer;
 using Welririx.CDR.Building;
 using Welririx.Core.BatchProcessing;
 using System.IO;
@@ -269,7 +266,7 @@ namespace Welririx.CDR.Building
               m_NextStateConfig.ApplicationType = GetControlValue(GetDecoratedName("ebApplType")).ToString();
               m_NextStateConfig.WorkType = GetControlValue(GetDecoratedName("ebWorkType")).ToString();
               m_NextStateConfig.Priority = GetControlValue(GetDecoratedName("ebPriority")).ToString();
-              m_NextStateConfig.nNumOfRecsToCommit = (int)GetControlValue(GetDecoratedName("ebNumOfRec"));
+              m_NextStateConfig.nNumOfRecsToCommit = Convert.ToInt32(GetControlValue(GetDecoratedName("ebNumOfRec")));
               result = ValidateValues(m_NextStateConfig);
               if (result.IsSuccess) 
                 SaveStateValue("ConfigData", m_NextStateConfig);
