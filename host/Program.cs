@@ -57,6 +57,7 @@ namespace Welririx.Host
 					case "open": Report(VisualApplet.Create(words[0], m_run).Start(words.Skip(1).Select(Argument).ToArray())); break;
 					case "set": Set(words[0], words.Count > 1 ? words[1] : ""); break;
 					case "select": Grid(words[0]).State.Select(words.Skip(1).ToArray()); break;
+					case "delete": Grid(words[0]).State.Delete(words.Skip(1).ToArray()); break;
 					case "click": Report(Screen().Dispatch(words[0], words.Skip(1).Select(Argument).ToArray())); break;
 					case "show": Show(words.FirstOrDefault()); break;
 					case "quit": return false;
@@ -115,7 +116,9 @@ namespace Welririx.Host
 			int dot = name.IndexOf('.');
 			object component = dot < 0 ? null : screen.CompList.GetByID(name.Substring(0, dot));
 			if (component == null) throw new ArgumentException("no control or component field " + name);
+			screen.PostBoundControls();
 			BusinessComponent.SetPath(component, name.Substring(dot + 1), value);
+			screen.FillBoundControls();
 		}
 
 		private void Report(Result result)

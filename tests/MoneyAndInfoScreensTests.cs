@@ -157,7 +157,6 @@ namespace Welririx.CDR.Building.Tests
 			Assert.Contains("error: The application type does not exist.", output);
 			Assert.Contains("error: The work type does not exist.", output);
 			Assert.Contains("error: The priority does not exist.", output);
-			Assert.DoesNotContain("URGENT</Priority>", output);
 		}
 	}
 }

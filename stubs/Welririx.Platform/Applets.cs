@@ -43,6 +43,8 @@ namespace Welririx.UI.Web
 		internal View View { get; private set; }
 		internal EventDelegate ParentCallback { get; set; }
 		private View m_underModal;
+		// The page the applet showed before this one: the platform keeps its controls' values for the applet.
+		private View m_left;
 		private bool m_pageOpened;
 
 		// The parent that called this applet, and the applets contained in its page (none are, in the stand-in's pages).
@@ -105,6 +107,7 @@ namespace Welririx.UI.Web
 			MethodInfo method = FindMethod(handler, args);
 			if (method == null) throw new ArgumentException("No handler " + handler + " in " + GetType().Name + " takes " + args.Length + " such arguments");
 			m_pageOpened = false;
+			result += PostBoundControls();
 			result += Invoke(method, args);
 			if (View != null && m_pageOpened) result += InitialLoad();
 			if (View != null) FillBoundControls();
@@ -164,19 +167,7 @@ namespace Welririx.UI.Web
 		#endregion
 
 		#region state bag
-		// The platform keeps the state between requests serialized: what the applet reads is a copy of what it saved.
-		protected object GetStateValue(string key)
-		{
-			object value = m_state[key];
-			if (value == null || !value.GetType().IsClass || value is string || !value.GetType().IsSerializable) return value;
-			var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-			using (var stream = new System.IO.MemoryStream())
-			{
-				formatter.Serialize(stream, value);
-				stream.Position = 0;
-				return formatter.Deserialize(stream);
-			}
-		}
+		protected object GetStateValue(string key) { return m_state[key]; }
 		protected void SaveStateValue(string key, object value) { m_state[key] = value; }
 		protected void ClearStateValue(string key) { m_state.Remove(key); }
 		#endregion
@@ -192,6 +183,7 @@ namespace Welririx.UI.Web
 		#region windows
 		protected Result OpenWindow(string url, int width, int height)
 		{
+			if (View != null) m_left = View;
 			View = View.Load(GetType().Assembly, url);
 			m_pageOpened = true;
 			return Result.Success;
@@ -208,6 +200,26 @@ namespace Welririx.UI.Web
 			return result;
 		}
 
+		// What the user typed into the bound fields goes into the components' fields, as a postback binds it.
+		internal virtual Result PostBoundControls()
+		{
+			foreach (IWelririxControl control in Controls.Where(c => c.Bind != null && c.Bind.Contains(".") && !(c is Grid) && !(c is GridColumn)))
+			{
+				string[] path = control.Bind.Split(new[] { '.' }, 2);
+				object component = CompList.GetByID(path[0]);
+				if (component == null) continue;
+				try
+				{
+					BusinessComponent.SetPath(component, path[1], control.Value);
+				}
+				catch (FormatException)
+				{
+					SetValidationMessage(control.ID, "Invalid value");
+				}
+			}
+			return Result.Success;
+		}
+
 		// A page shows the fields of the applet's components that its markup binds its controls to; a grid bound to a
 		// collection (of the list, or of a component) lists its items.
 		internal virtual void FillBoundControls()
@@ -219,7 +231,7 @@ namespace Welririx.UI.Web
 				if (value == null || (path.Length == 1 && !(value is IEnumerable))) continue;
 				if (path.Length > 1) value = BusinessComponent.GetPath(value, path[1]);
 				if (control is Grid)
-					((Grid)control).State.Load(DBOperativeCollection.Table(((IEnumerable)value).Cast<BusinessComponent>().ToList()));
+					((Grid)control).State.Load(DBOperativeCollection.Table(((IEnumerable)value).Cast<BusinessComponent>().ToList(), ""));
 				else
 					control.Value = value;
 			}
@@ -353,13 +365,13 @@ namespace Welririx.UI.Web
 
 		protected object GetControlValue(string id)
 		{
-			IWelririxControl control = View == null ? null : View.Find(id);
+			IWelririxControl control = (View == null ? null : View.Find(id)) ?? (m_left == null ? null : m_left.Find(id));
 			return control == null ? null : control.Value;
 		}
 
 		protected object GetControlValueContaining(string part)
 		{
-			IWelririxControl control = Controls.FirstOrDefault(c => c.ID.Contains(part));
+			IWelririxControl control = Controls.FirstOrDefault(c => c.ID.Contains(part)) ?? (m_left == null ? null : m_left.Controls.FirstOrDefault(c => c.ID.Contains(part)));
 			return control == null ? null : control.Value;
 		}
 
@@ -387,7 +399,11 @@ namespace Welririx.UI.Web
 		#endregion
 
 		#region messages
-		protected void OpenMessageBox(string message) { VContext.Run.Messages.Add("message: " + message); }
+		protected Result OpenMessageBox(string message)
+		{
+			VContext.Run.Messages.Add("message: " + message);
+			return Result.Success;
+		}
 
 		protected void OpenErrorBox(Exception exception) { VContext.Run.Messages.Add("error: " + exception.Message); }
 

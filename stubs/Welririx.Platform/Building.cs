@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
@@ -22,6 +23,7 @@ namespace Welririx.CDR.Building
 	public interface IApplicationType : IApplicationTypeBase
 	{
 		int ApplicationTypeKey { get; set; }
+		bool UseEstimation { get; }
 	}
 
 	public interface IStatusCode : IBusinessComponent
@@ -223,6 +225,40 @@ namespace Welririx.CDR.Building
 		public int ApplicationDetail { get; set; }
 	}
 
+	public interface IApplicantLicenseCheck : IBusinessComponent
+	{
+		IContractorsLicense RequiredContractorLicense { get; }
+		IBuildingApplication BuildingApplication { set; }
+		Result Add();
+		Result Delete();
+	}
+
+	// A contractor's licence that an application is checked for.
+	public class ApplicantLicenseCheck : BusinessComponent, IApplicantLicenseCheck
+	{
+		public int ApplicantLicenseCheckKey { get; set; }
+		public IContractorsLicense RequiredContractorLicense { get; set; }
+		public IBuildingApplication BuildingApplication { get; set; }
+
+		public Result Add()
+		{
+			ApplicantLicenseCheckKey = 0;
+			return Save();
+		}
+
+		public new Result Delete() { return base.Delete(); }
+	}
+
+	public interface IApplicantLicenseCheckCollection : IEnumerable
+	{
+		Result Load();
+	}
+
+	public class ApplicantLicenseCheckCollection : ComponentCollection<IApplicantLicenseCheck>, IApplicantLicenseCheckCollection
+	{
+		public int BuildingApplication { get; set; }
+	}
+
 	public interface IWorkType : IBusinessComponent
 	{
 		string Code { get; set; }
@@ -233,7 +269,7 @@ namespace Welririx.CDR.Building
 	{
 		public int WorkTypeKey { get; set; }
 		public string Code { get; set; }
-		public string Description { get; set; }
+		public string Description { get; set; }		protected override string[] IdProperties { get { return new[] { "Code" }; } }
 	}
 
 	public interface IOccupancyType : IBusinessComponent
@@ -245,7 +281,7 @@ namespace Welririx.CDR.Building
 	{
 		public int OccupancyTypeKey { get; set; }
 		public string Code { get; set; }
-		public string Description { get; set; }
+		public string Description { get; set; }		protected override string[] IdProperties { get { return new[] { "Code" }; } }
 	}
 
 	public interface IPriority : IBusinessComponent
@@ -372,6 +408,11 @@ namespace Welririx.CDR.Building
 		Result UpdateApplicationValuation();
 		IAddress Address { get; set; }
 		Result LoadAPInfoByAddressKey(out DataSetPager applications);
+		IWorkType WorkType { get; }
+		IOccupancyType OccupancyType { get; }
+		IApplicantLicenseCheckCollection ApplicantLicenseChecks { get; }
+		Result UpdateApplication();
+		Result UpdateMultipleApplications(ref ArrayList keys);
 		Result UpdateProcessState(IStatusLog statusLog);
 		Result UpdateStatusMilestoneForMultipleApplications(ArrayList keys, IStatusLog statusLog, bool bDifferentTypes);
 	}
@@ -381,8 +422,8 @@ namespace Welririx.CDR.Building
 		public int ApplicationTypeKey { get; set; }
 		[DBColumn("APTYPE")] string IApplicationTypeBase.ApplicationType { get; set; }
 		public string Description { get; set; }
-		public string UseEstimation { get; set; }
-		public string IsForModelHomes { get; set; }
+		public bool UseEstimation { get; set; }
+		public bool IsForModelHomes { get; set; }
 		public DateTime? EffectiveDate { get; set; }
 		public DateTime? ExpireDate { get; set; }
 		protected override string[] IdProperties { get { return new[] { "ApplicationType" }; } }
@@ -477,6 +518,55 @@ namespace Welririx.CDR.Building
 		public IApplicantCollection Applicants { get { return Children<ApplicantCollection>(); } }
 		public decimal Valuation { get; set; }
 		public DepositAccountCollection DepositAccounts { get { return Children<DepositAccountCollection>(); } }
+		public string ApplicationName { get; set; }
+		public string DescriptionOfWork { get; set; }
+		public double SquareFootage { get; set; }
+		public int NumberOfPlans { get; set; }
+		public decimal DeclaredValuation { get; set; }
+
+		public IApplicantLicenseCheckCollection ApplicantLicenseChecks
+		{
+			get
+			{
+				ApplicantLicenseCheckCollection checks = new ApplicantLicenseCheckCollection { BuildingApplication = BuildingApplicationKey };
+				checks.Load();
+				return checks;
+			}
+		}
+
+		// Saves the application, its work and occupancy types found by their codes.
+		public Result UpdateApplication()
+		{
+			if (WorkType.Code.Trim().Length > 0) ((WorkType)WorkType).LoadByID();
+			if (OccupancyType.Code.Trim().Length > 0) ((OccupancyType)OccupancyType).LoadByID();
+			return Save();
+		}
+
+		// Gives each application what is set on this one; the keys left are those of the applications whose occupancy type
+		// is not one of their work type's.
+		public Result UpdateMultipleApplications(ref ArrayList keys)
+		{
+			Result result = Result.Success;
+			string[] set = SetProperties().Where(name => name != "BuildingApplicationKey").ToArray();
+			foreach (object key in keys.Cast<object>().ToList())
+			{
+				BuildingApplication application = new BuildingApplication { BuildingApplicationKey = Converter.CastToInt(key) };
+				result += application.LoadByKey();
+				foreach (string name in set)
+				{
+					PropertyInfo property = Property(GetType(), name);
+					object value = property.GetValue(this);
+					if (value is BusinessComponent)
+						Property(GetType(), name).SetValue(application, Activator.CreateInstance(value.GetType()));
+					BusinessComponent.SetPath(application, name + (value is BusinessComponent ? ".Code" : ""), value is BusinessComponent ? GetPath(value, "Code") : value);
+				}
+				if (application.OccupancyType.Code.Trim().Length > 0 && !CDRUtils.ValidateFilterCode(CDRProductFamily.Building, CDRFilterCodeGroupType.Occupancy, application.WorkType.Code, application.OccupancyType.Code, null))
+					continue;
+				result += application.UpdateApplication();
+				keys.Remove(key);
+			}
+			return result;
+		}
 
 		// The applications at this one's address.
 		public Result LoadAPInfoByAddressKey(out DataSetPager applications)

@@ -233,6 +233,8 @@ namespace Welririx.Core.Business
 			if (target.IsInstanceOfType(value)) return value;
 			if (target == typeof(DateTime)) return DateTime.Parse(value.ToString(), CultureInfo.InvariantCulture);
 			if (target.IsEnum) return Enum.Parse(target, value.ToString(), true);
+			// the database keeps flags as Y and N
+			if (target == typeof(bool) && value is string && ((string)value == "Y" || (string)value == "N")) return (string)value == "Y";
 			return System.Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
 		}
 
@@ -283,6 +285,7 @@ namespace Welririx.Core.Business
 		{
 			int dot = path.LastIndexOf('.');
 			object owner = dot < 0 ? component : GetPath(component, path.Substring(0, dot));
+			if (owner == null) return;
 			PropertyInfo property = Property(owner.GetType(), path.Substring(dot + 1));
 			if (property == null) throw new ArgumentException("No property " + path);
 			property.SetValue(owner, ConvertTo(value, property.PropertyType));

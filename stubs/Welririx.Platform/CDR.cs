@@ -9,15 +9,48 @@ using Welririx.Core.Data;
 
 namespace Welririx.CDR
 {
-	public enum CDRProductFamily { Building = 1, Planning, Project }
+	public enum CDRProductFamily { Building = 1, Planning, Project, kBuilding = Building }
 
-	// The filter lists: work types (under an application type) and occupancy types (under a work type).
-	public enum CDRFilterCodeGroupType { WorkType = 1, Occupancy, PermitWorkType = WorkType, PermitOccupancyType = Occupancy }
+	// The filter lists, each named by the list its codes come under: work types (of an application type), occupancy
+	// types (of a work type), occupancy types of an application type.
+	public enum CDRFilterCodeGroupType
+	{
+		WorkType = 1, Occupancy, ApplTypeOccType,
+		PermitWorkType = WorkType, kApplicationType = WorkType,
+		PermitOccupancyType = Occupancy, kWorkType = Occupancy,
+		kApplicationTypeOccupancyType = ApplTypeOccType
+	}
 
-	public enum CDRConstraintControlEnum { Application = 1 }
+	// What a constraint of a milestone governs: the application, or one field of the job description.
+	public enum CDRConstraintControlEnum
+	{
+		Application = 1, kCustomConstraint3 = 3, kCustomConstraint4, kCustomConstraint6 = 6, kCustomConstraint7, kCustomConstraint8,
+		kCustomConstraint9, kCustomConstraint10, kCustomConstraint11, kCustomConstraint12, kCustomConstraint13
+	}
 
-	// What a milestone's constraint does to an action; not set is 0, no constraint.
-	public enum CDRConstraintsEnum { RestrictAction = 1, NotifyAndContinue, CancelAction }
+	// What a milestone's constraint does to an action or a field; not set is 0, no constraint.
+	public enum CDRConstraintsEnum
+	{
+		kPassThrough = 0, RestrictAction, NotifyAndContinue, CancelAction, kSetRequired, kSetHidden, kSetReadOnly, kSetEnabled
+	}
+
+	// The checks of a code against the filter lists.
+	public static class CDRUtils
+	{
+		// True where the code is in the list of that group under the parent code.
+		public static bool ValidateFilterCode(CDRProductFamily family, CDRFilterCodeGroupType group, string parentCode, string code, Welririx.Core.Security.User user)
+		{
+			FilterCode filter = new FilterCode { GroupType = group, ParentCode = parentCode, Code = code };
+			return !filter.Load().IsNoDataFound;
+		}
+
+		// True where the work type is one of the application type's and the occupancy type one of the work type's.
+		public static bool ValidateAppTypeWorkTypeOccTypeFilterCode(CDRProductFamily family, string applicationType, string workType, string occupancyType, Welririx.Core.Security.User user)
+		{
+			return ValidateFilterCode(family, CDRFilterCodeGroupType.WorkType, applicationType, workType, user)
+				&& ValidateFilterCode(family, CDRFilterCodeGroupType.Occupancy, workType, occupancyType, user);
+		}
+	}
 
 	public interface IApplication : IBusinessComponent
 	{
@@ -239,25 +272,81 @@ namespace Welririx.Resources
 {
 	public interface IIdentity : IBusinessComponent
 	{
+		int IdentityKey { get; }
 		string ContractorId { get; set; }
+		Result GetContractorsLicenses(ref IContractorsLicenseCollection licenses);
 	}
 
-	// How a contact is known: a contractor by the licence id.
+	// How a contact is known: a contractor by the licence id, with the contractor's licences.
 	public class Identity : BusinessComponent, IIdentity
 	{
 		public int IdentityKey { get; set; }
 		public string ContractorId { get; set; }
+
+		public Result GetContractorsLicenses(ref IContractorsLicenseCollection licenses)
+		{
+			((ContractorsLicenseCollection)licenses).Identity = IdentityKey;
+			return licenses.Load();
+		}
+	}
+
+	public interface ILicenseType : IBusinessComponent
+	{
+		string Code { get; }
+	}
+
+	public class LicenseType : BusinessComponent, ILicenseType
+	{
+		public int LicenseTypeKey { get; set; }
+		public string Code { get; set; }
+	}
+
+	public interface IContractorsLicense : IBusinessComponent
+	{
+		int ContractorsLicenseKey { get; set; }
+		string LicenseNumber { get; }
+		ILicenseType LicenseType { get; }
+		IContact Licensee { get; }
+		DateTime? ExpireDate { get; }
+		bool IsInactive { get; }
+		DateTime? InactiveDate { get; }
+	}
+
+	// A licence of a contractor (an identity), of a licence type.
+	public class ContractorsLicense : BusinessComponent, IContractorsLicense
+	{
+		public int ContractorsLicenseKey { get; set; }
+		public int Identity { get; set; }
+		public string LicenseNumber { get; set; }
+		public ILicenseType LicenseType { get; set; }
+		public IContact Licensee { get; set; }
+		public DateTime? ExpireDate { get; set; }
+		public bool IsInactive { get; set; }
+		public DateTime? InactiveDate { get; set; }
+	}
+
+	public interface IContractorsLicenseCollection : IEnumerable
+	{
+		Result Load();
+	}
+
+	public class ContractorsLicenseCollection : ComponentCollection<IContractorsLicense>, IContractorsLicenseCollection
+	{
+		public int Identity { get; set; }
 	}
 
 	public interface IContact : IBusinessComponent
 	{
 		IIdentity Identity { get; }
+		string LastName { get; }
+		string FirstName { get; }
 	}
 
 	public class Contact : BusinessComponent, IContact
 	{
 		public int ContactKey { get; set; }
 		public string LastName { get; set; }
+		public string FirstName { get; set; }
 		public IIdentity Identity { get; set; }
 	}
 }

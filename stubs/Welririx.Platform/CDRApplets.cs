@@ -117,3 +117,37 @@ namespace Welririx.CDR
 		protected EditBox ebRelatedApplication;
 	}
 }
+
+namespace Welririx.Resources
+{
+	// Stand-in of the Resources module's licence popup: the contractor's licences of an identity; the caller gets the
+	// grid's state.
+	public class ContactLicensePopupApplet : SearchApplet
+	{
+		public override Result GetMainBusObjPageCollection(out BusObjPageCollection BusObjColl)
+		{
+			BusObjColl = new BusObjPageCollection();
+			BusObjColl.Add(new BusObjPageItem("ContactLicensePopup.ascx", "Welririx.Resources.ContractorsLicense", "ContractorsLicense"));
+			return Result.Success;
+		}
+
+		public Result InitView(int identityKey)
+		{
+			SaveStateValue("Identity", identityKey);
+			return InitView(true, true, "/ContactLicensePopup.ascx");
+		}
+
+		protected override Result PerformSearch(DBOperativeCollection wheres, bool substitute)
+		{
+			wheres = wheres ?? new DBOperativeCollection();
+			wheres.Add(new IDOperativeByCommonID("Resources", "ContractorsLicense.Identity", ComparisonOperator.Equals, GetStateValue("Identity")));
+			return base.PerformSearch(wheres, substitute);
+		}
+	}
+
+	public abstract class ContactLicensePopup : System.Web.UI.UserControl
+	{
+		protected EditBox ebLicenseNumber;
+		protected Grid gdSearch;
+	}
+}

@@ -35,6 +35,7 @@ namespace Welririx.UI.Web.Controls
 	{
 		public object Value { get { return Text; } set { Text = Converter.CastToString(value); } }
 		public string Bind { get; set; }
+		public bool Required { get; set; }
 	}
 
 	public class TextButton : LinkButton, IWelririxControl
@@ -99,6 +100,11 @@ namespace Welririx.UI.Web.Controls
 	public class Label : WelririxControl { }
 
 	public class TextTemplate : WelririxControl { }
+
+	public class AttachmentsCtl : WelririxControl { }
+
+	// A container whose user control binds to another component than its page's.
+	public class UCCBindOverride : WelririxControl { }
 
 	public class GroupArea : WelririxControl { }
 
@@ -173,6 +179,8 @@ namespace Welririx.UI.Web.Controls
 		public GridState State { get { return (GridState)Value; } }
 
 		public string Moniker { get; set; }
+		public bool CanAdd { get; set; }
+		public bool CanDelete { get; set; }
 		// The grid's rows are keyed by the column bound to the key, not by their place.
 		public bool UseBindForId { get; set; }
 		public string KeyColumn { get { return State.KeyColumn; } set { State.KeyColumn = value; } }
@@ -200,12 +208,15 @@ namespace Welririx.UI.Web.Controls
 			Columns = new ArrayList();
 			Rows = new GridRowCollection();
 			SelectedRows = new GridRowCollection();
+			DeletedKeys = new ArrayList();
 		}
 
 		public ArrayList Columns { get; private set; }
 		public GridRowCollection Rows { get; private set; }
 		public GridRowCollection SelectedRows { get; private set; }
 		public object SelectedKey { get; private set; }
+		// The keys of the rows the user deleted.
+		public ArrayList DeletedKeys { get; private set; }
 		internal string KeyColumn { get; set; }
 
 		// The rows of a table, keyed by the key column; a column's caption is the component path it shows.
@@ -253,7 +264,40 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		// The page shows the grid's state as it is at each show.
-		public void Refresh(bool reload) { }
+		public Result Refresh(bool reload) { return Result.Success; }
+
+		public void ClearData()
+		{
+			Rows.Clear();
+			Select(new string[0]);
+		}
+
+		// A new row of that key; its id is the key.
+		public string AddRow(string key)
+		{
+			Rows.Add(new GridRow(key));
+			return key;
+		}
+
+		// The cell of the row of that id in the column of that id, the column added where the grid has none.
+		public void SetCellData(string rowId, string columnId, object value)
+		{
+			GridColumn column = Columns.Cast<GridColumn>().FirstOrDefault(c => c.ID == columnId);
+			if (column == null) Columns.Add(column = new GridColumn(columnId, columnId, columnId));
+			foreach (GridRow row in Rows.Cast<GridRow>().Where(r => Convert.ToString(r.Key) == rowId))
+			{
+				row.Cells.Remove(columnId);
+				row.Cells.Add(new GridCell(column, value));
+			}
+		}
+
+		// The user marks the rows with these keys deleted.
+		internal void Delete(string[] keys)
+		{
+			DeletedKeys.Clear();
+			foreach (GridRow row in Rows)
+				if (keys.Contains(Convert.ToString(row.Key))) DeletedKeys.Add(row.Key);
+		}
 
 		public void SetRowForeground(DataRow row, Color color)
 		{
@@ -315,6 +359,12 @@ namespace Welririx.UI.Web.Controls
 		{
 			internal void Add(GridCell cell) { List.Add(cell); }
 
+			internal void Remove(string columnId)
+			{
+				GridCell cell = List.Cast<GridCell>().FirstOrDefault(c => c.Column.ID == columnId);
+				if (cell != null) List.Remove(cell);
+			}
+
 			// The cell of the column bound to that path.
 			public GridCell this[string bind] { get { return List.Cast<GridCell>().FirstOrDefault(c => c.Column.Bind == bind); } }
 		}
@@ -332,4 +382,10 @@ namespace Welririx.UI.Web.Controls
 			public Color Foreground { get; internal set; }
 		}
 	}
+}
+
+namespace Welririx.Property
+{
+	// The address module's control for an address on another module's page.
+	public class AddressControl : Welririx.UI.Web.Controls.WelririxControl { }
 }

@@ -30,7 +30,7 @@ namespace Welririx.Core.Data
 	// The callers spell some operators several ways: each spelling is the same operator.
 	public enum ComparisonOperator
 	{
-		Equals, Equal = Equals, EqualTo = Equals, EqualsTo = Equals,
+		Equals, Equal = Equals, EqualTo = Equals, EqualsTo = Equals, IsEqualTo = Equals,
 		NotEquals, Like, StartingWith, NotIn, NOTIN = NotIn,
 		IsNULL, IsNull = IsNULL, First = IsNULL,
 		LessThanOrEqual, LessThanOrEqualTo = LessThanOrEqual, IsLessThanOrEqualTo = LessThanOrEqual,
@@ -202,21 +202,22 @@ namespace Welririx.Core.Data
 				component.Fill(record);
 				if (example.Matches(record, set) && union.Any(wheres => wheres.Evaluate(component))) found.Add(component);
 			}
-			return Table(found, orderBy);
+			return Table(found, componentType.Name + ".", orderBy);
 		}
 
-		// The components' fields and their components' fields as a table.
-		internal static DataTablePager Table(List<BusinessComponent> components, string orderBy = null)
+		// The components' fields and their components' fields as a table, each column named by its path under the prefix.
+		internal static DataTablePager Table(List<BusinessComponent> components, string prefix, string orderBy = null)
 		{
 			DataTablePager table = new DataTablePager();
 			if (components.Count == 0) return table;
 			Type componentType = components[0].GetType();
-			var rows = components.Select(component => component.Fields(componentType.Name + ".", true).ToList()).ToList();
+			var rows = components.Select(component => component.Fields(prefix, true).ToList()).ToList();
 			for (int i = 0; rows.Count > 0 && i < rows[0].Count; i++)
 			{
 				object sample = rows.Select(row => row[i].Value).FirstOrDefault(value => value != null);
+				if (sample is Enum) sample = sample.ToString();
 				string path = rows[0][i].Key;
-				table.Columns.Add(ColumnName(componentType, path.Substring(componentType.Name.Length + 1)) ?? path, sample == null ? typeof(string) : sample.GetType()).Caption = path;
+				table.Columns.Add(ColumnName(componentType, path.Substring(prefix.Length)) ?? path, sample == null ? typeof(string) : sample.GetType()).Caption = path;
 			}
 			if (orderBy != null && table.Columns.Contains(orderBy))
 			{
@@ -224,7 +225,7 @@ namespace Welririx.Core.Data
 				rows = rows.OrderBy(row => row[index].Value).ToList();
 			}
 			foreach (var row in rows)
-				table.Rows.Add(row.Select(field => field.Value ?? DBNull.Value).ToArray());
+				table.Rows.Add(row.Select(field => field.Value is Enum ? field.Value.ToString() : field.Value ?? DBNull.Value).ToArray());
 			return table;
 		}
 

@@ -54,6 +54,8 @@ namespace Welririx.Search
 		// The bound fields of a search page are its criteria: they keep what is typed.
 		internal override void FillBoundControls() { }
 
+		internal override Result PostBoundControls() { return Result.Success; }
+
 		internal override Hashtable ControlValues()
 		{
 			Hashtable values = base.ControlValues();

@@ -17,6 +17,8 @@ namespace Welririx.Core.Security
 
 		public List<string> Rights { get; private set; }
 
+		public User UserInfo { get { return this; } }
+
 		// The database the user's searches go to: the one store of the run.
 		public string UsersDefaultProvider { get { return "store"; } }
 

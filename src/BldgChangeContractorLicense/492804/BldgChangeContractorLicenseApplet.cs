@@ -540,7 +540,7 @@ namespace Welririx.CDR.Building
 		protected HTMLComments HTMLStatusLogComments;
 		protected GroupBox GroupBox2;
 		protected GroupBox GroupBox3;
-		protected EditBox ebApplicationStatus;
+		protected EditBox ebApplicationState;
 		protected NavigationBar NBBldgChangeMultiStatusMilestone;
 	
 		private void Page_Load(object sender, System.EventArgs e)

@@ -8,11 +8,7 @@ using Welririx.UI.Web.Controls;
 using Welririx.Resources;
 
 using Welririx.UI.Web.Events;
-using Welririx.UI.ErrorHandling;
-using Welririx.UI.Web.ErrorHandling;
-using Welririx.UI.Web.Localization;
 
-using Welririx.CDR.Common;
 
 namespace Welririx.CDR.Building
 {

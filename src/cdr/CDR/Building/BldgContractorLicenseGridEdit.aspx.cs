@@ -7,12 +7,9 @@ using Welririx.Core.Data;
 
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.ErrorHandling;
-using Welririx.UI.Web.Localization;
 
 using Welririx.Resources;
 
-using Welririx.CDR.Common;
 
 namespace Welririx.CDR.Building
 {

@@ -1,0 +1,9 @@
+<%@ Page Language="c#" Inherits="Welririx.CDR.Building.BldgChangeMultiAPInfo" %>
+<%@ Register TagPrefix="wx" Namespace="Welririx.UI.Web.Controls" Assembly="Welririx.UI.Web" %>
+<wx:EditBox id="WorkTypeEditBox" runat="server" Bind="BuildingApplication.WorkType.Code" />
+<wx:EditBox id="OccupancyTypeEditBox" runat="server" Bind="BuildingApplication.OccupancyType.Code" />
+<wx:EditBox id="SquareFtEditBox" runat="server" Bind="BuildingApplication.SquareFootage" />
+<wx:EditBox id="APNameEditBox" runat="server" Bind="BuildingApplication.ApplicationName" />
+<wx:EditBox id="NoOfPlanEditBox" runat="server" Bind="BuildingApplication.NumberOfPlans" />
+<wx:EditBox id="DeclaredValEditBox" runat="server" Bind="BuildingApplication.DeclaredValuation" />
+<wx:HTMLComments id="HTMLDescOfWork" runat="server" Bind="BuildingApplication.DescriptionOfWork" />

@@ -1,0 +1,127 @@
+using System.Linq;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Xunit;
+
+namespace Welririx.CDR.Building.Tests
+{
+	public class ChangeApInfoAndLicencesTests
+	{
+		[Fact]
+		public void TheJobDescriptionIsSavedWithTheWorkTypePickedFromItsPopup()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeAPInfoApplet 1001",
+				"set WorkTypeEditBox \"\"",
+				"click OnWorkTypePopup",
+				"select gdSearch ADDITION",
+				"click OnSelect",
+				"set BuildingApplication.OccupancyType.Code U",
+				"set APNameEditBox \"Garage for Okafor\"",
+				"click OnBldgChangeAPInfoSave",
+				"show",
+				"open BldgChangeStatusStateApplet 1001",
+				"show BuildingApplication");
+			Assert.Contains("(no open screen)", output);
+			Assert.Contains("WorkType.Code = ADDITION", output);
+			Assert.Contains("OccupancyType.Code = U", output);
+			Assert.Contains("ApplicationName = Garage for Okafor", output);
+		}
+
+		[Fact]
+		public void AWorkOrOccupancyTypeNotCodedForTheTypeSavesNothing()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeAPInfoApplet 1001",
+				"set WorkTypeEditBox ALTER",
+				"click OnBldgChangeAPInfoSave",
+				"show",
+				"set WorkTypeEditBox NEW",
+				"set OccupancyTypeEditBox U",
+				"click OnBldgChangeAPInfoSave",
+				"show",
+				"open BldgChangeStatusStateApplet 1001",
+				"show BuildingApplication");
+			Assert.Contains("validation WorkTypeEditBox: Invalid Work Type", output);
+			Assert.Contains("validation OccupancyTypeEditBox: Invalid Occupancy Type", output);
+			Assert.Contains("WorkType.Code = NEW", output);
+			Assert.Contains("OccupancyType.Code = " + System.Environment.NewLine, output);
+		}
+
+		[Fact]
+		public void ManyApplicationsGetTheJobDescriptionButThoseWhoseMilestoneMakesItReadOnly()
+		{
+			string output = HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"click PerformSearch",
+				"select gdSearch B2026-0001 B2026-0003 B2026-0002",
+				"click OnChangeAPInfo",
+				"set APNameEditBox \"Harbor batch\"",
+				"click OnBldgChangeAPInfoSave",
+				"show");
+			Assert.Contains("message: The following application(s) cannot be updated: \nB2026-0002", output);
+			Assert.Contains("message: The applications were updated successfully.", output);
+			var names = Store.Records("BuildingApplication").ToDictionary(r => r.Key, r => r.Value.ContainsKey("ApplicationName") ? Converter.CastToString(r.Value["ApplicationName"]) : "");
+			Assert.Equal("Harbor batch", names[1001]);
+			Assert.Equal("Harbor batch", names[1003]);
+			Assert.Equal("", names[1002]);
+		}
+
+		[Fact]
+		public void AContractorLicenceIsAddedToAndRemovedFromTheApplication()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeContractorLicenseApplet 1001",
+				"click OnChangeContractorLicenseNext",
+				"show",
+				"select GDBldgContractorLicenseGrid0 3",
+				"click OnChangeContractorLicenseNext",
+				"click OnContractorLicenseAdd",
+				"select gdSearch 2",
+				"click OnSelect",
+				"show");
+			Assert.Contains("message: There is no selected applicant.", output);
+			Assert.Contains("    GC-4411 | GENERAL | Lindqvist | Per |", output);
+			Assert.Single(Store.Records("ApplicantLicenseCheck").Values, check => (int)check["BuildingApplication"] == 1001 && (int)check["RequiredContractorLicense"] == 2);
+			HostScript.Run(
+				"open BldgChangeContractorLicenseApplet 1001",
+				"select GDBldgContractorLicenseGrid0 3",
+				"click OnChangeContractorLicenseNext",
+				"click OnContractorLicenseAdd",
+				"select gdSearch 3",
+				"click OnSelect",
+				"delete GDBldgContractorLicenseGridEdit0 3",
+				"click OnContractorLicenseDelete");
+			Assert.Empty(Store.Records("ApplicantLicenseCheck"));
+		}
+
+		[Fact]
+		public void ManyApplicationsOfOneTypeGetTheStatusAndMilestoneWithALogEach()
+		{
+			string output = HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"click PerformSearch",
+				"select gdSearch B2026-0001 B2026-0003",
+				"click OnChangeStatusState",
+				"set BuildingApplication.ProcessState.Code PERMIT",
+				"set BuildingApplication.BuildingApplicationStatus.Code ISSUED",
+				"click OnChangeStateStatusSave",
+				"show");
+			Assert.Contains("message: The applications were updated successfully.", output);
+			Assert.Equal(new[] { 1001, 1003 }, Store.Records("StatusLog").Values.Select(log => (int)log["BuildingApplicationKey"]).OrderBy(key => key));
+			Assert.Equal(4, Store.Records("BuildingApplication")[1003]["ProcessState"]);
+		}
+
+		[Fact]
+		public void TheStatusOfManyApplicationsChangesOnlyWhereTheUserMay()
+		{
+			string output = HostScript.RunAs("intake",
+				"open BldgChangeStatusStateApplet [1001,1003] true 2",
+				"set BuildingApplication.BuildingApplicationStatus.Code ISSUED",
+				"click OnChangeStateStatusSave",
+				"show");
+			Assert.Contains("message: User has insufficient access to change all the applications' status", output);
+			Assert.Empty(Store.Records("StatusLog"));
+		}
+	}
+}
