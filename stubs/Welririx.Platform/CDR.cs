@@ -263,8 +263,6 @@ namespace Welririx.Property
 	public class Address : BusinessComponent, IAddress
 	{
 		public int AddressKey { get; set; }
-		public string StreetNumber { get; set; }
-		public string StreetName { get; set; }
 	}
 }
 
