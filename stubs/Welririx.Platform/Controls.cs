@@ -181,7 +181,7 @@ namespace Welririx.UI.Web.Controls
 		public string Moniker { get; set; }
 		public bool CanAdd { get; set; }
 		public bool CanDelete { get; set; }
-		// The grid's rows are keyed by the column bound to the key, not by their place.
+		// Rows keyed by their key column rather than their place: the stand-in's rows always are.
 		public bool UseBindForId { get; set; }
 		public string KeyColumn { get { return State.KeyColumn; } set { State.KeyColumn = value; } }
 		public ArrayList Columns { get { return State.Columns; } }
