@@ -461,15 +461,7 @@ namespace Welririx.CDR.Building
 		public string Comments { get; set; }
 		protected override string[] IdProperties { get { return new[] { "Code", "ApplicationType" }; } }
 
-		public IEnumerable ProcessStateStatusChecks
-		{
-			get
-			{
-				ProcessStateStatusCheckCollection checks = new ProcessStateStatusCheckCollection { ProcessState = ProcessStateKey };
-				checks.Load();
-				return checks;
-			}
-		}
+		public IEnumerable ProcessStateStatusChecks { get { return Children<ProcessStateStatusCheckCollection>("ProcessState", ProcessStateKey); } }
 	}
 
 	// A status code that applications of a type may take.
@@ -524,15 +516,7 @@ namespace Welririx.CDR.Building
 		public int NumberOfPlans { get; set; }
 		public decimal DeclaredValuation { get; set; }
 
-		public IApplicantLicenseCheckCollection ApplicantLicenseChecks
-		{
-			get
-			{
-				ApplicantLicenseCheckCollection checks = new ApplicantLicenseCheckCollection { BuildingApplication = BuildingApplicationKey };
-				checks.Load();
-				return checks;
-			}
-		}
+		public IApplicantLicenseCheckCollection ApplicantLicenseChecks { get { return Children<ApplicantLicenseCheckCollection>("BuildingApplication", BuildingApplicationKey); } }
 
 		// Saves the application, its work and occupancy types found by their codes.
 		public Result UpdateApplication()
@@ -586,15 +570,7 @@ namespace Welririx.CDR.Building
 		}
 
 		// The groups the application is in, through its CDR application record.
-		public IEnumerable ApplicationGroupLinks
-		{
-			get
-			{
-				ApplicationGroupLinkCollection links = new ApplicationGroupLinkCollection { Application = Application.ApplicationKey };
-				links.Load();
-				return links;
-			}
-		}
+		public IEnumerable ApplicationGroupLinks { get { return Children<ApplicationGroupLinkCollection>("Application", Application.ApplicationKey); } }
 		protected override string[] IdProperties { get { return new[] { "ApplicationNumber" }; } }
 
 		// Removes the application with its sites and applicants; its fees stay on its CDR application record.

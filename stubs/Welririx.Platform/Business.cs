@@ -120,11 +120,12 @@ namespace Welririx.Core.Business
 			return Store.Records(Entity).Remove(KeyValue) ? Result.Success : Result.NoDataFound;
 		}
 
-		// The records of a collection that belong to this component: those whose <Entity>Key is this component's key.
-		protected T Children<T>() where T : new()
+		// The records of a collection that belong to this component: those whose <Entity>Key (or the filter named) holds
+		// this component's key (or the value given).
+		protected T Children<T>(string filter = null, object value = null) where T : new()
 		{
 			T children = new T();
-			typeof(T).GetProperty(Entity + "Key").SetValue(children, KeyValue);
+			typeof(T).GetProperty(filter ?? Entity + "Key").SetValue(children, value ?? KeyValue);
 			typeof(T).GetMethod("Load", Type.EmptyTypes).Invoke(children, null);
 			return children;
 		}
