@@ -47,9 +47,13 @@ namespace Welririx.UI.Web
 		private View m_left;
 		private bool m_pageOpened;
 
-		// The parent that called this applet, and the applets contained in its page (none are, in the stand-in's pages).
+		// The parent that called this applet, and the applets contained in its page: the address module's applet of each
+		// address control that the page binds to a component.
 		protected VisualDelegate ParentDelegate { get; private set; }
-		protected ArrayList ChildDelegates { get { return new ArrayList(); } }
+		protected ArrayList ChildDelegates
+		{
+			get { return new ArrayList(Controls.OfType<Welririx.Property.AddressControl>().Where(c => c.Bind != null).Select(c => c.Applet(VContext.Run)).ToList()); }
+		}
 		protected VisualPage Page { get; private set; }
 
 		#region lifecycle
@@ -168,6 +172,7 @@ namespace Welririx.UI.Web
 
 		#region state bag
 		protected object GetStateValue(string key) { return m_state[key]; }
+		protected T GetStateValue<T>(string key) { return m_state[key] == null ? default(T) : (T)m_state[key]; }
 		protected void SaveStateValue(string key, object value) { m_state[key] = value; }
 		protected void ClearStateValue(string key) { m_state.Remove(key); }
 		#endregion
@@ -212,7 +217,7 @@ namespace Welririx.UI.Web
 				{
 					BusinessComponent.SetPath(component, path[1], control.Value);
 				}
-				catch (FormatException)
+				catch (Exception e) when (e is FormatException || e is ArgumentException)
 				{
 					SetValidationMessage(control.ID, "Invalid value");
 				}
@@ -231,7 +236,11 @@ namespace Welririx.UI.Web
 				if (value == null || (path.Length == 1 && !(value is IEnumerable))) continue;
 				if (path.Length > 1) value = BusinessComponent.GetPath(value, path[1]);
 				if (control is Grid)
-					((Grid)control).State.Load(DBOperativeCollection.Table(((IEnumerable)value).Cast<BusinessComponent>().ToList(), ""));
+				{
+					string[] filter = (((Grid)control).Filter ?? "").Split('=');
+					((Grid)control).State.Load(DBOperativeCollection.Table(((IEnumerable)value).Cast<BusinessComponent>()
+						.Where(item => filter.Length < 2 || Converter.CastToString(BusinessComponent.GetPath(item, filter[0])) == filter[1]).ToList(), ""));
+				}
 				else
 					control.Value = value;
 			}
@@ -306,7 +315,30 @@ namespace Welririx.UI.Web
 			VisualApplet child = Create(name, VContext.Run);
 			child.ParentCallback = callback;
 			child.ParentDelegate = new VisualDelegate(this);
-			return child.Start(args ?? new object[0]);
+			return child.Start(args ?? new object[] { null });
+		}
+
+		// Runs that public method of a child applet contained in the page.
+		protected Result CallChildApplet(VisualDelegate child, string method, params object[] args)
+		{
+			return child.Applet.Dispatch(method, args);
+		}
+
+		// The platform's own popup on the component that holds the bound field; its callback gets the grid's state.
+		// SystemPopupClosed puts the field of the row chosen into the control that opened the popup.
+		protected Result SystemPopupSearch(string moniker, string bind, EventDelegate callback)
+		{
+			SaveStateValue("SystemPopupField", bind.Substring(bind.IndexOf('.') + 1));
+			return CallChildApplet(typeof(Welririx.Search.SystemPopupSearchApplet).FullName, callback, moniker, bind);
+		}
+
+		protected Result SystemPopupClosed(params object[] values)
+		{
+			GridState grid = values.Length > 0 ? values[0] as GridState : null;
+			string field = (string)GetStateValue("SystemPopupField");
+			if (grid == null || grid.SelectedRows.Count == 0 || field == null) return Result.NoDataFound;
+			GridState.GridCell cell = grid.SelectedRows[0].Cells.Cast<GridState.GridCell>().FirstOrDefault(c => c.Column.Bind.EndsWith(field.Substring(field.LastIndexOf('.') + 1)));
+			return cell == null ? Result.NoDataFound : SetControlValue(VContext.SourceID, cell.Value);
 		}
 
 		// Runs the parent's public method of that name.
@@ -405,6 +437,12 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
+		// A box of that kind; the button the user answers with is a click on the handler it names.
+		protected Result OpenMessageBox(string message, CmdShowMessageBox.MessageBoxType type, EventDelegate answer = null, params CmdShowMessageBox.MessageBoxButton[] buttons)
+		{
+			return OpenMessageBox(message + (buttons.Length > 0 ? " [" + string.Join("/", buttons) + ": " + answer.Method.Name + "]" : ""));
+		}
+
 		protected void OpenErrorBox(Exception exception) { VContext.Run.Messages.Add("error: " + exception.Message); }
 
 		// A string of the module's resources, from the seed data; one that is not there leaves the text as it was.
@@ -429,6 +467,11 @@ namespace Welririx.UI.Web
 			VContext.Run.Messages.Add("validation " + id + ": " + message);
 		}
 		#endregion
+	}
+
+	public static class Utilities
+	{
+		public static string UrlCombine(string path, string page) { return path.TrimEnd('/') + "/" + page.TrimStart('/'); }
 	}
 
 	// An applet as another applet knows it: its id and its class name.

@@ -9,13 +9,14 @@ using System.Reflection;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
+using Welririx.AssetManagement;
 using Welririx.Core.Data.Paging;
 using Welririx.Property;
 using Welririx.Resources;
 
 namespace Welririx.CDR.Building
 {
-	public interface IApplicationTypeBase : IBusinessComponent
+	public interface IApplicationTypeBase : IComponent
 	{
 		string ApplicationType { get; set; }
 	}
@@ -23,15 +24,16 @@ namespace Welririx.CDR.Building
 	public interface IApplicationType : IApplicationTypeBase
 	{
 		int ApplicationTypeKey { get; set; }
+		int AccountTypeConfiguration { get; }
 		bool UseEstimation { get; }
 	}
 
-	public interface IStatusCode : IBusinessComponent
+	public interface IStatusCode : IComponent
 	{
 		string Code { get; set; }
 	}
 
-	public interface IApplicationProcessState : IBusinessComponent
+	public interface IApplicationProcessState : IComponent
 	{
 		int ProcessStateKey { get; set; }
 		string Code { get; set; }
@@ -44,7 +46,7 @@ namespace Welririx.CDR.Building
 	// What a milestone checks before an application may go on from it.
 	public enum BuildingCheckType { FeeA = 1, ConditionA, ConditionC, Inspection, Review, ProfLicense, OpenCases, Miscellaneous }
 
-	public interface IProcessStateStatusCheck : IBusinessComponent
+	public interface IProcessStateStatusCheck : IComponent
 	{
 		bool IsEffective { get; }
 		BuildingCheckType CheckType { get; }
@@ -79,7 +81,7 @@ namespace Welririx.CDR.Building
 		public int ProcessState { get; set; }
 	}
 
-	public interface IProcessStateCaseStatusCheck : IBusinessComponent
+	public interface IProcessStateCaseStatusCheck : IComponent
 	{
 		string CaseInfoStatus { get; }
 	}
@@ -121,7 +123,7 @@ namespace Welririx.CDR.Building
 		public string Status { get; set; }
 	}
 
-	public interface IStatusCodeLink : IBusinessComponent
+	public interface IStatusCodeLink : IComponent
 	{
 		IStatusCode StatusCode { get; }
 		IApplicationType BuildingTypeKey { get; }
@@ -135,16 +137,16 @@ namespace Welririx.CDR.Building
 
 	public interface IStatusCodeCollection : IEnumerable
 	{
-		void Add(IStatusCode statusCode);
+		Result Add(IStatusCode statusCode);
 		Result Load();
 	}
 
-	public interface IStatusLog : IBusinessComponent
+	public interface IStatusLog : IComponent
 	{
 		string Comments { get; set; }
 	}
 
-	public interface IValuation : IBusinessComponent
+	public interface IValuation : IComponent
 	{
 		int ValuationKey { get; set; }
 		IBuildingApplication BuildingApplication { get; }
@@ -192,7 +194,7 @@ namespace Welririx.CDR.Building
 		public int BuildingApplicationKey { get; set; }
 	}
 
-	public interface IApplicationDetail : IBusinessComponent
+	public interface IApplicationDetail : IComponent
 	{
 		int ApplicationDetailKey { get; set; }
 	}
@@ -225,7 +227,7 @@ namespace Welririx.CDR.Building
 		public int ApplicationDetail { get; set; }
 	}
 
-	public interface IApplicantLicenseCheck : IBusinessComponent
+	public interface IApplicantLicenseCheck : IComponent
 	{
 		IContractorsLicense RequiredContractorLicense { get; }
 		IBuildingApplication BuildingApplication { set; }
@@ -259,7 +261,7 @@ namespace Welririx.CDR.Building
 		public int BuildingApplication { get; set; }
 	}
 
-	public interface IWorkType : IBusinessComponent
+	public interface IWorkType : IComponent
 	{
 		string Code { get; set; }
 	}
@@ -272,7 +274,7 @@ namespace Welririx.CDR.Building
 		public string Description { get; set; }		protected override string[] IdProperties { get { return new[] { "Code" }; } }
 	}
 
-	public interface IOccupancyType : IBusinessComponent
+	public interface IOccupancyType : IComponent
 	{
 		string Code { get; set; }
 	}
@@ -284,7 +286,7 @@ namespace Welririx.CDR.Building
 		public string Description { get; set; }		protected override string[] IdProperties { get { return new[] { "Code" }; } }
 	}
 
-	public interface IPriority : IBusinessComponent
+	public interface IPriority : IComponent
 	{
 		string Code { get; set; }
 	}
@@ -297,7 +299,7 @@ namespace Welririx.CDR.Building
 
 	public enum BuildingApplicantType { All = 0, Agent, Owner, Contractor, Individual, Organization, Agency }
 
-	public interface IConstraint : IBusinessComponent
+	public interface IConstraint : IComponent
 	{
 		CDRConstraintsEnum Setting { get; }
 		Result Load(DBOperativeCollection wheres);
@@ -312,30 +314,92 @@ namespace Welririx.CDR.Building
 		public CDRConstraintsEnum Setting { get; set; }
 	}
 
-	public interface IAssociatedProperty : IBusinessComponent
+	public interface IAssociatedProperty : IComponent
 	{
+		int AssociatedPropertyKey { get; set; }
+		ApplicationSiteOption Type { get; set; }
+		bool isLinkedLocation { get; set; }
+		IAddress Address { get; }
+		IParcel Parcel { get; }
+		IPropertyInformation Property { get; }
+		IBaseAsset Asset { get; }
+		FloorDetail BuildingFloor { get; set; }
+		RoomDetail BuildingRoom { get; set; }
+		double LinearFromFeet { get; set; }
+		double LinearFromMeters { get; set; }
+		double LinearToFeet { get; set; }
+		double LinearToMeters { get; set; }
+		string SiteRelationship { get; set; }
+		string SiteStatus { get; set; }
+		DateTime? StartDateTime { get; set; }
+		DateTime? EndDateTime { get; set; }
+		string Comments { get; set; }
+		Result CopyFrom(IAssociatedProperty other);
+		Result DeleteAssociatedProperty();
 	}
 
-	// A site of an application: a parcel or a property, linked to it ("Y") or its original location.
+	// A site of an application besides its primary one: an address, a parcel, a property or an asset (its Type says
+	// which), linked to the primary site (isLinkedLocation) or added by the user.
 	public class AssociatedProperty : BusinessComponent, IAssociatedProperty
 	{
 		public int AssociatedPropertyKey { get; set; }
-		public int BuildingApplicationKey { get; set; }
-		public string isLinkedLocation { get; set; }
+		public IBuildingApplication BuildingApplication { get; set; }
+		public ApplicationSiteOption Type { get; set; }
+		public bool isLinkedLocation { get; set; }
+		public IAddress Address { get; set; }
 		public IParcel Parcel { get; set; }
 		public IPropertyInformation Property { get; set; }
+		public IBaseAsset Asset { get; set; }
+		public FloorDetail BuildingFloor { get; set; }
+		public RoomDetail BuildingRoom { get; set; }
+		public double LinearFromFeet { get; set; }
+		public double LinearFromMeters { get; set; }
+		public double LinearToFeet { get; set; }
+		public double LinearToMeters { get; set; }
+		public string SiteRelationship { get; set; }
+		public string SiteStatus { get; set; }
+		public DateTime? StartDateTime { get; set; }
+		public DateTime? EndDateTime { get; set; }
+		public string Comments { get; set; }
+
+		// The key of the site, in the part its type names.
+		internal int SiteKey { get { return ((BusinessComponent)GetPath(this, Type.ToString())).KeyValue; } }
+
+		public Result CopyFrom(IAssociatedProperty other)
+		{
+			Fill(((BusinessComponent)other).Record());
+			return Result.Success;
+		}
+
+		public Result DeleteAssociatedProperty() { return Delete(); }
 	}
 
 	public interface IAssociatedPropertyCollection : IEnumerable
 	{
+		int BuildingApplication { set; }
+		Result Load();
+		Result Add(IAssociatedProperty item);
+		Result Remove(IAssociatedProperty item);
+		Result RemoveByKey(int key);
+		Result FindByKey(object key, ref IAssociatedProperty item);
+		int NextAvailableKey { get; }
+		Result BeginTransaction(string name);
+		Result CommitTransaction(string name);
+		Result RollBackTransaction(string name);
 	}
 
 	public class AssociatedPropertyCollection : ComponentCollection<IAssociatedProperty>, IAssociatedPropertyCollection
 	{
-		public int BuildingApplicationKey { get; set; }
+		public int BuildingApplication { get; set; }
 	}
 
-	public interface IApplicantBase : IBusinessComponent
+	// A supervisor's sign-off on an action the user may not take alone.
+	public interface ISupervisorApproval : IComponent
+	{
+		Welririx.Core.AccessControl.IAccessUser Supervisor { get; }
+	}
+
+	public interface IApplicantBase : IComponent
 	{
 		IBuildingApplicationBase BuildingApplication { get; }
 	}
@@ -388,12 +452,12 @@ namespace Welririx.CDR.Building
 		public int BuildingApplicationKey { get; set; }
 	}
 
-	public interface IBuildingApplicationBase : IBusinessComponent
+	public interface IBuildingApplicationBase : IComponent
 	{
 		int BuildingApplicationKey { get; set; }
 	}
 
-	public interface IBuildingApplication : IBuildingApplicationBase
+	public interface IBuildingApplication : IBuildingApplicationBase, ICommonApplication
 	{
 		string ApplicationNumber { get; }
 		IApplicationType ApplicationType { get; }
@@ -407,6 +471,23 @@ namespace Welririx.CDR.Building
 		Result CheckApplicationStatus(bool showAll, ref DataTable status, ArrayList caseStatusCodes);
 		Result UpdateApplicationValuation();
 		IAddress Address { get; set; }
+		IParcel Parcel { get; set; }
+		IPropertyInformation Property { get; set; }
+		IBaseAsset Asset { get; }
+		FloorDetail BuildingFloor { get; }
+		RoomDetail BuildingRoom { get; }
+		double LinearFromFeet { get; set; }
+		double LinearFromMeters { get; set; }
+		double LinearToFeet { get; set; }
+		double LinearToMeters { get; set; }
+		string Location { get; set; }
+		double XCoordinate { set; }
+		double YCoordinate { set; }
+		IAssociatedPropertyCollection AssociatedProperties { get; }
+		Result FillLinkedProperties();
+		Result isAssocPropADuplicate(IAssociatedProperty site);
+		Result Update();
+		Result ProcessBillingAccountTransfer(ISupervisorApproval approval, BillingAccountChangeTransferType transferType);
 		Result LoadAPInfoByAddressKey(out DataSetPager applications);
 		IWorkType WorkType { get; }
 		IOccupancyType OccupancyType { get; }
@@ -424,6 +505,7 @@ namespace Welririx.CDR.Building
 		public string Description { get; set; }
 		public bool UseEstimation { get; set; }
 		public bool IsForModelHomes { get; set; }
+		public int AccountTypeConfiguration { get; set; }
 		public DateTime? EffectiveDate { get; set; }
 		public DateTime? ExpireDate { get; set; }
 		protected override string[] IdProperties { get { return new[] { "ApplicationType" }; } }
@@ -506,7 +588,28 @@ namespace Welririx.CDR.Building
 		public DateTime? ExpireDateTime { get; set; }
 		public IParcel Parcel { get; set; }
 		public IPropertyInformation Property { get; set; }
-		public IAssociatedPropertyCollection AssociatedProperties { get { return Children<AssociatedPropertyCollection>(); } }
+		public IBaseAsset Asset { get; set; }
+		public FloorDetail BuildingFloor { get; set; }
+		public RoomDetail BuildingRoom { get; set; }
+		public double LinearFromFeet { get; set; }
+		public double LinearFromMeters { get; set; }
+		public double LinearToFeet { get; set; }
+		public double LinearToMeters { get; set; }
+		public string Location { get; set; }
+		public double XCoordinate { get; set; }
+		public double YCoordinate { get; set; }
+
+		// The sites as the user changes them, loaded once for the application's key.
+		private AssociatedPropertyCollection m_sites;
+		public IAssociatedPropertyCollection AssociatedProperties
+		{
+			get
+			{
+				if (m_sites == null || m_sites.BuildingApplication != BuildingApplicationKey)
+					m_sites = Children<AssociatedPropertyCollection>("BuildingApplication", BuildingApplicationKey);
+				return m_sites;
+			}
+		}
 		public IApplicantCollection Applicants { get { return Children<ApplicantCollection>(); } }
 		public decimal Valuation { get; set; }
 		public DepositAccountCollection DepositAccounts { get { return Children<DepositAccountCollection>(); } }
@@ -518,12 +621,83 @@ namespace Welririx.CDR.Building
 
 		public IApplicantLicenseCheckCollection ApplicantLicenseChecks { get { return Children<ApplicantLicenseCheckCollection>("BuildingApplication", BuildingApplicationKey); } }
 
-		// Saves the application, its work and occupancy types found by their codes.
+		// Saves the application, its work and occupancy types found by their codes, and, where its collections are
+		// processed too, its sites.
 		public Result UpdateApplication()
 		{
 			if (WorkType.Code.Trim().Length > 0) ((WorkType)WorkType).LoadByID();
 			if (OccupancyType.Code.Trim().Length > 0) ((OccupancyType)OccupancyType).LoadByID();
-			return Save();
+			Result result = Save();
+			if (!m_processCollections || m_sites == null) return result;
+			foreach (AssociatedProperty site in m_sites)
+			{
+				site.BuildingApplication = this;
+				result += site.Save();
+			}
+			m_sites.BuildingApplication = BuildingApplicationKey;
+			return result;
+		}
+
+		public Result Update() { return Save(); }
+
+		// Adds the sites linked to the primary one (an address's parcel and property, a parcel's addresses and property,
+		// a property's parcels and addresses), but not the primary itself nor a site the list holds already.
+		public Result FillLinkedProperties()
+		{
+			var linked = new List<Tuple<ApplicationSiteOption, int>>();
+			if (Address.AddressKey > 1)
+			{
+				linked.Add(Tuple.Create(ApplicationSiteOption.Parcel, Holder("Address", Address.AddressKey, "Parcel")));
+				linked.Add(Tuple.Create(ApplicationSiteOption.Property, Holder("Address", Address.AddressKey, "Property")));
+			}
+			else if (Property.PropertyKey > 1)
+			{
+				linked.AddRange(Held("Parcel", "Property", Property.PropertyKey).Select(key => Tuple.Create(ApplicationSiteOption.Parcel, key)));
+				linked.AddRange(Held("Address", "Property", Property.PropertyKey).Select(key => Tuple.Create(ApplicationSiteOption.Address, key)));
+			}
+			else if (Parcel.ParcelKey > 1)
+			{
+				linked.AddRange(Held("Address", "Parcel", Parcel.ParcelKey).Select(key => Tuple.Create(ApplicationSiteOption.Address, key)));
+				linked.Add(Tuple.Create(ApplicationSiteOption.Property, Holder("Parcel", Parcel.ParcelKey, "Property")));
+			}
+			foreach (var site in linked.Where(site => site.Item2 > 1))
+			{
+				AssociatedProperty property = new AssociatedProperty { Type = site.Item1, isLinkedLocation = true };
+				BusinessComponent part = (BusinessComponent)GetPath(property, site.Item1.ToString());
+				part.KeyValue = site.Item2;
+				part.LoadByKey();
+				if (!isAssocPropADuplicate(property).IsNoDataFound) continue;
+				property.AssociatedPropertyKey = AssociatedProperties.NextAvailableKey;
+				AssociatedProperties.Add(property);
+			}
+			return Result.Success;
+		}
+
+		// The key that the record of that entity and key holds in the field (the parcel of an address).
+		private static int Holder(string entity, int key, string field)
+		{
+			Dictionary<string, object> record;
+			return Store.Records(entity).TryGetValue(key, out record) && record.ContainsKey(field) ? Converter.CastToInt(record[field]) : 0;
+		}
+
+		// The keys of the records of that entity whose field holds the key (the addresses of a parcel).
+		private static IEnumerable<int> Held(string entity, string field, int key)
+		{
+			return Store.Records(entity).Where(r => r.Value.ContainsKey(field) && Converter.CastToInt(r.Value[field]) == key).Select(r => r.Key);
+		}
+
+		// Success where another of the application's sites is the same site; NoDataFound where none is.
+		public Result isAssocPropADuplicate(IAssociatedProperty site)
+		{
+			AssociatedProperty candidate = (AssociatedProperty)site;
+			return AssociatedProperties.Cast<AssociatedProperty>().Any(other => other.AssociatedPropertyKey != candidate.AssociatedPropertyKey
+				&& other.Type == candidate.Type && other.SiteKey == candidate.SiteKey) ? Result.Success : Result.NoDataFound;
+		}
+
+		// Billing is not part of the stand-in: there is no account to move transactions between.
+		public Result ProcessBillingAccountTransfer(ISupervisorApproval approval, BillingAccountChangeTransferType transferType)
+		{
+			return new Result(this, 3, ResultSeverity.Error, "CDR Billing is not licensed");
 		}
 
 		// Gives each application what is set on this one; the keys left are those of the applications whose occupancy type
@@ -576,9 +750,9 @@ namespace Welririx.CDR.Building
 		// Removes the application with its sites and applicants; its fees stay on its CDR application record.
 		public Result DeleteApplication()
 		{
-			foreach (string entity in new[] { "AssociatedProperty", "Applicant" })
-				foreach (int key in Store.Records(entity).Where(r => Converter.CastToInt(r.Value["BuildingApplicationKey"]) == BuildingApplicationKey).Select(r => r.Key).ToList())
-					Store.Records(entity).Remove(key);
+			foreach (string[] entity in new[] { new[] { "AssociatedProperty", "BuildingApplication" }, new[] { "Applicant", "BuildingApplicationKey" } })
+				foreach (int key in Store.Records(entity[0]).Where(r => Converter.CastToInt(r.Value[entity[1]]) == BuildingApplicationKey).Select(r => r.Key).ToList())
+					Store.Records(entity[0]).Remove(key);
 			return Delete();
 		}
 
@@ -612,8 +786,9 @@ namespace Welririx.CDR.Building
 			return Milestones().Any(state => state.ProcessStateKey == ProcessState.ProcessStateKey);
 		}
 
-		// Each collection of the component loads when it is read: nothing more to load.
-		public bool ProcessCollectionsRecursively { set { } }
+		// Whether UpdateApplication saves the collections (the sites) with the application.
+		private bool m_processCollections;
+		public bool ProcessCollectionsRecursively { set { m_processCollections = value; } }
 
 		// A row for a current milestone that is not one of the application's type; the status checks of the current
 		// milestone (of every milestone of the type with showAll), a row each, "Successful"

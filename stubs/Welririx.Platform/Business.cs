@@ -43,6 +43,30 @@ namespace Welririx.Core.Business
 			}
 		}
 
+		private static Dictionary<string, SortedDictionary<int, Dictionary<string, object>>> s_before;
+
+		// A transaction keeps a copy of the store to go back to.
+		public static Result Begin()
+		{
+			if (s_tables == null) Reset();
+			s_before = s_tables.ToDictionary(t => t.Key, t => new SortedDictionary<int, Dictionary<string, object>>(
+				t.Value.ToDictionary(r => r.Key, r => new Dictionary<string, object>(r.Value))));
+			return Result.Success;
+		}
+
+		public static Result Commit()
+		{
+			s_before = null;
+			return Result.Success;
+		}
+
+		public static Result RollBack()
+		{
+			if (s_before != null) s_tables = s_before;
+			s_before = null;
+			return Result.Success;
+		}
+
 		public static int NextKey(string entity)
 		{
 			var table = Records(entity);
@@ -50,18 +74,26 @@ namespace Welririx.Core.Business
 		}
 	}
 
-	public interface IBusinessComponent
+	public interface IReadOnlyComponent
 	{
 		bool IsLoaded { get; }
+		object PrimaryKey { get; }
 		Result Load();
 		Result LoadByKey();
 		Result LoadByID();
 		Result Clear();
 	}
 
+	public interface IComponent : IReadOnlyComponent
+	{
+		Result BeginTransaction(string name);
+		Result CommitTransaction(string name);
+		Result RollBackTransaction(string name);
+	}
+
 	// A component is a record of the store: its scalar properties are the record's fields, a property that holds
 	// another component keeps that component's key. Its key is the int property <Entity>Key, else the first int ...Key.
-	public abstract class BusinessComponent : IBusinessComponent
+	public abstract class BusinessComponent : IComponent
 	{
 		// A new component's text is empty, and each component it holds is new.
 		protected BusinessComponent()
@@ -74,6 +106,8 @@ namespace Welririx.Core.Business
 		}
 
 		public bool IsLoaded { get; private set; }
+
+		public object PrimaryKey { get { return KeyValue; } }
 
 		// The properties that identify a record besides its key (LoadByID).
 		protected virtual string[] IdProperties { get { return new string[0]; } }
@@ -126,22 +160,32 @@ namespace Welririx.Core.Business
 		{
 			T children = new T();
 			typeof(T).GetProperty(filter ?? Entity + "Key").SetValue(children, value ?? KeyValue);
-			typeof(T).GetMethod("Load", Type.EmptyTypes).Invoke(children, null);
+			if (IsSet(value ?? KeyValue)) typeof(T).GetMethod("Load", Type.EmptyTypes).Invoke(children, null);
 			return children;
 		}
+
+		public Result BeginTransaction(string name) { return Store.Begin(); }
+		public Result CommitTransaction(string name) { return Store.Commit(); }
+		public Result RollBackTransaction(string name) { return Store.RollBack(); }
 
 		public virtual Result Save()
 		{
 			if (KeyValue == 0) KeyValue = Store.NextKey(Entity);
+			Store.Records(Entity)[KeyValue] = Record();
+			IsLoaded = true;
+			return Result.Success;
+		}
+
+		// The component's fields as the store keeps them.
+		internal Dictionary<string, object> Record()
+		{
 			var record = new Dictionary<string, object>();
 			foreach (PropertyInfo property in Properties(GetType()))
 			{
 				object value = property.GetValue(this);
 				record[Name(property)] = value is BusinessComponent ? ((BusinessComponent)value).KeyValue : value;
 			}
-			Store.Records(Entity)[KeyValue] = record;
-			IsLoaded = true;
-			return Result.Success;
+			return record;
 		}
 
 		public virtual Result Clear()
@@ -327,7 +371,47 @@ namespace Welririx.Core.Business
 			return m_items.Count == 0 ? Result.NoDataFound : Result.Success;
 		}
 
-		public void Add(T item) { m_items.Add(item); }
+		public Result Add(T item)
+		{
+			m_items.Add(item);
+			return Result.Success;
+		}
+
+		public Result Remove(T item)
+		{
+			m_items.Remove(item);
+			return Result.Success;
+		}
+
+		public Result RemoveByKey(int key)
+		{
+			object item;
+			return FindByKey(key, out item) ? Remove((T)item) : Result.NoDataFound;
+		}
+
+		public Result FindByKey(object key, ref T item)
+		{
+			object found;
+			if (!FindByKey(key, out found)) return Result.NoDataFound;
+			item = (T)found;
+			return Result.Success;
+		}
+
+		private bool FindByKey(object key, out object item)
+		{
+			item = m_items.Cast<BusinessComponent>().FirstOrDefault(i => i.KeyValue == Converter.CastToInt(key));
+			return item != null;
+		}
+
+		// A key for a new item that neither the store nor the collection holds yet.
+		public int NextAvailableKey
+		{
+			get { return Math.Max(Store.NextKey(BusinessComponent.ComponentType(typeof(T)).Name), m_items.Cast<BusinessComponent>().Select(i => i.KeyValue + 1).DefaultIfEmpty(0).Max()); }
+		}
+
+		public Result BeginTransaction(string name) { return Store.Begin(); }
+		public Result CommitTransaction(string name) { return Store.Commit(); }
+		public Result RollBackTransaction(string name) { return Store.RollBack(); }
 
 		public int Count { get { return m_items.Count; } }
 

@@ -9,7 +9,7 @@ using Welririx.Core.Data;
 
 namespace Welririx.CDR
 {
-	public enum CDRProductFamily { Building = 1, Planning, Project, kBuilding = Building }
+	public enum CDRProductFamily { Building = 1, Planning, Project, AssetManagement, kBuilding = Building }
 
 	// The filter lists, each named by the list its codes come under: work types (of an application type), occupancy
 	// types (of a work type), occupancy types of an application type.
@@ -25,14 +25,22 @@ namespace Welririx.CDR
 	public enum CDRConstraintControlEnum
 	{
 		Application = 1, kCustomConstraint3 = 3, kCustomConstraint4, kCustomConstraint6 = 6, kCustomConstraint7, kCustomConstraint8,
-		kCustomConstraint9, kCustomConstraint10, kCustomConstraint11, kCustomConstraint12, kCustomConstraint13
+		kCustomConstraint9, kCustomConstraint10, kCustomConstraint11, kCustomConstraint12, kCustomConstraint13,
+		Site, AssociatedSites
 	}
 
 	// What a milestone's constraint does to an action or a field; not set is 0, no constraint.
 	public enum CDRConstraintsEnum
 	{
-		kPassThrough = 0, RestrictAction, NotifyAndContinue, CancelAction, kSetRequired, kSetHidden, kSetReadOnly, kSetEnabled
+		kPassThrough = 0, RestrictAction, NotifyAndContinue, CancelAction, kSetRequired, kSetHidden, kSetReadOnly, kSetEnabled,
+		Allowed = kPassThrough, Required = kSetRequired, NotVisible = kSetHidden, DisplayOnly = kSetReadOnly, NotRequired = kSetEnabled
 	}
+
+	// Which part of an application a site is.
+	public enum ApplicationSiteOption { Address = 1, Parcel, Property, Asset }
+
+	// What moves to the new billing account when an application's account changes.
+	public enum BillingAccountChangeTransferType { None, All, UnpaidBalance }
 
 	// The checks of a code against the filter lists.
 	public static class CDRUtils
@@ -52,7 +60,12 @@ namespace Welririx.CDR
 		}
 	}
 
-	public interface IApplication : IBusinessComponent
+	// An application of any product family, as the CDR screens handle them alike.
+	public interface ICommonApplication : IComponent
+	{
+	}
+
+	public interface IApplication : IComponent
 	{
 		int ApplicationKey { get; set; }
 		Result LoadFeeTransactionsBilling(ref DataTable transactions);
@@ -71,7 +84,7 @@ namespace Welririx.CDR
 		}
 	}
 
-	public interface ITemplateSetup : IBusinessComponent
+	public interface ITemplateSetup : IComponent
 	{
 		CDRProductFamily CDRProductFamily { get; set; }
 		bool ShowAsset { get; }
@@ -87,7 +100,7 @@ namespace Welririx.CDR
 		public override Result LoadByKey() { return LoadByID(); }
 	}
 
-	public interface IApplicationGroup : IBusinessComponent
+	public interface IApplicationGroup : IComponent
 	{
 		int ApplicationGroupKey { get; set; }
 	}
@@ -99,7 +112,7 @@ namespace Welririx.CDR
 		public CDRProductFamily ProductFamily { get; set; }
 	}
 
-	public interface IApplicationGroupLink : IBusinessComponent
+	public interface IApplicationGroupLink : IComponent
 	{
 		IApplication Application { get; }
 		IApplicationGroup ApplicationGroup { get; }
@@ -145,7 +158,7 @@ namespace Welririx.CDR
 		public int FilterCodeKey { get; set; }
 	}
 
-	public interface IUseGroup : IBusinessComponent
+	public interface IUseGroup : IComponent
 	{
 		string Code { get; set; }
 	}
@@ -156,7 +169,7 @@ namespace Welririx.CDR
 		public string Code { get; set; }
 	}
 
-	public interface IConstructionType : IBusinessComponent
+	public interface IConstructionType : IComponent
 	{
 		string Code { get; set; }
 	}
@@ -168,7 +181,7 @@ namespace Welririx.CDR
 	}
 
 	// A factor that a valuation applies on top of its setup's multiplier.
-	public interface IValuationModifier : IBusinessComponent
+	public interface IValuationModifier : IComponent
 	{
 		string Code { get; set; }
 		decimal ValuationModifier { get; set; }
@@ -182,7 +195,7 @@ namespace Welririx.CDR
 	}
 
 	// The valuation per unit of a use group, construction type and modifier, and whether it counts by square footage.
-	public interface IValuationSetup : IBusinessComponent
+	public interface IValuationSetup : IComponent
 	{
 		int ValuationSetupKey { get; set; }
 		IUseGroup UseGroup { get; }
@@ -203,7 +216,7 @@ namespace Welririx.CDR
 		protected override string[] IdProperties { get { return new[] { "UseGroup", "ConstructionType", "ValuationModifier" }; } }
 	}
 
-	public interface IFee : IBusinessComponent
+	public interface IFee : IComponent
 	{
 	}
 
@@ -231,31 +244,33 @@ namespace Welririx.CDR
 
 namespace Welririx.Property
 {
-	public interface IParcel : IBusinessComponent
+	public interface IParcel : IComponent
 	{
 		int ParcelKey { get; set; }
-		string ParcelID { get; }
+		string ParcelID { get; set; }
 	}
 
 	public class Parcel : BusinessComponent, IParcel
 	{
 		public int ParcelKey { get; set; }
 		public string ParcelID { get; set; }
+		protected override string[] IdProperties { get { return new[] { "ParcelID" }; } }
 	}
 
-	public interface IPropertyInformation : IBusinessComponent
+	public interface IPropertyInformation : IComponent
 	{
 		int PropertyKey { get; set; }
-		string PropertyID { get; }
+		string PropertyID { get; set; }
 	}
 
 	public class PropertyInformation : BusinessComponent, IPropertyInformation
 	{
 		public int PropertyKey { get; set; }
 		public string PropertyID { get; set; }
+		protected override string[] IdProperties { get { return new[] { "PropertyID" }; } }
 	}
 
-	public interface IAddress : IBusinessComponent
+	public interface IAddress : IComponent
 	{
 		int AddressKey { get; set; }
 	}
@@ -266,9 +281,33 @@ namespace Welririx.Property
 	}
 }
 
+namespace Welririx.AssetManagement
+{
+	public interface IBaseAsset : IComponent
+	{
+		int AssetKey { get; set; }
+	}
+
+	public class BaseAsset : BusinessComponent, IBaseAsset
+	{
+		public int AssetKey { get; set; }
+	}
+
+	// The floor and the room of a building asset that a site is on.
+	public class FloorDetail : BusinessComponent
+	{
+		public int FloorDetailKey { get; set; }
+	}
+
+	public class RoomDetail : BusinessComponent
+	{
+		public int RoomDetailKey { get; set; }
+	}
+}
+
 namespace Welririx.Resources
 {
-	public interface IIdentity : IBusinessComponent
+	public interface IIdentity : IComponent
 	{
 		int IdentityKey { get; }
 		string ContractorId { get; set; }
@@ -288,7 +327,7 @@ namespace Welririx.Resources
 		}
 	}
 
-	public interface ILicenseType : IBusinessComponent
+	public interface ILicenseType : IComponent
 	{
 		string Code { get; }
 	}
@@ -299,7 +338,7 @@ namespace Welririx.Resources
 		public string Code { get; set; }
 	}
 
-	public interface IContractorsLicense : IBusinessComponent
+	public interface IContractorsLicense : IComponent
 	{
 		int ContractorsLicenseKey { get; set; }
 		string LicenseNumber { get; }
@@ -333,7 +372,7 @@ namespace Welririx.Resources
 		public int Identity { get; set; }
 	}
 
-	public interface IContact : IBusinessComponent
+	public interface IContact : IComponent
 	{
 		IIdentity Identity { get; }
 		string LastName { get; }

@@ -1,5 +1,6 @@
-// Stand-in of applets of the CDR module that the Building screens call (Welririx.CDR): the group popup and the editor of
-// an application's related project or planning applications, doing their work on the store.
+// Stand-in of applets of the CDR module that the Building screens call (Welririx.CDR): the group popup, the editor of
+// an application's related project or planning applications, the base of the change-site screens, and the address
+// module's applet in an address control, doing their work on the store.
 using System;
 using System.Collections;
 using System.Linq;
@@ -13,6 +14,40 @@ using Welririx.UI.Web.Controls;
 
 namespace Welririx.CDR
 {
+	// The base of the screens that change an application's sites: the component they work on, the applets contained in
+	// their page, and the change of the billing account that goes with a new primary site. Billing is not part of the
+	// stand-in (its licence is refused): no account changes, none needs a supervisor.
+	public abstract class CDRChangeSiteAppletBase : ChildVisualApplet
+	{
+		protected string MainComponent { get; set; }
+		protected BillingAccountChangeTransferType ChangeAccountTransferType { get; set; }
+
+		protected virtual void ChangeAccount() { }
+
+		protected Result HasAccountChanged(IBuildingApplication application, short accountTypeConfiguration) { return Result.Success; }
+
+		protected Result UpdateAccountKey(ICommonApplication application) { return Result.Success; }
+
+		protected bool TransferRequiresApproval() { return false; }
+
+		// Each applet contained in the page validates what it holds; the worst of their results.
+		protected Result ValidateChildApplets()
+		{
+			Result result = Result.Success;
+			foreach (VisualDelegate child in ChildDelegates)
+				result += CallChildApplet(child, "OnValidate");
+			return result;
+		}
+
+		protected object GetDelegateProperty(VisualDelegate child, string name)
+		{
+			return child.Applet.GetType().GetProperty(name).GetValue(child.Applet);
+		}
+
+		// The contained applets come with the page's controls: none is kept to remove.
+		protected void RemoveChild(string appletId) { }
+	}
+
 	// The application groups of a product family, searched by name; the caller gets the grid's state.
 	public class ApplicationGroupPopupApplet : SearchApplet
 	{
@@ -149,5 +184,35 @@ namespace Welririx.Resources
 	{
 		protected EditBox ebLicenseNumber;
 		protected Grid gdSearch;
+	}
+}
+
+namespace Welririx.Property
+{
+	// The address module's applet in an address control: the address is the control's value, its key.
+	public class AddressFullApplet : ContainedVisualApplet
+	{
+		internal AddressControl Control { get; set; }
+
+		// The key of the address in the control; none where it holds none.
+		public object PrimaryKey
+		{
+			get { int key = Converter.CastToInt(Control.Value); return key > 1 ? (object)key : null; }
+		}
+
+		// An address given must be one the store holds.
+		public override Result OnValidate()
+		{
+			int key = Converter.CastToInt(Control.Value);
+			if (key <= 1 || !new Address { AddressKey = key }.LoadByKey().IsNoDataFound) return Result.Success;
+			SetValidationMessage(Control.ID, "Address " + key + " does not exist");
+			return new Result(-1, ResultSeverity.Error, "Address " + key + " does not exist");
+		}
+
+		public Result ClearAddress(bool keepControls)
+		{
+			Control.Value = null;
+			return Result.Success;
+		}
 	}
 }

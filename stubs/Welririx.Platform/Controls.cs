@@ -54,6 +54,11 @@ namespace Welririx.UI.Web.Controls
 	public class DropDownBox : WelririxControl
 	{
 		public DropDownBox() { Value = ""; }
+
+		public bool Required { get; set; }
+		public bool IsVisible { get { return Visible; } set { Visible = value; } }
+
+		public void AddItem(DropDownItem item) { Controls.Add(item); }
 	}
 
 	// A from/to range of a search criterion, typed as from..to.
@@ -81,7 +86,11 @@ namespace Welririx.UI.Web.Controls
 		}
 	}
 
-	public class DropDownItem : WelririxControl { }
+	public class DropDownItem : WelririxControl
+	{
+		public string Text { get; set; }
+		public string Image { get; set; }
+	}
 
 	public class Button : WelririxControl { }
 
@@ -95,9 +104,16 @@ namespace Welririx.UI.Web.Controls
 
 	public class GridMapCoordinatorControl : WelririxControl { }
 
-	public class AssetControl : WelririxControl { }
+	public class AssetControl : WelririxControl
+	{
+		public bool AssetControlEnabled { get; set; }
+		public bool AssetRequired { get; set; }
+	}
 
-	public class Label : WelririxControl { }
+	public class Label : WelririxControl
+	{
+		public string Text { get { return Converter.CastToString(Value); } set { Value = value; } }
+	}
 
 	public class TextTemplate : WelririxControl { }
 
@@ -165,6 +181,18 @@ namespace Welririx.UI.Web.Controls
 		public Result PreloadChildControls() { return Preload(this); }
 	}
 
+	public class CmdSetInternalButtonDisabled : PageCommand
+	{
+		public CmdSetInternalButtonDisabled(string buttonId, bool disabled) { }
+	}
+
+	// A message box: its kind and the buttons it answers with.
+	public class CmdShowMessageBox : PageCommand
+	{
+		public enum MessageBoxType { OK, YesNo }
+		public enum MessageBoxButton { OK, Yes, No }
+	}
+
 	public class CmdSetCurrentTab : PageCommand
 	{
 		public CmdSetCurrentTab(string tabPaneId, string tab) { }
@@ -181,6 +209,9 @@ namespace Welririx.UI.Web.Controls
 		public string Moniker { get; set; }
 		public bool CanAdd { get; set; }
 		public bool CanDelete { get; set; }
+		public bool CanEdit { get; set; }
+		// Of the bound collection's items, those whose property holds the value ("isLinkedLocation=True"); set by the markup.
+		public string Filter { get; set; }
 		// Rows keyed by their key column rather than their place: the stand-in's rows always are.
 		public bool UseBindForId { get; set; }
 		public string KeyColumn { get { return State.KeyColumn; } set { State.KeyColumn = value; } }
@@ -219,9 +250,21 @@ namespace Welririx.UI.Web.Controls
 		public ArrayList DeletedKeys { get; private set; }
 		internal string KeyColumn { get; set; }
 
+		// The columns that the markup declares in the grid, by the paths they show; where there are none, all are shown.
+		internal List<GridColumn> Declared = new List<GridColumn>();
+
 		// The rows of a table, keyed by the key column; a column's caption is the component path it shows.
 		internal void Load(DataTable table)
 		{
+			if (Declared.Count > 0)
+			{
+				DataTable shown = new DataTable();
+				foreach (DataColumn column in Declared.Select(d => table.Columns.Cast<DataColumn>().FirstOrDefault(c => c.Caption == d.Bind)).Where(c => c != null))
+					shown.Columns.Add(column.ColumnName, column.DataType).Caption = column.Caption;
+				foreach (DataRow row in table.Rows)
+					shown.Rows.Add(shown.Columns.Cast<DataColumn>().Select(c => row[c.ColumnName]).ToArray());
+				table = shown;
+			}
 			Columns.Clear();
 			Rows.Clear();
 			Select(new string[0]);
@@ -382,10 +425,33 @@ namespace Welririx.UI.Web.Controls
 			public Color Foreground { get; internal set; }
 		}
 	}
+
+	// The address module's control for an address on another module's page.
+	public class AddressControlBase : WelririxControl
+	{
+		public enum ControlType { Edit, Display }
+
+		public ControlType Type { get; set; }
+		public bool Required { get; set; }
+	}
 }
 
 namespace Welririx.Property
 {
-	// The address module's control for an address on another module's page.
-	public class AddressControl : Welririx.UI.Web.Controls.WelririxControl { }
+	// The address control holds the address module's applet, which answers for the address in it (its key).
+	public class AddressControl : Welririx.UI.Web.Controls.AddressControlBase
+	{
+		private Welririx.UI.Web.VisualDelegate m_applet;
+
+		internal Welririx.UI.Web.VisualDelegate Applet(RunContext run)
+		{
+			if (m_applet == null)
+			{
+				AddressFullApplet applet = (AddressFullApplet)Welririx.UI.Web.VisualApplet.Create(typeof(AddressFullApplet).FullName, run);
+				applet.Control = this;
+				m_applet = new Welririx.UI.Web.VisualDelegate(applet);
+			}
+			return m_applet;
+		}
+	}
 }

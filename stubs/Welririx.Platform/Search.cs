@@ -122,12 +122,6 @@ namespace Welririx.Search
 			return Result.Success;
 		}
 
-		// The platform's own popup on the component that holds the bound field; its callback gets the grid's state.
-		protected Result SystemPopupSearch(string moniker, string bind, EventDelegate callback)
-		{
-			return CallChildApplet(typeof(SystemPopupSearchApplet).FullName, callback, moniker, bind);
-		}
-
 		// The Search button.
 		public virtual Result PerformSearch()
 		{

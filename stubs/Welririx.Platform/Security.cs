@@ -30,9 +30,29 @@ namespace Welririx.Core.Security
 			return true;
 		}
 
+		// True where the user holds the path of the segments.
+		public bool HasAccess(params string[] segments) { return HaveAccRight(string.Join("/", segments)); }
+
 		// The licence server's stand-in refuses every licence: the code's unlicensed branch runs.
 		public bool HasLicense(string product) { return false; }
 
 		public bool HasPurchasedServerLicense(string product) { return false; }
+	}
+}
+
+namespace Welririx.Core.AccessControl
+{
+	// A user of the platform as its access control keeps it.
+	public interface IAccessUser : IComponent
+	{
+		string UserName { get; set; }
+		IEmployee Employee { get; }
+		Result ComparePassword(string password, ref bool matches);
+		bool HaveAccRight(params string[] paths);
+	}
+
+	public interface IEmployee
+	{
+		bool IsSupervisor { get; }
 	}
 }

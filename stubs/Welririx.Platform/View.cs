@@ -66,7 +66,8 @@ namespace Welririx.UI.Web
 		}
 
 		// The markup's tags <prefix:Type id="..." Attribute="..." />: a control that the code-behind does not declare is
-		// created from its tag; each attribute sets the control's property of that name.
+		// created from its tag; each attribute sets the control's property of that name. A GridColumn tag declares a column
+		// of the grid it stands in, by the path it shows (Bind).
 		private static void ApplyMarkup(Assembly assembly, string file, string prefix, List<IWelririxControl> controls)
 		{
 			Stream stream = assembly.GetManifestResourceStream(file);
@@ -74,10 +75,16 @@ namespace Welririx.UI.Web
 			string markup;
 			using (StreamReader reader = new StreamReader(stream))
 				markup = reader.ReadToEnd();
+			Grid grid = null;
 			foreach (Match tag in Regex.Matches(markup, @"<\w+:(\w+)\s([^>]*)>"))
 			{
 				var attributes = Regex.Matches(tag.Groups[2].Value, "(\\w+)=\"([^\"]*)\"").Cast<Match>()
 					.ToDictionary(a => a.Groups[1].Value, a => a.Groups[2].Value, StringComparer.OrdinalIgnoreCase);
+				if (tag.Groups[1].Value == "GridColumn" && grid != null)
+				{
+					grid.State.Declared.Add(new GridColumn(attributes["id"], "", attributes["Bind"]));
+					continue;
+				}
 				string id;
 				if (!attributes.TryGetValue("id", out id)) continue;
 				IWelririxControl control = controls.FirstOrDefault(c => c.ID == prefix + id);
@@ -87,6 +94,7 @@ namespace Welririx.UI.Web
 					control.ID = prefix + id;
 					controls.Add(control);
 				}
+				if (control is Grid) grid = (Grid)control;
 				foreach (var attribute in attributes.Where(a => a.Key != "id" && a.Key != "runat"))
 				{
 					PropertyInfo property = control.GetType().GetProperty(attribute.Key);

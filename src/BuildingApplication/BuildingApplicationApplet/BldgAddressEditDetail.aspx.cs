@@ -2,8 +2,6 @@ using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Welririx.UI.Web.Controls;
-using Welririx.PanelBuilder;
-using Welririx.CSS;
 
 namespace Welririx.CDR.Building
 {

@@ -5,7 +5,6 @@ using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.CDR;
-using Welririx.AddressRules;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 namespace Welririx.CDR.Building

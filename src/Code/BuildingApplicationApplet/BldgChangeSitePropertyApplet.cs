@@ -7,8 +7,6 @@ using System.Xml.Serialization;
 
 using Welririx.CDR;
 using Welririx.Core;
-using Welririx.Core.UI;
-using Welririx.Core.UI.Web;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
@@ -18,14 +16,8 @@ using Welririx.Core.AccessControl;
 using Welririx.Property;
 using Welririx.AssetManagement;
 
-using ApplicationControl = Welririx.UI.Web.Controls.ApplicationControl;
-using Application = Welririx.UI.Web.Application;
-using ScriptReference = Welririx.UI.Web.Scripting.ScriptReference;
 using XmlNode = System.Xml.XmlNode;
 using Welririx.CDR.Building;
-using Welririx.UI.Web.Documents;
-using Welririx.Core.Reporting;
-using Welririx.CDR.Reporting;
 
 namespace Welririx.CDR.Building
 {
@@ -424,9 +416,9 @@ namespace Welririx.CDR.Building
                     if (nCounter > 1)
                     {
                         OpenMessageBox("This application has more than one primary location set. Clearing all primary locations. Set a new primary location.");
-                        apblds.Address = null;
-                        apblds.Parcel = null;
-                        apblds.Property = null;
+                        apblds.Address.Clear();
+                        apblds.Parcel.Clear();
+                        apblds.Property.Clear();
                         this.PrimarySite = "address";
                     }
                 }

@@ -6,10 +6,8 @@ namespace Welririx.CDR.Building {
 	using Welririx.Core;
 	using Welririx.UI.Web.Controls;
 	using Welririx.UI.Web;
-	using Welririx.UI.Applet;
-	using Welririx.Common;
 
-	public class BldgSelectAddress : System.Web.UI.UserControl {
+	public class InfoAddress : System.Web.UI.UserControl {
 		protected Welririx.Property.AddressControl uccBldgApplicationAddress;
 		protected Welririx.UI.Web.Controls.GroupBox hgbAddress;
 

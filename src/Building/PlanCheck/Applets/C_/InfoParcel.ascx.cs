@@ -4,11 +4,9 @@ namespace Welririx.CDR.Building {
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
 	using Welririx.UI.Web.Controls;
-	using Welririx.UI.Applet;
 	using Welririx.UI.Web;
-	using Welririx.Common;
 
-	public class BldgSelectParcel : System.Web.UI.UserControl {
+	public class InfoParcel : System.Web.UI.UserControl {
 		protected Welririx.UI.Web.Controls.EditBox ebParcelID;
 		protected Welririx.UI.Web.Controls.GroupBox hgbParcel;
 

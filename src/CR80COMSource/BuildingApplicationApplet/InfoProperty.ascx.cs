@@ -13,7 +13,7 @@ namespace Welririx.CDR.Building
 	/// <summary>
 	///		Summary description for BldgSelectProperty.
 	/// </summary>
-	public partial class BldgSelectProperty : System.Web.UI.UserControl
+	public partial class InfoProperty : System.Web.UI.UserControl
 	{
     protected Welririx.UI.Web.Controls.EditBox hebPropertyID;
     protected Welririx.UI.Web.Controls.EditBox ebPropertyDetail;
