@@ -124,7 +124,7 @@ namespace Welririx.Host
 		private void Report(Result result)
 		{
 			if (!result.IsSuccess && !m_run.Messages.Any(m => m.EndsWith(result.Description)))
-				m_run.Messages.Add("error: " + result.Description);
+				m_run.Messages.Add((result.Severity == ResultSeverity.Information ? "notice: " : "error: ") + result.Description);
 		}
 
 		private void Show(string componentId)

@@ -19,9 +19,20 @@ namespace Welririx.UI.Web.Events
 
 namespace Welririx.UI.Web
 {
-	public abstract class VisualApplet
+	// An applet with its state bag, which the platform reads too.
+	public abstract class Applet
 	{
 		private readonly Hashtable m_state = new Hashtable();
+
+		public object GetStateValue(string key) { return m_state[key]; }
+		protected T GetStateValue<T>(string key) { return m_state[key] == null ? default(T) : (T)m_state[key]; }
+		protected void SaveStateValue(string key, object value) { m_state[key] = value; }
+		protected void ClearStateValue(string key) { m_state.Remove(key); }
+		internal void ClearState() { m_state.Clear(); }
+	}
+
+	public abstract class VisualApplet : Applet
+	{
 		private readonly ArrayList m_invalid = new ArrayList();
 
 		protected VisualApplet()
@@ -42,25 +53,33 @@ namespace Welririx.UI.Web
 
 		internal View View { get; private set; }
 		internal EventDelegate ParentCallback { get; set; }
-		private View m_underModal;
+		// The pages under the modal pages open, the top one last (null under an applet's only page).
+		private readonly Stack<View> m_underModal = new Stack<View>();
 		// The page the applet showed before this one: the platform keeps its controls' values for the applet.
 		private View m_left;
 		private bool m_pageOpened;
 
-		// The parent that called this applet, and the applets contained in its page: the address module's applet of each
-		// address control that the page binds to a component.
+		// The parent that called this applet, and the applets contained in its page: those added to a container, and the
+		// address module's applet of each address control that the page binds to a component.
 		protected VisualDelegate ParentDelegate { get; private set; }
+		private readonly ArrayList m_children = new ArrayList();
 		protected ArrayList ChildDelegates
 		{
-			get { return new ArrayList(Controls.OfType<Welririx.Property.AddressControl>().Where(c => c.Bind != null).Select(c => c.Applet(VContext.Run)).ToList()); }
+			get { return new ArrayList(m_children.Cast<VisualDelegate>().Concat(Controls.OfType<Welririx.Property.AddressControl>().Where(c => c.Bind != null).Select(c => c.Applet(VContext.Run))).ToList()); }
 		}
+
+		// The component path of the key that a contained applet shows (Applicant.Contact.ContactKey), in its parent's list.
+		internal string RelatedKey { get; set; }
+
+		// The page has changes that are not saved.
+		protected bool IsClean { get; set; }
 		protected VisualPage Page { get; private set; }
 
 		#region lifecycle
 		protected internal virtual Result SetDefaultValues() { return Result.Success; }
 		protected internal virtual Result RetrieveStateSettings() { return Result.Success; }
 		protected internal virtual void SaveStateSettings(bool final) { }
-		protected internal virtual void CleanUpStateSettings() { m_state.Clear(); }
+		protected internal virtual void CleanUpStateSettings() { ClearState(); }
 		protected internal virtual Result InitialLoad() { return Result.Success; }
 
 		// The initial load of a user control swapped into the container of that id.
@@ -170,13 +189,6 @@ namespace Welririx.UI.Web
 		}
 		#endregion
 
-		#region state bag
-		protected object GetStateValue(string key) { return m_state[key]; }
-		protected T GetStateValue<T>(string key) { return m_state[key] == null ? default(T) : (T)m_state[key]; }
-		protected void SaveStateValue(string key, object value) { m_state[key] = value; }
-		protected void ClearStateValue(string key) { m_state.Remove(key); }
-		#endregion
-
 		#region components
 		protected object NewComponent(string moniker) { return ServerApplication.NewComponent(moniker, null, CurrentUser); }
 		protected object NewComponent(string moniker, User user) { return ServerApplication.NewComponent(moniker, null, user); }
@@ -261,43 +273,45 @@ namespace Welririx.UI.Web
 		// Opens a page over the applet's page; closing it shows the page under it again.
 		protected Result OpenModalWindow(string url, int width, int height, string title)
 		{
-			m_underModal = View;
+			m_underModal.Push(View);
 			Result result = OpenWindow(url, width, height);
 			View.Title = title;
 			return result;
 		}
 
-		// Closes the modal page (an applet whose only page it was has no window left), then runs the applet's own public
-		// method of that name.
-		protected Result CloseModalView(string method)
+		// Closes the top modal page; false where the applet had no page under it.
+		private bool CloseModal()
 		{
-			View = m_underModal;
-			m_underModal = null;
-			if (View == null) VContext.Run.Screens.Remove(this);
+			if (m_underModal.Count == 0) return false;
+			View = m_underModal.Pop();
 			m_pageOpened = false;
-			return Invoke(FindMethod(method, new object[0]), new object[0]);
+			return View != null;
+		}
+
+		// Closes the modal page (an applet whose only page it was has no window left), then runs the applet's own public
+		// method of that name, with the arguments where it takes them.
+		protected Result CloseModalView(string method, params object[] args)
+		{
+			if (!CloseModal()) VContext.Run.Screens.Remove(this);
+			MethodInfo handler = FindMethod(method, args);
+			return handler != null ? Invoke(handler, args) : Invoke(FindMethod(method, new object[0]), new object[0]);
 		}
 
 		// Closes the modal page; an applet whose only page it was closes, and its parent's callback gets the items.
-		protected Result CloseModalView(bool close, object[] items)
+		protected Result CloseModalView(bool close, params object[] items)
 		{
-			View = m_underModal;
-			m_underModal = null;
-			if (View != null) return Result.Success;
+			if (CloseModal()) return Result.Success;
 			VContext.Run.Screens.Remove(this);
 			CleanUp();
 			return ParentCallback == null ? Result.Success : ParentCallback(items);
 		}
 
+		protected Result CloseModalView() { return CloseModalView(true); }
+
 		// Closes the applet's window (or only its modal page, where one is open); the parent's callback gets what it returns.
 		protected Result CloseView(params object[] info)
 		{
-			if (m_underModal != null)
-			{
-				View = m_underModal;
-				m_underModal = null;
-				return Result.Success;
-			}
+			if (CloseModal()) return Result.Success;
 			VContext.Run.Screens.Remove(this);
 			View = null;
 			CleanUp();
@@ -345,6 +359,35 @@ namespace Welririx.UI.Web
 		protected Result CallParentDelegate(string method)
 		{
 			return ParentDelegate.Applet.Dispatch(method, new object[0]);
+		}
+
+		// Adds an applet into the container of the page, showing the key at the component path given.
+		protected Result AddChildAppletEx(object context, string name, string containerId, string relatedKey, params object[] args)
+		{
+			VisualApplet child = Create(name, VContext.Run);
+			child.ParentDelegate = new VisualDelegate(this);
+			child.RelatedKey = relatedKey;
+			m_children.Add(new VisualDelegate(child));
+			return Result.Success;
+		}
+
+		// Each applet contained in the page validates what it holds; the worst of their results.
+		protected Result ValidateChildApplets()
+		{
+			Result result = Result.Success;
+			foreach (VisualDelegate child in ChildDelegates)
+				result += CallChildApplet(child, "OnValidate");
+			return result;
+		}
+
+		protected void RemoveChild(string appletId)
+		{
+			m_children.Remove(m_children.Cast<VisualDelegate>().FirstOrDefault(child => child.AppletID == appletId));
+		}
+
+		protected void SetDelegateProperty(VisualDelegate child, string name, object value)
+		{
+			child.Applet.GetType().GetProperty(name).SetValue(child.Applet, value);
 		}
 
 		protected VisualDelegate FindChild(string moniker)
@@ -411,6 +454,12 @@ namespace Welririx.UI.Web
 		{
 			IWelririxControl control = Controls.FirstOrDefault(c => c.ID.Contains(part));
 			return control == null ? SetControlValue(part, value) : SetControlValue(control.ID, value);
+		}
+
+		protected T GetControlValue<T>(string id)
+		{
+			object value = GetControlValue(id);
+			return value == null ? default(T) : (T)System.Convert.ChangeType(value, typeof(T));
 		}
 
 		protected T GetControlValContaining<T>(string part)

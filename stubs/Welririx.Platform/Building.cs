@@ -21,7 +21,7 @@ namespace Welririx.CDR.Building
 		string ApplicationType { get; set; }
 	}
 
-	public interface IApplicationType : IApplicationTypeBase
+	public interface IApplicationType : IApplicationTypeBase, ICommonApplicationType
 	{
 		int ApplicationTypeKey { get; set; }
 		int AccountTypeConfiguration { get; }
@@ -297,7 +297,7 @@ namespace Welririx.CDR.Building
 		public string Code { get; set; }
 	}
 
-	public enum BuildingApplicantType { All = 0, Agent, Owner, Contractor, Individual, Organization, Agency }
+	public enum BuildingApplicantType { All = 0, Agent, Owner, Contractor, Individual, Organization, Agency, LicensedProfessional }
 
 	public interface IConstraint : IComponent
 	{
@@ -396,6 +396,7 @@ namespace Welririx.CDR.Building
 	// A supervisor's sign-off on an action the user may not take alone.
 	public interface ISupervisorApproval : IComponent
 	{
+		int SupervisorApprovalKey { set; }
 		Welririx.Core.AccessControl.IAccessUser Supervisor { get; }
 	}
 
@@ -404,34 +405,47 @@ namespace Welririx.CDR.Building
 		IBuildingApplicationBase BuildingApplication { get; }
 	}
 
-	public interface IApplicant : IApplicantBase
+	public interface IApplicant : IApplicantBase, ICommonApplicant
 	{
 		int ApplicantKey { get; set; }
-		IContact Contact { get; }
+		new IBuildingApplication BuildingApplication { get; set; }
+		BuildingApplicantType ApplicantType { get; set; }
+		bool IsPrimaryApplicant { get; set; }
+		Capacity Capacity { get; }
 		Result LoadAPInfoByContractorID(out DataSetPager applications);
+		Result UpdateApplicant();
+		Result DeleteApplicant();
+		Result CopyFrom(IApplicant other);
 	}
 
+	// The capacity an applicant is on an application in (owner, contractor, architect), by its code.
+	public class Capacity : BusinessComponent
+	{
+		public int CapacityKey { get; set; }
+		public string Code { get; set; }
+		public string Description { get; set; }
+		protected override string[] IdProperties { get { return new[] { "Code" }; } }
+	}
+
+	// A contact on an application, in a capacity; one applicant of an application is its primary one.
 	public class Applicant : BusinessComponent, IApplicant
 	{
 		public int ApplicantKey { get; set; }
-		public int BuildingApplicationKey { get; set; }
-
-		// The application the applicant is on.
-		IBuildingApplicationBase IApplicantBase.BuildingApplication
-		{
-			get
-			{
-				BuildingApplication application = new BuildingApplication { BuildingApplicationKey = BuildingApplicationKey };
-				application.LoadByKey();
-				return application;
-			}
-		}
-
+		public IBuildingApplication BuildingApplication { get; set; }
 		public BuildingApplicantType ApplicantType { get; set; }
-		public string IsPrimaryApplicant { get; set; }
+		public bool IsPrimaryApplicant { get; set; }
 		public string LastName { get; set; }
 		public string FirstName { get; set; }
 		public IContact Contact { get; set; }
+		public Capacity Capacity { get; set; }
+		public bool IsRespAccountHolder { get; set; }
+		public DateTime? EffectiveDate { get; set; }
+		public DateTime? ExpireDate { get; set; }
+		public string Comments { get; set; }
+
+		IBuildingApplicationBase IApplicantBase.BuildingApplication { get { return BuildingApplication; } }
+		bool ICommonApplicant.IsPrimary { get { return IsPrimaryApplicant; } set { IsPrimaryApplicant = value; } }
+		ICommonApplication ICommonApplicant.CommonApplication { get { return BuildingApplication; } set { BuildingApplication = (IBuildingApplication)value; } }
 
 		// The applications that have an applicant with the contractor id of this one's contact.
 		public Result LoadAPInfoByContractorID(out DataSetPager applications)
@@ -441,15 +455,72 @@ namespace Welririx.CDR.Building
 			applications = new DataSetPager(wheres.Search(new BuildingApplication()));
 			return Result.Success;
 		}
+
+		public Result UpdateApplicant() { return Save(); }
+
+		public Result DeleteApplicant() { return Delete(); }
+
+		public Result CopyFrom(IApplicant other)
+		{
+			Fill(((BusinessComponent)other).Record());
+			return Result.Success;
+		}
 	}
 
 	public interface IApplicantCollection : IEnumerable
 	{
+		int Count { get; }
+		Result Add(IApplicant item);
+		Result Remove(IApplicant item);
+		Result GetPrimaryApplicant(out IApplicant primary);
+		void DisableAutoPage();
 	}
 
 	public class ApplicantCollection : ComponentCollection<IApplicant>, IApplicantCollection
 	{
-		public int BuildingApplicationKey { get; set; }
+		public int BuildingApplication { get; set; }
+
+		public Result GetPrimaryApplicant(out IApplicant primary)
+		{
+			primary = this.Cast<IApplicant>().FirstOrDefault(applicant => applicant.IsPrimaryApplicant);
+			return primary == null ? Result.NoDataFound : Result.Success;
+		}
+
+		// The collection holds all its items at once: there are no pages to turn off.
+		public void DisableAutoPage() { }
+	}
+
+	public interface IBuildingApplicationCollection : IComponentCollection
+	{
+		Result Add(IBuildingApplication application);
+		Result AddApplicantToAll(IApplicant applicant, ISupervisorApproval approval, BillingAccountChangeTransferType transferType, ref IBuildingApplicationCollection failed);
+	}
+
+	// Applications gathered by the caller (those a change failed on).
+	public class BuildingApplicationCollection : ComponentCollection<IBuildingApplication>, IBuildingApplicationCollection
+	{
+		// Gives each application a copy of the applicant; those it cannot be saved on go into the failed ones.
+		public Result AddApplicantToAll(IApplicant applicant, ISupervisorApproval approval, BillingAccountChangeTransferType transferType, ref IBuildingApplicationCollection failed)
+		{
+			Result result = Result.Success;
+			foreach (IBuildingApplication application in this)
+			{
+				Applicant copy = new Applicant();
+				copy.CopyFrom(applicant);
+				copy.ApplicantKey = 0;
+				copy.BuildingApplication = application;
+				Result saved = copy.Save();
+				if (!saved.IsSuccess) failed.Add(application);
+				result += saved;
+			}
+			return result;
+		}
+	}
+
+	// The codes of the application server's answers about applications.
+	public static class BuildingApplicationResult
+	{
+		public const long ValidationFailed = 2290970;
 	}
 
 	public interface IBuildingApplicationBase : IComponent
@@ -463,7 +534,7 @@ namespace Welririx.CDR.Building
 		IApplicationType ApplicationType { get; }
 		IStatusCode BuildingApplicationStatus { get; }
 		IApplicationProcessState ProcessState { get; }
-		IApplication Application { get; }
+		IApplicantCollection Applicants { get; }
 		bool ProcessCollectionsRecursively { set; }
 		Result DeleteApplication();
 		Result ProcessNextState();
@@ -506,6 +577,8 @@ namespace Welririx.CDR.Building
 		public bool UseEstimation { get; set; }
 		public bool IsForModelHomes { get; set; }
 		public int AccountTypeConfiguration { get; set; }
+		public CDRRespAccountHolder RespAccountHolder { get; set; }
+		public int AccountType { get; set; }
 		public DateTime? EffectiveDate { get; set; }
 		public DateTime? ExpireDate { get; set; }
 		protected override string[] IdProperties { get { return new[] { "ApplicationType" }; } }
@@ -610,7 +683,25 @@ namespace Welririx.CDR.Building
 				return m_sites;
 			}
 		}
-		public IApplicantCollection Applicants { get { return Children<ApplicantCollection>(); } }
+		// The applicants as the user changes them, loaded once for the application's key.
+		private ApplicantCollection m_applicants;
+		public IApplicantCollection Applicants
+		{
+			get
+			{
+				if (m_applicants == null || m_applicants.BuildingApplication != BuildingApplicationKey)
+					m_applicants = Children<ApplicantCollection>("BuildingApplication", BuildingApplicationKey);
+				return m_applicants;
+			}
+		}
+
+		ICommonApplicationType ICommonApplication.CommonApplicationType { get { return ApplicationType; } }
+
+		protected override void Loaded()
+		{
+			m_sites = null;
+			m_applicants = null;
+		}
 		public decimal Valuation { get; set; }
 		public DepositAccountCollection DepositAccounts { get { return Children<DepositAccountCollection>(); } }
 		public string ApplicationName { get; set; }
@@ -750,9 +841,9 @@ namespace Welririx.CDR.Building
 		// Removes the application with its sites and applicants; its fees stay on its CDR application record.
 		public Result DeleteApplication()
 		{
-			foreach (string[] entity in new[] { new[] { "AssociatedProperty", "BuildingApplication" }, new[] { "Applicant", "BuildingApplicationKey" } })
-				foreach (int key in Store.Records(entity[0]).Where(r => Converter.CastToInt(r.Value[entity[1]]) == BuildingApplicationKey).Select(r => r.Key).ToList())
-					Store.Records(entity[0]).Remove(key);
+			foreach (string entity in new[] { "AssociatedProperty", "Applicant" })
+				foreach (int key in Store.Records(entity).Where(r => Converter.CastToInt(r.Value["BuildingApplication"]) == BuildingApplicationKey).Select(r => r.Key).ToList())
+					Store.Records(entity).Remove(key);
 			return Delete();
 		}
 

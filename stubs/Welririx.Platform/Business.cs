@@ -77,7 +77,7 @@ namespace Welririx.Core.Business
 	public interface IReadOnlyComponent
 	{
 		bool IsLoaded { get; }
-		object PrimaryKey { get; }
+		object PrimaryKey { get; set; }
 		Result Load();
 		Result LoadByKey();
 		Result LoadByID();
@@ -107,7 +107,7 @@ namespace Welririx.Core.Business
 
 		public bool IsLoaded { get; private set; }
 
-		public object PrimaryKey { get { return KeyValue; } }
+		public object PrimaryKey { get { return KeyValue; } set { KeyValue = Converter.CastToInt(value); } }
 
 		// The properties that identify a record besides its key (LoadByID).
 		protected virtual string[] IdProperties { get { return new string[0]; } }
@@ -233,7 +233,11 @@ namespace Welririx.Core.Business
 					property.SetValue(this, ConvertTo(value, property.PropertyType));
 			}
 			IsLoaded = true;
+			Loaded();
 		}
+
+		// What a component keeps besides its fields (the collections it was changing) is dropped when it loads.
+		protected virtual void Loaded() { }
 
 		// True where the record's field holds the value: a component by its key where it has one, else by what is set on it.
 		internal static bool Matches(Dictionary<string, object> record, PropertyInfo property, object value)
@@ -287,8 +291,15 @@ namespace Welririx.Core.Business
 		{
 			return type.GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
 				.Where(p => p.DeclaringType != typeof(BusinessComponent) && p.CanWrite && p.CanRead && p.GetIndexParameters().Length == 0
-					&& (p.GetMethod.IsPublic || p.Name.Contains(".")))
+					&& (p.GetMethod.IsPublic || IsStoredExplicitly(p)))
 				.OrderBy(p => p.MetadataToken);
+		}
+
+		// A field that the class implements explicitly (ApplicationType.ApplicationType), not one that stands for
+		// another field under a second name.
+		private static bool IsStoredExplicitly(PropertyInfo property)
+		{
+			return property.Name.Contains(".") && property.DeclaringType.GetField("<" + property.Name + ">k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic) != null;
 		}
 
 		// A property by its name, where the class implements it explicitly too (ApplicationType.ApplicationType).
@@ -351,8 +362,16 @@ namespace Welririx.Core.Business
 		}
 	}
 
-	// A collection of components of one type: Load takes the records that match the filter properties set on it.
-	public abstract class ComponentCollection<T> : IEnumerable
+	public interface IComponentCollection : IEnumerable
+	{
+		int Count { get; }
+		Result Add(IComponent item);
+		Result Clear();
+	}
+
+	// A collection of components of one type: Load takes the records that match the filter properties set on it. It is a
+	// component too, which an applet keeps in its list.
+	public abstract class ComponentCollection<T> : IComponentCollection, IComponent
 	{
 		private readonly ArrayList m_items = new ArrayList();
 
@@ -376,6 +395,19 @@ namespace Welririx.Core.Business
 			m_items.Add(item);
 			return Result.Success;
 		}
+
+		Result IComponentCollection.Add(IComponent item) { return Add((T)item); }
+
+		public Result Clear()
+		{
+			m_items.Clear();
+			return Result.Success;
+		}
+
+		public bool IsLoaded { get { return m_items.Count > 0; } }
+		public object PrimaryKey { get; set; }
+		public Result LoadByKey() { return Load(); }
+		public Result LoadByID() { return Load(); }
 
 		public Result Remove(T item)
 		{

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
@@ -26,21 +27,25 @@ namespace Welririx.CDR
 	{
 		Application = 1, kCustomConstraint3 = 3, kCustomConstraint4, kCustomConstraint6 = 6, kCustomConstraint7, kCustomConstraint8,
 		kCustomConstraint9, kCustomConstraint10, kCustomConstraint11, kCustomConstraint12, kCustomConstraint13,
-		Site, AssociatedSites
+		Site, AssociatedSites, View
 	}
 
 	// What a milestone's constraint does to an action or a field; not set is 0, no constraint.
 	public enum CDRConstraintsEnum
 	{
 		kPassThrough = 0, RestrictAction, NotifyAndContinue, CancelAction, kSetRequired, kSetHidden, kSetReadOnly, kSetEnabled,
-		Allowed = kPassThrough, Required = kSetRequired, NotVisible = kSetHidden, DisplayOnly = kSetReadOnly, NotRequired = kSetEnabled
+		Allowed = kPassThrough, Required = kSetRequired, NotVisible = kSetHidden, DisplayOnly = kSetReadOnly, NotRequired = kSetEnabled,
+		PreventVisibility = kSetHidden, PreventUpdate = kSetReadOnly
 	}
 
 	// Which part of an application a site is.
 	public enum ApplicationSiteOption { Address = 1, Parcel, Property, Asset }
 
 	// What moves to the new billing account when an application's account changes.
-	public enum BillingAccountChangeTransferType { None, All, UnpaidBalance }
+	public enum BillingAccountChangeTransferType
+	{
+		None, All, UnpaidBalance, NoTransactions = None, MoveTransactions = All, MoveUnpaidBalanceAmounts = UnpaidBalance
+	}
 
 	// The checks of a code against the filter lists.
 	public static class CDRUtils
@@ -50,6 +55,22 @@ namespace Welririx.CDR
 		{
 			FilterCode filter = new FilterCode { GroupType = group, ParentCode = parentCode, Code = code };
 			return !filter.Load().IsNoDataFound;
+		}
+
+		// Asks before an applicant made primary takes the place of another primary applicant of the application: the
+		// primary-change code (2290983); else a plain success.
+		public static Result ValidateApplicants(ICommonApplication application, ICommonApplicationType type, ICommonApplicant applicant, CDRApplicantChangeAction action)
+		{
+			bool other = applicant.IsPrimary && ((Welririx.CDR.Building.IBuildingApplication)application).Applicants.Cast<ICommonApplicant>()
+				.Any(a => a.IsPrimary && Converter.CastToInt(a.PrimaryKey) != Converter.CastToInt(applicant.PrimaryKey));
+			return other ? new Result(2290983, ResultSeverity.Success, "The application has another primary applicant.") : Result.Success;
+		}
+
+		// Makes the applicant the application's responsible account holder.
+		public static Result SetRespAccountHolder(ICommonApplication application, ICommonApplicant applicant, int accountType)
+		{
+			applicant.IsRespAccountHolder = true;
+			return Result.Success;
 		}
 
 		// True where the work type is one of the application type's and the occupancy type one of the work type's.
@@ -63,11 +84,35 @@ namespace Welririx.CDR
 	// An application of any product family, as the CDR screens handle them alike.
 	public interface ICommonApplication : IComponent
 	{
+		ICommonApplicationType CommonApplicationType { get; }
+		IApplication Application { get; }
 	}
+
+	// Who is responsible for an application's billing account.
+	public enum CDRRespAccountHolder { Optional = 1, Required, Agent }
+
+	public interface ICommonApplicationType : IComponent
+	{
+		CDRRespAccountHolder RespAccountHolder { get; set; }
+		int AccountType { get; }
+	}
+
+	// A contact on an application of any product family.
+	public interface ICommonApplicant : IComponent
+	{
+		Welririx.Resources.IContact Contact { get; }
+		bool IsPrimary { get; set; }
+		bool IsRespAccountHolder { get; set; }
+		ICommonApplication CommonApplication { get; set; }
+	}
+
+	// What a change does to an application's applicants.
+	public enum CDRApplicantChangeAction { None, Add, Remove, Replace, diNewApplicant, diEditApplicant }
 
 	public interface IApplication : IComponent
 	{
 		int ApplicationKey { get; set; }
+		IFeeCollection Fees { get; }
 		Result LoadFeeTransactionsBilling(ref DataTable transactions);
 	}
 
@@ -75,6 +120,16 @@ namespace Welririx.CDR
 	public class Application : BusinessComponent, IApplication
 	{
 		public int ApplicationKey { get; set; }
+
+		public IFeeCollection Fees
+		{
+			get
+			{
+				FeeCollection fees = new FeeCollection { Application = ApplicationKey };
+				fees.Load();
+				return fees;
+			}
+		}
 
 		// The fees charged to the application.
 		public Result LoadFeeTransactionsBilling(ref DataTable transactions)
@@ -311,6 +366,8 @@ namespace Welririx.Resources
 	{
 		int IdentityKey { get; }
 		string ContractorId { get; set; }
+		string FirstName { get; }
+		string LastName { get; }
 		Result GetContractorsLicenses(ref IContractorsLicenseCollection licenses);
 	}
 
@@ -319,6 +376,8 @@ namespace Welririx.Resources
 	{
 		public int IdentityKey { get; set; }
 		public string ContractorId { get; set; }
+		public string FirstName { get; set; }
+		public string LastName { get; set; }
 
 		public Result GetContractorsLicenses(ref IContractorsLicenseCollection licenses)
 		{
@@ -374,6 +433,7 @@ namespace Welririx.Resources
 
 	public interface IContact : IComponent
 	{
+		int ContactKey { get; set; }
 		IIdentity Identity { get; }
 		string LastName { get; }
 		string FirstName { get; }

@@ -11,6 +11,8 @@ using Welririx.Core.Data;
 using Welririx.Search;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
+using Welririx.Resources;
 
 namespace Welririx.CDR
 {
@@ -30,22 +32,10 @@ namespace Welririx.CDR
 
 		protected bool TransferRequiresApproval() { return false; }
 
-		// Each applet contained in the page validates what it holds; the worst of their results.
-		protected Result ValidateChildApplets()
-		{
-			Result result = Result.Success;
-			foreach (VisualDelegate child in ChildDelegates)
-				result += CallChildApplet(child, "OnValidate");
-			return result;
-		}
-
 		protected object GetDelegateProperty(VisualDelegate child, string name)
 		{
 			return child.Applet.GetType().GetProperty(name).GetValue(child.Applet);
 		}
-
-		// The contained applets come with the page's controls: none is kept to remove.
-		protected void RemoveChild(string appletId) { }
 	}
 
 	// The application groups of a product family, searched by name; the caller gets the grid's state.
@@ -213,6 +203,278 @@ namespace Welririx.Property
 		{
 			Control.Value = null;
 			return Result.Success;
+		}
+	}
+}
+
+namespace Welririx.CDR
+{
+	// The base of the screens that change an application's applicants: the applicant edited and its application (by
+	// their ids in the component list), the checks of a change and its save on the store, the answers of the
+	// confirmation pages, the contained contact picker and the page stack. Billing is not part of the stand-in (its
+	// licence is refused): no account changes with an applicant, none needs approval.
+	public abstract class CDRChangeApplicantsAppletBase : ChildVisualApplet
+	{
+		// The codes of the answers that ask the user before a change.
+		public static class ResultCodesApplet
+		{
+			public const long ChangeApplicantCheck = 2290981;
+			public const long ChangeAccountHolderCheck = 2290982;
+			public const long AccountSwitchBilling = 2290983;
+			public const long NULLComponent = 2290984;
+			public const long PromptUser = 2290985;
+			public const long ChangeAccountHolderBillingCheck = 2290986;
+		}
+
+		protected string ApplicationComponentId { get; set; }
+		protected string ApplicantComponentId { get; set; }
+		protected CDRApplicantChangeAction ApplicantChangeAction { get; set; }
+		protected BillingAccountChangeTransferType ChangeAccountTransferType { get; set; }
+		// The confirmation page opened, where one is.
+		protected string _ChangeApplicantURL = "";
+		// The caller's delegate that takes the applicants before the page closes.
+		protected EventDelegate SetParentValues { get; set; }
+		protected bool HasCDRBillingLicense { get { return CurrentUser.HasPurchasedServerLicense("CDR Billing"); } }
+
+		private IApplicant Applicant { get { return (IApplicant)CompList.GetByID(ApplicantComponentId); } }
+		private IBuildingApplication Application { get { return (IBuildingApplication)CompList.GetByID(ApplicationComponentId); } }
+
+		public virtual Result InitView() { return Result.Success; }
+		public virtual Result ChangeAccount() { return Result.Success; }
+		public abstract Result OnCheckApplicantOk();
+		public abstract Result OnCheckApplicantCancel();
+		protected virtual Result CheckBeforeAddOrUpdate() { return Result.Success; }
+		protected virtual Result CheckContinue() { return Result.Success; }
+
+		// A contact must be chosen.
+		protected Result CheckContinue(IContact contact)
+		{
+			if (contact.ContactKey > 1) return Result.Success;
+			SetValidationMessage("uccApplicantSwap", "A contact is required.");
+			return new Result(this, 1, ResultSeverity.Validation, "A contact is required.");
+		}
+
+		// The contained contact picker validates the contact, then the applet's own check.
+		protected Result ValidateContact()
+		{
+			Result result = ValidateChildApplets();
+			return result.IsSuccess ? result + CheckContinue() : result;
+		}
+
+		// Saves the applicant on its application: its capacity found by code, its name from its contact; one made
+		// primary takes the place of the application's primary applicant, which a replace removes.
+		protected Result AddOrUpdateContactLinkInformation()
+		{
+			Applicant applicant = (Applicant)Applicant;
+			applicant.BuildingApplication = Application;
+			if (applicant.Capacity.Code.Trim().Length > 0 && applicant.Capacity.LoadByID().IsNoDataFound)
+			{
+				SetValidationMessage("ebCapacityType", "Capacity " + applicant.Capacity.Code + " does not exist.");
+				return new Result(this, 2, ResultSeverity.Validation, "Capacity " + applicant.Capacity.Code + " does not exist.");
+			}
+			if (applicant.Contact.LoadByKey().IsSuccess && applicant.Contact.IsLoaded)
+			{
+				applicant.LastName = applicant.Contact.LastName;
+				applicant.FirstName = applicant.Contact.FirstName;
+			}
+			Result result = Result.Success;
+			if (applicant.IsPrimaryApplicant)
+				foreach (IApplicant other in Application.Applicants.Cast<IApplicant>().Where(a => a.IsPrimaryApplicant && a.ApplicantKey != applicant.ApplicantKey).ToList())
+				{
+					other.IsPrimaryApplicant = false;
+					result += ApplicantChangeAction == CDRApplicantChangeAction.Replace ? other.DeleteApplicant() : other.UpdateApplicant();
+				}
+			if (applicant.ApplicantKey <= 1) applicant.ApplicantKey = 0;
+			return result + applicant.UpdateApplicant();
+		}
+
+		// Puts the applicant edited into its application's applicants, which are saved with the application: a new one
+		// added, a changed one in place of its original; the caller takes them, and the page closes.
+		protected Result ApplicantEditSave(bool edit)
+		{
+			IApplicant original = null;
+			if (Applicant.IsPrimaryApplicant)
+				foreach (IApplicant other in Application.Applicants) other.IsPrimaryApplicant = false;
+			if (edit && Application.Applicants.Cast<IApplicant>().Any(a => a.ApplicantKey == Applicant.ApplicantKey))
+			{
+				original = Application.Applicants.Cast<IApplicant>().First(a => a.ApplicantKey == Applicant.ApplicantKey);
+				Application.Applicants.Remove(original);
+			}
+			Result result = Application.Applicants.Add(Applicant);
+			if (SetParentValues != null) result += SetParentValues(Applicant);
+			return result + CloseModalView(true, Applicant);
+		}
+
+		// Deletes the applicants whose rows the user deleted from the grid; the primary applicant stays.
+		protected Result DeleteApplicants(IApplicantCollection applicants, string gridId)
+		{
+			GridState grid = GetControlValueContaining(gridId) as GridState;
+			if (grid == null) return Result.NoDataFound;
+			Result result = Result.Success;
+			foreach (object key in grid.DeletedKeys)
+			{
+				IApplicant applicant = applicants.Cast<IApplicant>().FirstOrDefault(a => a.ApplicantKey == Converter.CastToInt(key));
+				if (applicant == null) continue;
+				if (applicant.IsPrimaryApplicant)
+				{
+					result += new Result(this, 3, ResultSeverity.Validation, "The primary applicant cannot be deleted.");
+					continue;
+				}
+				result += applicant.DeleteApplicant();
+				applicants.Remove(applicant);
+			}
+			return result;
+		}
+
+		protected string GetValidationMessage(ICommonApplication application, Result result) { return result.Description; }
+
+		// A contact goes on an application once.
+		protected Result ValidateApplicant(ICommonApplication application, ICommonApplicant applicant)
+		{
+			bool already = ((IBuildingApplication)application).Applicants.Cast<IApplicant>().Any(a => a.Contact.ContactKey == applicant.Contact.ContactKey);
+			return already ? new Result(this, 4, ResultSeverity.Validation, "The contact is an applicant of the application already.") : Result.Success;
+		}
+
+		// Removes the contact's applicants from each application; one where the contact is no applicant, or the primary
+		// one, goes into the failed ones.
+		protected Result RemoveApplicants<T>(ICommonApplicant applicant, ArrayList keys, IComponentCollection failed) where T : ICommonApplication
+		{
+			Result result = Result.Success;
+			foreach (object key in keys)
+			{
+				T application = NewComponent<T>();
+				application.PrimaryKey = key;
+				result += application.LoadByKey();
+				var found = ((IBuildingApplication)application).Applicants.Cast<IApplicant>().Where(a => a.Contact.ContactKey == applicant.Contact.ContactKey).ToList();
+				if (found.Count == 0 || found.Any(a => a.IsPrimaryApplicant))
+					failed.Add(application);
+				else
+					foreach (IApplicant a in found) result += a.DeleteApplicant();
+			}
+			return result;
+		}
+
+		// Without billing no change of applicant moves an account: nothing needs approval.
+		protected Result IsApprovalNeeded<T>(ICommonApplicant applicant, ArrayList keys, CDRApplicantChangeAction action) { return Result.Success; }
+
+		protected Result ChangeAccountAndUpdate(ICommonApplication application, ICommonApplicant applicant) { return AddOrUpdateContactLinkInformation(); }
+
+		protected Result UpdateAccountKey(ICommonApplication application) { return Result.Success; }
+
+		protected bool TransferRequiresApproval() { return false; }
+
+		protected Result ShowHideRespAccountHolderGridColumn(GridState grid, ICommonApplicationType type, string primaryColumnId, string respAccountColumnId) { return Result.Success; }
+
+		// The responsible-account-holder box shows only where billing keeps accounts.
+		protected Result SetRespAccountHolderCheckBoxProperties(ICommonApplicationType type, string controlId)
+		{
+			string id = GetDecoratedName(controlId);
+			if (id != null) FindControl(id).Visible = HasCDRBillingLicense;
+			return Result.Success;
+		}
+
+		protected string GetConfirmApplicantChangeWindowTitle(long code)
+		{
+			return code == ResultCodesApplet.AccountSwitchBilling ? "Primary Applicant Confirmation"
+				: code == ResultCodesApplet.ChangeAccountHolderCheck ? "Responsible Account Holder Confirmation" : "Change Applicant Confirmation";
+		}
+
+		// Yes on a confirmation page: the applicant is saved as it is, the pages close and the applicants reload.
+		protected Result PrimaryCheckYesClickHandler()
+		{
+			Result result = AddOrUpdateContactLinkInformation();
+			result += UpdateAccountKey(Application);
+			if (!result.IsSuccess) return result;
+			CloseModalView(false);
+			return CloseModalView("OnApplicantGridReload");
+		}
+
+		protected Result RespAccountCheckYesClickHandler() { return PrimaryCheckYesClickHandler(); }
+
+		protected Result CheckApplicantOkHandler() { return PrimaryCheckYesClickHandler(); }
+
+		// Yes on the primary page of an application not saved yet: the others stop being primary.
+		protected Result OnPrimaryCheckYesClick(ICommonApplication application, ICommonApplicant applicant)
+		{
+			foreach (IApplicant other in ((IBuildingApplication)application).Applicants) other.IsPrimaryApplicant = false;
+			applicant.IsPrimary = true;
+			return Result.Success;
+		}
+
+		// No on the primary page: the applicant is not made primary.
+		protected Result OnPrimaryCheckNoClick(ICommonApplicant applicant)
+		{
+			applicant.IsPrimary = false;
+			return Result.Success;
+		}
+
+		protected Result OnRespAccountCheckYesClick(ICommonApplication application, ICommonApplicant applicant, int accountType)
+		{
+			return CDRUtils.SetRespAccountHolder(application, applicant, accountType);
+		}
+
+		protected Result OnRespAccountCheckNoClick(ICommonApplicant applicant)
+		{
+			applicant.IsRespAccountHolder = false;
+			return Result.Success;
+		}
+
+		protected Result OnCheckApplicantOk(ICommonApplication application, ICommonApplicant applicant, int accountType) { return Result.Success; }
+
+		protected Result OnCheckApplicantCancel(ICommonApplicant applicant) { return CloseAndCancel(); }
+
+		// Closes the confirmation page; the applicant's page is open again, nothing saved.
+		protected Result CloseAndCancel() { return CloseModalView(false); }
+
+		#region page stack
+		protected void AddCurrentPage(string stackId, string page)
+		{
+			Stack pages = GetStateValue<Stack>(stackId);
+			if (pages != null) pages.Push(page);
+		}
+
+		protected string GetCurrentPage(string stackId)
+		{
+			Stack pages = GetStateValue<Stack>(stackId);
+			return pages == null || pages.Count == 0 ? "" : (string)pages.Peek();
+		}
+
+		protected string GetPreviousPage(string stackId)
+		{
+			Stack pages = GetStateValue<Stack>(stackId);
+			if (pages == null || pages.Count < 2) return "";
+			pages.Pop();
+			return (string)pages.Pop();
+		}
+		#endregion
+	}
+}
+
+namespace Welririx.Resources
+{
+	// The contact module's picker contained in a page: the contact is the one whose key the component path it shows
+	// holds (Applicant.Contact.ContactKey), picked by its key.
+	public class ContactControlApplet : ContainedVisualApplet
+	{
+		public bool IsLicensed { get; set; }
+
+		private int Key
+		{
+			get
+			{
+				string[] path = RelatedKey.Split(new[] { '.' }, 2);
+				return Converter.CastToInt(BusinessComponent.GetPath(ParentDelegate.Applet.CompList.GetByID(path[0]), path[1]));
+			}
+		}
+
+		public object PrimaryKey { get { return Key > 1 ? (object)Key : null; } }
+
+		// A contact chosen must be one the store holds.
+		public override Result OnValidate()
+		{
+			if (Key <= 1 || !new Contact { ContactKey = Key }.LoadByKey().IsNoDataFound) return Result.Success;
+			SetValidationMessage("uccApplicantSwap", "Contact " + Key + " does not exist.");
+			return new Result(this, 1, ResultSeverity.Error, "Contact " + Key + " does not exist.");
 		}
 	}
 }

@@ -57,6 +57,7 @@ namespace Welririx.UI.Web.Controls
 
 		public bool Required { get; set; }
 		public bool IsVisible { get { return Visible; } set { Visible = value; } }
+		public string DefaultValue { set { Value = value; } }
 
 		public void AddItem(DropDownItem item) { Controls.Add(item); }
 	}
@@ -181,6 +182,12 @@ namespace Welririx.UI.Web.Controls
 		public Result PreloadChildControls() { return Preload(this); }
 	}
 
+	// Takes the entry with that text out of a drop-down's choices; the host shows no choices.
+	public class CmdRemoveDropDownSelection : PageCommand
+	{
+		public CmdRemoveDropDownSelection(string dropDownId, string text) { }
+	}
+
 	public class CmdSetInternalButtonDisabled : PageCommand
 	{
 		public CmdSetInternalButtonDisabled(string buttonId, bool disabled) { }
@@ -189,8 +196,8 @@ namespace Welririx.UI.Web.Controls
 	// A message box: its kind and the buttons it answers with.
 	public class CmdShowMessageBox : PageCommand
 	{
-		public enum MessageBoxType { OK, YesNo }
-		public enum MessageBoxButton { OK, Yes, No }
+		public enum MessageBoxType { OK, YesNo, mbYesNo = YesNo }
+		public enum MessageBoxButton { OK, Yes, No, mbNo = No }
 	}
 
 	public class CmdSetCurrentTab : PageCommand

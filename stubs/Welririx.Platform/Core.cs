@@ -20,6 +20,12 @@ namespace Welririx.Core
 	// One scale for every caller: the lower, the better; a plain success is Success, Default and Info alike.
 	public enum ResultSeverity { Success = 0, Default = 0, Info = 0, Information, Warning, Validation, Error, Severe, Critical }
 
+	// The codes of results that any component or applet gives.
+	public static class ResultCodes
+	{
+		public const long EXCEPTION = -1;
+	}
+
 	public class Result
 	{
 		private const long NoDataCode = 100;
@@ -39,6 +45,8 @@ namespace Welririx.Core
 		}
 
 		public Result(object sender, long code, ResultSeverity severity, string description) : this(code, severity, description) { }
+
+		public Result(long code, ResultSeverity severity, Exception exception) : this(code, severity, exception.Message) { }
 
 		public bool IsSuccess { get { return Severity == ResultSeverity.Success; } }
 		public bool IsNoDataFound { get { return Code == NoDataCode; } }
@@ -143,6 +151,15 @@ namespace Welririx.Core
 			m_items.RemoveAll(item => item.Key == id);
 			m_items.Add(new KeyValuePair<string, object>(id, component));
 		}
+
+		// An entry for that id, its component to come.
+		public void Add(string id) { Add((object)null, id); }
+
+		public void Add(string id, IComponent component) { Add((object)component, id); }
+
+		public void Remove(object component, string id) { RemoveByID(id); }
+
+		public void RemoveByID(string id) { m_items.RemoveAll(item => item.Key == id); }
 
 		public void Clear() { m_items.Clear(); }
 

@@ -34,19 +34,28 @@ namespace Welririx.UI.Web
 			return Controls.FirstOrDefault(c => c.ID == id) ?? Controls.FirstOrDefault(c => c.ID.EndsWith("_" + id));
 		}
 
-		// Loads the page of the URL: its class by name, its declared controls created with their field names as ids (a user
-		// control's decorated as <container>_<id>), the controls of its markup with their attributes, OnInit, then Load.
+		// Loads the page of the URL: its class by name, its request with the URL's arguments, its declared controls created
+		// with their field names as ids (a user control's decorated as <container>_<id>; ASP.NET's own controls are created
+		// and not shown), the controls of its markup with their attributes, OnInit, then Load.
 		public static View Load(Assembly assembly, string url, string container = null)
 		{
+			string query = url.Contains("?") ? url.Substring(url.IndexOf('?') + 1) : "";
+			url = url.Split('?')[0];
 			string name = Path.GetFileNameWithoutExtension(url);
 			Type type = assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(System.Web.UI.Control).IsAssignableFrom(t));
 			if (type == null) throw new ArgumentException("No page " + url);
 			object page = Activator.CreateInstance(type.IsAbstract ? Concrete(type) : type);
+			// the request of the page, with the arguments of its URL (Mono's page keeps it in _request)
+			if (page is System.Web.UI.Page)
+				typeof(System.Web.UI.Page).GetField("_request", BindingFlags.Instance | BindingFlags.NonPublic)
+					.SetValue(page, new System.Web.HttpRequest(Path.GetFileName(url), "http://localhost/" + Path.GetFileName(url), query));
 			string prefix = container != null ? container + "_" : url.EndsWith(".ascx") ? name + "_" : "";
 			var controls = new List<IWelririxControl>();
 			for (Type declaring = type; declaring.Assembly == type.Assembly; declaring = declaring.BaseType)
 				foreach (FieldInfo field in declaring.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-					if (typeof(IWelririxControl).IsAssignableFrom(field.FieldType))
+					if (!typeof(IWelririxControl).IsAssignableFrom(field.FieldType) && typeof(System.Web.UI.Control).IsAssignableFrom(field.FieldType) && field.GetValue(page) == null)
+						field.SetValue(page, Activator.CreateInstance(field.FieldType));
+					else if (typeof(IWelririxControl).IsAssignableFrom(field.FieldType))
 					{
 						IWelririxControl control = (IWelririxControl)field.GetValue(page);
 						if (control == null)

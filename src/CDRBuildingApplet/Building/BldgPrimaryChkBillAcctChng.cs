@@ -3,10 +3,7 @@ using System.Web;
 using System.Web.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Rendering;
 using Welririx.Core;
-using Welririx.Core.Server;
-using Welririx.Security;
 using Welririx.CDR.Building;
 
 

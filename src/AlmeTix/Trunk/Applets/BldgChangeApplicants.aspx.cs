@@ -8,7 +8,7 @@ namespace Welririx.CDR.Building
     public class BldgChangeApplicants : Welririx.UI.Web.Controls.Page
     {
         protected Welririx.UI.Web.Controls.EditBox ebApNumber;
-        protected Welririx.UI.Web.Controls.Grid gApplicants;
+        protected Welririx.UI.Web.Controls.Grid gChangeApplicants;
         protected Welririx.UI.Web.Controls.Button button1;
         protected Welririx.UI.Web.Controls.MenuCommand mcAddApplicant;
         protected Welririx.UI.Web.Controls.MenuCommand mcUpdateApplicant;

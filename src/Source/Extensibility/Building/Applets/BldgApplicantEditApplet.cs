@@ -2,19 +2,14 @@ using System;
 using System.Text.RegularExpressions;
 
 using Welririx.Core;
-using Welririx.Text;
 using Welririx.Core.Business;
-using Welririx.Core.Framework;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Controls.Actions;
 using Welririx.UI.Web.Events;
 using Welririx.Core.Data;
-using Welririx.Core.Data.CollectionFilter;
 using Welririx.CDR;
 using Welririx.CDR.Building;
 using Welririx.Resources;
-using Welririx.CDRCommonApplet;
 
 namespace Welririx.CDR.Building
 {

@@ -1,0 +1,119 @@
+using Xunit;
+
+namespace Welririx.CDR.Building.Tests
+{
+	public class ChangeApplicantsTests
+	{
+		private static string Lines(string output) { return output.Replace("\r", ""); }
+
+		[Fact]
+		public void AnApplicantIsAddedToAnApplication()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
+				"click OnAddApplicant",
+				"set Applicant.Contact.ContactKey 4",
+				"set ebCapacityType ARCHITECT",
+				"click OnBldgApplicantEditSave",
+				"click OnBldgChangeApplicantsFinish",
+				"show",
+				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
+				"show");
+			Assert.Contains("(no open screen)", output);
+			Assert.Contains("    5 | Owner | False | ARCHITECT | 4 | Haddad | Omar\n", Lines(output));
+		}
+
+		[Fact]
+		public void AnApplicantIsAddedToTheApplicationsSelectedInTheSearch()
+		{
+			string output = HostScript.Run(
+				"open SearchBldgApplicationsApplet",
+				"click PerformSearch",
+				"select gdSearch B2026-0001 B2026-0003",
+				"click OnChangeApplicants",
+				"set Applicant.Contact.ContactKey 4",
+				"set ebCapacityType ARCHITECT",
+				"click OnChangeMultipleApplicants",
+				"show",
+				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
+				"show",
+				"open BldgChangeApplicantsApplet 1003 SEARCHBLDGAPPLICATIONS",
+				"show");
+			Assert.Contains("message: The applications were updated successfully.", output);
+			Assert.Contains("    5 | Contractor | False | ARCHITECT | 4 | Haddad | Omar\n", Lines(output));
+			Assert.Contains("ebApNumber = B2026-0003\n  gChangeApplicants: ApplicantKey | ApplicantType | IsPrimaryApplicant | Capacity.Code | Contact.ContactKey | LastName | FirstName\n    6 | Contractor | False | ARCHITECT | 4 | Haddad | Omar\n",
+				Lines(output));
+		}
+
+		[Fact]
+		public void AnApplicantWithoutAKnownContactOrCapacityIsNotSaved()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
+				"click OnAddApplicant",
+				"click OnBldgApplicantEditSave",
+				"set Applicant.Contact.ContactKey 99",
+				"click OnBldgApplicantEditSave",
+				"set Applicant.Contact.ContactKey 4",
+				"set ebCapacityType PLUMBER",
+				"click OnBldgApplicantEditSave",
+				"show");
+			Assert.Contains("validation uccApplicantSwap: A contact is required.", output);
+			Assert.Contains("validation uccApplicantSwap: Contact 99 does not exist.", output);
+			Assert.Contains("validation ebCapacityType: Capacity PLUMBER does not exist.", output);
+			Assert.DoesNotContain("Haddad", output);
+		}
+
+		[Fact]
+		public void ASecondPrimaryApplicantIsSavedOnlyOnceTheUserConfirms()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
+				"click OnAddApplicant",
+				"set Applicant.Contact.ContactKey 4",
+				"set PrimaryApplCheckBox true",
+				"click OnBldgApplicantEditSave",
+				"show",
+				"click OnPrimaryCheckNoClick",
+				"show",
+				"set PrimaryApplCheckBox true",
+				"click OnBldgApplicantEditSave",
+				"click OnPrimaryCheckYesClick",
+				"show");
+			Assert.Contains("[Primary Applicant Confirmation] BldgChangeApplicantsApplet\nnotice: Displaying Change Applicant confirmation message box.", Lines(output));
+			Assert.Contains("[Building Applicant] BldgChangeApplicantsApplet", output);
+			Assert.Contains("PrimaryApplCheckBox = False", output);
+			Assert.Contains("    2 | Owner | False | OWNER | 3 | Okafor | Ada\n    3 | Contractor | False | CONTRACTOR | 2 | Lindqvist | Per\n    5 | Owner | True |  | 4 | Haddad | Omar\n", Lines(output));
+		}
+
+		[Fact]
+		public void AnApplicantIsDeletedButThePrimaryOneStays()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
+				"delete gChangeApplicants 2 3",
+				"click OnDeleteApplicant",
+				"click OnBldgChangeApplicantsFinish",
+				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
+				"show");
+			Assert.Contains("message: The primary applicant cannot be deleted.", output);
+			Assert.Contains("    2 | Owner | True | OWNER | 3 | Okafor | Ada\n", Lines(output));
+			Assert.DoesNotContain("Lindqvist", output);
+		}
+
+		[Fact]
+		public void RemovingAContactListsTheApplicationsItIsNotOn()
+		{
+			string output = HostScript.Run(
+				"open BldgChangeApplicantsApplet [1001,1003]",
+				"set Applicant.Contact.ContactKey 2",
+				"set ddbChangeType Remove",
+				"click OnChangeMultipleApplicants",
+				"show",
+				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
+				"show");
+			Assert.Contains("[Failed Applications] BldgChangeApplicantsApplet\n  ebApNumber = \n  gApplicants: ApplicationNumber\n    B2026-0003\n", Lines(output));
+			Assert.DoesNotContain("Lindqvist", output);
+		}
+	}
+}
