@@ -55,7 +55,7 @@ namespace Welririx.UI.Web
 		internal EventDelegate ParentCallback { get; set; }
 		// The pages under the modal pages open, the top one last (null under an applet's only page).
 		private readonly Stack<View> m_underModal = new Stack<View>();
-		// The page the applet showed before this one: the platform keeps its controls' values for the applet.
+		// The page the applet showed before this one (or closed): the platform keeps its controls' values for the applet.
 		private View m_left;
 		private bool m_pageOpened;
 
@@ -239,9 +239,9 @@ namespace Welririx.UI.Web
 
 		// A page shows the fields of the applet's components that its markup binds its controls to; a grid bound to a
 		// collection (of the list, or of a component) lists its items.
-		internal virtual void FillBoundControls()
+		internal virtual void FillBoundControls(bool gridsOnly = false)
 		{
-			foreach (IWelririxControl control in Controls.Where(c => c.Bind != null && !(c is GridColumn)))
+			foreach (IWelririxControl control in Controls.Where(c => c.Bind != null && !(c is GridColumn) && (c is Grid || !gridsOnly)))
 			{
 				string[] path = control.Bind.Split(new[] { '.' }, 2);
 				object value = CompList.GetByID(path[0]);
@@ -249,9 +249,13 @@ namespace Welririx.UI.Web
 				if (path.Length > 1) value = BusinessComponent.GetPath(value, path[1]);
 				if (control is Grid)
 				{
+					// the rows the user selected stay selected where they still are
+					GridState state = ((Grid)control).State;
+					string[] selected = state.SelectedRows.Cast<GridState.GridRow>().Select(row => Converter.CastToString(row.Key)).ToArray();
 					string[] filter = (((Grid)control).Filter ?? "").Split('=');
-					((Grid)control).State.Load(DBOperativeCollection.Table(((IEnumerable)value).Cast<BusinessComponent>()
+					state.Load(DBOperativeCollection.Table(((IEnumerable)value).Cast<BusinessComponent>()
 						.Where(item => filter.Length < 2 || Converter.CastToString(BusinessComponent.GetPath(item, filter[0])) == filter[1]).ToList(), ""));
+					state.Select(selected);
 				}
 				else
 					control.Value = value;
@@ -283,6 +287,7 @@ namespace Welririx.UI.Web
 		private bool CloseModal()
 		{
 			if (m_underModal.Count == 0) return false;
+			m_left = View;
 			View = m_underModal.Pop();
 			m_pageOpened = false;
 			return View != null;
@@ -303,7 +308,7 @@ namespace Welririx.UI.Web
 			if (CloseModal()) return Result.Success;
 			VContext.Run.Screens.Remove(this);
 			CleanUp();
-			return ParentCallback == null ? Result.Success : ParentCallback(items);
+			return ReturnToParent(items);
 		}
 
 		protected Result CloseModalView() { return CloseModalView(true); }
@@ -313,9 +318,19 @@ namespace Welririx.UI.Web
 		{
 			if (CloseModal()) return Result.Success;
 			VContext.Run.Screens.Remove(this);
+			m_left = View ?? m_left;
 			View = null;
 			CleanUp();
-			return ParentCallback == null ? Result.Success : ParentCallback(info);
+			return ReturnToParent(info);
+		}
+
+		// The parent's callback gets what the applet returns; the parent's grids show their collections as they are then
+		// (its fields the controls the callback set).
+		private Result ReturnToParent(object[] values)
+		{
+			Result result = ParentCallback == null ? Result.Success : ParentCallback(values);
+			if (ParentDelegate != null && ParentDelegate.Applet.View != null) ParentDelegate.Applet.FillBoundControls(true);
+			return result;
 		}
 
 		public virtual Result CleanUp()

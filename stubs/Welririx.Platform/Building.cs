@@ -490,6 +490,94 @@ namespace Welririx.CDR.Building
 		public void DisableAutoPage() { }
 	}
 
+	// Where a plan copy of an application is.
+	public enum CopyStatus { Available = 1, CheckedIn, CheckedOut, InReview, Outsource }
+
+	public class PlanCopyType : BusinessComponent
+	{
+		public int PlanCopyTypeKey { get; set; }
+		public string Code { get; set; }
+		protected override string[] IdProperties { get { return new[] { "Code" }; } }
+	}
+
+	public class PlanCopyLocation : BusinessComponent
+	{
+		public int PlanCopyLocationKey { get; set; }
+		public string Code { get; set; }
+		protected override string[] IdProperties { get { return new[] { "Code" }; } }
+	}
+
+	public interface IPlanCopy : IComponent
+	{
+		int PlanCopyKey { get; set; }
+		IBuildingApplication BuildingApplication { set; }
+		string CopyId { get; set; }
+		string Version { get; set; }
+		int CopyNumber { get; set; }
+		PlanCopyType PlanCopyType { get; set; }
+		CopyStatus CopyStatus { get; set; }
+		DateTime? CopyStatusDateTime { get; set; }
+		PlanCopyLocation CurrentLocation { get; set; }
+		DateTime? CurrentLocationDateTime { get; set; }
+		string LogComments { set; }
+		Result Add();
+		Result DeletePlanCopy();
+		Result CheckInCopy();
+		Result CheckOutToApplicant();
+		Result CheckOutToOutsource();
+	}
+
+	// A copy of an application's plans: its id, version, type and number, where it is and with whom.
+	public class PlanCopy : BusinessComponent, IPlanCopy
+	{
+		public int PlanCopyKey { get; set; }
+		public IBuildingApplication BuildingApplication { get; set; }
+		public string CopyId { get; set; }
+		public string Version { get; set; }
+		public int CopyNumber { get; set; }
+		public PlanCopyType PlanCopyType { get; set; }
+		public CopyStatus CopyStatus { get; set; }
+		public DateTime? CopyStatusDateTime { get; set; }
+		public PlanCopyLocation CurrentLocation { get; set; }
+		public DateTime? CurrentLocationDateTime { get; set; }
+		public string LogComments { get; set; }
+
+		// Saves the copy with its type and location found by their codes.
+		public Result Add()
+		{
+			if (PlanCopyType.LoadByID().IsNoDataFound)
+				return new Result(this, 1, ResultSeverity.Error, "Plan copy type " + PlanCopyType.Code + " does not exist.");
+			if (CurrentLocation.Code.Trim().Length > 0 && CurrentLocation.LoadByID().IsNoDataFound)
+				return new Result(this, 2, ResultSeverity.Error, "Location " + CurrentLocation.Code + " does not exist.");
+			return Save();
+		}
+
+		public Result DeletePlanCopy() { return Delete(); }
+
+		public Result CheckInCopy() { return Move(CopyStatus.CheckedIn); }
+
+		public Result CheckOutToApplicant() { return Move(CopyStatus.CheckedOut); }
+
+		public Result CheckOutToOutsource() { return Move(CopyStatus.Outsource); }
+
+		private Result Move(CopyStatus status)
+		{
+			CopyStatus = status;
+			return Add();
+		}
+	}
+
+	public interface IPlanCopyCollection : IComponentCollection
+	{
+		int BuildingApplication { set; }
+		Result Load();
+	}
+
+	public class PlanCopyCollection : ComponentCollection<IPlanCopy>, IPlanCopyCollection
+	{
+		public int BuildingApplication { get; set; }
+	}
+
 	public interface IBuildingApplicationCollection : IComponentCollection
 	{
 		Result Add(IBuildingApplication application);
@@ -535,6 +623,7 @@ namespace Welririx.CDR.Building
 		IStatusCode BuildingApplicationStatus { get; }
 		IApplicationProcessState ProcessState { get; }
 		IApplicantCollection Applicants { get; }
+		IPlanCopyCollection PlanCopies { get; }
 		bool ProcessCollectionsRecursively { set; }
 		Result DeleteApplication();
 		Result ProcessNextState();
@@ -695,12 +784,25 @@ namespace Welririx.CDR.Building
 			}
 		}
 
+		// The plan copies, loaded once for the application's key.
+		private PlanCopyCollection m_planCopies;
+		public IPlanCopyCollection PlanCopies
+		{
+			get
+			{
+				if (m_planCopies == null || m_planCopies.BuildingApplication != BuildingApplicationKey)
+					m_planCopies = Children<PlanCopyCollection>("BuildingApplication", BuildingApplicationKey);
+				return m_planCopies;
+			}
+		}
+
 		ICommonApplicationType ICommonApplication.CommonApplicationType { get { return ApplicationType; } }
 
 		protected override void Loaded()
 		{
 			m_sites = null;
 			m_applicants = null;
+			m_planCopies = null;
 		}
 		public decimal Valuation { get; set; }
 		public DepositAccountCollection DepositAccounts { get { return Children<DepositAccountCollection>(); } }

@@ -31,9 +31,11 @@ namespace Welririx.UI.Web.Controls
 		public string Bind { get; set; }
 	}
 
+	// An edit box of numbers (DataType Number, set by the markup) gives its value as a number.
 	public class EditBox : TextBox, IWelririxControl
 	{
-		public object Value { get { return Text; } set { Text = Converter.CastToString(value); } }
+		public DataType DataType { get; set; }
+		public object Value { get { return DataType == DataType.Number ? (object)Converter.CastToInt(Text) : Text; } set { Text = Converter.CastToString(value); } }
 		public string Bind { get; set; }
 		public bool Required { get; set; }
 	}
@@ -125,7 +127,7 @@ namespace Welririx.UI.Web.Controls
 
 	public class GroupArea : WelririxControl { }
 
-	public enum DataType { Number }
+	public enum DataType { Text, Number }
 
 	public class GridColumn : WelririxControl
 	{
@@ -196,7 +198,7 @@ namespace Welririx.UI.Web.Controls
 	// A message box: its kind and the buttons it answers with.
 	public class CmdShowMessageBox : PageCommand
 	{
-		public enum MessageBoxType { OK, YesNo, mbYesNo = YesNo }
+		public enum MessageBoxType { OK, YesNo, Question, mbYesNo = YesNo }
 		public enum MessageBoxButton { OK, Yes, No, mbNo = No }
 	}
 
@@ -222,7 +224,7 @@ namespace Welririx.UI.Web.Controls
 		// Rows keyed by their key column rather than their place: the stand-in's rows always are.
 		public bool UseBindForId { get; set; }
 		public string KeyColumn { get { return State.KeyColumn; } set { State.KeyColumn = value; } }
-		public ArrayList Columns { get { return State.Columns; } }
+		public GridColumnCollection Columns { get { return State.Columns; } }
 		public DataTable SubDataSource { set { State.SubDataSource = value; } }
 
 		public Result AddData(DataTable table) { return State.AddData(table); }
@@ -239,17 +241,22 @@ namespace Welririx.UI.Web.Controls
 		public Result SetCellForeground(string key, string columnId, Color color) { return State.SetCellForeground(key, columnId, color); }
 	}
 
+	public class GridColumnCollection : ArrayList
+	{
+		public new GridColumn this[int index] { get { return (GridColumn)base[index]; } set { base[index] = value; } }
+	}
+
 	public class GridState
 	{
 		public GridState()
 		{
-			Columns = new ArrayList();
+			Columns = new GridColumnCollection();
 			Rows = new GridRowCollection();
 			SelectedRows = new GridRowCollection();
 			DeletedKeys = new ArrayList();
 		}
 
-		public ArrayList Columns { get; private set; }
+		public GridColumnCollection Columns { get; private set; }
 		public GridRowCollection Rows { get; private set; }
 		public GridRowCollection SelectedRows { get; private set; }
 		public object SelectedKey { get; private set; }
@@ -257,7 +264,8 @@ namespace Welririx.UI.Web.Controls
 		public ArrayList DeletedKeys { get; private set; }
 		internal string KeyColumn { get; set; }
 
-		// The columns that the markup declares in the grid, by the paths they show; where there are none, all are shown.
+		// The columns that the markup declares in the grid, by the paths they show (a component's path shows its code);
+		// where there are none, all are shown.
 		internal List<GridColumn> Declared = new List<GridColumn>();
 
 		// The rows of a table, keyed by the key column; a column's caption is the component path it shows.
@@ -266,10 +274,16 @@ namespace Welririx.UI.Web.Controls
 			if (Declared.Count > 0)
 			{
 				DataTable shown = new DataTable();
-				foreach (DataColumn column in Declared.Select(d => table.Columns.Cast<DataColumn>().FirstOrDefault(c => c.Caption == d.Bind)).Where(c => c != null))
-					shown.Columns.Add(column.ColumnName, column.DataType).Caption = column.Caption;
+				var columns = new List<DataColumn>();
+				foreach (GridColumn declared in Declared)
+				{
+					DataColumn column = table.Columns.Cast<DataColumn>().FirstOrDefault(c => c.Caption == declared.Bind || c.Caption == declared.Bind + ".Code");
+					if (column == null) continue;
+					columns.Add(column);
+					shown.Columns.Add(column.ColumnName, column.DataType).Caption = declared.Bind;
+				}
 				foreach (DataRow row in table.Rows)
-					shown.Rows.Add(shown.Columns.Cast<DataColumn>().Select(c => row[c.ColumnName]).ToArray());
+					shown.Rows.Add(columns.Select(c => row[c]).ToArray());
 				table = shown;
 			}
 			Columns.Clear();

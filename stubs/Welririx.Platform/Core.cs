@@ -6,6 +6,16 @@ using System.Linq;
 using Welririx.Core.Business;
 using Welririx.Core.Security;
 
+namespace Welririx.Common
+{
+	// The values that stand for "not set".
+	public static class NullDefault
+	{
+		public const string StringDefault = "";
+		public static readonly DateTime DateTimeDefault = DateTime.MinValue;
+	}
+}
+
 namespace Welririx.Core.BatchProcessing
 {
 	// An applet that configures a task of the batch scheduler: the scheduler keeps its configuration as text.
@@ -47,6 +57,19 @@ namespace Welririx.Core
 		public Result(object sender, long code, ResultSeverity severity, string description) : this(code, severity, description) { }
 
 		public Result(long code, ResultSeverity severity, Exception exception) : this(code, severity, exception.Message) { }
+
+		// Two results are equal where their code and severity are (result != Result.Success).
+		public static bool operator ==(Result left, Result right)
+		{
+			if (ReferenceEquals(left, null) || ReferenceEquals(right, null)) return ReferenceEquals(left, right);
+			return left.Code == right.Code && left.Severity == right.Severity;
+		}
+
+		public static bool operator !=(Result left, Result right) { return !(left == right); }
+
+		public override bool Equals(object other) { return this == other as Result; }
+
+		public override int GetHashCode() { return Code.GetHashCode() ^ Severity.GetHashCode(); }
 
 		public bool IsSuccess { get { return Severity == ResultSeverity.Success; } }
 		public bool IsNoDataFound { get { return Code == NoDataCode; } }

@@ -6,7 +6,6 @@ namespace Welririx.CDR.Building {
 	using Welririx.Core;
 	using Welririx.UI.Web.Controls;
 	using Welririx.UI.Web;
-	using Welririx.UI.Applet;
 
 	public class BldgPlanCopyStatus : Welririx.UI.Web.Controls.Page {
 		protected Welririx.UI.Web.Controls.NavigationBar nbPlanCopyEdit;
