@@ -4,7 +4,6 @@ namespace Welririx.CDR.Building
 	using Welririx.Core;
 	using Welririx.Core.AccessControl;
 	using Welririx.Core.Business;	
-	using Welririx.Core.ProcessControl;
 	using Welririx.UI.Web;
 	using Welririx.UI.Web.Controls;
   
@@ -13,6 +12,8 @@ namespace Welririx.CDR.Building
   /// </summary>
   public class BldgSupervisorOverride : Page
 	{
+    protected EditBox ebUserName;
+    protected EditBox ebPassword;
 
     private void Page_Load(object sender, System.EventArgs e)
     {

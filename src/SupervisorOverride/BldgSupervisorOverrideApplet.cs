@@ -4,7 +4,6 @@ namespace Welririx.CDR.Building
   using Welririx.Core;
 	using Welririx.Core.AccessControl;
 	using Welririx.Core.Business;
-	using Welririx.Core.ProcessControl;
 	using Welririx.UI.Web;
   using Welririx.UI.Web.Controls;
 

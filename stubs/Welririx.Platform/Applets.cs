@@ -115,11 +115,26 @@ namespace Welririx.UI.Web
 			if (View != null)
 			{
 				VContext.Run.Screens.Add(this);
-				result += InitialLoad();
-				FillBoundControls();
+				result += LoadPage();
 				SaveStateSettings(false);
 			}
 			return result;
+		}
+
+		// The initial load of a page just opened: the page shows its components first; what the initial load sets in a
+		// control stays.
+		private Result LoadPage()
+		{
+			FillBoundControls();
+			Dictionary<IWelririxControl, object> before = Controls.ToDictionary(c => c, c => c.Value);
+			Result result = InitialLoad();
+			FillBoundControls(c => Unchanged(before, c));
+			return result;
+		}
+
+		private static bool Unchanged(Dictionary<IWelririxControl, object> before, IWelririxControl control)
+		{
+			return !before.ContainsKey(control) || Equals(before[control], control.Value);
 		}
 
 		// What the platform does when a button, link or grid event names a handler of the open page's applet.
@@ -131,9 +146,11 @@ namespace Welririx.UI.Web
 			if (method == null) throw new ArgumentException("No handler " + handler + " in " + GetType().Name + " takes " + args.Length + " such arguments");
 			m_pageOpened = false;
 			result += PostBoundControls();
+			Dictionary<IWelririxControl, object> before = Controls.ToDictionary(c => c, c => c.Value);
 			result += Invoke(method, args);
-			if (View != null && m_pageOpened) result += InitialLoad();
-			if (View != null) FillBoundControls();
+			// the page shows its components; a control the handler set keeps what it set
+			if (View != null && m_pageOpened) result += LoadPage();
+			else if (View != null) FillBoundControls(c => Unchanged(before, c));
 			if (View != null) SaveStateSettings(false);
 			return result;
 		}
@@ -239,9 +256,9 @@ namespace Welririx.UI.Web
 
 		// A page shows the fields of the applet's components that its markup binds its controls to; a grid bound to a
 		// collection (of the list, or of a component) lists its items.
-		internal virtual void FillBoundControls(bool gridsOnly = false)
+		internal virtual void FillBoundControls(Func<IWelririxControl, bool> which = null)
 		{
-			foreach (IWelririxControl control in Controls.Where(c => c.Bind != null && !(c is GridColumn) && (c is Grid || !gridsOnly)))
+			foreach (IWelririxControl control in Controls.Where(c => c.Bind != null && !(c is GridColumn) && (which == null || which(c))).ToList())
 			{
 				string[] path = control.Bind.Split(new[] { '.' }, 2);
 				object value = CompList.GetByID(path[0]);
@@ -329,7 +346,7 @@ namespace Welririx.UI.Web
 		private Result ReturnToParent(object[] values)
 		{
 			Result result = ParentCallback == null ? Result.Success : ParentCallback(values);
-			if (ParentDelegate != null && ParentDelegate.Applet.View != null) ParentDelegate.Applet.FillBoundControls(true);
+			if (ParentDelegate != null && ParentDelegate.Applet.View != null) ParentDelegate.Applet.FillBoundControls(c => c is Grid);
 			return result;
 		}
 
@@ -398,6 +415,11 @@ namespace Welririx.UI.Web
 		protected void RemoveChild(string appletId)
 		{
 			m_children.Remove(m_children.Cast<VisualDelegate>().FirstOrDefault(child => child.AppletID == appletId));
+		}
+
+		protected object GetDelegateProperty(VisualDelegate applet, string name)
+		{
+			return applet.Applet.GetType().GetProperty(name).GetValue(applet.Applet);
 		}
 
 		protected void SetDelegateProperty(VisualDelegate child, string name, object value)
@@ -525,10 +547,19 @@ namespace Welririx.UI.Web
 			return text;
 		}
 
-		protected void SetValidationMessage(string id, string message)
+		protected Result SetValidationMessage(string id, string message)
 		{
 			m_invalid.Add(id);
 			VContext.Run.Messages.Add("validation " + id + ": " + message);
+			return new Result(-1, ResultSeverity.Validation, message);
+		}
+
+		protected Result ShowControl(string id, bool show)
+		{
+			System.Web.UI.Control control = FindControl(id);
+			if (control == null) return Result.NoDataFound;
+			control.Visible = show;
+			return Result.Success;
 		}
 		#endregion
 	}
@@ -576,6 +607,11 @@ namespace Welririx.UI.Web
 	// An applet contained in another's page: it loads its page into the container it is given.
 	public abstract class ContainedVisualApplet : VisualApplet
 	{
+		public virtual Result InitView(object key) { return SetViewPage(PageUrl); }
+
+		// Loads the component the page shows, when the platform reloads the applet.
+		protected virtual Result LoadPrimaryComponent() { return Result.Success; }
+
 		public virtual Result InitViewEx(object key, UserControlContainer ucc)
 		{
 			Result result = SetViewPage(PageUrl);

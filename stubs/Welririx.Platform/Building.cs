@@ -10,6 +10,7 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.AssetManagement;
+using Welririx.Core.AccessControl;
 using Welririx.Core.Data.Paging;
 using Welririx.Property;
 using Welririx.Resources;
@@ -115,12 +116,70 @@ namespace Welririx.CDR.Building
 		public string Status { get; set; }
 	}
 
-	public class Condition : BusinessComponent
+	public interface ICondition : IComponent
+	{
+		int ConditionKey { get; set; }
+		IBuildingApplication BuildingApplication { get; set; }
+		ConditionType ConditionType { get; }
+		string Description { get; set; }
+		ApprovalCode ApprovalCode { get; set; }
+		string Comments { get; set; }
+		bool IsApproved { get; set; }
+		DateTime ApprovedDateTime { get; set; }
+		IEmployee ApprovedBy { get; set; }
+		IEmployee AppliedBy { get; }
+		DateTime AppliedDateTime { get; set; }
+		IEmployee AssignedTo { get; }
+		bool IsComputerGenerated { set; }
+		bool IsSupervisorRequired { get; set; }
+		Result Update();
+	}
+
+	// A code that approves a condition.
+	public class ApprovalCode : BusinessComponent
+	{
+		public int ApprovalCodeKey { get; set; }
+		public string Code { get; set; }
+		protected override string[] IdProperties { get { return new[] { "Code" }; } }
+	}
+
+	// A condition on an application, met once approved.
+	public class Condition : BusinessComponent, ICondition
 	{
 		public int ConditionKey { get; set; }
-		public int BuildingApplicationKey { get; set; }
+		public IBuildingApplication BuildingApplication { get; set; }
+		public ConditionType ConditionType { get; set; }
 		public string Description { get; set; }
-		public string Status { get; set; }
+		public ApprovalCode ApprovalCode { get; set; }
+		public string Comments { get; set; }
+		public bool IsApproved { get; set; }
+		public DateTime ApprovedDateTime { get; set; }
+		public IEmployee ApprovedBy { get; set; }
+		public IEmployee AppliedBy { get; set; }
+		public DateTime AppliedDateTime { get; set; }
+		public IEmployee AssignedTo { get; set; }
+		public bool IsComputerGenerated { get; set; }
+		public bool IsSupervisorRequired { get; set; }
+
+		// Saves the condition with its approval code found by code and its employees by their ids.
+		public Result Update()
+		{
+			if (ApprovalCode.Code.Trim().Length > 0 && ApprovalCode.LoadByID().IsNoDataFound)
+				return new Result(this, 1, ResultSeverity.Error, "Approval code " + ApprovalCode.Code + " does not exist.");
+			foreach (IEmployee employee in new[] { ApprovedBy, AppliedBy, AssignedTo }.Where(e => e.EmployeeID.Trim().Length > 0))
+				employee.LoadByID();
+			return Save();
+		}
+	}
+
+	public interface IConditionCollection : IComponentCollection, IComponent
+	{
+		Result Load();
+	}
+
+	public class ConditionCollection : ComponentCollection<ICondition>, IConditionCollection
+	{
+		public int BuildingApplication { get; set; }
 	}
 
 	public interface IStatusCodeLink : IComponent
@@ -397,7 +456,20 @@ namespace Welririx.CDR.Building
 	public interface ISupervisorApproval : IComponent
 	{
 		int SupervisorApprovalKey { set; }
-		Welririx.Core.AccessControl.IAccessUser Supervisor { get; }
+		IAccessUser Supervisor { get; set; }
+		IApplicationProcessState MilestoneFrom { get; }
+		IApplicationProcessState MilestoneTo { get; }
+	}
+
+	// A supervisor's approval of moving an application on from one milestone to another.
+	public class SupervisorApproval : BusinessComponent, ISupervisorApproval
+	{
+		public int SupervisorApprovalKey { get; set; }
+		public int BuildingApplication { get; set; }
+		public IAccessUser Supervisor { get; set; }
+		public IApplicationProcessState MilestoneFrom { get; set; }
+		public IApplicationProcessState MilestoneTo { get; set; }
+		public DateTime? ApprovalDateTime { get; set; }
 	}
 
 	public interface IApplicantBase : IComponent
@@ -624,6 +696,12 @@ namespace Welririx.CDR.Building
 		IApplicationProcessState ProcessState { get; }
 		IApplicantCollection Applicants { get; }
 		IPlanCopyCollection PlanCopies { get; }
+		IConditionCollection Conditions { get; }
+		Result AddCondition(ICondition condition);
+		Result UpdateCondition(ICondition condition);
+		Result DeleteCondition(ICondition condition);
+		Result GetNextProcessState(out IApplicationProcessState next);
+		Result ProcessNextState(ISupervisorApproval approval);
 		bool ProcessCollectionsRecursively { set; }
 		Result DeleteApplication();
 		Result ProcessNextState();
@@ -684,7 +762,20 @@ namespace Welririx.CDR.Building
 	}
 
 	// A kind of condition that applications of a type may be given.
-	public class ConditionType : BusinessComponent
+	public interface IConditionTypeBase : IComponent
+	{
+		bool IsSupervisorApprovalRequired { get; }
+	}
+
+	public interface IConditionType : IConditionTypeBase
+	{
+		int ConditionTypeKey { get; set; }
+		string Code { get; set; }
+		IApplicationType ApplicationType { set; }
+		Result ValidateConditionType();
+	}
+
+	public class ConditionType : BusinessComponent, IConditionType
 	{
 		public int ConditionTypeKey { get; set; }
 		public string Code { get; set; }
@@ -692,6 +783,17 @@ namespace Welririx.CDR.Building
 		public IApplicationType ApplicationType { get; set; }
 		public DateTime? EffectiveDate { get; set; }
 		public DateTime? ExpireDate { get; set; }
+		public bool IsSupervisorApprovalRequired { get; set; }
+
+		// Finds the type of this code among the application type's condition types; NoDataFound where it is not one.
+		public Result ValidateConditionType()
+		{
+			ConditionType found = Store.Records(Entity).Values.Select(record => { ConditionType type = new ConditionType(); type.Fill(record); return type; })
+				.FirstOrDefault(type => Equal(type.Code, Code) && type.ApplicationType.ApplicationTypeKey == ApplicationType.ApplicationTypeKey);
+			if (found == null) return Result.NoDataFound;
+			ConditionTypeKey = found.ConditionTypeKey;
+			return Result.Success;
+		}
 	}
 
 	// A milestone of an application type, and the application status that goes with it.
@@ -796,6 +898,46 @@ namespace Welririx.CDR.Building
 			}
 		}
 
+		// The conditions, loaded once for the application's key.
+		private ConditionCollection m_conditions;
+		public IConditionCollection Conditions
+		{
+			get
+			{
+				if (m_conditions == null || m_conditions.BuildingApplication != BuildingApplicationKey)
+					m_conditions = Children<ConditionCollection>("BuildingApplication", BuildingApplicationKey);
+				return m_conditions;
+			}
+		}
+
+		// A new condition of one of the application type's condition types.
+		public Result AddCondition(ICondition condition)
+		{
+			condition.ConditionKey = 0;
+			Result result = UpdateCondition(condition);
+			if (result.IsSuccess) Conditions.Add(condition);
+			return result;
+		}
+
+		public Result UpdateCondition(ICondition condition)
+		{
+			condition.BuildingApplication = this;
+			condition.ConditionType.ApplicationType = ApplicationType;
+			if (condition.ConditionType.ValidateConditionType().IsNoDataFound)
+				return new Result(this, 5, ResultSeverity.Error, "Condition Type is not defined for the specified Application Type");
+			condition.ConditionType.LoadByKey();
+			condition.IsSupervisorRequired = condition.ConditionType.IsSupervisorApprovalRequired;
+			return condition.Update();
+		}
+
+		// Deletes a condition of the application.
+		public Result DeleteCondition(ICondition condition)
+		{
+			Condition stored = new Condition { ConditionKey = condition.ConditionKey };
+			if (stored.LoadByKey().IsNoDataFound || stored.BuildingApplication.BuildingApplicationKey != BuildingApplicationKey) return Result.NoDataFound;
+			return stored.Delete();
+		}
+
 		ICommonApplicationType ICommonApplication.CommonApplicationType { get { return ApplicationType; } }
 
 		protected override void Loaded()
@@ -803,6 +945,7 @@ namespace Welririx.CDR.Building
 			m_sites = null;
 			m_applicants = null;
 			m_planCopies = null;
+			m_conditions = null;
 		}
 		public decimal Valuation { get; set; }
 		public DepositAccountCollection DepositAccounts { get { return Children<DepositAccountCollection>(); } }
@@ -956,11 +1099,36 @@ namespace Welririx.CDR.Building
 			DataTable status = null;
 			CheckApplicationStatus(false, ref status, new ArrayList());
 			if (status.Rows.Cast<DataRow>().Any(row => (string)row[0] != "Successful")) return Result.Success;
-			ApplicationProcessState next = Milestones().FirstOrDefault(state => state.ProcessStateKey > ProcessState.ProcessStateKey);
-			if (next == null) return Result.NoDataFound;
+			IApplicationProcessState next;
+			if (GetNextProcessState(out next).IsNoDataFound) return Result.NoDataFound;
 			ProcessState = next;
 			BuildingApplicationStatus = next.BuildingApplicationStatus;
 			return UpdateProcessState(new StatusLog { Comments = "Next milestone" });
+		}
+
+		// The milestone of the application's type after its current one; NoDataFound where there is none.
+		public Result GetNextProcessState(out IApplicationProcessState next)
+		{
+			next = Milestones().FirstOrDefault(state => state.ProcessStateKey > ProcessState.ProcessStateKey);
+			return next == null ? Result.NoDataFound : Result.Success;
+		}
+
+		// Moves the application on to its next milestone, whatever its status checks, as a supervisor approves: the
+		// approval is kept and the status log names the supervisor.
+		public Result ProcessNextState(ISupervisorApproval approval)
+		{
+			IApplicationProcessState next;
+			if (GetNextProcessState(out next).IsNoDataFound)
+				return new Result(this, 4, ResultSeverity.Error, "The application has no next milestone.");
+			SupervisorApproval record = (SupervisorApproval)approval;
+			record.BuildingApplication = BuildingApplicationKey;
+			record.MilestoneFrom = ProcessState;
+			record.MilestoneTo = next;
+			record.ApprovalDateTime = ServerApplication.GetDateNow();
+			Result result = record.Save();
+			ProcessState = next;
+			BuildingApplicationStatus = next.BuildingApplicationStatus;
+			return result + UpdateProcessState(new StatusLog { Comments = "Supervisor override by " + approval.Supervisor.UserName });
 		}
 
 		// The milestones of the application's type, in their order.
@@ -1018,7 +1186,7 @@ namespace Welririx.CDR.Building
 			{
 				case BuildingCheckType.FeeA: type = "Fee"; entity = "Fee"; passing = new[] { "Y" }; break;
 				case BuildingCheckType.ConditionA:
-				case BuildingCheckType.ConditionC: type = "Condition"; entity = "Condition"; passing = new[] { "Satisfied" }; break;
+				case BuildingCheckType.ConditionC: type = "Condition"; entity = "Condition"; passing = new[] { "True" }; break;
 				case BuildingCheckType.Inspection: type = "Inspection"; entity = "Inspection"; passing = new[] { "Passed" }; break;
 				case BuildingCheckType.Review: type = "Review"; entity = "Review"; passing = new[] { "Passed", "Approved" }; break;
 				case BuildingCheckType.ProfLicense: type = "Required License"; break;
@@ -1027,13 +1195,13 @@ namespace Welririx.CDR.Building
 			}
 			var items = new List<Tuple<int, string, string, bool>>();
 			if (entity == null) return items;
-			string owner = entity == "Fee" ? "Application" : "BuildingApplicationKey";
+			string owner = entity == "Fee" ? "Application" : entity == "Condition" ? "BuildingApplication" : "BuildingApplicationKey";
 			int ownerKey = entity == "Fee" ? Application.ApplicationKey : BuildingApplicationKey;
 			Func<Dictionary<string, object>, string, string> field = (record, name) => record.ContainsKey(name) ? Converter.CastToString(record[name]) : "";
 			foreach (var record in Store.Records(entity).Where(r => field(r.Value, owner) == ownerKey.ToString()))
 			{
-				string state = field(record.Value, entity == "Fee" ? "Paid" : "Status");
-				string text = entity == "Fee" ? (state == "Y" ? "Paid" : "Unpaid") : state;
+				string state = entity == "Condition" ? ConvertTo(field(record.Value, "IsApproved"), typeof(bool)).ToString() : field(record.Value, entity == "Fee" ? "Paid" : "Status");
+				string text = entity == "Fee" ? (state == "Y" ? "Paid" : "Unpaid") : entity == "Condition" ? (state == "True" ? "Approved" : "Not approved") : state;
 				items.Add(Tuple.Create(record.Key, field(record.Value, "Description"), text, passing.Contains(state)));
 			}
 			return items;

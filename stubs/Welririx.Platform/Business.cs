@@ -112,7 +112,7 @@ namespace Welririx.Core.Business
 		// The properties that identify a record besides its key (LoadByID).
 		protected virtual string[] IdProperties { get { return new string[0]; } }
 
-		internal string Entity { get { return GetType().Name; } }
+		internal virtual string Entity { get { return GetType().Name; } }
 
 		internal int KeyValue
 		{
@@ -148,7 +148,7 @@ namespace Welririx.Core.Business
 		}
 
 		// Removes the component's record from the store.
-		protected Result Delete()
+		protected internal Result Delete()
 		{
 			IsLoaded = false;
 			return Store.Records(Entity).Remove(KeyValue) ? Result.Success : Result.NoDataFound;

@@ -31,11 +31,6 @@ namespace Welririx.CDR
 		protected Result UpdateAccountKey(ICommonApplication application) { return Result.Success; }
 
 		protected bool TransferRequiresApproval() { return false; }
-
-		protected object GetDelegateProperty(VisualDelegate child, string name)
-		{
-			return child.Applet.GetType().GetProperty(name).GetValue(child.Applet);
-		}
 	}
 
 	// The application groups of a product family, searched by name; the caller gets the grid's state.

@@ -216,9 +216,12 @@ namespace Welririx.UI.Web.Controls
 		public GridState State { get { return (GridState)Value; } }
 
 		public string Moniker { get; set; }
-		public bool CanAdd { get; set; }
-		public bool CanDelete { get; set; }
-		public bool CanEdit { get; set; }
+		public bool CanAdd { get { return State.CanAdd; } set { State.CanAdd = value; } }
+		public bool CanDelete { get { return State.CanDelete; } set { State.CanDelete = value; } }
+		public bool CanEdit { get { return State.CanEdit; } set { State.CanEdit = value; } }
+		// How the grid sizes in the browser; the host shows every row.
+		public bool FollowsBottomEdge { get; set; }
+		public bool FollowsRightEdge { get; set; }
 		// Of the bound collection's items, those whose property holds the value ("isLinkedLocation=True"); set by the markup.
 		public string Filter { get; set; }
 		// Rows keyed by their key column rather than their place: the stand-in's rows always are.
@@ -254,14 +257,23 @@ namespace Welririx.UI.Web.Controls
 			Rows = new GridRowCollection();
 			SelectedRows = new GridRowCollection();
 			DeletedKeys = new ArrayList();
+			AddedRows = new GridRowCollection();
+			UpdatedRows = new GridRowCollection();
 		}
 
 		public GridColumnCollection Columns { get; private set; }
 		public GridRowCollection Rows { get; private set; }
 		public GridRowCollection SelectedRows { get; private set; }
 		public object SelectedKey { get; private set; }
-		// The keys of the rows the user deleted.
+		// The keys of the rows the user deleted; the rows the user added or changed in the grid's editor (the host edits
+		// no grid row: there are none).
 		public ArrayList DeletedKeys { get; private set; }
+		public GridRowCollection AddedRows { get; private set; }
+		public GridRowCollection UpdatedRows { get; private set; }
+		// What the grid lets the user do with its rows.
+		public bool CanAdd { get; set; }
+		public bool CanDelete { get; set; }
+		public bool CanEdit { get; set; }
 		internal string KeyColumn { get; set; }
 
 		// The columns that the markup declares in the grid, by the paths they show (a component's path shows its code);
@@ -354,6 +366,9 @@ namespace Welririx.UI.Web.Controls
 				row.Cells.Add(new GridCell(column, value));
 			}
 		}
+
+		// The cell of the row of that id in that column.
+		public void SetCellValue(string rowId, GridColumn column, object value) { SetCellData(rowId, column.ID, value); }
 
 		// The user marks the rows with these keys deleted.
 		internal void Delete(string[] keys)

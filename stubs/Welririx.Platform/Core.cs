@@ -58,6 +58,8 @@ namespace Welririx.Core
 
 		public Result(long code, ResultSeverity severity, Exception exception) : this(code, severity, exception.Message) { }
 
+		public Result(long code, ResultSeverity severity, string description, Exception exception) : this(code, severity, description) { }
+
 		// Two results are equal where their code and severity are (result != Result.Success).
 		public static bool operator ==(Result left, Result right)
 		{

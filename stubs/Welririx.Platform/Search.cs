@@ -52,7 +52,7 @@ namespace Welririx.Search
 		}
 
 		// The bound fields of a search page are its criteria: they keep what is typed.
-		internal override void FillBoundControls(bool gridsOnly = false) { }
+		internal override void FillBoundControls(Func<IWelririxControl, bool> which = null) { }
 
 		internal override Result PostBoundControls() { return Result.Success; }
 

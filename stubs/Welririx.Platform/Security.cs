@@ -1,58 +1,104 @@
-// Stand-in of the platform's security: the signed-in user and the access rights seeded for it.
+// Stand-in of the platform's security and access control: the users with their access rights, passwords and employees,
+// as seeded; the signed-in user is one of them.
 using System;
-using System.Collections.Generic;
+using System.Linq;
+using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
+
+namespace Welririx.Core.AccessControl
+{
+	public interface IEmployeeBase : IComponent
+	{
+		DateTime ExpireDate { get; }
+	}
+
+	public interface IEmployee : IEmployeeBase
+	{
+		string EmployeeID { get; set; }
+		bool IsSupervisor { get; }
+	}
+
+	// The employee that a user is; a supervisor signs off what others may not do alone.
+	public class Employee : BusinessComponent, IEmployee
+	{
+		public int EmployeeKey { get; set; }
+		public string EmployeeID { get; set; }
+		public bool IsSupervisor { get; set; }
+		public DateTime ExpireDate { get; set; }
+		protected override string[] IdProperties { get { return new[] { "EmployeeID" }; } }
+	}
+
+	public interface IAccessUserBase : IComponent
+	{
+		IEmployee Employee { get; }
+	}
+
+	public interface IAccessUser : IAccessUserBase
+	{
+		string UserName { get; set; }
+		Result ComparePassword(string password, ref bool matches);
+		bool HaveAccRight(params string[] paths);
+		bool HasAccess(params string[] segments);
+	}
+
+	// A user as access control keeps it: found by user name, with the rights held (separated by ';').
+	public class AccessUser : BusinessComponent, IAccessUser
+	{
+		public int UserKey { get; set; }
+		public string UserName { get; set; }
+		public string Rights { get; set; }
+		public string Password { get; set; }
+		public IEmployee Employee { get; set; }
+
+		internal override string Entity { get { return "User"; } }
+		protected override string[] IdProperties { get { return new[] { "UserName" }; } }
+
+		// Loads the user of the user name, and nothing else.
+		public override Result Load()
+		{
+			string name = UserName;
+			Clear();
+			UserName = name;
+			return LoadByID();
+		}
+
+		public Result ComparePassword(string password, ref bool matches)
+		{
+			matches = Password.Length > 0 && Password == password;
+			return Result.Success;
+		}
+
+		// True where the user holds every path given; a held right grants the paths below it.
+		public bool HaveAccRight(params string[] paths)
+		{
+			string[] rights = Rights.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+			return paths.All(path => rights.Any(right => path == right || path.StartsWith(right + "/")));
+		}
+
+		// True where the user holds the path of the segments.
+		public bool HasAccess(params string[] segments) { return HaveAccRight(string.Join("/", segments)); }
+	}
+}
 
 namespace Welririx.Core.Security
 {
-	public class User
+	// The signed-in user.
+	public class User : AccessUser
 	{
 		public User(string name)
 		{
-			Rights = new List<string>();
-			foreach (Dictionary<string, object> record in Store.Records("User").Values)
-				if (Converter.CastToString(record["UserName"]) == name)
-					Rights.AddRange(Converter.CastToString(record["Rights"]).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
+			UserName = name;
+			LoadByID();
 		}
-
-		public List<string> Rights { get; private set; }
 
 		public User UserInfo { get { return this; } }
 
 		// The database the user's searches go to: the one store of the run.
 		public string UsersDefaultProvider { get { return "store"; } }
 
-		// True where the user holds every path given; a held right grants the paths below it.
-		public bool HaveAccRight(params string[] paths)
-		{
-			foreach (string path in paths)
-				if (!Rights.Exists(right => path == right || path.StartsWith(right + "/"))) return false;
-			return true;
-		}
-
-		// True where the user holds the path of the segments.
-		public bool HasAccess(params string[] segments) { return HaveAccRight(string.Join("/", segments)); }
-
 		// The licence server's stand-in refuses every licence: the code's unlicensed branch runs.
 		public bool HasLicense(string product) { return false; }
 
 		public bool HasPurchasedServerLicense(string product) { return false; }
-	}
-}
-
-namespace Welririx.Core.AccessControl
-{
-	// A user of the platform as its access control keeps it.
-	public interface IAccessUser : IComponent
-	{
-		string UserName { get; set; }
-		IEmployee Employee { get; }
-		Result ComparePassword(string password, ref bool matches);
-		bool HaveAccRight(params string[] paths);
-	}
-
-	public interface IEmployee
-	{
-		bool IsSupervisor { get; }
 	}
 }

@@ -68,9 +68,10 @@ namespace Welririx.UI.Web
 					}
 			ApplyMarkup(assembly, Path.GetFileName(url), prefix, controls);
 			Call(page, "OnInit");
-			View view = new View(page, page is Controls.Page && !string.IsNullOrEmpty(((Controls.Page)page).HeaderTitle) ? ((Controls.Page)page).HeaderTitle : name);
+			View view = new View(page, name);
 			view.Controls.AddRange(controls);
 			Call(page, "OnLoad");
+			if (page is Controls.Page && !string.IsNullOrEmpty(((Controls.Page)page).HeaderTitle)) view.Title = ((Controls.Page)page).HeaderTitle;
 			return view;
 		}
 

@@ -5,22 +5,13 @@ using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
 using Welririx.Core.AccessControl;
-using Welririx.Core.ErrorHandling;
-using Welririx.Core.Search;
 
 using Welririx.Resources;
 
 using Welririx.UI;
-using Welririx.UI.Localization;
-using Welririx.UI.Activities;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.ErrorHandling;
-using Welririx.UI.Web.ErrorHandling;
-using Welririx.UI.Web.Localization;
-using Welririx.UI.Web.Authorization;
-using Welririx.CDR.Common;
 
 using System.Security.Principal;
 

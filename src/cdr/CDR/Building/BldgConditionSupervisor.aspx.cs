@@ -7,9 +7,6 @@ using Welririx.UI.Web.Controls;
 using Welririx.Resources;
 
 using Welririx.UI.Web.Events;
-using Welririx.UI.ErrorHandling;
-using Welririx.UI.Web.ErrorHandling;
-using Welririx.UI.Web.Localization;
 
 namespace Welririx.CDR.Building
 {

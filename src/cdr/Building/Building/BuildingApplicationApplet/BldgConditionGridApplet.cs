@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.CDR.Common;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.AccessControl;

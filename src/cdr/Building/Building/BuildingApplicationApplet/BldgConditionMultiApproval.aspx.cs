@@ -10,9 +10,7 @@ using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
-using Welririx.UI.Web.Applet;
 using Welririx.Core.Business;
-using Welririx.CDR.Common;
 
 namespace Welririx.CDR.Building
 {
