@@ -184,7 +184,7 @@ namespace Welririx.Host
 
 		private static string Text(object value)
 		{
-			return value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd") : Converter.CastToString(value);
+			return value is DateTime && (DateTime)value != DateTime.MinValue ? ((DateTime)value).ToString("yyyy-MM-dd") : Converter.CastToString(BusinessComponent.NullDate(value));
 		}
 	}
 }

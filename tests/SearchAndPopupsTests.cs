@@ -204,7 +204,8 @@ namespace Welririx.CDR.Building.Tests
 				"click OnAddToGroup",
 				"select gdSearch 3",
 				"click OnSelect");
-			var links = Store.Records("ApplicationGroupLink").Values.ToList();
+			// the seed links B2026-0002 (keys 2 and 3)
+			var links = Store.Records("ApplicationGroupLink").Where(record => record.Key > 3).Select(record => record.Value).ToList();
 			Assert.Equal(2, links.Count);
 			Assert.All(links, link => Assert.Equal(3, link["ApplicationGroup"]));
 			Assert.Equal(new[] { 3001, 3003 }, links.Select(link => (int)link["Application"]).OrderBy(key => key));

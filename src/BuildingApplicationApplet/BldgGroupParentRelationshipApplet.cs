@@ -10,7 +10,6 @@ namespace Welririx.CDR.Building
 	using Welririx.UI.Web.Events;
 	using Welririx.Core;
 	using Welririx.Core.Business;
-	using Welririx.Utility.Web.Form;
 
 	/// <summary>
 	/// Description: Applet that allows the user a parent2child relationship with multiple building applications
@@ -248,8 +247,8 @@ namespace Welririx.CDR.Building
 						errorMsg = AlreadyChild;
 					}
 					errorMsg = String.Format( errorMsg, 
-											app.ApplicationNumber, 
-											addedNumber	);
+											addedNumber, 
+											app.ApplicationNumber	);
 					errorCode = ValidationErrors.AlreadyChild;
 					Result failure = new Result(100L, result.Severity, result.Description, result.Exception);
 					failure += result;

@@ -10,7 +10,6 @@ namespace Welririx.CDR.Building
 	using Welririx.UI.Web.Events;
 	using Welririx.Core;
 	using Welririx.Core.Business;
-	using Welririx.Utility.Web.Form;
 
 	/// <summary>
 	/// Description: Applet that allows the user to copy planning conditions from one Building Application to multiple applications

@@ -540,6 +540,14 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
+		// The string with its arguments put in.
+		protected Result LoadLocalString(ref string text, string id, string[] args)
+		{
+			Result result = LoadLocalString(ref text, id);
+			if (result.IsSuccess && !result.IsNoDataFound && args.Length > 0) text = string.Format(text, args);
+			return result;
+		}
+
 		protected string LoadLocalString(string id)
 		{
 			string text = "";

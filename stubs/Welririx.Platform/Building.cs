@@ -562,6 +562,71 @@ namespace Welririx.CDR.Building
 		public void DisableAutoPage() { }
 	}
 
+	public interface IParentChildRelationship : IComponent
+	{
+		IBuildingApplication ParentApplication { get; set; }
+		IBuildingApplication ChildApplication { get; set; }
+		string Comments { get; set; }
+		Result AddParentChildRelationship();
+		Result Update();
+	}
+
+	// An application that is the parent of another (a phase of a project, a permit under a master permit).
+	public class ParentChildRelationship : BusinessComponent, IParentChildRelationship
+	{
+		public int ParentChildRelationshipKey { get; set; }
+		public IBuildingApplication ParentApplication { get; set; }
+		public IBuildingApplication ChildApplication { get; set; }
+		public string Comments { get; set; }
+
+		// Saves the relationship, the parent found by its application number.
+		public Result AddParentChildRelationship()
+		{
+			if (ParentApplication.BuildingApplicationKey == 0 && ParentApplication.LoadByID().IsNoDataFound)
+				return new Result(this, 1, ResultSeverity.Error, "Application does not exist.");
+			ParentChildRelationshipKey = 0;
+			return Save();
+		}
+
+		public Result Update() { return Save(); }
+	}
+
+	public interface IParentChildRelationshipCollection : IComponentCollection
+	{
+		int ChildApplication { set; }
+		Result LoadByID();
+	}
+
+	public class ParentChildRelationshipCollection : ComponentCollection<IParentChildRelationship>, IParentChildRelationshipCollection
+	{
+		public int ParentApplication { get; set; }
+		public int ChildApplication { get; set; }
+	}
+
+	public interface IPlanningCondition : IComponent
+	{
+		int PlanningConditionKey { get; }
+	}
+
+	// A condition that planning set on an application.
+	public class PlanningCondition : BusinessComponent, IPlanningCondition
+	{
+		public int PlanningConditionKey { get; set; }
+		public int BuildingApplication { get; set; }
+		public string Code { get; set; }
+		public string Description { get; set; }
+	}
+
+	public interface IPlanningConditionCollection : IComponentCollection
+	{
+		Result Load();
+	}
+
+	public class PlanningConditionCollection : ComponentCollection<IPlanningCondition>, IPlanningConditionCollection
+	{
+		public int BuildingApplication { get; set; }
+	}
+
 	// Where a plan copy of an application is.
 	public enum CopyStatus { Available = 1, CheckedIn, CheckedOut, InReview, Outsource }
 
@@ -653,6 +718,9 @@ namespace Welririx.CDR.Building
 	public interface IBuildingApplicationCollection : IComponentCollection
 	{
 		Result Add(IBuildingApplication application);
+		Result BeginTransaction(string name);
+		Result CommitTransaction(string name);
+		Result RollBackTransaction(string name);
 		Result AddApplicantToAll(IApplicant applicant, ISupervisorApproval approval, BillingAccountChangeTransferType transferType, ref IBuildingApplicationCollection failed);
 	}
 
@@ -690,7 +758,12 @@ namespace Welririx.CDR.Building
 
 	public interface IBuildingApplication : IBuildingApplicationBase, ICommonApplication
 	{
-		string ApplicationNumber { get; }
+		string ApplicationNumber { get; set; }
+		DateTime ExpireDateTime { get; }
+		IParentChildRelationshipCollection ParentRelationships { get; }
+		IParentChildRelationshipCollection ChildrenRelationships { get; }
+		Result LoadNewPlanningConditions(ref IPlanningConditionCollection conditions);
+		Result AddNewPlanningConditions(IPlanningConditionCollection conditions);
 		IApplicationType ApplicationType { get; }
 		IStatusCode BuildingApplicationStatus { get; }
 		IApplicationProcessState ProcessState { get; }
@@ -849,7 +922,7 @@ namespace Welririx.CDR.Building
 		public IApplication Application { get; set; }
 		public IWorkType WorkType { get; set; }
 		public IOccupancyType OccupancyType { get; set; }
-		public DateTime? ExpireDateTime { get; set; }
+		public DateTime ExpireDateTime { get; set; }
 		public IParcel Parcel { get; set; }
 		public IPropertyInformation Property { get; set; }
 		public IBaseAsset Asset { get; set; }
@@ -1077,6 +1150,32 @@ namespace Welririx.CDR.Building
 			Valuation = Store.Records("Valuation").Values.Where(v => Converter.CastToInt(v["BuildingApplication"]) == BuildingApplicationKey)
 				.Sum(v => Converter.CastToDecimal(v.ContainsKey("ActualValuation") && Converter.CastToDecimal(v["ActualValuation"]) != 0 ? v["ActualValuation"] : v["CalculatedValuation"]));
 			return Save();
+		}
+
+		// The relationships where the application is the child, and those where it is the parent.
+		public IParentChildRelationshipCollection ParentRelationships { get { return Children<ParentChildRelationshipCollection>("ChildApplication", BuildingApplicationKey); } }
+		public IParentChildRelationshipCollection ChildrenRelationships { get { return Children<ParentChildRelationshipCollection>("ParentApplication", BuildingApplicationKey); } }
+
+		// The planning conditions of the application.
+		public Result LoadNewPlanningConditions(ref IPlanningConditionCollection conditions)
+		{
+			((PlanningConditionCollection)conditions).BuildingApplication = BuildingApplicationKey;
+			return conditions.Load();
+		}
+
+		// Gives the application a copy of each planning condition.
+		public Result AddNewPlanningConditions(IPlanningConditionCollection conditions)
+		{
+			Result result = Result.Success;
+			foreach (PlanningCondition condition in conditions)
+			{
+				PlanningCondition copy = new PlanningCondition();
+				copy.Fill(condition.Record());
+				copy.PlanningConditionKey = 0;
+				copy.BuildingApplication = BuildingApplicationKey;
+				result += copy.Save();
+			}
+			return result;
 		}
 
 		// The groups the application is in, through its CDR application record.

@@ -263,6 +263,9 @@ namespace Welririx.Core.Business
 			return object.Equals(left, right);
 		}
 
+		// The database's empty date is the earliest one: it stands for no value.
+		internal static object NullDate(object value) { return value is DateTime && (DateTime)value == DateTime.MinValue ? null : value; }
+
 		internal static bool IsSet(object value)
 		{
 			if (value is BusinessComponent)
@@ -270,7 +273,7 @@ namespace Welririx.Core.Business
 				BusinessComponent child = (BusinessComponent)value;
 				return child.KeyValue != 0 || Properties(child.GetType()).Any(p => IsSet(p.GetValue(child)));
 			}
-			return value != null && !(value is string && ((string)value).Length == 0) && !(value is bool && !(bool)value)
+			return NullDate(value) != null && !(value is string && ((string)value).Length == 0) && !(value is bool && !(bool)value)
 				&& !((value is int || value is decimal || value is double || value is Enum) && System.Convert.ToDecimal(value) == 0);
 		}
 
@@ -357,7 +360,7 @@ namespace Welririx.Core.Business
 					foreach (var field in ((BusinessComponent)value).Fields(prefix + Name(property) + ".", false))
 						yield return field;
 				else if (!(value is BusinessComponent))
-					yield return new KeyValuePair<string, object>(prefix + Name(property), value);
+					yield return new KeyValuePair<string, object>(prefix + Name(property), NullDate(value));
 			}
 		}
 	}

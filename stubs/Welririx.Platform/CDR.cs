@@ -173,6 +173,7 @@ namespace Welririx.CDR
 		IApplicationGroup ApplicationGroup { get; }
 		bool CheckForDuplicate();
 		Result AddApplicationGroupLink();
+		Result DeleteApplicationGroupLink();
 	}
 
 	// An application's membership of a group.
@@ -196,6 +197,11 @@ namespace Welririx.CDR
 			ApplicationGroupLinkKey = 0;
 			return Save();
 		}
+
+		// A link is known by its application and group too.
+		public override Result LoadByKey() { return ApplicationGroupLinkKey == 0 ? Load() : base.LoadByKey(); }
+
+		public Result DeleteApplicationGroupLink() { return Delete(); }
 	}
 
 	public class ApplicationGroupLinkCollection : ComponentCollection<IApplicationGroupLink>

@@ -213,6 +213,9 @@ namespace Welririx.UI.Web.Controls
 	{
 		public Grid() { Value = new GridState(); }
 
+		// The grid's state knows the grid's id.
+		public override string ID { get { return base.ID; } set { base.ID = value; State.ID = value; } }
+
 		public GridState State { get { return (GridState)Value; } }
 
 		public string Moniker { get; set; }
@@ -275,6 +278,7 @@ namespace Welririx.UI.Web.Controls
 		public bool CanDelete { get; set; }
 		public bool CanEdit { get; set; }
 		internal string KeyColumn { get; set; }
+		public string ID { get; internal set; }
 
 		// The columns that the markup declares in the grid, by the paths they show (a component's path shows its code);
 		// where there are none, all are shown.
@@ -292,7 +296,7 @@ namespace Welririx.UI.Web.Controls
 					DataColumn column = table.Columns.Cast<DataColumn>().FirstOrDefault(c => c.Caption == declared.Bind || c.Caption == declared.Bind + ".Code");
 					if (column == null) continue;
 					columns.Add(column);
-					shown.Columns.Add(column.ColumnName, column.DataType).Caption = declared.Bind;
+					shown.Columns.Add(declared.ID, column.DataType).Caption = declared.Bind;
 				}
 				foreach (DataRow row in table.Rows)
 					shown.Rows.Add(columns.Select(c => row[c]).ToArray());
@@ -444,8 +448,8 @@ namespace Welririx.UI.Web.Controls
 				if (cell != null) List.Remove(cell);
 			}
 
-			// The cell of the column bound to that path.
-			public GridCell this[string bind] { get { return List.Cast<GridCell>().FirstOrDefault(c => c.Column.Bind == bind); } }
+			// The cell of the column bound to that path, or of that id.
+			public GridCell this[string bind] { get { return List.Cast<GridCell>().FirstOrDefault(c => c.Column.Bind == bind || c.Column.ID == bind); } }
 		}
 
 		public class GridCell

@@ -56,9 +56,14 @@ namespace Welririx.Core
 
 		public Result(object sender, long code, ResultSeverity severity, string description) : this(code, severity, description) { }
 
-		public Result(long code, ResultSeverity severity, Exception exception) : this(code, severity, exception.Message) { }
+		public Result(long code, ResultSeverity severity, Exception exception) : this(code, severity, exception.Message, exception) { }
 
-		public Result(long code, ResultSeverity severity, string description, Exception exception) : this(code, severity, description) { }
+		public Result(long code, ResultSeverity severity, string description, Exception exception) : this(code, severity, description)
+		{
+			Exception = exception;
+		}
+
+		public Exception Exception { get; private set; }
 
 		// Two results are equal where their code and severity are (result != Result.Success).
 		public static bool operator ==(Result left, Result right)

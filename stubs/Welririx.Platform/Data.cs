@@ -112,7 +112,7 @@ namespace Welririx.Core.Data
 
 		private static IEnumerable<object> Values(object owner, string[] names, int index)
 		{
-			if (index == names.Length) return new[] { owner };
+			if (index == names.Length) return new[] { BusinessComponent.NullDate(owner) };
 			if (owner is IEnumerable && !(owner is string)) return ((IEnumerable)owner).Cast<object>().SelectMany(item => Values(item, names, index));
 			if (owner == null) return new object[0];
 			PropertyInfo property = BusinessComponent.Property(owner.GetType(), names[index]) ?? owner.GetType().GetProperty(names[index]);

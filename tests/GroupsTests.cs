@@ -1,0 +1,61 @@
+using Xunit;
+
+namespace Welririx.CDR.Building.Tests
+{
+	public class GroupsTests
+	{
+		private static string Lines(string output) { return output.Replace("\r", ""); }
+
+		private static string[] Search(params string[] rows)
+		{
+			return new[] { "open SearchBldgApplicationsApplet", "click PerformSearch", "select gdSearch " + string.Join(" ", rows) };
+		}
+
+		private static string[] Concat(params string[][] parts)
+		{
+			return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(parts, p => p));
+		}
+
+		[Fact]
+		public void AnApplicationLeavesTheSelectedGroupOnly()
+		{
+			string output = HostScript.Run(Concat(new[] { "open BldgRemoveFromGroupApplet 1002", "click OnRemoveFromApplicationGroup" },
+				Search("B2026-0002"), new[] { "click OnRemoveFromGroup", "show", "select gApplicationGroups 2", "click OnRemoveFromApplicationGroup",
+				"open BldgRemoveFromGroupApplet 1002", "show" }));
+			Assert.Contains("gApplicationGroups: ApplicationGroup.ApplicationGroupKey | ApplicationGroup.ApplicationGroupName\n    2 | Maple Ridge Phase 1\n    3 | Harbor Plaza\n", Lines(output));
+			Assert.EndsWith("gApplicationGroups: ApplicationGroup.ApplicationGroupKey | ApplicationGroup.ApplicationGroupName\n    3 | Harbor Plaza\n", Lines(output));
+		}
+
+		[Fact]
+		public void SeveralApplicationsGetOneParent()
+		{
+			string output = HostScript.Run(Concat(Search("B2026-0003", "B2026-0004"),
+				new[] { "click OnSetParent", "set ebAppNo B2026-0001", "click OnParentChildSave", "show" },
+				Search("B2026-0001", "B2026-0005"), new[] { "click OnSetParent", "set ebAppNo B2026-0004", "click OnParentChildSave", "show" }));
+			Assert.Contains("[SearchBldgApplications]", output);
+			Assert.Contains("validation ebAppNo: Cannot set Application #B2026-0004 as a parent because it is already associated as a child to Application #B2026-0001.", output);
+		}
+
+		[Fact]
+		public void TheParentMustExistAndNotBeTheApplicationItself()
+		{
+			string output = HostScript.Run(Concat(Search("B2026-0003", "B2026-0004"), new[] {
+				"click OnSetParent", "set ebAppNo NOPE", "click OnParentChildSave",
+				"set ebAppNo B2026-0004", "click OnParentChildSave", "show" }));
+			Assert.Contains("validation ebAppNo: Application does not exist.", output);
+			Assert.Contains("validation ebAppNo: Cannot set the parent relationship with itself. (Application #B2026-0004)", output);
+			Assert.Contains("[Parent Relationship]", output);
+		}
+
+		[Fact]
+		public void PlanningConditionsAreCopiedToTheSelectedApplications()
+		{
+			string output = HostScript.Run(Concat(Search("B2026-0003", "B2026-0004"),
+				new[] { "click OnCopyPlanningConditions", "set ebAppNo B2026-9999", "click OnApplicationChanged", "show",
+					"set ebAppNo B2026-0002", "click OnApplicationChanged", "select gPlanConds 3", "click OnCopyConditions" },
+				Search("B2026-0001", "B2026-0005"), new[] { "click OnCopyPlanningConditions", "set ebAppNo B2026-0004", "click OnApplicationChanged", "show" }));
+			Assert.Contains("gPlanConds: \n  ebAppNo = B2026-9999", Lines(output));
+			Assert.Contains("    5 | HOURS | Work only from 7 to 19\n  ebAppNo = B2026-0004", Lines(output));
+		}
+	}
+}
