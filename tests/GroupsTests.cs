@@ -57,5 +57,40 @@ namespace Welririx.CDR.Building.Tests
 			Assert.Contains("gPlanConds: \n  ebAppNo = B2026-9999", Lines(output));
 			Assert.Contains("    5 | HOURS | Work only from 7 to 19\n  ebAppNo = B2026-0004", Lines(output));
 		}
+	
+
+		[Fact]
+		public void GroupAddCreatesCopiesOfAnApplicationWithItsSiteApplicantsAndGroup()
+		{
+			string output = HostScript.Run("open BldgBulkAddApplet 1001", "set ddbSite CopyPrimarySite", "click OnSelectSiteRule",
+				"set ebNumberToCreate 2", "set APTypeEditBox RESIDENTIAL",
+				"set cbApplicants true", "click OnSelectCheckBox", "set cbCreateAsGroup true", "click OnSelectCheckBox",
+				"set ebApGroupName \"Harbor Plaza\"", "click OnCreateApplicationGroup", "show",
+				"open BldgChangeApplicantsApplet 1008 SEARCHBLDGAPPLICATIONS", "show",
+				"open BldgRemoveFromGroupApplet 1008", "show", "open BldgChangeStatusStateApplet 1008", "show BuildingApplication");
+			Assert.Contains("message: Successfully created 2 RESIDENTIAL application(s).", output);
+			Assert.Contains("ebApNumber = B2026-0007\n  gChangeApplicants: ApplicantKey | ApplicantType | IsPrimaryApplicant | Capacity.Code | Contact.ContactKey | LastName | FirstName\n    7 | Owner | True | OWNER | 3 | Okafor | Ada\n    8 | Contractor | False | CONTRACTOR | 2 | Lindqvist | Per\n", Lines(output));
+			Assert.Contains("    3 | Harbor Plaza", output);
+			Assert.Contains("ProcessState.Code = INTAKE", output);
+			Assert.Contains("Address.AddressKey = 501", output);
+		}
+
+		[Fact]
+		public void EachSiteTypedInGetsAnApplicationOfAKnownTypeWithoutTheUncheckedParts()
+		{
+			string output = HostScript.Run("open BldgBulkAddApplet 1001", "set ddbSite EnterPrimarySites", "click OnSelectSiteRule",
+				"click OnSitePropAdd", "set ddbSiteType parcel", "set ebSiteID 2200-010", "click OnAssocPropSelectOk",
+				"set APTypeEditBox XYZ", "click OnCreateApplicationGroup", "show",
+				"set APTypeEditBox RESIDENTIAL", "set cbCreateAsGroup true", "click OnSelectCheckBox", "set ebApGroupName Nowhere",
+				"click OnCreateApplicationGroup", "show",
+				"set cbCreateAsGroup false", "click OnDeSelectCheckBox", "click OnCreateApplicationGroup",
+				"open BldgChangeApplicantsApplet 1007 SEARCHBLDGAPPLICATIONS", "show", "open BldgChangeStatusStateApplet 1007", "show BuildingApplication");
+			Assert.Contains("validation APTypeEditBox: Invalid Application Type", output);
+			Assert.Contains("validation ebApGroupName: Invalid Application Group Name", output);
+			Assert.Contains("message: Successfully created 1 RESIDENTIAL application(s).", output);
+			Assert.Contains("gChangeApplicants: \n", Lines(output));
+			Assert.Contains("Parcel.ParcelID = 2200-010", output);
+			Assert.Contains("Address.AddressKey = 0", output);
+		}
 	}
 }

@@ -879,7 +879,7 @@ namespace Welririx.CDR.Building
                     sTmpVal = "";
             }
             result = this.CallChildApplet("Welririx.CDR.ApplicationGroupPopupApplet", new EventDelegate(this.OnGroupNamePopupClose)
-            , new object[] { true, CDRProductFamily.cdrAssetManagement, sTmpVal });
+            , new object[] { true, CDRProductFamily.Building, sTmpVal });
             return (result);
         }
 
@@ -1455,7 +1455,7 @@ namespace Welririx.CDR.Building
             if (iAppGroup != null)
             {
                 iAppGroup.ApplicationGroupName = sGroupName;
-                iAppGroup.CDRProductFamily = CDRProductFamily.cdrAssetManagement;
+                iAppGroup.CDRProductFamily = CDRProductFamily.Building;
                 result = iAppGroup.Load();
                 if (result.IsNoDataFound)
                 {

@@ -223,6 +223,12 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
+		protected Result SwapView(string containerId, string url, out CmdSwapView command)
+		{
+			command = new CmdSwapView();
+			return SwapView(containerId, url);
+		}
+
 		// Loads a user control into the container of that id, in place of the one it held, and runs its initial load.
 		protected Result SwapView(string containerId, string url)
 		{
@@ -555,7 +561,7 @@ namespace Welririx.UI.Web
 			return text;
 		}
 
-		protected Result SetValidationMessage(string id, string message)
+		protected internal Result SetValidationMessage(string id, string message)
 		{
 			m_invalid.Add(id);
 			VContext.Run.Messages.Add("validation " + id + ": " + message);
@@ -608,6 +614,7 @@ namespace Welririx.UI.Web
 		public Result AddCommand(PageCommand command)
 		{
 			if (command is CmdFillTab) ((CmdFillTab)command).Preload = Applet.FillTab;
+			if (command is CmdSetValidationMsg) Applet.SetValidationMessage(((CmdSetValidationMsg)command).ControlId, ((CmdSetValidationMsg)command).Message);
 			return Result.Success;
 		}
 	}

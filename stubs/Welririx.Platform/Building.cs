@@ -17,16 +17,16 @@ using Welririx.Resources;
 
 namespace Welririx.CDR.Building
 {
-	public interface IApplicationTypeBase : IComponent
+	public interface IApplicationTypeBase : ICommonApplicationType
 	{
-		string ApplicationType { get; set; }
 	}
 
-	public interface IApplicationType : IApplicationTypeBase, ICommonApplicationType
+	public interface IApplicationType : IApplicationTypeBase
 	{
 		int ApplicationTypeKey { get; set; }
-		int AccountTypeConfiguration { get; }
+		CDRAccountTypeConfiguration AccountTypeConfiguration { get; }
 		bool UseEstimation { get; }
+		CDRConstraintsEnum GetConstraintSetting(CDRConstraintControlEnum control);
 	}
 
 	public interface IStatusCode : IComponent
@@ -215,6 +215,7 @@ namespace Welririx.CDR.Building
 		decimal CalculatedValuation { get; set; }
 		Result AddValuation();
 		Result UpdateValuation();
+		Result CopyFrom(IValuation other, bool keepKey);
 	}
 
 	// A valuation of an application's building: its area at the multiplier of a valuation setup.
@@ -236,6 +237,18 @@ namespace Welririx.CDR.Building
 		}
 
 		public Result UpdateValuation() { return Save(); }
+
+		public Result CopyFrom(IValuation other, bool keepKey)
+		{
+			Fill(((BusinessComponent)other).Record());
+			if (!keepKey) ValuationKey = 0;
+			return Result.Success;
+		}
+	}
+
+	public class ValuationCollection : ComponentCollection<IValuation>
+	{
+		public int BuildingApplication { get; set; }
 	}
 
 	// An account that holds an application's deposits.
@@ -264,6 +277,27 @@ namespace Welririx.CDR.Building
 		public int ApplicationDetailKey { get; set; }
 		public int BuildingApplicationKey { get; set; }
 		public string Description { get; set; }
+	}
+
+	public interface IApplicationDetailTypeCollection : IEnumerable
+	{
+	}
+
+	public class ApplicationDetailCollection : ComponentCollection<IApplicationDetail>, IApplicationDetailTypeCollection
+	{
+		public int BuildingApplicationKey { get; set; }
+
+		// Saves a copy of each of the other details as one of this collection's application.
+		public Result CopyFrom(IApplicationDetailTypeCollection source)
+		{
+			Result result = Result.Success;
+			foreach (ApplicationDetail detail in source)
+			{
+				ApplicationDetail copy = new ApplicationDetail { BuildingApplicationKey = BuildingApplicationKey, Description = detail.Description };
+				result += copy.Save() + Add(copy);
+			}
+			return result;
+		}
 	}
 
 	public class ApplicationDetailLog : BusinessComponent
@@ -356,7 +390,7 @@ namespace Welririx.CDR.Building
 		public string Code { get; set; }
 	}
 
-	public enum BuildingApplicantType { All = 0, Agent, Owner, Contractor, Individual, Organization, Agency, LicensedProfessional }
+	public enum BuildingApplicantType { All = 0, Agent, Owner, Contractor, Individual, Organization, Agency, LicensedProfessional, ContractorAndOwner }
 
 	public interface IConstraint : IComponent
 	{
@@ -378,6 +412,7 @@ namespace Welririx.CDR.Building
 		int AssociatedPropertyKey { get; set; }
 		ApplicationSiteOption Type { get; set; }
 		bool isLinkedLocation { get; set; }
+		bool AutoLoad { set; }
 		IAddress Address { get; }
 		IParcel Parcel { get; }
 		IPropertyInformation Property { get; }
@@ -421,8 +456,11 @@ namespace Welririx.CDR.Building
 		public DateTime? EndDateTime { get; set; }
 		public string Comments { get; set; }
 
+		// The stand-in loads a component only when asked: there is nothing to turn off.
+		public bool AutoLoad { set { } }
+
 		// The key of the site, in the part its type names.
-		internal int SiteKey { get { return ((BusinessComponent)GetPath(this, Type.ToString())).KeyValue; } }
+		internal int SiteKey { get { return ((BusinessComponent)GetPath(this, Converter.CastToString(Type))).KeyValue; } }
 
 		public Result CopyFrom(IAssociatedProperty other)
 		{
@@ -436,6 +474,8 @@ namespace Welririx.CDR.Building
 	public interface IAssociatedPropertyCollection : IEnumerable
 	{
 		int BuildingApplication { set; }
+		int Count { get; }
+		object this[int index] { get; }
 		Result Load();
 		Result Add(IAssociatedProperty item);
 		Result Remove(IAssociatedProperty item);
@@ -485,6 +525,7 @@ namespace Welririx.CDR.Building
 		bool IsPrimaryApplicant { get; set; }
 		Capacity Capacity { get; }
 		Result LoadAPInfoByContractorID(out DataSetPager applications);
+		DateTime? EffectiveDate { get; set; }
 		Result UpdateApplicant();
 		Result DeleteApplicant();
 		Result CopyFrom(IApplicant other);
@@ -546,6 +587,7 @@ namespace Welririx.CDR.Building
 		Result Remove(IApplicant item);
 		Result GetPrimaryApplicant(out IApplicant primary);
 		void DisableAutoPage();
+		Result CopyFrom(IApplicantCollection source, bool keepKeys);
 	}
 
 	public class ApplicantCollection : ComponentCollection<IApplicant>, IApplicantCollection
@@ -560,12 +602,26 @@ namespace Welririx.CDR.Building
 
 		// The collection holds all its items at once: there are no pages to turn off.
 		public void DisableAutoPage() { }
+
+		// Adds a copy of each of the other collection's applicants, as new ones unless the keys are kept.
+		public Result CopyFrom(IApplicantCollection source, bool keepKeys)
+		{
+			foreach (IApplicant applicant in source)
+			{
+				Applicant copy = new Applicant();
+				copy.CopyFrom(applicant);
+				if (!keepKeys) copy.ApplicantKey = 0;
+				Add(copy);
+			}
+			return Result.Success;
+		}
 	}
 
 	public interface IParentChildRelationship : IComponent
 	{
 		IBuildingApplication ParentApplication { get; set; }
 		IBuildingApplication ChildApplication { get; set; }
+		Capacity Capacity { get; }
 		string Comments { get; set; }
 		Result AddParentChildRelationship();
 		Result Update();
@@ -577,6 +633,7 @@ namespace Welririx.CDR.Building
 		public int ParentChildRelationshipKey { get; set; }
 		public IBuildingApplication ParentApplication { get; set; }
 		public IBuildingApplication ChildApplication { get; set; }
+		public Capacity Capacity { get; set; }
 		public string Comments { get; set; }
 
 		// Saves the relationship, the parent found by its application number.
@@ -763,6 +820,25 @@ namespace Welririx.CDR.Building
 		IParentChildRelationshipCollection ParentRelationships { get; }
 		IParentChildRelationshipCollection ChildrenRelationships { get; }
 		Result LoadNewPlanningConditions(ref IPlanningConditionCollection conditions);
+		double BuildingArea { get; set; }
+		decimal DeclaredValuation { get; set; }
+		decimal CalculatedValuation { get; set; }
+		decimal ActualValuation { get; set; }
+		int NumberOfPages { get; set; }
+		int NumberOfPlans { get; set; }
+		string ApplicationName { get; set; }
+		string Comments { get; set; }
+		IPriority Priority { get; }
+		IApplicationDetailTypeCollection ApplicationDetails { get; }
+		ValuationCollection Valuations { get; }
+		Result CopySites(IBuildingApplication application, bool copySites);
+		Result CopySites(IBuildingApplication application, bool copySites, bool associatedOnly);
+		Result FillPrimarySiteCurrentOwners();
+		Result GroupAppPlanningConditions(IBuildingApplication source);
+		Result GroupAddPlanCopies(IBuildingApplication source);
+		Result AddApplication();
+		Result GroupAddParentChildLinks(ArrayList parents, ArrayList children);
+		Result ClearAgencyChildren();
 		Result AddNewPlanningConditions(IPlanningConditionCollection conditions);
 		IApplicationType ApplicationType { get; }
 		IStatusCode BuildingApplicationStatus { get; }
@@ -812,16 +888,24 @@ namespace Welririx.CDR.Building
 	public class ApplicationType : BusinessComponent, IApplicationType
 	{
 		public int ApplicationTypeKey { get; set; }
-		[DBColumn("APTYPE")] string IApplicationTypeBase.ApplicationType { get; set; }
+		[DBColumn("APTYPE")] string ICommonApplicationType.ApplicationType { get; set; }
 		public string Description { get; set; }
 		public bool UseEstimation { get; set; }
 		public bool IsForModelHomes { get; set; }
-		public int AccountTypeConfiguration { get; set; }
+		public CDRAccountTypeConfiguration AccountTypeConfiguration { get; set; }
 		public CDRRespAccountHolder RespAccountHolder { get; set; }
 		public int AccountType { get; set; }
 		public DateTime? EffectiveDate { get; set; }
 		public DateTime? ExpireDate { get; set; }
 		protected override string[] IdProperties { get { return new[] { "ApplicationType" }; } }
+
+		// What a constraint of one of the type's milestones sets for that control; not set where none does.
+		public CDRConstraintsEnum GetConstraintSetting(CDRConstraintControlEnum control)
+		{
+			Constraint constraint = Store.Records("Constraint").Values.Select(record => { Constraint c = new Constraint(); c.Fill(record); return c; })
+				.FirstOrDefault(c => c.ConstraintControlType == control && c.Milestone.ApplicationType.ApplicationTypeKey == ApplicationTypeKey);
+			return constraint == null ? CDRConstraintsEnum.kPassThrough : constraint.Setting;
+		}
 	}
 
 	public class StatusCode : BusinessComponent, IStatusCode
@@ -1019,31 +1103,156 @@ namespace Welririx.CDR.Building
 			m_applicants = null;
 			m_planCopies = null;
 			m_conditions = null;
+			m_valuations = null;
 		}
 		public decimal Valuation { get; set; }
 		public DepositAccountCollection DepositAccounts { get { return Children<DepositAccountCollection>(); } }
 		public string ApplicationName { get; set; }
 		public string DescriptionOfWork { get; set; }
 		public double SquareFootage { get; set; }
+		public double BuildingArea { get; set; }
+		public decimal CalculatedValuation { get; set; }
+		public decimal ActualValuation { get; set; }
+		public int NumberOfPages { get; set; }
+		public string Comments { get; set; }
+		public IPriority Priority { get; set; }
+
+		public IApplicationDetailTypeCollection ApplicationDetails { get { return Children<ApplicationDetailCollection>(); } }
+
+		// The valuations, loaded once for the application's key.
+		private ValuationCollection m_valuations;
+		public ValuationCollection Valuations
+		{
+			get
+			{
+				if (m_valuations == null || m_valuations.BuildingApplication != BuildingApplicationKey)
+					m_valuations = Children<ValuationCollection>("BuildingApplication", BuildingApplicationKey);
+				return m_valuations;
+			}
+		}
 		public int NumberOfPlans { get; set; }
 		public decimal DeclaredValuation { get; set; }
 
 		public IApplicantLicenseCheckCollection ApplicantLicenseChecks { get { return Children<ApplicantLicenseCheckCollection>("BuildingApplication", BuildingApplicationKey); } }
 
 		// Saves the application, its work and occupancy types found by their codes, and, where its collections are
-		// processed too, its sites.
+		// processed too, its sites, applicants, valuations and plan copies.
 		public Result UpdateApplication()
 		{
 			if (WorkType.Code.Trim().Length > 0) ((WorkType)WorkType).LoadByID();
 			if (OccupancyType.Code.Trim().Length > 0) ((OccupancyType)OccupancyType).LoadByID();
+			if (Priority.Code.Trim().Length > 0) ((Priority)Priority).LoadByID();
 			Result result = Save();
-			if (!m_processCollections || m_sites == null) return result;
-			foreach (AssociatedProperty site in m_sites)
+			if (!m_processCollections) return result;
+			foreach (IEnumerable collection in new IEnumerable[] { m_sites, m_applicants, m_valuations, m_planCopies }.Where(c => c != null))
 			{
-				site.BuildingApplication = this;
-				result += site.Save();
+				foreach (BusinessComponent item in collection)
+				{
+					Property(item.GetType(), "BuildingApplication").SetValue(item, this);
+					result += item.Save();
+				}
+				collection.GetType().GetProperty("BuildingApplication").SetValue(collection, BuildingApplicationKey);
 			}
-			m_sites.BuildingApplication = BuildingApplicationKey;
+			return result;
+		}
+
+		// Saves the application as a new one, with the next number of the year and a CDR application record of its
+		// own, its collections and the planning conditions copied to it.
+		public Result AddApplication()
+		{
+			string year = "B" + ServerApplication.GetDateToday().Year + "-";
+			int last = Store.Records(Entity).Values.Select(fields => Converter.CastToString(fields["ApplicationNumber"]))
+				.Where(number => number.StartsWith(year)).Select(number => Converter.CastToInt(number.Substring(year.Length))).DefaultIfEmpty(0).Max();
+			BuildingApplicationKey = 0;
+			ApplicationNumber = year + (last + 1).ToString("0000");
+			Application record = new Application { CDRProductFamily = CDRProductFamily.Building, Account = Application.Account };
+			Result result = record.Save();
+			Application = record;
+			m_processCollections = true;
+			result += UpdateApplication();
+			foreach (PlanningCondition condition in m_newPlanningConditions)
+			{
+				condition.BuildingApplication = BuildingApplicationKey;
+				result += condition.Save();
+			}
+			m_newPlanningConditions.Clear();
+			return result;
+		}
+
+		// Gives the other application this one's primary site (unless only the associated sites are asked for) and, where
+		// asked, copies of its associated sites.
+		public Result CopySites(IBuildingApplication application, bool copySites, bool associatedOnly)
+		{
+			if (!associatedOnly)
+				foreach (string part in new[] { "Address", "Parcel", "Property", "Asset" })
+				{
+					int key = ((BusinessComponent)GetPath(this, part)).KeyValue;
+					if (key > 1) ((BusinessComponent)GetPath(application, part)).KeyValue = key;
+				}
+			if (copySites)
+				foreach (AssociatedProperty site in AssociatedProperties)
+				{
+					AssociatedProperty copy = new AssociatedProperty();
+					copy.CopyFrom(site);
+					copy.AssociatedPropertyKey = application.AssociatedProperties.NextAvailableKey;
+					application.AssociatedProperties.Add(copy);
+				}
+			return Result.Success;
+		}
+
+		public Result CopySites(IBuildingApplication application, bool copySites) { return CopySites(application, copySites, false); }
+
+		// The land records of the stand-in keep no owners: a new site brings no applicants.
+		public Result FillPrimarySiteCurrentOwners() { return Result.Success; }
+
+		// The stand-in keeps no agency records of an application.
+		public Result ClearAgencyChildren() { return Result.Success; }
+
+		// Copies of the source's planning conditions, saved when the application is added.
+		private readonly List<PlanningCondition> m_newPlanningConditions = new List<PlanningCondition>();
+		public Result GroupAppPlanningConditions(IBuildingApplication source)
+		{
+			IPlanningConditionCollection conditions = new PlanningConditionCollection();
+			Result result = source.LoadNewPlanningConditions(ref conditions);
+			foreach (PlanningCondition condition in conditions)
+			{
+				PlanningCondition copy = new PlanningCondition();
+				copy.Fill(condition.Record());
+				copy.PlanningConditionKey = 0;
+				m_newPlanningConditions.Add(copy);
+			}
+			return result.IsNoDataFound ? Result.Success : result;
+		}
+
+		// Copies of the source's plan copies, saved with the application.
+		public Result GroupAddPlanCopies(IBuildingApplication source)
+		{
+			foreach (PlanCopy copy in source.PlanCopies)
+			{
+				PlanCopy added = new PlanCopy();
+				added.Fill(copy.Record());
+				added.PlanCopyKey = 0;
+				PlanCopies.Add(added);
+			}
+			return Result.Success;
+		}
+
+		// Links the application to the parents and the children of its source.
+		public Result GroupAddParentChildLinks(ArrayList parents, ArrayList children)
+		{
+			Result result = Result.Success;
+			foreach (int parent in parents)
+			{
+				ParentChildRelationship relationship = new ParentChildRelationship { ChildApplication = this };
+				relationship.ParentApplication.BuildingApplicationKey = parent;
+				result += relationship.AddParentChildRelationship();
+			}
+			foreach (int child in children)
+			{
+				ParentChildRelationship relationship = new ParentChildRelationship { ParentApplication = this };
+				relationship.ChildApplication.BuildingApplicationKey = child;
+				result += relationship.AddParentChildRelationship();
+			}
 			return result;
 		}
 
@@ -1072,7 +1281,7 @@ namespace Welririx.CDR.Building
 			foreach (var site in linked.Where(site => site.Item2 > 1))
 			{
 				AssociatedProperty property = new AssociatedProperty { Type = site.Item1, isLinkedLocation = true };
-				BusinessComponent part = (BusinessComponent)GetPath(property, site.Item1.ToString());
+				BusinessComponent part = (BusinessComponent)GetPath(property, Converter.CastToString(site.Item1));
 				part.KeyValue = site.Item2;
 				part.LoadByKey();
 				if (!isAssocPropADuplicate(property).IsNoDataFound) continue;
@@ -1260,7 +1469,7 @@ namespace Welririx.CDR.Building
 			status = new DataTable();
 			foreach (string column in new[] { "Status", "Title", "ItemDescription", "ItemStatus", "Type", "Key", "DPDesc", "ProcessStateKey", "AssignedTo", "DueDate", "Sop", "ItemType", "SeriesNum", "IsPartial" })
 				status.Columns.Add(column, typeof(string));
-			if (!IsCurrentMilestoneValid())
+			if (ProcessState.ProcessStateKey > 1 && !IsCurrentMilestoneValid())
 				status.Rows.Add("Failed", "Milestone", "Milestone " + ProcessState.Code + " is not one of type " + ApplicationType.ApplicationType, "Pending", "Formula", "0", "", ProcessState.ProcessStateKey, "", "", "", "", "", "");
 			foreach (ApplicationProcessState milestone in Milestones().Where(state => showAll || state.ProcessStateKey == ProcessState.ProcessStateKey))
 				foreach (ProcessStateStatusCheck check in milestone.ProcessStateStatusChecks)

@@ -393,6 +393,22 @@ namespace Welririx.Core.Business
 			return m_items.Count == 0 ? Result.NoDataFound : Result.Success;
 		}
 
+		// The records that meet the criteria.
+		public Result Load(Welririx.Core.Data.DBOperativeCollection wheres)
+		{
+			m_items.Clear();
+			Type type = BusinessComponent.ComponentType(typeof(T));
+			foreach (Dictionary<string, object> record in Store.Records(type.Name).Values)
+			{
+				BusinessComponent item = (BusinessComponent)Activator.CreateInstance(type);
+				item.Fill(record);
+				if (wheres.Evaluate(item)) m_items.Add(item);
+			}
+			return m_items.Count == 0 ? Result.NoDataFound : Result.Success;
+		}
+
+		public object this[int index] { get { return m_items[index]; } }
+
 		public Result Add(T item)
 		{
 			m_items.Add(item);

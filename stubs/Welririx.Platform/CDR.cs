@@ -10,7 +10,12 @@ using Welririx.Core.Data;
 
 namespace Welririx.CDR
 {
-	public enum CDRProductFamily { Building = 1, Planning, Project, AssetManagement, kBuilding = Building }
+	public enum CDRProductFamily
+	{
+		Building = 1, Planning, Project, AssetManagement, Enforcement, License, Use, TradeLicense,
+		kBuilding = Building, cdrPlanning = Planning, cdrProject = Project, cdrAssetManagement = AssetManagement,
+		cdrEnforcement = Enforcement, cdrLicense = License, cdrUse = Use, cdrTradeLicense = TradeLicense
+	}
 
 	// The filter lists, each named by the list its codes come under: work types (of an application type), occupancy
 	// types (of a work type), occupancy types of an application type.
@@ -19,7 +24,8 @@ namespace Welririx.CDR
 		WorkType = 1, Occupancy, ApplTypeOccType,
 		PermitWorkType = WorkType, kApplicationType = WorkType,
 		PermitOccupancyType = Occupancy, kWorkType = Occupancy,
-		kApplicationTypeOccupancyType = ApplTypeOccType
+		kApplicationTypeOccupancyType = ApplTypeOccType,
+		cdrFilterTypeWorkType = WorkType, cdrFilterTypeWorkTypeToOccType = Occupancy, cdrFilterTypeAppTypeToOccType = ApplTypeOccType
 	}
 
 	// What a constraint of a milestone governs: the application, or one field of the job description.
@@ -27,7 +33,7 @@ namespace Welririx.CDR
 	{
 		Application = 1, kCustomConstraint3 = 3, kCustomConstraint4, kCustomConstraint6 = 6, kCustomConstraint7, kCustomConstraint8,
 		kCustomConstraint9, kCustomConstraint10, kCustomConstraint11, kCustomConstraint12, kCustomConstraint13,
-		Site, AssociatedSites, View
+		Site, AssociatedSites, View, Asset, cdrAsset = Asset
 	}
 
 	// What a milestone's constraint does to an action or a field; not set is 0, no constraint.
@@ -35,11 +41,15 @@ namespace Welririx.CDR
 	{
 		kPassThrough = 0, RestrictAction, NotifyAndContinue, CancelAction, kSetRequired, kSetHidden, kSetReadOnly, kSetEnabled,
 		Allowed = kPassThrough, Required = kSetRequired, NotVisible = kSetHidden, DisplayOnly = kSetReadOnly, NotRequired = kSetEnabled,
-		PreventVisibility = kSetHidden, PreventUpdate = kSetReadOnly
+		PreventVisibility = kSetHidden, PreventUpdate = kSetReadOnly, cdrRequired = kSetRequired
 	}
 
 	// Which part of an application a site is.
-	public enum ApplicationSiteOption { Address = 1, Parcel, Property, Asset }
+	public enum ApplicationSiteOption
+	{
+		Address = 1, Parcel, Property, Asset,
+		cdrAsscAddress = Address, cdrAsscParcel = Parcel, cdrAsscPropInfo = Property, cdrAsscAsset = Asset
+	}
 
 	// What moves to the new billing account when an application's account changes.
 	public enum BillingAccountChangeTransferType
@@ -50,9 +60,10 @@ namespace Welririx.CDR
 	// The checks of a code against the filter lists.
 	public static class CDRUtils
 	{
-		// True where the code is in the list of that group under the parent code.
+		// True where the code is in the list of that group under the parent code (no parent code, no list).
 		public static bool ValidateFilterCode(CDRProductFamily family, CDRFilterCodeGroupType group, string parentCode, string code, Welririx.Core.Security.User user)
 		{
+			if (parentCode.Trim().Length == 0) return false;
 			FilterCode filter = new FilterCode { GroupType = group, ParentCode = parentCode, Code = code };
 			return !filter.Load().IsNoDataFound;
 		}
@@ -91,8 +102,12 @@ namespace Welririx.CDR
 	// Who is responsible for an application's billing account.
 	public enum CDRRespAccountHolder { Optional = 1, Required, Agent }
 
+	// How an application type's billing account is found.
+	public enum CDRAccountTypeConfiguration { cdrAcctIDNone, cdrAcctID2Acct }
+
 	public interface ICommonApplicationType : IComponent
 	{
+		string ApplicationType { get; set; }
 		CDRRespAccountHolder RespAccountHolder { get; set; }
 		int AccountType { get; }
 	}
@@ -112,6 +127,11 @@ namespace Welririx.CDR
 	public interface IApplication : IComponent
 	{
 		int ApplicationKey { get; set; }
+		CDRProductFamily CDRProductFamily { get; set; }
+		int Account { get; set; }
+		bool ProcessCollectionsRecursively { set; }
+		Result GroupAddAttachments(IApplication source);
+		Result GroupAddBonds(IApplication source);
 		IFeeCollection Fees { get; }
 		Result LoadFeeTransactionsBilling(ref DataTable transactions);
 	}
@@ -120,6 +140,16 @@ namespace Welririx.CDR
 	public class Application : BusinessComponent, IApplication
 	{
 		public int ApplicationKey { get; set; }
+		public CDRProductFamily CDRProductFamily { get; set; }
+		public int Account { get; set; }
+
+		// Saves the application with what it holds.
+		public bool ProcessCollectionsRecursively { set { } }
+
+		// The stand-in keeps no attachments or bonds: a new application has none of the source's to copy.
+		public Result GroupAddAttachments(IApplication source) { return Result.Success; }
+
+		public Result GroupAddBonds(IApplication source) { return Result.Success; }
 
 		public IFeeCollection Fees
 		{
@@ -158,13 +188,15 @@ namespace Welririx.CDR
 	public interface IApplicationGroup : IComponent
 	{
 		int ApplicationGroupKey { get; set; }
+		string ApplicationGroupName { get; set; }
+		CDRProductFamily CDRProductFamily { get; set; }
 	}
 
 	public class ApplicationGroup : BusinessComponent, IApplicationGroup
 	{
 		public int ApplicationGroupKey { get; set; }
 		public string ApplicationGroupName { get; set; }
-		public CDRProductFamily ProductFamily { get; set; }
+		public CDRProductFamily CDRProductFamily { get; set; }
 	}
 
 	public interface IApplicationGroupLink : IComponent
@@ -202,6 +234,36 @@ namespace Welririx.CDR
 		public override Result LoadByKey() { return ApplicationGroupLinkKey == 0 ? Load() : base.LoadByKey(); }
 
 		public Result DeleteApplicationGroupLink() { return Delete(); }
+	}
+
+	public interface IApplicationRelatedLink : IComponent
+	{
+		IApplication Application1 { get; }
+		IApplication Application2 { get; }
+		Result AddLink();
+	}
+
+	// A link of two CDR applications of any product families (a building application and its project).
+	public class ApplicationRelatedLink : BusinessComponent, IApplicationRelatedLink
+	{
+		public int ApplicationRelatedLinkKey { get; set; }
+		public IApplication Application1 { get; set; }
+		public IApplication Application2 { get; set; }
+
+		public Result AddLink()
+		{
+			ApplicationRelatedLinkKey = 0;
+			return Save();
+		}
+	}
+
+	public interface IApplicationRelatedLinkCollection : IEnumerable
+	{
+		Result Load(DBOperativeCollection wheres);
+	}
+
+	public class ApplicationRelatedLinkCollection : ComponentCollection<IApplicationRelatedLink>, IApplicationRelatedLinkCollection
+	{
 	}
 
 	public class ApplicationGroupLinkCollection : ComponentCollection<IApplicationGroupLink>
@@ -309,6 +371,7 @@ namespace Welririx.Property
 	{
 		int ParcelKey { get; set; }
 		string ParcelID { get; set; }
+		IEnumerable AddressParcelLinks { get; }
 	}
 
 	public class Parcel : BusinessComponent, IParcel
@@ -316,6 +379,16 @@ namespace Welririx.Property
 		public int ParcelKey { get; set; }
 		public string ParcelID { get; set; }
 		protected override string[] IdProperties { get { return new[] { "ParcelID" }; } }
+
+		// The addresses on the parcel.
+		public IEnumerable AddressParcelLinks
+		{
+			get
+			{
+				return Store.Records("Address").Where(record => record.Value.ContainsKey("Parcel") && Converter.CastToInt(record.Value["Parcel"]) == ParcelKey)
+					.Select(record => new AddressParcelLink { Address = new Address { AddressKey = record.Key }, Parcel = this }).ToList();
+			}
+		}
 	}
 
 	public interface IPropertyInformation : IComponent
@@ -331,14 +404,50 @@ namespace Welririx.Property
 		protected override string[] IdProperties { get { return new[] { "PropertyID" }; } }
 	}
 
+	// An address on a parcel.
+	public interface IAddressParcelLink
+	{
+		IAddress Address { get; }
+		IParcel Parcel { get; }
+	}
+
+	public class AddressParcelLink : IAddressParcelLink
+	{
+		public IAddress Address { get; set; }
+		public IParcel Parcel { get; set; }
+	}
+
+	// The current owners of an address, a parcel or a property: the stand-in keeps none.
+	public interface IAddressContactLinkCollection
+	{
+		void GetCurrentOwners(ArrayList contacts, int addressKey);
+	}
+
+	public interface IParcelContactLinkCollection
+	{
+		void GetCurrentOwners(ArrayList contacts, int parcelKey, ref int primaryOwner);
+	}
+
+	public interface IPropertyInformationContactCollection
+	{
+		void GetCurrentOwners(ArrayList contacts, int propertyKey, ref int primaryOwner);
+	}
+
 	public interface IAddress : IComponent
 	{
+		IEnumerable AddressParcelLinks { get; }
 		int AddressKey { get; set; }
 	}
 
 	public class Address : BusinessComponent, IAddress
 	{
 		public int AddressKey { get; set; }
+		public IParcel Parcel { get; set; }
+
+		public IEnumerable AddressParcelLinks
+		{
+			get { return Parcel.ParcelKey > 1 ? new[] { new AddressParcelLink { Address = this, Parcel = Parcel } } : new AddressParcelLink[0]; }
+		}
 	}
 }
 
@@ -451,5 +560,15 @@ namespace Welririx.Resources
 		public string LastName { get; set; }
 		public string FirstName { get; set; }
 		public IIdentity Identity { get; set; }
+	}
+}
+
+namespace Welririx.Billing
+{
+	// Stand-in of the billing module's account: billing is not part of the stand-in (its licence is refused).
+	public interface IAccount : Welririx.Core.Business.IComponent
+	{
+		int AccountKey { get; set; }
+		Welririx.Resources.IIdentity Identity { get; }
 	}
 }

@@ -56,7 +56,7 @@ namespace Welririx.CDR
 
 		public Result InitView(bool modal, CDRProductFamily family, string groupName)
 		{
-			CompList.GetById<ApplicationGroup>("ApplicationGroup").ProductFamily = family;
+			CompList.GetById<ApplicationGroup>("ApplicationGroup").CDRProductFamily = family;
 			Result result = InitView(modal, true, "/ApplicationGroupPopup.ascx");
 			SetControlValue("ebGroupName", groupName);
 			return result;
@@ -76,15 +76,6 @@ namespace Welririx.CDR
 	{
 		protected EditBox ebGroupName;
 		protected Grid gdSearch;
-	}
-
-	// A relation of an application to an application of another product family.
-	public class ApplicationRelation : BusinessComponent
-	{
-		public int ApplicationRelationKey { get; set; }
-		public IApplication Application { get; set; }
-		public IApplication RelatedApplication { get; set; }
-		public CDRProductFamily RelatedFamily { get; set; }
 	}
 
 	// Relates the given building applications to the project or planning application typed in; closes with true and the
@@ -113,15 +104,16 @@ namespace Welririx.CDR
 			{
 				BuildingApplication application = new BuildingApplication { BuildingApplicationKey = key };
 				result += application.LoadByKey();
-				ApplicationRelation relation = new ApplicationRelation { RelatedFamily = family };
-				relation.Application.ApplicationKey = application.Application.ApplicationKey;
+				ApplicationRelatedLink relation = new ApplicationRelatedLink();
+				relation.Application1.ApplicationKey = application.Application.ApplicationKey;
+				relation.Application2.CDRProductFamily = family;
 				if (!relation.Load().IsNoDataFound)
 				{
 					linked.Add(key);
 					continue;
 				}
-				relation.RelatedApplication = related;
-				result += relation.Save();
+				relation.Application2 = related;
+				result += relation.AddLink();
 			}
 			return result + CloseView(true, string.Join(",", linked.Cast<int>()));
 		}
@@ -470,6 +462,53 @@ namespace Welririx.Resources
 			if (Key <= 1 || !new Contact { ContactKey = Key }.LoadByKey().IsNoDataFound) return Result.Success;
 			SetValidationMessage("uccApplicantSwap", "Contact " + Key + " does not exist.");
 			return new Result(this, 1, ResultSeverity.Error, "Contact " + Key + " does not exist.");
+		}
+	}
+}
+
+namespace Welririx.CDR
+{
+	// The base of the screens that create applications as copies of one (group add): the steps of a copy that every
+	// product family shares. The stand-in keeps no agency fields, no start details of a type and no billing accounts:
+	// those steps find nothing to copy.
+	public abstract class BaseApplicationGroupAddApplet : ChildVisualApplet
+	{
+		protected bool HasCDRBillingLicense { get { return CurrentUser.HasPurchasedServerLicense("CDR Billing"); } }
+
+		public abstract Result OnCreateApplicationGroup();
+
+		protected virtual Result CheckContinue() { return Result.Success; }
+
+		// Without billing no application needs a primary applicant to hold its account.
+		protected Result NeedPrimaryApplicant(ICommonApplication application, ICommonApplicationType type) { return Result.Success; }
+
+		protected string GetEditApplicantWindowTitle() { return "Building Applicant"; }
+
+		protected Result GetSetPrimaryApplicantCheckBoxProperties(CDRRespAccountHolder holder, string controlId, ref bool contactSelected, ref bool isFirstContact) { return Result.Success; }
+
+		protected Result CreateAgencyApplicationData(IBuildingApplication application, IBuildingApplication source, bool copy) { return Result.Success; }
+
+		protected Result CopyStartDetails<T>(T details, T sourceDetails, bool copy) { return Result.Success; }
+
+		// Gives the new application a copy of each detail of the source.
+		protected Result CopyDetails(IApplicationDetailTypeCollection details, IApplicationDetailTypeCollection sourceDetails)
+		{
+			return ((ApplicationDetailCollection)details).CopyFrom(sourceDetails);
+		}
+
+		// An error the user should see is shown.
+		protected Result HandleUserErrors(Result result)
+		{
+			if (!result.IsSuccess) OpenMessageBox(result.Description);
+			return result;
+		}
+
+		protected Result EnableControl(string id, bool enabled)
+		{
+			string decorated = GetDecoratedName(id);
+			if (decorated == null) return Result.NoDataFound;
+			((System.Web.UI.WebControls.WebControl)FindControl(decorated)).Enabled = enabled;
+			return Result.Success;
 		}
 	}
 }

@@ -190,6 +190,30 @@ namespace Welririx.UI.Web.Controls
 		public CmdRemoveDropDownSelection(string dropDownId, string text) { }
 	}
 
+	// Sets an attribute of a control in the browser (enabled, required, checked).
+	public class CmdSetControlAttribute : PageCommand
+	{
+		public CmdSetControlAttribute(string controlId, string attribute, object value) { }
+	}
+
+	// Puts a validation message on a control.
+	public class CmdSetValidationMsg : PageCommand
+	{
+		public CmdSetValidationMsg(string controlId, string message)
+		{
+			ControlId = controlId;
+			Message = message;
+		}
+
+		internal string ControlId { get; private set; }
+		internal string Message { get; private set; }
+	}
+
+	// The swap of a container's user control, as the browser gets it.
+	public class CmdSwapView : PageCommand
+	{
+	}
+
 	public class CmdSetInternalButtonDisabled : PageCommand
 	{
 		public CmdSetInternalButtonDisabled(string buttonId, bool disabled) { }

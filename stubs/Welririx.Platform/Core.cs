@@ -146,8 +146,12 @@ namespace Welririx.Core
 			return value != null && decimal.TryParse(value.ToString(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out number) ? number : 0;
 		}
 
+		// An enum value by the name declared first for it (Address, not its other spelling cdrAsscAddress).
 		public static string CastToString(object value)
 		{
+			if (value is Enum)
+				return value.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
+					.Where(field => Equals(field.GetValue(null), value)).Select(field => field.Name).DefaultIfEmpty(value.ToString()).First();
 			return value == null || value is DBNull ? "" : value.ToString();
 		}
 	}
@@ -160,6 +164,9 @@ namespace Welririx.Core
 			Type type = typeof(BusinessComponent).Assembly.GetType(moniker);
 			return type == null || type.IsAbstract ? null : Activator.CreateInstance(type);
 		}
+
+		// The module's strings (LoadLocalString reads them from the seed data).
+		public static object Strings { get { return typeof(Store); } }
 
 		public static DateTime GetDateToday() { return DateTime.Today; }
 

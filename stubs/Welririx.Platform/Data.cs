@@ -112,6 +112,8 @@ namespace Welririx.Core.Data
 
 		private static IEnumerable<object> Values(object owner, string[] names, int index)
 		{
+			// a component at the end of the path stands for its key (none where it has none)
+			if (index == names.Length && owner is BusinessComponent) return new[] { ((BusinessComponent)owner).KeyValue == 0 ? null : (object)((BusinessComponent)owner).KeyValue };
 			if (index == names.Length) return new[] { BusinessComponent.NullDate(owner) };
 			if (owner is IEnumerable && !(owner is string)) return ((IEnumerable)owner).Cast<object>().SelectMany(item => Values(item, names, index));
 			if (owner == null) return new object[0];
@@ -215,7 +217,7 @@ namespace Welririx.Core.Data
 			for (int i = 0; rows.Count > 0 && i < rows[0].Count; i++)
 			{
 				object sample = rows.Select(row => row[i].Value).FirstOrDefault(value => value != null);
-				if (sample is Enum) sample = sample.ToString();
+				if (sample is Enum) sample = Converter.CastToString(sample);
 				string path = rows[0][i].Key;
 				table.Columns.Add(ColumnName(componentType, path.Substring(prefix.Length)) ?? path, sample == null ? typeof(string) : sample.GetType()).Caption = path;
 			}
@@ -225,7 +227,7 @@ namespace Welririx.Core.Data
 				rows = rows.OrderBy(row => row[index].Value).ToList();
 			}
 			foreach (var row in rows)
-				table.Rows.Add(row.Select(field => field.Value is Enum ? field.Value.ToString() : field.Value ?? DBNull.Value).ToArray());
+				table.Rows.Add(row.Select(field => field.Value is Enum ? Converter.CastToString(field.Value) : field.Value ?? DBNull.Value).ToArray());
 			return table;
 		}
 

@@ -91,7 +91,7 @@ namespace Welririx.CDR.Building
             }
             else
             {
-                SetValidationMessage("ebSiteID", "There is no " + oAssocProp.Type.ToString().ToLower() + " with this ID.");
+                SetValidationMessage("ebSiteID", "There is no " + Converter.CastToString(oAssocProp.Type).ToLower() + " with this ID.");
             }
             return res;
         }

@@ -23,6 +23,20 @@ namespace Welririx.CDR.Building
 		protected Welririx.UI.Web.Controls.DropDownBox ddbSite;
 		protected Welririx.UI.Web.Controls.GroupBox GroupBox3;
 		protected Welririx.UI.Web.Controls.NavigationBar NBBldgBulkAdd;
+		protected Welririx.UI.Web.Controls.CheckBox cbPlanning;
+		protected Welririx.UI.Web.Controls.CheckBox cbProject;
+		protected Welririx.UI.Web.Controls.CheckBox cbCase;
+		protected Welririx.UI.Web.Controls.CheckBox cbLicense;
+		protected Welririx.UI.Web.Controls.CheckBox cbUse;
+		protected Welririx.UI.Web.Controls.CheckBox cbTradeLicense;
+		protected Welririx.UI.Web.Controls.CheckBox cbCreateLink;
+		protected Welririx.UI.Web.Controls.EditBox ebCapacity;
+		protected Welririx.UI.Web.Controls.CheckBox cbAttachments;
+		protected Welririx.UI.Web.Controls.CheckBox cbBonds;
+		protected Welririx.UI.Web.Controls.CheckBox cbPlanCond;
+		protected Welririx.UI.Web.Controls.CheckBox cbPlanCopies;
+		protected Welririx.UI.Web.Controls.CheckBox cbAssociated;
+		protected Welririx.UI.Web.Controls.Button btnMapDrawer;
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
