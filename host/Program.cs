@@ -162,7 +162,7 @@ namespace Welririx.Host
 					if (control.Value != null) m_output.WriteLine("  " + control.ID + " = " + Text(control.Value));
 					continue;
 				}
-				m_output.WriteLine("  " + control.ID + ": " + string.Join(" | ", state.Columns.Cast<GridColumn>().Where(c => !(c is GridSubColumnBind)).Select(c => c.Bind)));
+				m_output.WriteLine("  " + control.ID + ": " + string.Join(" | ", state.Columns.Cast<GridColumn>().Where(c => !(c is GridSubColumnBind)).Select(c => c.Bind ?? c.DisplayName)));
 				foreach (GridState.GridRow row in state.Rows)
 				{
 					m_output.WriteLine("   " + (state.SelectedRows.Cast<GridState.GridRow>().Contains(row) ? "*" : " ") + Row(row));

@@ -5,15 +5,12 @@ using System.Web.UI;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Data.Converter;
 using Welririx.Core.Data.Paging;
-using Welririx.Core.Events;
 using Welririx.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.Resources;
-using Welririx.Resources.Comments;
 using Welririx.Property;
 using Welririx.CDR;
 

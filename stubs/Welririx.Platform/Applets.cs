@@ -31,7 +31,13 @@ namespace Welririx.UI.Web
 		internal void ClearState() { m_state.Clear(); }
 	}
 
-	public abstract class VisualApplet : Applet
+	// An applet as another one reaches its components.
+	public interface IApplet
+	{
+		ComponentList CompList { get; }
+	}
+
+	public abstract class VisualApplet : Applet, IApplet
 	{
 		private readonly ArrayList m_invalid = new ArrayList();
 
@@ -73,7 +79,17 @@ namespace Welririx.UI.Web
 
 		// The page has changes that are not saved.
 		protected bool IsClean { get; set; }
-		protected VisualPage Page { get; private set; }
+		// The page the applet shows, as its handlers command it (a blank one where it shows none).
+		private Controls.Page m_noPage;
+		protected Controls.Page Page
+		{
+			get
+			{
+				Controls.Page page = View != null && View.Page is Controls.Page ? (Controls.Page)View.Page : m_noPage ?? (m_noPage = new Controls.Page());
+				page.Owner = this;
+				return page;
+			}
+		}
 
 		#region lifecycle
 		protected internal virtual Result SetDefaultValues() { return Result.Success; }
@@ -99,16 +115,27 @@ namespace Welririx.UI.Web
 			if (type == null) throw new ArgumentException("No applet " + name);
 			VisualApplet applet = (VisualApplet)Activator.CreateInstance(type);
 			applet.VContext = new Context(run);
-			applet.Page = new VisualPage(applet);
+			s_applets[applet.VContext.InstanceId] = new WeakReference(applet);
 			return applet;
 		}
 
-		// Starts the applet: state restored, default values, the InitView that fits the arguments, and, where it
-		// opened a page, its initial load; the applet with a page becomes the open screen.
+		// The applets by their instance ids, as the platform finds them for a call from another applet.
+		private static readonly Dictionary<string, WeakReference> s_applets = new Dictionary<string, WeakReference>();
+
+		// Runs the public method of that name of the applet that the context names.
+		public static Result CallEventProc(VisualContext context, string method, object sender, params object[] args)
+		{
+			WeakReference found;
+			VisualApplet applet = s_applets.TryGetValue(context.AppletId, out found) ? found.Target as VisualApplet : null;
+			if (applet == null) return new Result(-1, ResultSeverity.Error, "No applet " + context.AppletId);
+			return applet.Invoke(applet.FindMethod(method, args), args);
+		}
+
+		// Starts the applet: default values (a new applet has no state to restore), the InitView that fits the
+		// arguments, and, where it opened a page, its initial load; the applet with a page becomes the open screen.
 		internal Result Start(object[] args)
 		{
-			Result result = RetrieveStateSettings();
-			result += SetDefaultValues();
+			Result result = SetDefaultValues();
 			MethodInfo initView = FindMethod("InitView", args) ?? FindMethod("InitViewEx", args) ?? Padded(ref args);
 			if (initView == null) throw new ArgumentException("No InitView of " + GetType().Name + " takes " + args.Length + " such arguments");
 			result += Invoke(initView, args);
@@ -207,6 +234,7 @@ namespace Welririx.UI.Web
 		#endregion
 
 		#region components
+		protected void AddComponent(object component, string id) { CompList.Add(component, id); }
 		protected object NewComponent(string moniker) { return ServerApplication.NewComponent(moniker, null, CurrentUser); }
 		protected object NewComponent(string moniker, User user) { return ServerApplication.NewComponent(moniker, null, user); }
 
@@ -297,12 +325,16 @@ namespace Welririx.UI.Web
 			return OpenWindow(url, 0, 0);
 		}
 
+		protected Result SetViewPage(string url, bool keepState) { return SetViewPage(url); }
+
 		// Opens a page over the applet's page; closing it shows the page under it again.
+		protected Result OpenModalWindow(string url, int width, int height) { return OpenModalWindow(url, width, height, null); }
+
 		protected Result OpenModalWindow(string url, int width, int height, string title)
 		{
 			m_underModal.Push(View);
 			Result result = OpenWindow(url, width, height);
-			View.Title = title;
+			View.Title = title ?? View.Title;
 			return result;
 		}
 
@@ -381,7 +413,16 @@ namespace Welririx.UI.Web
 		protected Result SystemPopupSearch(string moniker, string bind, EventDelegate callback)
 		{
 			SaveStateValue("SystemPopupField", bind.Substring(bind.IndexOf('.') + 1));
+			SaveStateValue("SystemPopupSource", VContext.SourceID);
 			return CallChildApplet(typeof(Welririx.Search.SystemPopupSearchApplet).FullName, callback, moniker, bind);
+		}
+
+		// The platform's popup on the field that the control which raised the event is bound to.
+		protected Result OpenGenericSearchWindow(EventDelegate callback, bool modal, bool single)
+		{
+			IWelririxControl source = FindControl(VContext.SourceID) as IWelririxControl;
+			if (source == null || source.Bind == null) return new Result(-1, ResultSeverity.Error, "No bound control " + VContext.SourceID);
+			return SystemPopupSearch(CompList.GetByID(source.Bind.Split('.')[0]).GetType().FullName, source.Bind, callback);
 		}
 
 		protected Result SystemPopupClosed(params object[] values)
@@ -390,7 +431,7 @@ namespace Welririx.UI.Web
 			string field = (string)GetStateValue("SystemPopupField");
 			if (grid == null || grid.SelectedRows.Count == 0 || field == null) return Result.NoDataFound;
 			GridState.GridCell cell = grid.SelectedRows[0].Cells.Cast<GridState.GridCell>().FirstOrDefault(c => c.Column.Bind.EndsWith(field.Substring(field.LastIndexOf('.') + 1)));
-			return cell == null ? Result.NoDataFound : SetControlValue(VContext.SourceID, cell.Value);
+			return cell == null ? Result.NoDataFound : SetControlValue((string)GetStateValue("SystemPopupSource"), cell.Value);
 		}
 
 		// Runs the parent's public method of that name.
@@ -598,25 +639,18 @@ namespace Welririx.UI.Web
 		public string Moniker { get; private set; }
 	}
 
+	// The context of another applet of the run, by its id.
 	public class VisualContext
 	{
-		public VisualContext(object request, VisualPage page, object response, string appletId, string moniker, object data) { }
-	}
-
-	// The page in the browser, as the handlers command it (focus, tabs); the host has no browser that shows these,
-	// but a tab filled with a user control loads its controls into the applet's page.
-	public class VisualPage
-	{
-		internal VisualPage(VisualApplet applet) { Applet = applet; }
-
-		internal VisualApplet Applet { get; private set; }
-
-		public Result AddCommand(PageCommand command)
+		public VisualContext(object request, object page, object response, string appletId, string moniker, object data)
 		{
-			if (command is CmdFillTab) ((CmdFillTab)command).Preload = Applet.FillTab;
-			if (command is CmdSetValidationMsg) Applet.SetValidationMessage(((CmdSetValidationMsg)command).ControlId, ((CmdSetValidationMsg)command).Message);
-			return Result.Success;
+			AppletId = appletId;
 		}
+
+		public VisualContext(string instanceId, object page, object response, string appletId, string moniker, object data, object other)
+			: this(null, page, response, appletId, moniker, data) { }
+
+		internal string AppletId { get; private set; }
 	}
 
 	// An applet contained in another's page: it loads its page into the container it is given.
@@ -661,6 +695,11 @@ namespace Welririx.UI.Web
 
 	public abstract class ChildVisualApplet : VisualApplet
 	{
+		public virtual Result InitView() { return Result.Success; }
 		public virtual Result InitView(object key) { return Result.Success; }
+		public virtual Result OnValidate() { return Result.Success; }
+
+		// What closing the page does where no handler says: the parent gets nothing back.
+		public virtual Result DefaultCloseRule() { return CloseView(); }
 	}
 }

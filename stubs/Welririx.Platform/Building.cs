@@ -390,7 +390,8 @@ namespace Welririx.CDR.Building
 		public string Code { get; set; }
 	}
 
-	public enum BuildingApplicantType { All = 0, Agent, Owner, Contractor, Individual, Organization, Agency, LicensedProfessional, ContractorAndOwner }
+	public enum BuildingApplicantType { All = 0, Agent, Owner, Contractor, Individual, Organization, Agency, LicensedProfessional, ContractorAndOwner,
+		Applicant, Applicator, Architect, Developer, Engineer }
 
 	public interface IConstraint : IComponent
 	{
@@ -526,6 +527,8 @@ namespace Welririx.CDR.Building
 		Capacity Capacity { get; }
 		Result LoadAPInfoByContractorID(out DataSetPager applications);
 		DateTime? EffectiveDate { get; set; }
+		DateTime? ExpireDate { get; set; }
+		string Comments { get; set; }
 		Result UpdateApplicant();
 		Result DeleteApplicant();
 		Result CopyFrom(IApplicant other);
@@ -811,11 +814,21 @@ namespace Welririx.CDR.Building
 	public interface IBuildingApplicationBase : IComponent
 	{
 		int BuildingApplicationKey { get; set; }
+		string ApplicationNumber { get; set; }
+		IAddress Address { get; set; }
+		IModelHomeBatch ModelHomeBatch { get; set; }
+		Welririx.CDR.Project.IProjectApplication ModelHomeProject { get; set; }
 	}
 
 	public interface IBuildingApplication : IBuildingApplicationBase, ICommonApplication
 	{
-		string ApplicationNumber { get; set; }
+		ILocation ModelHomeLocation { get; set; }
+		ModelCollection BuildingModels { get; }
+		string BaseModel { get; }
+		string ModelOptions { get; }
+		Welririx.CDR.Project.ProjectBuildingApplicationCollection AssociatedProjectApplications { get; }
+		Result CopyFrom(IBuildingApplication other);
+		Result CopyFrom(IBuildingApplication other, bool keepKey);
 		DateTime ExpireDateTime { get; }
 		IParentChildRelationshipCollection ParentRelationships { get; }
 		IParentChildRelationshipCollection ChildrenRelationships { get; }
@@ -840,7 +853,7 @@ namespace Welririx.CDR.Building
 		Result GroupAddParentChildLinks(ArrayList parents, ArrayList children);
 		Result ClearAgencyChildren();
 		Result AddNewPlanningConditions(IPlanningConditionCollection conditions);
-		IApplicationType ApplicationType { get; }
+		IApplicationType ApplicationType { get; set; }
 		IStatusCode BuildingApplicationStatus { get; }
 		IApplicationProcessState ProcessState { get; }
 		IApplicantCollection Applicants { get; }
@@ -857,7 +870,6 @@ namespace Welririx.CDR.Building
 		bool IsCurrentMilestoneValid();
 		Result CheckApplicationStatus(bool showAll, ref DataTable status, ArrayList caseStatusCodes);
 		Result UpdateApplicationValuation();
-		IAddress Address { get; set; }
 		IParcel Parcel { get; set; }
 		IPropertyInformation Property { get; set; }
 		IBaseAsset Asset { get; }
@@ -1019,6 +1031,56 @@ namespace Welririx.CDR.Building
 		public string Location { get; set; }
 		public double XCoordinate { get; set; }
 		public double YCoordinate { get; set; }
+		public IModelHomeBatch ModelHomeBatch { get; set; }
+		public Welririx.CDR.Project.IProjectApplication ModelHomeProject { get; set; }
+
+		// The site of a model-home batch row, kept with the row only.
+		private ILocation m_location = new Location();
+		ILocation IBuildingApplication.ModelHomeLocation { get { return m_location; } set { m_location = value; } }
+
+		// The models (base model and options), loaded once for the application's key.
+		private ModelCollection m_models;
+		public ModelCollection BuildingModels
+		{
+			get
+			{
+				if (m_models == null || m_models.BuildingApplication != BuildingApplicationKey)
+					m_models = Children<ModelCollection>("BuildingApplication", BuildingApplicationKey);
+				return m_models;
+			}
+		}
+
+		// The title of the base model, and those of the options.
+		public string BaseModel { get { return string.Join(", ", Titles(Welririx.CDR.Project.ModelType.Base)); } }
+		public string ModelOptions { get { return string.Join(", ", Titles(Welririx.CDR.Project.ModelType.Option)); } }
+		private IEnumerable<string> Titles(Welririx.CDR.Project.ModelType type)
+		{
+			return BuildingModels.Cast<IModel>().Where(m => m.ProjectModel.ModelType == type).Select(m => m.ProjectModel.ModelTitle);
+		}
+
+		// The links to project applications, loaded once for the application's key.
+		private Welririx.CDR.Project.ProjectBuildingApplicationCollection m_projectLinks;
+		public Welririx.CDR.Project.ProjectBuildingApplicationCollection AssociatedProjectApplications
+		{
+			get
+			{
+				if (m_projectLinks == null || m_projectLinks.BuildingApplication != BuildingApplicationKey)
+					m_projectLinks = Children<Welririx.CDR.Project.ProjectBuildingApplicationCollection>("BuildingApplication", BuildingApplicationKey);
+				return m_projectLinks;
+			}
+		}
+
+		// Takes the other application's fields (its key too where asked) and its batch.
+		public Result CopyFrom(IBuildingApplication other, bool keepKey)
+		{
+			int key = BuildingApplicationKey;
+			Fill(((BusinessComponent)other).Record());
+			if (!keepKey) BuildingApplicationKey = key;
+			ModelHomeBatch = other.ModelHomeBatch;
+			return Result.Success;
+		}
+
+		public Result CopyFrom(IBuildingApplication other) { return CopyFrom(other, false); }
 
 		// The sites as the user changes them, loaded once for the application's key.
 		private AssociatedPropertyCollection m_sites;
@@ -1104,6 +1166,8 @@ namespace Welririx.CDR.Building
 			m_planCopies = null;
 			m_conditions = null;
 			m_valuations = null;
+			m_models = null;
+			m_projectLinks = null;
 		}
 		public decimal Valuation { get; set; }
 		public DepositAccountCollection DepositAccounts { get { return Children<DepositAccountCollection>(); } }
@@ -1144,7 +1208,7 @@ namespace Welririx.CDR.Building
 			if (Priority.Code.Trim().Length > 0) ((Priority)Priority).LoadByID();
 			Result result = Save();
 			if (!m_processCollections) return result;
-			foreach (IEnumerable collection in new IEnumerable[] { m_sites, m_applicants, m_valuations, m_planCopies }.Where(c => c != null))
+			foreach (IEnumerable collection in new IEnumerable[] { m_sites, m_applicants, m_valuations, m_planCopies, m_models, m_projectLinks }.Where(c => c != null))
 			{
 				foreach (BusinessComponent item in collection)
 				{

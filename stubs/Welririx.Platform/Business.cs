@@ -86,6 +86,7 @@ namespace Welririx.Core.Business
 
 	public interface IComponent : IReadOnlyComponent
 	{
+		Result Load(Welririx.Core.Data.DBOperativeCollection wheres);
 		Result BeginTransaction(string name);
 		Result CommitTransaction(string name);
 		Result RollBackTransaction(string name);
@@ -114,6 +115,12 @@ namespace Welririx.Core.Business
 
 		internal virtual string Entity { get { return GetType().Name; } }
 
+		// The entity of a component type.
+		internal static string EntityOf(Type type) { return ((BusinessComponent)Activator.CreateInstance(type)).Entity; }
+
+		// A component reads as its key.
+		public override string ToString() { return KeyValue.ToString(); }
+
 		internal int KeyValue
 		{
 			get { PropertyInfo key = KeyProperty(GetType()); return key == null ? 0 : (int)key.GetValue(this); }
@@ -130,8 +137,13 @@ namespace Welririx.Core.Business
 
 		public virtual Result LoadByID() { return LoadFirst(IdProperties); }
 
-		// Loads the first record that matches every property set on the component.
-		public virtual Result Load() { return LoadFirst(SetProperties()); }
+		// Loads the record of the id the component holds (what the user typed wins over a key loaded before), else the
+		// first record that matches every property set on the component.
+		public virtual Result Load()
+		{
+			bool hasId = IdProperties.Length > 0 && IdProperties.All(name => IsSet(Property(GetType(), name).GetValue(this)));
+			return LoadFirst(hasId ? IdProperties : SetProperties());
+		}
 
 		// Loads the first record that meets the criteria.
 		public Result Load(Welririx.Core.Data.DBOperativeCollection wheres)
@@ -368,6 +380,7 @@ namespace Welririx.Core.Business
 	public interface IComponentCollection : IEnumerable
 	{
 		int Count { get; }
+		object this[int index] { get; }
 		Result Add(IComponent item);
 		Result Clear();
 	}
@@ -382,8 +395,8 @@ namespace Welririx.Core.Business
 		{
 			m_items.Clear();
 			Type type = BusinessComponent.ComponentType(typeof(T));
-			var filters = GetType().GetProperties().Where(p => p.DeclaringType == GetType() && BusinessComponent.IsSet(p.GetValue(this))).ToList();
-			foreach (Dictionary<string, object> record in Store.Records(type.Name).Values)
+			var filters = GetType().GetProperties().Where(p => p.DeclaringType == GetType() && p.GetIndexParameters().Length == 0 && BusinessComponent.IsSet(p.GetValue(this))).ToList();
+			foreach (Dictionary<string, object> record in Store.Records(BusinessComponent.EntityOf(type)).Values)
 			{
 				if (!filters.All(p => BusinessComponent.Matches(record, BusinessComponent.Property(type, p.Name), p.GetValue(this)))) continue;
 				BusinessComponent item = (BusinessComponent)Activator.CreateInstance(type);
@@ -398,7 +411,7 @@ namespace Welririx.Core.Business
 		{
 			m_items.Clear();
 			Type type = BusinessComponent.ComponentType(typeof(T));
-			foreach (Dictionary<string, object> record in Store.Records(type.Name).Values)
+			foreach (Dictionary<string, object> record in Store.Records(BusinessComponent.EntityOf(type)).Values)
 			{
 				BusinessComponent item = (BusinessComponent)Activator.CreateInstance(type);
 				item.Fill(record);
@@ -434,6 +447,25 @@ namespace Welririx.Core.Business
 			return Result.Success;
 		}
 
+		public Result RemoveAt(int index)
+		{
+			m_items.RemoveAt(index);
+			return Result.Success;
+		}
+
+		// Adds new copies of the items of the other collection.
+		public Result CopyFrom(IEnumerable source)
+		{
+			foreach (BusinessComponent item in source)
+			{
+				BusinessComponent copy = (BusinessComponent)Activator.CreateInstance(item.GetType());
+				copy.Fill(item.Record());
+				copy.KeyValue = 0;
+				m_items.Add(copy);
+			}
+			return Result.Success;
+		}
+
 		public Result RemoveByKey(int key)
 		{
 			object item;
@@ -457,7 +489,7 @@ namespace Welririx.Core.Business
 		// A key for a new item that neither the store nor the collection holds yet.
 		public int NextAvailableKey
 		{
-			get { return Math.Max(Store.NextKey(BusinessComponent.ComponentType(typeof(T)).Name), m_items.Cast<BusinessComponent>().Select(i => i.KeyValue + 1).DefaultIfEmpty(0).Max()); }
+			get { return Math.Max(Store.NextKey(BusinessComponent.EntityOf(BusinessComponent.ComponentType(typeof(T)))), m_items.Cast<BusinessComponent>().Select(i => i.KeyValue + 1).DefaultIfEmpty(0).Max()); }
 		}
 
 		public Result BeginTransaction(string name) { return Store.Begin(); }
@@ -471,7 +503,7 @@ namespace Welririx.Core.Business
 
 }
 
-namespace Welririx.Core
+namespace Welririx.UI.Web
 {
 	public class BusObjPageItem
 	{

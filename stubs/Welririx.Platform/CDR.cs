@@ -2,6 +2,7 @@
 // the component that its moniker names, over the in-memory store.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Welririx.Core;
@@ -367,9 +368,13 @@ namespace Welririx.CDR
 
 namespace Welririx.Property
 {
-	public interface IParcel : IComponent
+	public interface IParcelBase : IComponent
 	{
 		int ParcelKey { get; set; }
+	}
+
+	public interface IParcel : IParcelBase
+	{
 		string ParcelID { get; set; }
 		IEnumerable AddressParcelLinks { get; }
 	}
@@ -378,6 +383,11 @@ namespace Welririx.Property
 	{
 		public int ParcelKey { get; set; }
 		public string ParcelID { get; set; }
+		public string ParcelName { get; set; }
+		// Where the parcel lies in a subdivision.
+		public Welririx.CDR.SubDivisionCode SubDivision { get; set; }
+		public string Lot { get; set; }
+		public string Block { get; set; }
 		protected override string[] IdProperties { get { return new[] { "ParcelID" }; } }
 
 		// The addresses on the parcel.
@@ -389,6 +399,14 @@ namespace Welririx.Property
 					.Select(record => new AddressParcelLink { Address = new Address { AddressKey = record.Key }, Parcel = this }).ToList();
 			}
 		}
+	}
+
+	public interface IParcelCollection : IEnumerable
+	{
+	}
+
+	public class ParcelCollection : ComponentCollection<IParcel>, IParcelCollection
+	{
 	}
 
 	public interface IPropertyInformation : IComponent
@@ -437,12 +455,46 @@ namespace Welririx.Property
 	{
 		IEnumerable AddressParcelLinks { get; }
 		int AddressKey { get; set; }
+		Result AsString(ref string text);
+		void GetSearchParams(string productFamily, string table, DBOperativeCollection selects, DBOperativeCollection wheres, object parent, bool all, bool substitute);
+		void AddTablesToSchema(SqlBuilder builder, string productFamily, string table);
+	}
+
+	// The kinds of address of the US and Australian address forms.
+	public enum AddressType { Person, Business, Site }
+
+	public interface IUSAddress : IAddress
+	{
+		AddressType Type { get; }
+	}
+
+	public interface IAUAddress : IAddress
+	{
+		AddressType Type { get; }
 	}
 
 	public class Address : BusinessComponent, IAddress
 	{
 		public int AddressKey { get; set; }
 		public IParcel Parcel { get; set; }
+		public string FullAddress { get; set; }
+
+		// The address as one line.
+		public Result AsString(ref string text)
+		{
+			text = FullAddress;
+			return Result.Success;
+		}
+
+		// The fields set on the address, as criteria of a search of the table.
+		public void GetSearchParams(string productFamily, string table, DBOperativeCollection selects, DBOperativeCollection wheres, object parent, bool all, bool substitute)
+		{
+			Dictionary<string, object> record = Record();
+			foreach (string field in SetProperties())
+				wheres.Add(new IDOperativeByCommonID(productFamily, table + "." + field, ComparisonOperator.Equals, record[field]));
+		}
+
+		public void AddTablesToSchema(SqlBuilder builder, string productFamily, string table) { builder.Table = Entity; }
 
 		public IEnumerable AddressParcelLinks
 		{

@@ -226,7 +226,6 @@ namespace Welririx.CDR
 		private IApplicant Applicant { get { return (IApplicant)CompList.GetByID(ApplicantComponentId); } }
 		private IBuildingApplication Application { get { return (IBuildingApplication)CompList.GetByID(ApplicationComponentId); } }
 
-		public virtual Result InitView() { return Result.Success; }
 		public virtual Result ChangeAccount() { return Result.Success; }
 		public abstract Result OnCheckApplicantOk();
 		public abstract Result OnCheckApplicantCancel();

@@ -12,9 +12,26 @@ using Welririx.Core;
 
 namespace Welririx.UI.Web.Controls
 {
+	// The page in the browser, as the handlers command it (focus, tabs): the host shows none of these, but a tab filled
+	// with a user control loads its controls into the applet's page, and a validation message is shown.
 	public class Page : System.Web.UI.Page
 	{
 		public string HeaderTitle { get; set; }
+
+		internal Welririx.UI.Web.VisualApplet Owner { get; set; }
+
+		public Result AddCommand(Command command)
+		{
+			if (command is CmdFillTab) ((CmdFillTab)command).Preload = Owner.FillTab;
+			if (command is CmdSetValidationMsg) Owner.SetValidationMessage(((CmdSetValidationMsg)command).ControlId, ((CmdSetValidationMsg)command).Message);
+			return Result.Success;
+		}
+	}
+
+	// A page that shows a record, naming the applet that owns it.
+	public class InfoViewerPage : Page
+	{
+		public string Applet { get; set; }
 	}
 
 	// What the platform reads and writes on every control: its id, its value and the component path it is bound to.
@@ -137,7 +154,14 @@ namespace Welririx.UI.Web.Controls
 		{
 			ID = id;
 			Bind = bind;
+			DisplayName = caption;
 		}
+
+		public GridColumn(string id, string caption) : this(id, caption, id) { }
+
+		// The column's header, and the id the applet finds its cells by.
+		public string DisplayName { get; set; }
+		public string InternalColumnID { get; set; }
 
 		public bool HideAlways { get; set; }
 		public bool UseHTMLEditor { get; set; }
@@ -161,7 +185,9 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	// Commands that a handler gives the page in the browser: set the focus on a control, show a tab.
-	public abstract class PageCommand { }
+	public abstract class Command { }
+
+	public abstract class PageCommand : Command { }
 
 	public class CmdSetFocus : PageCommand
 	{
@@ -217,6 +243,7 @@ namespace Welririx.UI.Web.Controls
 	public class CmdSetInternalButtonDisabled : PageCommand
 	{
 		public CmdSetInternalButtonDisabled(string buttonId, bool disabled) { }
+		public CmdSetInternalButtonDisabled(string navigationBarId, string buttonId, bool disabled) { }
 	}
 
 	// A message box: its kind and the buttons it answers with.
@@ -255,6 +282,9 @@ namespace Welririx.UI.Web.Controls
 		public bool UseBindForId { get; set; }
 		public string KeyColumn { get { return State.KeyColumn; } set { State.KeyColumn = value; } }
 		public GridColumnCollection Columns { get { return State.Columns; } }
+		public object SelectedKey { get { return State.SelectedKey; } set { State.SelectRowByKey(value, true); } }
+		public string AddRow(string key) { return State.AddRow(key); }
+		public void SetCellData(string rowId, string columnId, object value) { State.SetCellData(rowId, columnId, value); }
 		public DataTable SubDataSource { set { State.SubDataSource = value; } }
 
 		public Result AddData(DataTable table) { return State.AddData(table); }
@@ -291,7 +321,7 @@ namespace Welririx.UI.Web.Controls
 		public GridColumnCollection Columns { get; private set; }
 		public GridRowCollection Rows { get; private set; }
 		public GridRowCollection SelectedRows { get; private set; }
-		public object SelectedKey { get; private set; }
+		public object SelectedKey { get; internal set; }
 		// The keys of the rows the user deleted; the rows the user added or changed in the grid's editor (the host edits
 		// no grid row: there are none).
 		public ArrayList DeletedKeys { get; private set; }
@@ -326,11 +356,14 @@ namespace Welririx.UI.Web.Controls
 					shown.Rows.Add(columns.Select(c => row[c]).ToArray());
 				table = shown;
 			}
+			m_data = null;
+			// a column the applet added keeps what it set on it
+			List<GridColumn> added = Columns.Cast<GridColumn>().ToList();
 			Columns.Clear();
 			Rows.Clear();
 			Select(new string[0]);
 			foreach (DataColumn column in table.Columns)
-				Columns.Add(new GridColumn { ID = column.ColumnName, Bind = column.Caption });
+				Columns.Add(added.FirstOrDefault(c => c.ID == column.ColumnName) ?? new GridColumn { ID = column.ColumnName, Bind = column.Caption });
 			foreach (DataRow row in table.Rows)
 				Rows.Add(NewRow(row, Columns));
 		}
@@ -372,6 +405,7 @@ namespace Welririx.UI.Web.Controls
 
 		public void ClearData()
 		{
+			m_data = null;
 			Rows.Clear();
 			Select(new string[0]);
 		}
@@ -380,12 +414,59 @@ namespace Welririx.UI.Web.Controls
 		public string AddRow(string key)
 		{
 			Rows.Add(new GridRow(key));
+			m_data = null;
 			return key;
+		}
+
+		public void ClearColumns() { Columns.Clear(); }
+
+		public void AddColumn(GridColumn column) { Columns.Add(column); }
+
+		// The column whose cells key the rows.
+		public void SetKeyColumn(GridColumn column) { KeyColumn = column.ID; }
+
+		// Selects the row of that key (or unselects it), also where the grid lists it only when it shows again.
+		public Result SelectRowByKey(object key, bool select)
+		{
+			GridRow row = Rows.Cast<GridRow>().FirstOrDefault(r => Convert.ToString(r.Key) == Convert.ToString(key)) ?? new GridRow(key);
+			if (!select) return Unselect(row);
+			if (!SelectedRows.Cast<GridRow>().Any(r => Convert.ToString(r.Key) == Convert.ToString(key))) SelectedRows.Add(row);
+			if (SelectedKey == null) SelectedKey = row.Key;
+			return Result.Success;
+		}
+
+		private Result Unselect(GridRow row)
+		{
+			string[] keys = SelectedRows.Cast<GridRow>().Select(r => Convert.ToString(r.Key)).Where(k => k != Convert.ToString(row.Key)).ToArray();
+			Select(keys);
+			return Result.Success;
+		}
+
+		// The grid's rows as a view of a table, its columns named by their ids.
+		private DataView m_data;
+		public DataView Data
+		{
+			get
+			{
+				if (m_data != null) return m_data;
+				DataTable table = new DataTable();
+				foreach (GridColumn column in Columns) table.Columns.Add(column.ID, typeof(string));
+				foreach (GridRow row in Rows)
+					table.Rows.Add(Columns.Cast<GridColumn>().Select(c => row.Cells[c.ID] == null ? null : Convert.ToString(row.Cells[c.ID].Value)).ToArray());
+				return m_data = new DataView(table);
+			}
+		}
+
+		// Selects (or unselects) the row of the grid's data.
+		public void SelectRow(DataRow row, bool select)
+		{
+			SelectRowByKey(Rows[row.Table.Rows.IndexOf(row)].Key, select);
 		}
 
 		// The cell of the row of that id in the column of that id, the column added where the grid has none.
 		public void SetCellData(string rowId, string columnId, object value)
 		{
+			m_data = null;
 			GridColumn column = Columns.Cast<GridColumn>().FirstOrDefault(c => c.ID == columnId);
 			if (column == null) Columns.Add(column = new GridColumn(columnId, columnId, columnId));
 			foreach (GridRow row in Rows.Cast<GridRow>().Where(r => Convert.ToString(r.Key) == rowId))
@@ -474,6 +555,9 @@ namespace Welririx.UI.Web.Controls
 
 			// The cell of the column bound to that path, or of that id.
 			public GridCell this[string bind] { get { return List.Cast<GridCell>().FirstOrDefault(c => c.Column.Bind == bind || c.Column.ID == bind); } }
+
+			// The cell of the column that the applet knows by that id.
+			public GridCell GetByInternalColumnID(string id) { return List.Cast<GridCell>().FirstOrDefault(c => c.Column.InternalColumnID == id || c.Column.ID == id || c.Column.Bind == id); }
 		}
 
 		public class GridCell

@@ -108,6 +108,8 @@ namespace Welririx.Core
 		public Hashtable Session { get { return Run.Session; } }
 		public object Data { get { return Run.Session; } }
 		public User CurrentUser { get { return Run.CurrentUser; } }
+		// The browser's page of the request: the host has none.
+		public object Page { get { return null; } }
 
 		// The values of the controls of the page that raised the event (the open screen's), by id.
 		public Hashtable ControlValues { get { return Run.Screens.Count == 0 ? new Hashtable() : ((Welririx.UI.Web.VisualApplet)Run.Screens[Run.Screens.Count - 1]).ControlValues(); } }
@@ -136,6 +138,7 @@ namespace Welririx.Core
 		public static int CastToInt(object value)
 		{
 			if (value == null || value is DBNull) return 0;
+			if (value is Enum) return System.Convert.ToInt32(value);
 			int number;
 			return int.TryParse(value.ToString(), out number) ? number : 0;
 		}
@@ -165,12 +168,25 @@ namespace Welririx.Core
 			return type == null || type.IsAbstract ? null : Activator.CreateInstance(type);
 		}
 
+		public static object NewComponent(string moniker, User user) { return NewComponent(moniker, null, user); }
+
 		// The module's strings (LoadLocalString reads them from the seed data).
 		public static object Strings { get { return typeof(Store); } }
 
 		public static DateTime GetDateToday() { return DateTime.Today; }
 
 		public static DateTime GetDateNow() { return DateTime.Now; }
+	}
+
+	// The key that stands for no record.
+	public static class ComponentBase
+	{
+		public const int NullPrimaryKey = 1;
+	}
+
+	// The platform's list of items of one type.
+	public class GenericCollection<T> : List<T>
+	{
 	}
 
 	public class ComponentList : IEnumerable<object>

@@ -31,10 +31,10 @@ namespace Welririx.Core.Data
 	public enum ComparisonOperator
 	{
 		Equals, Equal = Equals, EqualTo = Equals, EqualsTo = Equals, IsEqualTo = Equals,
-		NotEquals, Like, StartingWith, NotIn, NOTIN = NotIn,
+		NotEquals, Like, NotIn, NOTIN = NotIn,
 		IsNULL, IsNull = IsNULL, First = IsNULL,
 		LessThanOrEqual, LessThanOrEqualTo = LessThanOrEqual, IsLessThanOrEqualTo = LessThanOrEqual,
-		GreaterThanOrEqual, GreaterThanOrEqualTo = GreaterThanOrEqual, FirstGreaterEqual = GreaterThanOrEqual,
+		StartingWith, GreaterThanOrEqual, GreaterThanOrEqualTo = GreaterThanOrEqual, FirstGreaterEqual = GreaterThanOrEqual,
 		IsGreaterThan
 	}
 
@@ -154,6 +154,25 @@ namespace Welririx.Core.Data
 		public void AddTableToQuery(string productFamily, string path) { }
 
 		public void AddOrderBy(IDOperative column) { OrderBy = column.Column.Substring(column.Column.IndexOf('.') + 1); }
+
+		// The table searched, its columns and its criteria.
+		internal string Table { get; set; }
+		public DBOperativeCollection SelectOperatives { get; private set; }
+		public DBOperativeCollection WhereOperatives { get; private set; }
+
+		public void InitializeQuery()
+		{
+			SelectOperatives = new DBOperativeCollection();
+			WhereOperatives = new DBOperativeCollection();
+		}
+
+		// The records of the table that meet the criteria.
+		public Result ExecuteSql(ref DataSetPager found)
+		{
+			Type type = typeof(Store).Assembly.GetTypes().First(t => t.Name == Table && typeof(BusinessComponent).IsAssignableFrom(t));
+			found = new DataSetPager(DBOperativeCollection.Search((BusinessComponent)Activator.CreateInstance(type), new[] { WhereOperatives }, OrderBy));
+			return Result.Success;
+		}
 	}
 
 	// Marks a stand-in component's property (or a field of the component it holds) with the name of its database column,
@@ -171,7 +190,7 @@ namespace Welririx.Core.Data
 		public string Field { get; private set; }
 	}
 
-	public class DBOperativeCollection : List<IDOperative>
+	public class DBOperativeCollection : GenericCollection<IDOperative>
 	{
 		// A group of criteria, joined to the ones before it by And.
 		public void Add(DBOperativeCollection group) { Add(new IDOpNestCollection(group, Concatinator.Nothing, Concatinator.And)); }

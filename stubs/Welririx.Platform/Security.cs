@@ -95,6 +95,7 @@ namespace Welririx.Core.Security
 
 		// The database the user's searches go to: the one store of the run.
 		public string UsersDefaultProvider { get { return "store"; } }
+		public string GetProvider() { return UsersDefaultProvider; }
 
 		// The licence server's stand-in refuses every licence: the code's unlicensed branch runs.
 		public bool HasLicense(string product) { return false; }

@@ -86,11 +86,14 @@ namespace Welririx.UI.Web
 			using (StreamReader reader = new StreamReader(stream))
 				markup = reader.ReadToEnd();
 			Grid grid = null;
-			foreach (Match tag in Regex.Matches(markup, @"<\w+:(\w+)\s([^>]*)>"))
+			// a tag's prefix names the namespace of its control (<%@ Register TagPrefix="wx" Namespace="..." %>)
+			var namespaces = Regex.Matches(markup, "TagPrefix=\"(\\w+)\"\\s+Namespace=\"([\\w.]+)\"").Cast<Match>()
+				.ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
+			foreach (Match tag in Regex.Matches(markup, @"<(\w+):(\w+)\s([^>]*)>"))
 			{
-				var attributes = Regex.Matches(tag.Groups[2].Value, "(\\w+)=\"([^\"]*)\"").Cast<Match>()
+				var attributes = Regex.Matches(tag.Groups[3].Value, "(\\w+)=\"([^\"]*)\"").Cast<Match>()
 					.ToDictionary(a => a.Groups[1].Value, a => a.Groups[2].Value, StringComparer.OrdinalIgnoreCase);
-				if (tag.Groups[1].Value == "GridColumn" && grid != null)
+				if (tag.Groups[2].Value == "GridColumn" && grid != null)
 				{
 					grid.State.Declared.Add(new GridColumn(attributes["id"], "", attributes["Bind"]));
 					continue;
@@ -100,7 +103,9 @@ namespace Welririx.UI.Web
 				IWelririxControl control = controls.FirstOrDefault(c => c.ID == prefix + id);
 				if (control == null)
 				{
-					control = (IWelririxControl)Activator.CreateInstance(typeof(Grid).Assembly.GetType(typeof(Grid).Namespace + "." + tag.Groups[1].Value, true));
+					string space;
+					if (!namespaces.TryGetValue(tag.Groups[1].Value, out space)) space = typeof(Grid).Namespace;
+					control = (IWelririxControl)Activator.CreateInstance(typeof(Grid).Assembly.GetType(space + "." + tag.Groups[2].Value, true));
 					control.ID = prefix + id;
 					controls.Add(control);
 				}

@@ -4,7 +4,6 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data.Paging;
 using Welririx.Property;
-using Welririx.Security;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.Resources;

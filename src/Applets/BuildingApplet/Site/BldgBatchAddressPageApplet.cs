@@ -6,7 +6,6 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Property;
 using Welririx.UI.Web;
-using Welririx.UI.Web.Stored;
 using Welririx.UI.Web.Controls;
 using System.Collections;
 using System.Web.UI;
@@ -105,7 +104,7 @@ namespace Welririx.CDR.Building
 					((IComponentCode)((IModelHomeBatchBase)((IBuildingApplicationBase)buildingApplication).ModelHomeBatch).SubDivisionCode).Code = ((IComponentCode)((IModelHomeBatchBase)((IBuildingApplicationBase)((IApplet)oBldg).CompList.GetByID("BuildingApplication")).ModelHomeBatch).SubDivisionCode).Code;
 					CompList.Add((IComponent)buildingApplication, "TempApplication");
 				}
-				result = dialogTitle.Length <= 0 || dialogTitle.CompareTo(" ") == 0 ? OpenModalWindow(((VisualApplet)this).PageUrl, WindowWidth, WindowHeight) : OpenModalWindow(((VisualApplet)this).PageUrl, WindowWidth, WindowHeight, dialogTitle);
+				result = dialogTitle.Length <= 0 || dialogTitle.CompareTo(" ") == 0 ? OpenModalWindow(this.PageUrl, WindowWidth, WindowHeight) : OpenModalWindow(this.PageUrl, WindowWidth, WindowHeight, dialogTitle);
 			}
 			return result;
 		}

@@ -5,11 +5,9 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using Welririx.UI.Web.VisualControls;
 using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.ServerControls;
 using Welririx.Property;
 
 #endregion

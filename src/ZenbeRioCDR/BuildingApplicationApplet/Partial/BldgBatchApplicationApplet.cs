@@ -522,7 +522,7 @@ namespace Welririx.CDR.Building
             IBuildingApplication buildingApplication = (IBuildingApplication)CompList.GetByID(BldgBatchApplicationApplet.BuildingApplicationID);
 
             if (buildingApplication != null)
-                result = result + this.CallChildApplet(BldgBatchApplicationApplet.AddressAppletMoniker, new Welririx.UI.Web.Events.EventDelegate(this.OnNewLocationClose), buildingApplication, "Batch Application Location");
+                result = result + this.CallChildApplet(BldgBatchApplicationApplet.AddressAppletMoniker, new Welririx.UI.Web.Events.EventDelegate(this.OnNewLocationClose), this, "Batch Application Location");
 
             return result;
         }

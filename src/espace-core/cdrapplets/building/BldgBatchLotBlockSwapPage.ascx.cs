@@ -5,7 +5,7 @@ using System.Web.UI.WebControls;
 using Welririx.UI.Web.Controls;
 namespace Welririx.CDR.Building
 {
-	public class BldgBatchLotBlockSwap : System.Web.UI.UserControl
+	public class BldgBatchLotBlockSwapPage : System.Web.UI.UserControl
 	{
 		protected Welririx.UI.Web.Controls.EditBox ebSubdivision;
 		protected Welririx.UI.Web.Controls.EditBox ebLot;
