@@ -125,9 +125,19 @@ namespace Welririx.UI.Web
 		// Runs the public method of that name of the applet that the context names.
 		public static Result CallEventProc(VisualContext context, string method, object sender, params object[] args)
 		{
+			return CallEventProc(context.AppletId, method, args);
+		}
+
+		public static Result CallEventProc(Context context, string method, object sender, params object[] args)
+		{
+			return CallEventProc(context.InstanceId, method, args);
+		}
+
+		private static Result CallEventProc(string appletId, string method, object[] args)
+		{
 			WeakReference found;
-			VisualApplet applet = s_applets.TryGetValue(context.AppletId, out found) ? found.Target as VisualApplet : null;
-			if (applet == null) return new Result(-1, ResultSeverity.Error, "No applet " + context.AppletId);
+			VisualApplet applet = s_applets.TryGetValue(appletId, out found) ? found.Target as VisualApplet : null;
+			if (applet == null) return new Result(-1, ResultSeverity.Error, "No applet " + appletId);
 			return applet.Invoke(applet.FindMethod(method, args), args);
 		}
 
@@ -313,11 +323,30 @@ namespace Welririx.UI.Web
 			}
 		}
 
+		// Fills the tab of that id with a user control: its controls (ids <tab>_<id>) join the page's, in place of those
+		// the tab held, and the page shows their components.
+		protected Result FillTab(string tabPaneId, string tabId, string url)
+		{
+			View control = View.Load(GetType().Assembly, url, tabId);
+			View.Controls.RemoveAll(c => c.ID.StartsWith(tabId + "_"));
+			View.Controls.AddRange(control.Controls);
+			FillBoundControls();
+			return Result.Success;
+		}
+
 		internal Result FillTab(CmdFillTab command)
 		{
 			View = View.Load(GetType().Assembly, command.Url, command.TabId);
 			return Result.Success;
 		}
+
+		// The applet's window closes: there is no home page in the host.
+		protected Result CloseWindow() { return CloseView(); }
+
+		protected Result ReturnToHomePage() { return CloseView(); }
+
+		// Whether the next action opens in a window of its own.
+		protected bool PerformToWindow { get; set; }
 
 		// Shows another page in the applet's window.
 		protected Result SetViewPage(string url)
@@ -479,6 +508,12 @@ namespace Welririx.UI.Web
 			return ChildDelegates.Cast<VisualDelegate>().FirstOrDefault(child => child.Moniker == moniker);
 		}
 
+		// The first contained applet whose class name starts so.
+		protected VisualDelegate FindChildContaining(string moniker)
+		{
+			return ChildDelegates.Cast<VisualDelegate>().FirstOrDefault(child => child.Moniker.StartsWith(moniker));
+		}
+
 		// No page of the stand-in contains another applet: there is no instance to give.
 		public static Result GetAppletInstance(out VisualApplet applet, VisualContext context)
 		{
@@ -515,6 +550,46 @@ namespace Welririx.UI.Web
 			return View == null ? null : View.Find(id) as System.Web.UI.Control;
 		}
 
+		protected T FindControl<T>(string id) where T : class { return FindControl(id) as T; }
+
+		// Sets an attribute of a control (Visible, Enabled, Required): the control's property of that name.
+		protected Result SetControlAttribute(string id, string attribute, object value)
+		{
+			System.Web.UI.Control control = id == null ? null : FindControl(id);
+			PropertyInfo property = control == null ? null : control.GetType().GetProperty(attribute);
+			if (property == null) return Result.NoDataFound;
+			property.SetValue(control, BusinessComponent.ConvertTo(value, property.PropertyType));
+			return Result.Success;
+		}
+
+		protected Result EnableControl(string id, bool enabled) { return SetControlAttribute(id, "Enabled", enabled); }
+
+		// Shows the tab of that id in the tab pane.
+		protected Result SetCurrentTab(string tabPaneId, string tabId)
+		{
+			TabPane pane = tabPaneId == null ? null : FindControl(tabPaneId) as TabPane;
+			TabPage tab = pane == null ? null : pane.Pages.FirstOrDefault(page => page.ID == tabId);
+			if (tab == null) return Result.NoDataFound;
+			pane.Current = tab;
+			return Result.Success;
+		}
+
+		// The title of the applet's window.
+		protected void SetViewTabTitle(string title)
+		{
+			if (View != null) View.Title = title;
+		}
+
+		// Sets the field at the component path ("PrimaryApplicant.Contact.ContactKey") of the applet's list.
+		protected Result SetComponentProperty(string path, object value)
+		{
+			string[] parts = path.Split(new[] { '.' }, 2);
+			object component = CompList.GetByID(parts[0]);
+			if (component == null || parts.Length < 2) return Result.NoDataFound;
+			BusinessComponent.SetPath(component, parts[1], value);
+			return Result.Success;
+		}
+
 		// The id of the control whose id ends with the name, or null.
 		protected string GetDecoratedName(string name)
 		{
@@ -545,6 +620,8 @@ namespace Welririx.UI.Web
 			object value = GetControlValue(id);
 			return value == null ? default(T) : (T)System.Convert.ChangeType(value, typeof(T));
 		}
+
+		protected object GetControlValContaining(string part) { return GetControlValueContaining(part); }
 
 		protected T GetControlValContaining<T>(string part)
 		{
@@ -578,6 +655,8 @@ namespace Welririx.UI.Web
 
 		protected void OpenErrorBox(Exception exception) { VContext.Run.Messages.Add("error: " + exception.Message); }
 
+		protected void OpenErrorBox(Result result) { VContext.Run.Messages.Add("error: " + result.Description); }
+
 		// A string of the module's resources, from the seed data; one that is not there leaves the text as it was.
 		protected Result LoadLocalString(ref string text, string id)
 		{
@@ -588,6 +667,21 @@ namespace Welririx.UI.Web
 		}
 
 		// The string with its arguments put in.
+		// The string of that id (the id where there is none), of the module or of the class given.
+		protected string LoadLocalString(string id, Type owner)
+		{
+			string text = id;
+			LoadLocalString(ref text, id);
+			return text;
+		}
+
+		protected string LoadLocalString(string id, string[] args)
+		{
+			string text = id;
+			LoadLocalString(ref text, id, args);
+			return text;
+		}
+
 		protected Result LoadLocalString(ref string text, string id, string[] args)
 		{
 			Result result = LoadLocalString(ref text, id);
@@ -637,6 +731,8 @@ namespace Welririx.UI.Web
 		internal VisualApplet Applet { get; private set; }
 		public string AppletID { get; private set; }
 		public string Moniker { get; private set; }
+		// The component path the contained applet shows the key of.
+		public string Bind { get { return Applet.RelatedKey; } }
 	}
 
 	// The context of another applet of the run, by its id.

@@ -26,6 +26,10 @@ namespace Welririx.CDR.Building
 		int ApplicationTypeKey { get; set; }
 		CDRAccountTypeConfiguration AccountTypeConfiguration { get; }
 		bool UseEstimation { get; }
+		bool IsForModelHomes { get; }
+		string StandardOperatingProcedure { get; }
+		DateTime ExpireDate { get; }
+		IApplicationDetailTypeCollection ApplicationDetailTypes { get; }
 		CDRConstraintsEnum GetConstraintSetting(CDRConstraintControlEnum control);
 	}
 
@@ -41,6 +45,7 @@ namespace Welririx.CDR.Building
 		string Comments { get; }
 		IApplicationType ApplicationType { get; set; }
 		IStatusCode BuildingApplicationStatus { get; }
+		bool IsInitialProcessState { get; }
 		IEnumerable ProcessStateStatusChecks { get; }
 	}
 
@@ -269,6 +274,56 @@ namespace Welririx.CDR.Building
 	public interface IApplicationDetail : IComponent
 	{
 		int ApplicationDetailKey { get; set; }
+		IApplicationDetailType ApplicationDetailType { get; }
+		IBuildingApplication BuildingApplication { set; }
+	}
+
+	// A kind of detail that an application type asks for (shown on the start screen through its page, ClassName).
+	public interface IApplicationDetailType : IComponent
+	{
+		int ApplicationDetailTypeKey { get; set; }
+		bool IsShownInStartApplication { get; }
+		string ClassName { get; }
+		IApplicationProcessState AddOnProcessState { get; }
+		bool IsEffective { get; }
+		Formula AddOnConditionFormula { get; }
+	}
+
+	// A formula of the agency's, run by its handler.
+	public class Formula : BusinessComponent
+	{
+		public int FormulaKey { get; set; }
+		public int HandlerKey { get; set; }
+	}
+
+	public class ApplicationDetailType : BusinessComponent, IApplicationDetailType
+	{
+		public int ApplicationDetailTypeKey { get; set; }
+		public int ApplicationType { get; set; }
+		public string ClassName { get; set; }
+		public bool IsShownInStartApplication { get; set; }
+		public int DisplayOrder { get; set; }
+		public IApplicationProcessState AddOnProcessState { get; set; }
+		public Formula AddOnConditionFormula { get; set; }
+		public DateTime? EffectiveDate { get; set; }
+		public DateTime? ExpireDate { get; set; }
+
+		public bool IsEffective
+		{
+			get { DateTime today = ServerApplication.GetDateToday(); return (EffectiveDate ?? today) <= today && (ExpireDate ?? today.AddDays(1)) > today; }
+		}
+	}
+
+	public class ApplicationDetailTypeCollection : ComponentCollection<IApplicationDetailType>, IApplicationDetailTypeCollection
+	{
+		public int ApplicationType { get; set; }
+
+		// A collection of types holds no details to sort.
+		public Result GetSortedListByDisplayOrder(out IApplicationDetailCollection sorted)
+		{
+			sorted = null;
+			return Result.NoDataFound;
+		}
 	}
 
 	// A detail of an application (a work type, an occupancy, a characteristic), and the log of its changes.
@@ -277,15 +332,33 @@ namespace Welririx.CDR.Building
 		public int ApplicationDetailKey { get; set; }
 		public int BuildingApplicationKey { get; set; }
 		public string Description { get; set; }
+		public IApplicationDetailType ApplicationDetailType { get; set; }
+		IBuildingApplication IApplicationDetail.BuildingApplication { set { BuildingApplicationKey = value.BuildingApplicationKey; } }
 	}
 
-	public interface IApplicationDetailTypeCollection : IEnumerable
+	public interface IApplicationDetailTypeCollection : IComponentCollection
+	{
+		Result RemoveByKey(int key);
+		Result GetSortedListByDisplayOrder(out IApplicationDetailCollection sorted);
+	}
+
+	// The details of an application (a collection the callers also hand on as one of detail types).
+	public interface IApplicationDetailCollection : IApplicationDetailTypeCollection
 	{
 	}
 
-	public class ApplicationDetailCollection : ComponentCollection<IApplicationDetail>, IApplicationDetailTypeCollection
+	public class ApplicationDetailCollection : ComponentCollection<IApplicationDetail>, IApplicationDetailCollection
 	{
 		public int BuildingApplicationKey { get; set; }
+
+		// The details in the display order of their types.
+		public Result GetSortedListByDisplayOrder(out IApplicationDetailCollection sorted)
+		{
+			ApplicationDetailCollection details = new ApplicationDetailCollection { BuildingApplicationKey = BuildingApplicationKey };
+			foreach (ApplicationDetail detail in this.Cast<ApplicationDetail>().OrderBy(d => ((ApplicationDetailType)d.ApplicationDetailType).DisplayOrder)) details.Add(detail);
+			sorted = details;
+			return Result.Success;
+		}
 
 		// Saves a copy of each of the other details as one of this collection's application.
 		public Result CopyFrom(IApplicationDetailTypeCollection source)
@@ -391,7 +464,8 @@ namespace Welririx.CDR.Building
 	}
 
 	public enum BuildingApplicantType { All = 0, Agent, Owner, Contractor, Individual, Organization, Agency, LicensedProfessional, ContractorAndOwner,
-		Applicant, Applicator, Architect, Developer, Engineer }
+		Applicant, Applicator, Architect, Developer, Engineer, PropertyOwner, OtherContact, LicensedContractor,
+		General = Applicant, ApplicantType = Applicant, Building = Applicant, LicensedContact = LicensedContractor }
 
 	public interface IConstraint : IComponent
 	{
@@ -405,6 +479,8 @@ namespace Welririx.CDR.Building
 		public int ConstraintKey { get; set; }
 		public CDRConstraintControlEnum ConstraintControlType { get; set; }
 		public IApplicationProcessState Milestone { get; set; }
+		// The type whose start screen the constraint sets.
+		public IApplicationType ApplicationTypeKey { get; set; }
 		public CDRConstraintsEnum Setting { get; set; }
 	}
 
@@ -414,18 +490,20 @@ namespace Welririx.CDR.Building
 		ApplicationSiteOption Type { get; set; }
 		bool isLinkedLocation { get; set; }
 		bool AutoLoad { set; }
-		IAddress Address { get; }
-		IParcel Parcel { get; }
-		IPropertyInformation Property { get; }
-		IBaseAsset Asset { get; }
+		IAddress Address { get; set; }
+		IParcel Parcel { get; set; }
+		IPropertyInformation Property { get; set; }
+		IBaseAsset Asset { get; set; }
+		string PropertyGroup { get; set; }
+		string PropertyOccupancy { get; set; }
 		FloorDetail BuildingFloor { get; set; }
 		RoomDetail BuildingRoom { get; set; }
 		double LinearFromFeet { get; set; }
 		double LinearFromMeters { get; set; }
 		double LinearToFeet { get; set; }
 		double LinearToMeters { get; set; }
-		string SiteRelationship { get; set; }
-		string SiteStatus { get; set; }
+		SiteRelationship SiteRelationship { get; set; }
+		SiteStatus SiteStatus { get; set; }
 		DateTime? StartDateTime { get; set; }
 		DateTime? EndDateTime { get; set; }
 		string Comments { get; set; }
@@ -451,11 +529,13 @@ namespace Welririx.CDR.Building
 		public double LinearFromMeters { get; set; }
 		public double LinearToFeet { get; set; }
 		public double LinearToMeters { get; set; }
-		public string SiteRelationship { get; set; }
-		public string SiteStatus { get; set; }
+		public SiteRelationship SiteRelationship { get; set; }
+		public SiteStatus SiteStatus { get; set; }
 		public DateTime? StartDateTime { get; set; }
 		public DateTime? EndDateTime { get; set; }
 		public string Comments { get; set; }
+		public string PropertyGroup { get; set; }
+		public string PropertyOccupancy { get; set; }
 
 		// The stand-in loads a component only when asked: there is nothing to turn off.
 		public bool AutoLoad { set { } }
@@ -472,9 +552,25 @@ namespace Welririx.CDR.Building
 		public Result DeleteAssociatedProperty() { return Delete(); }
 	}
 
+	// How a site relates to the application (adjacent, on), and its state, by their codes.
+	public class SiteRelationship : BusinessComponent
+	{
+		public int SiteRelationshipKey { get; set; }
+		public string Code { get; set; }
+	}
+
+	public class SiteStatus : BusinessComponent
+	{
+		public int SiteStatusKey { get; set; }
+		public string Code { get; set; }
+	}
+
 	public interface IAssociatedPropertyCollection : IEnumerable
 	{
 		int BuildingApplication { set; }
+		bool AutoLoad { set; }
+		Result Clear();
+		Result FindByKey<T>(object key, out T item);
 		int Count { get; }
 		object this[int index] { get; }
 		Result Load();
@@ -491,6 +587,36 @@ namespace Welririx.CDR.Building
 	public class AssociatedPropertyCollection : ComponentCollection<IAssociatedProperty>, IAssociatedPropertyCollection
 	{
 		public int BuildingApplication { get; set; }
+		public bool AutoLoad { set { } }
+
+		public Result FindByKey<T>(object key, out T item)
+		{
+			item = this.Cast<BusinessComponent>().Where(i => i.KeyValue == Converter.CastToInt(key)).OfType<T>().FirstOrDefault();
+			return item == null ? Result.NoDataFound : Result.Success;
+		}
+	}
+
+	// The associated sites of an application that are linked to the primary site, or those that are not.
+	public class SiteCollection
+	{
+		private readonly AssociatedPropertyCollection m_sites;
+		private readonly bool m_linked;
+
+		internal SiteCollection(AssociatedPropertyCollection sites, bool linked)
+		{
+			m_sites = sites;
+			m_linked = linked;
+		}
+
+		private List<IAssociatedProperty> Items { get { return m_sites.Cast<IAssociatedProperty>().Where(s => s.isLinkedLocation == m_linked).ToList(); } }
+
+		public int Count { get { return Items.Count; } }
+
+		public Result Clear()
+		{
+			foreach (IAssociatedProperty site in Items) m_sites.Remove(site);
+			return Result.Success;
+		}
 	}
 
 	// A supervisor's sign-off on an action the user may not take alone.
@@ -524,7 +650,10 @@ namespace Welririx.CDR.Building
 		new IBuildingApplication BuildingApplication { get; set; }
 		BuildingApplicantType ApplicantType { get; set; }
 		bool IsPrimaryApplicant { get; set; }
-		Capacity Capacity { get; }
+		new Welririx.Resources.IContact Contact { get; set; }
+		Capacity Capacity { get; set; }
+		bool IsAutoPopulated { get; set; }
+		bool AutoLoad { set; }
 		Result LoadAPInfoByContractorID(out DataSetPager applications);
 		DateTime? EffectiveDate { get; set; }
 		DateTime? ExpireDate { get; set; }
@@ -532,6 +661,8 @@ namespace Welririx.CDR.Building
 		Result UpdateApplicant();
 		Result DeleteApplicant();
 		Result CopyFrom(IApplicant other);
+		Result CopyFrom(IApplicant other, bool keepKey);
+		Result CopyFrom(IApplicant other, bool keepKey, bool keepApplication);
 	}
 
 	// The capacity an applicant is on an application in (owner, contractor, architect), by its code.
@@ -558,6 +689,11 @@ namespace Welririx.CDR.Building
 		public DateTime? EffectiveDate { get; set; }
 		public DateTime? ExpireDate { get; set; }
 		public string Comments { get; set; }
+		// Filled in from the site's owners rather than by the user.
+		public bool IsAutoPopulated { get; set; }
+
+		// The stand-in loads a component only when asked: there is nothing to turn off.
+		public bool AutoLoad { set { } }
 
 		IBuildingApplicationBase IApplicantBase.BuildingApplication { get { return BuildingApplication; } }
 		bool ICommonApplicant.IsPrimary { get { return IsPrimaryApplicant; } set { IsPrimaryApplicant = value; } }
@@ -581,6 +717,26 @@ namespace Welririx.CDR.Building
 			Fill(((BusinessComponent)other).Record());
 			return Result.Success;
 		}
+
+		// Takes the other applicant's fields, but its own key unless asked and its own application unless asked.
+		public Result CopyFrom(IApplicant other, bool keepKey, bool keepApplication)
+		{
+			int key = ApplicantKey;
+			IBuildingApplication application = BuildingApplication;
+			Result result = CopyFrom(other);
+			if (!keepKey) ApplicantKey = key;
+			if (!keepApplication) BuildingApplication = application;
+			return result;
+		}
+
+		public Result CopyFrom(IApplicant other, bool keepKey) { return CopyFrom(other, keepKey, true); }
+
+		// The same contact in the same capacity.
+		public bool CompareApplicant(ICommonApplicant other)
+		{
+			Applicant applicant = other as Applicant;
+			return applicant != null && applicant.Contact.ContactKey == Contact.ContactKey && applicant.Capacity.Code == Capacity.Code;
+		}
 	}
 
 	public interface IApplicantCollection : IEnumerable
@@ -591,6 +747,11 @@ namespace Welririx.CDR.Building
 		Result GetPrimaryApplicant(out IApplicant primary);
 		void DisableAutoPage();
 		Result CopyFrom(IApplicantCollection source, bool keepKeys);
+		Result CopyFrom(IApplicantCollection source);
+		Result Clear();
+		bool AutoLoad { set; }
+		Result FindByKey<T>(object key, ref T item);
+		Result GetRespAccountHolder(out IApplicant holder);
 	}
 
 	public class ApplicantCollection : ComponentCollection<IApplicant>, IApplicantCollection
@@ -605,6 +766,25 @@ namespace Welririx.CDR.Building
 
 		// The collection holds all its items at once: there are no pages to turn off.
 		public void DisableAutoPage() { }
+
+		public bool AutoLoad { set { } }
+
+		public Result CopyFrom(IApplicantCollection source) { return CopyFrom(source, false); }
+
+		public Result FindByKey<T>(object key, ref T item)
+		{
+			T found = this.Cast<BusinessComponent>().Where(i => i.KeyValue == Converter.CastToInt(key)).OfType<T>().FirstOrDefault();
+			if (found == null) return Result.NoDataFound;
+			item = found;
+			return Result.Success;
+		}
+
+		// The applicant responsible for the billing account.
+		public Result GetRespAccountHolder(out IApplicant holder)
+		{
+			holder = this.Cast<IApplicant>().FirstOrDefault(applicant => applicant.IsRespAccountHolder);
+			return holder == null ? Result.NoDataFound : Result.Success;
+		}
 
 		// Adds a copy of each of the other collection's applicants, as new ones unless the keys are kept.
 		public Result CopyFrom(IApplicantCollection source, bool keepKeys)
@@ -701,11 +881,32 @@ namespace Welririx.CDR.Building
 	{
 		public int PlanCopyLocationKey { get; set; }
 		public string Code { get; set; }
+		// A location that holds one copy at a time.
+		public bool IsSinglePlan { get; set; }
 		protected override string[] IdProperties { get { return new[] { "Code" }; } }
+	}
+
+	// The part of a plan copy that every CDR family shares.
+	public interface ICommonPlanCopy
+	{
+		int CommonPlanCopyKey { get; set; }
+		string CopyId { get; set; }
+		string Version { get; set; }
+		int CopyNumber { get; set; }
+		PlanCopyType PlanCopyType { get; set; }
+		CopyStatus CopyStatus { get; set; }
+		DateTime? CopyStatusDateTime { get; set; }
+		PlanCopyLocation CurrentLocation { get; set; }
+		DateTime? CurrentLocationDateTime { get; set; }
+		Result CopyFrom(ICommonPlanCopy other);
+		bool IsLocationInUse();
 	}
 
 	public interface IPlanCopy : IComponent
 	{
+		ICommonPlanCopy CommonPlanCopy { get; }
+		IApplication Application { get; set; }
+		Result CopyFrom(IPlanCopy other);
 		int PlanCopyKey { get; set; }
 		IBuildingApplication BuildingApplication { set; }
 		string CopyId { get; set; }
@@ -725,8 +926,34 @@ namespace Welririx.CDR.Building
 	}
 
 	// A copy of an application's plans: its id, version, type and number, where it is and with whom.
-	public class PlanCopy : BusinessComponent, IPlanCopy
+	public class PlanCopy : BusinessComponent, IPlanCopy, ICommonPlanCopy
 	{
+		public ICommonPlanCopy CommonPlanCopy { get { return this; } }
+		int ICommonPlanCopy.CommonPlanCopyKey { get { return PlanCopyKey; } set { PlanCopyKey = value; } }
+		private IApplication m_application;
+		IApplication IPlanCopy.Application { get { return m_application ?? BuildingApplication.Application; } set { m_application = value; } }
+
+		// Takes the other copy's id, version, type, status and location (not its key nor its application).
+		public Result CopyFrom(ICommonPlanCopy other)
+		{
+			int key = PlanCopyKey;
+			IBuildingApplication application = BuildingApplication;
+			Fill(((BusinessComponent)other).Record());
+			PlanCopyKey = key;
+			BuildingApplication = application;
+			return Result.Success;
+		}
+
+		public Result CopyFrom(IPlanCopy other) { return CopyFrom(other.CommonPlanCopy); }
+
+		// Another copy of the application is at the same location.
+		public bool IsLocationInUse()
+		{
+			PlanCopyCollection copies = new PlanCopyCollection { BuildingApplication = BuildingApplication.BuildingApplicationKey };
+			copies.Load();
+			return CurrentLocation.PlanCopyLocationKey > 1 && copies.Cast<PlanCopy>().Any(c => c.PlanCopyKey != PlanCopyKey && c.CurrentLocation.PlanCopyLocationKey == CurrentLocation.PlanCopyLocationKey);
+		}
+
 		public int PlanCopyKey { get; set; }
 		public IBuildingApplication BuildingApplication { get; set; }
 		public string CopyId { get; set; }
@@ -768,11 +995,14 @@ namespace Welririx.CDR.Building
 	{
 		int BuildingApplication { set; }
 		Result Load();
+		Result Remove(object item);
 	}
 
 	public class PlanCopyCollection : ComponentCollection<IPlanCopy>, IPlanCopyCollection
 	{
 		public int BuildingApplication { get; set; }
+
+		Result IPlanCopyCollection.Remove(object item) { return Remove((IPlanCopy)item); }
 	}
 
 	public interface IBuildingApplicationCollection : IComponentCollection
@@ -841,8 +1071,27 @@ namespace Welririx.CDR.Building
 		int NumberOfPlans { get; set; }
 		string ApplicationName { get; set; }
 		string Comments { get; set; }
-		IPriority Priority { get; }
+		IPriority Priority { get; set; }
 		IApplicationDetailTypeCollection ApplicationDetails { get; }
+		Result AddStartApplicationDetails();
+		BuildingPlanningApplicationCollection AssociatedPlanningApplications { get; }
+		SiteCollection AssociatedSites { get; }
+		SiteCollection LinkedSites { get; }
+		ApplicantCollection OtherApplicants { get; }
+		Result FillAssociatedProperties();
+		Result FillPrimarySiteCurrentOwners(ApplicationSiteOption site, int key);
+		Result ClearEstimatedValuation();
+		Result ProcessesDataMiners(string eventName, string kind);
+		Result CheckInDatabase();
+		bool AutoLoad { set; }
+		int GroupKey { get; set; }
+		int PropertyConveyance { get; set; }
+		int PropertyCraneDerrick { get; set; }
+		int PropertyEquipment { get; set; }
+		int PropertyFacade { get; set; }
+		int PropertyMaterial { get; set; }
+		int PropertyOccupancyKey { get; set; }
+		int PropertyVessel { get; set; }
 		ValuationCollection Valuations { get; }
 		Result CopySites(IBuildingApplication application, bool copySites);
 		Result CopySites(IBuildingApplication application, bool copySites, bool associatedOnly);
@@ -872,7 +1121,7 @@ namespace Welririx.CDR.Building
 		Result UpdateApplicationValuation();
 		IParcel Parcel { get; set; }
 		IPropertyInformation Property { get; set; }
-		IBaseAsset Asset { get; }
+		IBaseAsset Asset { get; set; }
 		FloorDetail BuildingFloor { get; }
 		RoomDetail BuildingRoom { get; }
 		double LinearFromFeet { get; set; }
@@ -888,8 +1137,8 @@ namespace Welririx.CDR.Building
 		Result Update();
 		Result ProcessBillingAccountTransfer(ISupervisorApproval approval, BillingAccountChangeTransferType transferType);
 		Result LoadAPInfoByAddressKey(out DataSetPager applications);
-		IWorkType WorkType { get; }
-		IOccupancyType OccupancyType { get; }
+		IWorkType WorkType { get; set; }
+		IOccupancyType OccupancyType { get; set; }
 		IApplicantLicenseCheckCollection ApplicantLicenseChecks { get; }
 		Result UpdateApplication();
 		Result UpdateMultipleApplications(ref ArrayList keys);
@@ -909,7 +1158,17 @@ namespace Welririx.CDR.Building
 		public int AccountType { get; set; }
 		public DateTime? EffectiveDate { get; set; }
 		public DateTime? ExpireDate { get; set; }
+		// The text that tells how an application of the type goes on.
+		public string StandardOperatingProcedure { get; set; }
 		protected override string[] IdProperties { get { return new[] { "ApplicationType" }; } }
+
+		// The key that stands for no type.
+		public const int DefaultKey = 1;
+
+		// No expiry date is the earliest date.
+		DateTime IApplicationType.ExpireDate { get { return ExpireDate ?? DateTime.MinValue; } }
+
+		public IApplicationDetailTypeCollection ApplicationDetailTypes { get { return Children<ApplicationDetailTypeCollection>("ApplicationType", ApplicationTypeKey); } }
 
 		// What a constraint of one of the type's milestones sets for that control; not set where none does.
 		public CDRConstraintsEnum GetConstraintSetting(CDRConstraintControlEnum control)
@@ -976,6 +1235,18 @@ namespace Welririx.CDR.Building
 		public string Comments { get; set; }
 		protected override string[] IdProperties { get { return new[] { "Code", "ApplicationType" }; } }
 
+		// The first milestone of its type.
+		public bool IsInitialProcessState
+		{
+			get
+			{
+				ApplicationProcessState first = new ApplicationProcessState();
+				first.ApplicationType.ApplicationTypeKey = ApplicationType.ApplicationTypeKey;
+				first.Load();
+				return first.ProcessStateKey == ProcessStateKey;
+			}
+		}
+
 		public IEnumerable ProcessStateStatusChecks { get { return Children<ProcessStateStatusCheckCollection>("ProcessState", ProcessStateKey); } }
 	}
 
@@ -1009,6 +1280,9 @@ namespace Welririx.CDR.Building
 
 	public class BuildingApplication : BusinessComponent, IBuildingApplication
 	{
+		// The key that stands for no application.
+		public const int DEFAULTKEY = 1;
+
 		public string ApplicationNumber { get; set; }
 		public IApplicationType ApplicationType { get; set; }
 		[DBColumn("BLDGAPPLSTATUS", "Code")] public IStatusCode BuildingApplicationStatus { get; set; }
@@ -1168,6 +1442,8 @@ namespace Welririx.CDR.Building
 			m_valuations = null;
 			m_models = null;
 			m_projectLinks = null;
+			m_details = null;
+			m_planning = null;
 		}
 		public decimal Valuation { get; set; }
 		public DepositAccountCollection DepositAccounts { get { return Children<DepositAccountCollection>(); } }
@@ -1181,7 +1457,88 @@ namespace Welririx.CDR.Building
 		public string Comments { get; set; }
 		public IPriority Priority { get; set; }
 
-		public IApplicationDetailTypeCollection ApplicationDetails { get { return Children<ApplicationDetailCollection>(); } }
+		// The details, loaded once for the application's key.
+		private ApplicationDetailCollection m_details;
+		public IApplicationDetailTypeCollection ApplicationDetails
+		{
+			get
+			{
+				if (m_details == null || m_details.BuildingApplicationKey != BuildingApplicationKey) m_details = Children<ApplicationDetailCollection>();
+				return m_details;
+			}
+		}
+
+		// A detail of each kind that the type asks for when an application starts.
+		public Result AddStartApplicationDetails()
+		{
+			ApplicationDetailTypeCollection types = new ApplicationDetailTypeCollection { ApplicationType = ApplicationType.ApplicationTypeKey };
+			types.Load();
+			foreach (ApplicationDetailType type in types.Cast<ApplicationDetailType>().Where(t => t.IsShownInStartApplication && t.IsEffective))
+				ApplicationDetails.Add(new ApplicationDetail { ApplicationDetailType = type, BuildingApplicationKey = BuildingApplicationKey });
+			return Result.Success;
+		}
+
+		// The planning applications the application is linked to, loaded once for its key.
+		private BuildingPlanningApplicationCollection m_planning;
+		public BuildingPlanningApplicationCollection AssociatedPlanningApplications
+		{
+			get
+			{
+				if (m_planning == null || m_planning.BuildingApplication != BuildingApplicationKey)
+					m_planning = Children<BuildingPlanningApplicationCollection>("BuildingApplication", BuildingApplicationKey);
+				return m_planning;
+			}
+		}
+
+		// The associated sites the user added, and those linked to the primary site.
+		public SiteCollection AssociatedSites { get { return new SiteCollection((AssociatedPropertyCollection)AssociatedProperties, false); } }
+		public SiteCollection LinkedSites { get { return new SiteCollection((AssociatedPropertyCollection)AssociatedProperties, true); } }
+
+		// The applicants besides the primary one.
+		public ApplicantCollection OtherApplicants
+		{
+			get
+			{
+				ApplicantCollection others = new ApplicantCollection();
+				foreach (IApplicant applicant in Applicants) if (!applicant.IsPrimaryApplicant) others.Add(applicant);
+				return others;
+			}
+		}
+
+		// The sites linked to the primary site join the associated ones.
+		public Result FillAssociatedProperties() { return FillLinkedProperties(); }
+
+		// The owners of that site: the land records of the stand-in keep none.
+		public Result FillPrimarySiteCurrentOwners(ApplicationSiteOption site, int key) { return Result.Success; }
+
+		// Takes back what an estimate put into the job description.
+		public Result ClearEstimatedValuation()
+		{
+			BuildingArea = 0;
+			CalculatedValuation = 0;
+			return Result.Success;
+		}
+
+		// The agency's data miners of that event: the stand-in's agency has none.
+		public Result ProcessesDataMiners(string eventName, string kind) { return Result.Success; }
+
+		// Loads the application of that number; one that is not there gives the invalid-application code.
+		public Result CheckInDatabase()
+		{
+			Result result = LoadByID();
+			return result.IsNoDataFound ? new Result(this, ResultCode.CDR_INVALID_PLANNINGAPPL, ResultSeverity.Validation, "No application " + ApplicationNumber) : result;
+		}
+
+		public bool AutoLoad { set { } }
+		public int GroupKey { get; set; }
+		public int PropertyConveyance { get; set; }
+		public int PropertyCraneDerrick { get; set; }
+		public int PropertyEquipment { get; set; }
+		public int PropertyFacade { get; set; }
+		public int PropertyMaterial { get; set; }
+		public int PropertyOccupancyKey { get; set; }
+		public int PropertyVessel { get; set; }
+
 
 		// The valuations, loaded once for the application's key.
 		private ValuationCollection m_valuations;
@@ -1208,14 +1565,15 @@ namespace Welririx.CDR.Building
 			if (Priority.Code.Trim().Length > 0) ((Priority)Priority).LoadByID();
 			Result result = Save();
 			if (!m_processCollections) return result;
-			foreach (IEnumerable collection in new IEnumerable[] { m_sites, m_applicants, m_valuations, m_planCopies, m_models, m_projectLinks }.Where(c => c != null))
+			foreach (IEnumerable collection in new IEnumerable[] { m_sites, m_applicants, m_valuations, m_planCopies, m_models, m_projectLinks, m_details, m_planning }.Where(c => c != null))
 			{
 				foreach (BusinessComponent item in collection)
 				{
-					Property(item.GetType(), "BuildingApplication").SetValue(item, this);
+					PropertyInfo owner = Property(item.GetType(), "BuildingApplication") ?? Property(item.GetType(), "BuildingApplicationKey");
+					owner.SetValue(item, owner.PropertyType == typeof(int) ? (object)BuildingApplicationKey : this);
 					result += item.Save();
 				}
-				collection.GetType().GetProperty("BuildingApplication").SetValue(collection, BuildingApplicationKey);
+				(collection.GetType().GetProperty("BuildingApplication") ?? collection.GetType().GetProperty("BuildingApplicationKey")).SetValue(collection, BuildingApplicationKey);
 			}
 			return result;
 		}
@@ -1229,6 +1587,7 @@ namespace Welririx.CDR.Building
 				.Where(number => number.StartsWith(year)).Select(number => Converter.CastToInt(number.Substring(year.Length))).DefaultIfEmpty(0).Max();
 			BuildingApplicationKey = 0;
 			ApplicationNumber = year + (last + 1).ToString("0000");
+			foreach (PlanCopy copy in ((Application)Application).PlanCopies) PlanCopies.Add(copy);
 			Application record = new Application { CDRProductFamily = CDRProductFamily.Building, Account = Application.Account };
 			Result result = record.Save();
 			Application = record;
@@ -1240,6 +1599,15 @@ namespace Welririx.CDR.Building
 				result += condition.Save();
 			}
 			m_newPlanningConditions.Clear();
+			return result;
+		}
+
+		// The application's primary applicant.
+		public Result GetPrimaryApplicant(ref ICommonApplicant primary)
+		{
+			IApplicant found;
+			Result result = Applicants.GetPrimaryApplicant(out found);
+			if (found != null) primary = found;
 			return result;
 		}
 

@@ -74,6 +74,50 @@ namespace Welririx.Core.Business
 		}
 	}
 
+	// The components of an applet, each by its id.
+	public class ComponentList : IEnumerable<object>
+	{
+		private readonly List<KeyValuePair<string, object>> m_items = new List<KeyValuePair<string, object>>();
+
+		// A new component of that moniker.
+		public void Add(string moniker, string id)
+		{
+			Add(ServerApplication.NewComponent(moniker, null, null), id);
+		}
+
+		public void Add(object component, string id)
+		{
+			m_items.RemoveAll(item => item.Key == id);
+			m_items.Add(new KeyValuePair<string, object>(id, component));
+		}
+
+		// An entry for that id, its component to come.
+		public void Add(string id) { Add((object)null, id); }
+
+		public void Add(string id, IComponent component) { Add((object)component, id); }
+
+		public void Remove(object component, string id) { RemoveByID(id); }
+
+		public void RemoveByID(string id) { m_items.RemoveAll(item => item.Key == id); }
+
+		public void Clear() { m_items.Clear(); }
+
+		public object GetByID(string id)
+		{
+			foreach (KeyValuePair<string, object> item in m_items)
+				if (item.Key == id) return item.Value;
+			return null;
+		}
+
+		public T GetById<T>(string id) { return (T)GetByID(id); }
+
+		public int Count { get { return m_items.Count; } }
+
+		public IEnumerator<object> GetEnumerator() { return m_items.Select(item => item.Value).GetEnumerator(); }
+
+		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+	}
+
 	public interface IReadOnlyComponent
 	{
 		bool IsLoaded { get; }
@@ -94,7 +138,23 @@ namespace Welririx.Core.Business
 
 	// A component is a record of the store: its scalar properties are the record's fields, a property that holds
 	// another component keeps that component's key. Its key is the int property <Entity>Key, else the first int ...Key.
-	public abstract class BusinessComponent : IComponent
+	// A component of an agency's own, added to a component of the server.
+	public interface IEnhancedComponent : IComponent
+	{
+	}
+
+	// The base of the server's components: the components an agency adds to one are its children.
+	public abstract class Component
+	{
+		public Hashtable Children { get { return new Hashtable(); } }
+
+		public Result RemoveAgencyChildren() { return Result.Success; }
+
+		// No value: an empty text, a zero, the earliest date.
+		public static bool IsEmptyValue(object value) { return !BusinessComponent.IsSet(value); }
+	}
+
+	public abstract class BusinessComponent : Component, IComponent
 	{
 		// A new component's text is empty, and each component it holds is new.
 		protected BusinessComponent()
@@ -381,6 +441,7 @@ namespace Welririx.Core.Business
 	{
 		int Count { get; }
 		object this[int index] { get; }
+		Result RemoveByKey(int key);
 		Result Add(IComponent item);
 		Result Clear();
 	}
@@ -395,7 +456,7 @@ namespace Welririx.Core.Business
 		{
 			m_items.Clear();
 			Type type = BusinessComponent.ComponentType(typeof(T));
-			var filters = GetType().GetProperties().Where(p => p.DeclaringType == GetType() && p.GetIndexParameters().Length == 0 && BusinessComponent.IsSet(p.GetValue(this))).ToList();
+			var filters = GetType().GetProperties().Where(p => p.DeclaringType == GetType() && p.CanRead && p.GetIndexParameters().Length == 0 && BusinessComponent.IsSet(p.GetValue(this))).ToList();
 			foreach (Dictionary<string, object> record in Store.Records(BusinessComponent.EntityOf(type)).Values)
 			{
 				if (!filters.All(p => BusinessComponent.Matches(record, BusinessComponent.Property(type, p.Name), p.GetValue(this)))) continue;

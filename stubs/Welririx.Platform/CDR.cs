@@ -13,7 +13,7 @@ namespace Welririx.CDR
 {
 	public enum CDRProductFamily
 	{
-		Building = 1, Planning, Project, AssetManagement, Enforcement, License, Use, TradeLicense,
+		CDRPFUnknown = 0, Building = 1, Planning, Project, AssetManagement, Enforcement, License, Use, TradeLicense, CDRPFBuilding = Building,
 		kBuilding = Building, cdrPlanning = Planning, cdrProject = Project, cdrAssetManagement = AssetManagement,
 		cdrEnforcement = Enforcement, cdrLicense = License, cdrUse = Use, cdrTradeLicense = TradeLicense
 	}
@@ -26,7 +26,8 @@ namespace Welririx.CDR
 		PermitWorkType = WorkType, kApplicationType = WorkType,
 		PermitOccupancyType = Occupancy, kWorkType = Occupancy,
 		kApplicationTypeOccupancyType = ApplTypeOccType,
-		cdrFilterTypeWorkType = WorkType, cdrFilterTypeWorkTypeToOccType = Occupancy, cdrFilterTypeAppTypeToOccType = ApplTypeOccType
+		cdrFilterTypeWorkType = WorkType, cdrFilterTypeWorkTypeToOccType = Occupancy, cdrFilterTypeAppTypeToOccType = ApplTypeOccType,
+		GenCDRBuilding = WorkType, ApplTypeWorkType = WorkType, GenCDSub = Occupancy, WorkTypeOccType = Occupancy, GenBreakdownCode = ApplTypeOccType
 	}
 
 	// What a constraint of a milestone governs: the application, or one field of the job description.
@@ -42,14 +43,26 @@ namespace Welririx.CDR
 	{
 		kPassThrough = 0, RestrictAction, NotifyAndContinue, CancelAction, kSetRequired, kSetHidden, kSetReadOnly, kSetEnabled,
 		Allowed = kPassThrough, Required = kSetRequired, NotVisible = kSetHidden, DisplayOnly = kSetReadOnly, NotRequired = kSetEnabled,
-		PreventVisibility = kSetHidden, PreventUpdate = kSetReadOnly, cdrRequired = kSetRequired
+		PreventVisibility = kSetHidden, PreventUpdate = kSetReadOnly, cdrRequired = kSetRequired,
+		Hide = kSetHidden, NotDisplayed = kSetHidden, Unlocked = kSetReadOnly
 	}
+
+	// The fields of the start screen that a type's constraints set (their numbers follow CDRConstraintControlEnum's).
+	public enum CDRConstraintControl
+	{
+		PrimarySite = 101, AssociatedSites, PrimaryApplicant, WorkTypeCode, OccupancyTypeCode, PriorityCode, ApplicationName,
+		BuildingArea, NumOfPlans, NumOfPages, DeclaredValuation, CalculatedValuation, EstimationName, Comment
+	}
+
+	// The tab a start screen opens on.
+	public enum CDRStartTab { Location = 0, Applicant, JobDescription, Details, Sites = Location, Applicants = Applicant }
 
 	// Which part of an application a site is.
 	public enum ApplicationSiteOption
 	{
-		Address = 1, Parcel, Property, Asset,
-		cdrAsscAddress = Address, cdrAsscParcel = Parcel, cdrAsscPropInfo = Property, cdrAsscAsset = Asset
+		Generic = 0, Address = 1, Parcel, Property, Asset,
+		cdrAsscAddress = Address, cdrAsscParcel = Parcel, cdrAsscPropInfo = Property, cdrAsscAsset = Asset,
+		optAddress = Address, AddressKey = Address, PROPERTY = Property, PropertyKey = Property
 	}
 
 	// What moves to the new billing account when an application's account changes.
@@ -98,6 +111,24 @@ namespace Welririx.CDR
 	{
 		ICommonApplicationType CommonApplicationType { get; }
 		IApplication Application { get; }
+		Result GetPrimaryApplicant(ref ICommonApplicant primary);
+	}
+
+	// The keys that stand for no application, applicant or contact, and for a site of no kind.
+	public static class ApplicationBase
+	{
+		public const int DEFAULTKEY = 1;
+		public const int GENERICKEY = 1;
+	}
+
+	public static class ApplicantBase
+	{
+		public const int DEFAULTKEY = 1;
+	}
+
+	public static class ContactBase
+	{
+		public const int BOILERPLATEKEY = 1;
 	}
 
 	// Who is responsible for an application's billing account.
@@ -120,6 +151,7 @@ namespace Welririx.CDR
 		bool IsPrimary { get; set; }
 		bool IsRespAccountHolder { get; set; }
 		ICommonApplication CommonApplication { get; set; }
+		bool CompareApplicant(ICommonApplicant other);
 	}
 
 	// What a change does to an application's applicants.
@@ -135,14 +167,93 @@ namespace Welririx.CDR
 		Result GroupAddBonds(IApplication source);
 		IFeeCollection Fees { get; }
 		Result LoadFeeTransactionsBilling(ref DataTable transactions);
+		string ApplicationNumber { get; }
+		ApplicationAttachmentCollection ApplicationAttachments { get; }
+		ApplicationPropertyCollection ApplicationProperties { get; }
+		Welririx.CDR.Building.PlanCopyCollection PlanCopies { get; }
+	}
+
+	// What every CDR application has: its attachments.
+	public interface IApplicationBase : IApplication
+	{
+	}
+
+	// A document attached to an application.
+	public class Attachment : BusinessComponent
+	{
+		public int AttachmentKey { get; set; }
+		public string AttachmentID { get; set; }
+	}
+
+	public interface IApplicationAttachment : IComponent
+	{
+		Attachment Attachment { get; }
+	}
+
+	public class ApplicationAttachment : BusinessComponent, IApplicationAttachment
+	{
+		public int ApplicationAttachmentKey { get; set; }
+		public int Application { get; set; }
+		public Attachment Attachment { get; set; }
+	}
+
+	public class ApplicationAttachmentCollection : ComponentCollection<IApplicationAttachment>
+	{
+		public int Application { get; set; }
+	}
+
+	// A property (land record) that an application is on.
+	public interface IApplicationProperty : IComponent
+	{
+		Welririx.Property.IPropertyInformation Property { get; }
+	}
+
+	public class ApplicationProperty : BusinessComponent, IApplicationProperty
+	{
+		public int ApplicationPropertyKey { get; set; }
+		public int Application { get; set; }
+		public Welririx.Property.IPropertyInformation Property { get; set; }
+	}
+
+	public interface IApplicationPropertyCollection : IEnumerable
+	{
+		Result Add(IApplicationProperty item);
+	}
+
+	public class ApplicationPropertyCollection : ComponentCollection<IApplicationProperty>, IApplicationPropertyCollection
+	{
+		public int Application { get; set; }
 	}
 
 	// The record that every CDR application (building, planning, project) has, and that groups and fees refer to.
-	public class Application : BusinessComponent, IApplication
+	public class Application : BusinessComponent, IApplicationBase
 	{
 		public int ApplicationKey { get; set; }
 		public CDRProductFamily CDRProductFamily { get; set; }
 		public int Account { get; set; }
+
+		// The number of the application of its family that has this record.
+		public string ApplicationNumber
+		{
+			get
+			{
+				var record = Store.Records("BuildingApplication").Values.FirstOrDefault(r => r.ContainsKey("Application") && Converter.CastToInt(r["Application"]) == ApplicationKey && ApplicationKey > 1);
+				return record == null ? "" : Converter.CastToString(record["ApplicationNumber"]);
+			}
+		}
+
+		public ApplicationAttachmentCollection ApplicationAttachments { get { return Children<ApplicationAttachmentCollection>("Application", ApplicationKey); } }
+
+		// The properties, loaded once for the record's key.
+		private ApplicationPropertyCollection m_properties;
+		public ApplicationPropertyCollection ApplicationProperties
+		{
+			get { return m_properties ?? (m_properties = Children<ApplicationPropertyCollection>("Application", ApplicationKey)); }
+		}
+
+		// The plan copies handed to the application before it is added.
+		private readonly Welririx.CDR.Building.PlanCopyCollection m_planCopies = new Welririx.CDR.Building.PlanCopyCollection();
+		public Welririx.CDR.Building.PlanCopyCollection PlanCopies { get { return m_planCopies; } }
 
 		// Saves the application with what it holds.
 		public bool ProcessCollectionsRecursively { set { } }
@@ -174,6 +285,8 @@ namespace Welririx.CDR
 	{
 		CDRProductFamily CDRProductFamily { get; set; }
 		bool ShowAsset { get; }
+		ApplicationSiteOption PropertyOption { get; }
+		CDRStartTab StartTab { get; }
 	}
 
 	// The setup of a product family, found by the family.
@@ -182,6 +295,9 @@ namespace Welririx.CDR
 		public int TemplateSetupKey { get; set; }
 		public CDRProductFamily CDRProductFamily { get; set; }
 		public bool ShowAsset { get; set; }
+		// The kind of primary site a start screen asks for first, and its first tab.
+		public ApplicationSiteOption PropertyOption { get; set; }
+		public CDRStartTab StartTab { get; set; }
 		protected override string[] IdProperties { get { return new[] { "CDRProductFamily" }; } }
 		public override Result LoadByKey() { return LoadByID(); }
 	}
@@ -261,10 +377,22 @@ namespace Welririx.CDR
 	public interface IApplicationRelatedLinkCollection : IEnumerable
 	{
 		Result Load(DBOperativeCollection wheres);
+		Result Add(int applicationKey, CDRProductFamily family);
 	}
 
 	public class ApplicationRelatedLinkCollection : ComponentCollection<IApplicationRelatedLink>, IApplicationRelatedLinkCollection
 	{
+		// A link to the application of that family and key (its CDR application record).
+		public Result Add(int applicationKey, CDRProductFamily family)
+		{
+			ApplicationRelatedLink link = new ApplicationRelatedLink();
+			var record = Store.Records(family == CDRProductFamily.Building ? "BuildingApplication" : family.ToString() + "Application").Values
+				.FirstOrDefault(r => Converter.CastToInt(r.Values.First()) == applicationKey);
+			if (record == null || !record.ContainsKey("Application")) return Result.NoDataFound;
+			link.Application2.ApplicationKey = Converter.CastToInt(record["Application"]);
+			link.Application2.LoadByKey();
+			return Add(link);
+		}
 	}
 
 	public class ApplicationGroupLinkCollection : ComponentCollection<IApplicationGroupLink>

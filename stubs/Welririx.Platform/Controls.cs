@@ -20,8 +20,13 @@ namespace Welririx.UI.Web.Controls
 
 		internal Welririx.UI.Web.VisualApplet Owner { get; set; }
 
+		// The commands the handlers gave the page.
+		private readonly CommandCollection m_commands = new CommandCollection();
+		public CommandCollection Commands { get { return m_commands; } }
+
 		public Result AddCommand(Command command)
 		{
+			m_commands.Items.Add(command);
 			if (command is CmdFillTab) ((CmdFillTab)command).Preload = Owner.FillTab;
 			if (command is CmdSetValidationMsg) Owner.SetValidationMessage(((CmdSetValidationMsg)command).ControlId, ((CmdSetValidationMsg)command).Message);
 			return Result.Success;
@@ -133,9 +138,37 @@ namespace Welririx.UI.Web.Controls
 	public class Label : WelririxControl
 	{
 		public string Text { get { return Converter.CastToString(Value); } set { Value = value; } }
+		// The viewer a click on the label opens, and the right it needs.
+		public string InfoViewer { get; set; }
+		public int ZoomAccessId { get; set; }
 	}
 
-	public class TextTemplate : WelririxControl { }
+	// A text made of labels (declared by the markup's Label tags inside it).
+	public class TextTemplate : WelririxControl
+	{
+		public TextTemplate() { Labels = new List<Label>(); }
+		public List<Label> Labels { get; private set; }
+	}
+
+	// A pane of tabs (declared by the markup's TabPage tags), and the tab it shows.
+	public class TabPane : WelririxControl
+	{
+		public TabPane() { Pages = new List<TabPage>(); }
+
+		public List<TabPage> Pages { get; private set; }
+		public TabPage Current { get; set; }
+	}
+
+	public class TabPage : WelririxControl
+	{
+		public string Title { get; set; }
+	}
+
+	// A box that shows a text of the server's (its Inner HTML).
+	public class SubProcessBox : WelririxControl
+	{
+		public string Inner { get { return Converter.CastToString(Value); } set { Value = value; } }
+	}
 
 	public class AttachmentsCtl : WelririxControl { }
 
@@ -187,6 +220,12 @@ namespace Welririx.UI.Web.Controls
 	// Commands that a handler gives the page in the browser: set the focus on a control, show a tab.
 	public abstract class Command { }
 
+	public class CommandCollection
+	{
+		public CommandCollection() { Items = new ArrayList(); }
+		public ArrayList Items { get; private set; }
+	}
+
 	public abstract class PageCommand : Command { }
 
 	public class CmdSetFocus : PageCommand
@@ -231,8 +270,10 @@ namespace Welririx.UI.Web.Controls
 			Message = message;
 		}
 
-		internal string ControlId { get; private set; }
+		public string ControlId { get; private set; }
 		internal string Message { get; private set; }
+		// A message of the field rather than of the page.
+		public bool FieldLevel { get; set; }
 	}
 
 	// The swap of a container's user control, as the browser gets it.
@@ -249,8 +290,20 @@ namespace Welririx.UI.Web.Controls
 	// A message box: its kind and the buttons it answers with.
 	public class CmdShowMessageBox : PageCommand
 	{
-		public enum MessageBoxType { OK, YesNo, Question, mbYesNo = YesNo }
+		public enum MessageBoxType { OK, YesNo, Question, Information, mbYesNo = YesNo, OkOnly = OK }
 		public enum MessageBoxButton { OK, Yes, No, mbNo = No }
+	}
+
+	// Shows or hides the tab of that title.
+	public class CmdShowTab : PageCommand
+	{
+		public CmdShowTab(string tabPaneId, string title, bool show) { }
+	}
+
+	// Sets an attribute of an action button of the page's header.
+	public class CmdSetActionButtonAttribute : PageCommand
+	{
+		public CmdSetActionButtonAttribute(string buttonId, bool action, string attribute, string value) { }
 	}
 
 	public class CmdSetCurrentTab : PageCommand

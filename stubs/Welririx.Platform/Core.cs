@@ -6,16 +6,6 @@ using System.Linq;
 using Welririx.Core.Business;
 using Welririx.Core.Security;
 
-namespace Welririx.Common
-{
-	// The values that stand for "not set".
-	public static class NullDefault
-	{
-		public const string StringDefault = "";
-		public static readonly DateTime DateTimeDefault = DateTime.MinValue;
-	}
-}
-
 namespace Welririx.Core.BatchProcessing
 {
 	// An applet that configures a task of the batch scheduler: the scheduler keeps its configuration as text.
@@ -80,6 +70,7 @@ namespace Welririx.Core
 
 		public bool IsSuccess { get { return Severity == ResultSeverity.Success; } }
 		public bool IsNoDataFound { get { return Code == NoDataCode; } }
+		public bool HasFailed { get { return !IsSuccess; } }
 
 		// Keeps the worse of the two; of two alike, the one that says more.
 		public static Result operator +(Result left, Result right)
@@ -171,11 +162,68 @@ namespace Welririx.Core
 		public static object NewComponent(string moniker, User user) { return NewComponent(moniker, null, user); }
 
 		// The module's strings (LoadLocalString reads them from the seed data).
-		public static object Strings { get { return typeof(Store); } }
+		public static LocalStrings Strings { get { return new LocalStrings(); } }
+
+		public static T NewComponent<T>() { return (T)Activator.CreateInstance(BusinessComponent.ComponentType(typeof(T))); }
+
+		// The agency's event handlers and formulas: the stand-in's agency has none, so no event changes the answer.
+		public static Result InvokeSpecificEvent(int handlerKey, User user, ref object result, object[] args) { return Result.NoDataFound; }
+
+		public static Result InvokeSpecificEvent<T>(int handlerKey, User user, out T result, object[] args)
+		{
+			result = default(T);
+			return Result.NoDataFound;
+		}
+
+		public static Result InvokeAllAgencyEvents(string moniker, string eventName, User user, ref object result, object[] args) { return Result.Success; }
+
+		public static Result InvokeAllAgencyEvents<T>(string moniker, string eventName, User user, out T result, object[] args)
+		{
+			result = default(T);
+			return Result.Success;
+		}
+
+		// The page extensions of those classes, one for each.
+		public static Result GetPageExtensionCollection(ArrayList classNames, out Welririx.CDR.AgencyPageExtensionColl extensions)
+		{
+			extensions = new Welririx.CDR.AgencyPageExtensionColl();
+			foreach (string className in classNames) extensions.Add(new Welririx.CDR.AgencyPageExtension { ClassName = className });
+			return Result.Success;
+		}
+
+		// The server's log: the host writes it to the error stream.
+		public static void LogEntry(ResultSeverity severity, string message) { Console.Error.WriteLine(severity + ": " + message); }
 
 		public static DateTime GetDateToday() { return DateTime.Today; }
 
 		public static DateTime GetDateNow() { return DateTime.Now; }
+	}
+
+	// The module's strings, from the seed data; the id where there is none.
+	public class LocalStrings
+	{
+		public string LoadLocalString(string id, object owner)
+		{
+			Dictionary<string, object> record = Store.Records("LocalString").Values.FirstOrDefault(r => (string)r["Id"] == id);
+			return record == null ? id : (string)record["Text"];
+		}
+	}
+
+	// The values that stand for "not set".
+	public static class NullDefault
+	{
+		public const string StringDefault = "";
+		public const int IntDefault = 0;
+		public static readonly DateTime DateTimeDefault = DateTime.MinValue;
+	}
+
+	// The codes of results that the CDR components give.
+	public static class ResultCode
+	{
+		public const long APPLICATION_ERROR = 2001;
+		public const long CDR_MISSING_COMPONENTLIST = 2004;
+		// An application number that is not in the database.
+		public const long CDR_INVALID_PLANNINGAPPL = 2005;
 	}
 
 	// The key that stands for no record.
@@ -189,46 +237,4 @@ namespace Welririx.Core
 	{
 	}
 
-	public class ComponentList : IEnumerable<object>
-	{
-		private readonly List<KeyValuePair<string, object>> m_items = new List<KeyValuePair<string, object>>();
-
-		// A new component of that moniker.
-		public void Add(string moniker, string id)
-		{
-			Add(ServerApplication.NewComponent(moniker, null, null), id);
-		}
-
-		public void Add(object component, string id)
-		{
-			m_items.RemoveAll(item => item.Key == id);
-			m_items.Add(new KeyValuePair<string, object>(id, component));
-		}
-
-		// An entry for that id, its component to come.
-		public void Add(string id) { Add((object)null, id); }
-
-		public void Add(string id, IComponent component) { Add((object)component, id); }
-
-		public void Remove(object component, string id) { RemoveByID(id); }
-
-		public void RemoveByID(string id) { m_items.RemoveAll(item => item.Key == id); }
-
-		public void Clear() { m_items.Clear(); }
-
-		public object GetByID(string id)
-		{
-			foreach (KeyValuePair<string, object> item in m_items)
-				if (item.Key == id) return item.Value;
-			return null;
-		}
-
-		public T GetById<T>(string id) { return (T)GetByID(id); }
-
-		public int Count { get { return m_items.Count; } }
-
-		public IEnumerator<object> GetEnumerator() { return m_items.Select(item => item.Value).GetEnumerator(); }
-
-		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
-	}
 }

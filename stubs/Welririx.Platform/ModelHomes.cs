@@ -7,6 +7,7 @@ using System.Linq;
 using Welririx.CDR.Project;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Property;
 using Welririx.Resources;
 
 namespace Welririx.Core.Business
@@ -32,7 +33,7 @@ namespace Welririx.CDR
 namespace Welririx.CDR.Project
 {
 	// A base model of a project (some callers name it Model) or an option of one.
-	public enum ModelType { Base = 1, Option, Model = Base }
+	public enum ModelType { Base = 1, Option, Model = Base, BASE = Base }
 
 	public enum ProjectApplicantType { Applicant = 1, Applicator, Architect, Developer, Engineer }
 
@@ -86,6 +87,12 @@ namespace Welririx.CDR.Project
 		SubDivisionCode SubDivision { get; }
 		IApplication Application { get; }
 		IEnumerable Applicants { get; }
+		IAddress Address { get; }
+		IParcel Parcel { get; }
+		IPropertyInformation Property { get; }
+		DateTime ExpireDateTime { get; }
+		ProjectModelCollection Models { get; }
+		Result CheckInDatabase();
 	}
 
 	// A project application (a model-home project of a subdivision), found by its number.
@@ -96,7 +103,20 @@ namespace Welririx.CDR.Project
 		public SubDivisionCode SubDivision { get; set; }
 		public IApplication Application { get; set; }
 		public IEnumerable Applicants { get { return Children<ApplicantCollection>("ProjectApplication", ProjectApplicationKey); } }
+		public IAddress Address { get; set; }
+		public IParcel Parcel { get; set; }
+		public IPropertyInformation Property { get; set; }
+		public DateTime ExpireDateTime { get; set; }
 		protected override string[] IdProperties { get { return new[] { "ApplicationNumber" }; } }
+
+		public ProjectModelCollection Models { get { return Children<ProjectModelCollection>("ProjectApplication", ProjectApplicationKey); } }
+
+		// Loads the project of that number; one that is not there gives the invalid-application code.
+		public Result CheckInDatabase()
+		{
+			Result result = LoadByID();
+			return result.IsNoDataFound ? new Result(this, ResultCode.CDR_INVALID_PLANNINGAPPL, ResultSeverity.Validation, "No project " + ApplicationNumber) : result;
+		}
 	}
 
 	public interface IProjectModel : IComponent

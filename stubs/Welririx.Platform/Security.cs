@@ -1,6 +1,7 @@
 // Stand-in of the platform's security and access control: the users with their access rights, passwords and employees,
 // as seeded; the signed-in user is one of them.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
@@ -77,6 +78,18 @@ namespace Welririx.Core.AccessControl
 
 		// True where the user holds the path of the segments.
 		public bool HasAccess(params string[] segments) { return HaveAccRight(string.Join("/", segments)); }
+
+		// The access paths the run has asked about, numbered from 1; 0 is none.
+		private static readonly List<string> s_accessPaths = new List<string>();
+
+		public int GetAccessId(string path, out Result result)
+		{
+			if (!s_accessPaths.Contains(path)) s_accessPaths.Add(path);
+			result = Result.Success;
+			return s_accessPaths.IndexOf(path) + 1;
+		}
+
+		public bool HasAccess(int accessId) { return accessId > 0 && accessId <= s_accessPaths.Count && HaveAccRight(s_accessPaths[accessId - 1]); }
 	}
 }
 

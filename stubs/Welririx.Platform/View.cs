@@ -86,6 +86,7 @@ namespace Welririx.UI.Web
 			using (StreamReader reader = new StreamReader(stream))
 				markup = reader.ReadToEnd();
 			Grid grid = null;
+			TabPane pane = null;
 			// a tag's prefix names the namespace of its control (<%@ Register TagPrefix="wx" Namespace="..." %>)
 			var namespaces = Regex.Matches(markup, "TagPrefix=\"(\\w+)\"\\s+Namespace=\"([\\w.]+)\"").Cast<Match>()
 				.ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
@@ -96,6 +97,11 @@ namespace Welririx.UI.Web
 				if (tag.Groups[2].Value == "GridColumn" && grid != null)
 				{
 					grid.State.Declared.Add(new GridColumn(attributes["id"], "", attributes["Bind"]));
+					continue;
+				}
+				if (tag.Groups[2].Value == "TabPage" && pane != null)
+				{
+					pane.Pages.Add(new TabPage { ID = attributes["id"], Title = attributes["Title"] });
 					continue;
 				}
 				string id;
@@ -110,6 +116,7 @@ namespace Welririx.UI.Web
 					controls.Add(control);
 				}
 				if (control is Grid) grid = (Grid)control;
+				if (control is TabPane) pane = (TabPane)control;
 				foreach (var attribute in attributes.Where(a => a.Key != "id" && a.Key != "runat"))
 				{
 					PropertyInfo property = control.GetType().GetProperty(attribute.Key);

@@ -1,29 +1,16 @@
 #region Namespaces
 
 using System;
-using Welririx.Collections;
 using Welririx.Core;
-using Welririx.Core.Calculation;
-using Welririx.Core.FeeCalculation;
 using Welririx.CDR;
 using Welririx.CDR.Building;
 using Welririx.Property;
-using Welririx.Security.Authentication;
-using Welririx.Security.Authorization;
 using Welririx.UI.Web;
-using Welririx.UI.Web.BPGeneratedControls;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.PopUps;
-using Welririx.HandheldServices.COMM;
-using WelririxServerUtilities;
-using Welririx.Vehicle;
 
 // Extra NAMESPACES
-using Welririx.UI.Calendar;
-using Welririx.Extract;
 using Welririx.CDR.Project;
-using Welririx.CDR.Planning;
 
 #endregion
 

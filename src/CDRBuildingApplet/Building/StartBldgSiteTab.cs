@@ -6,8 +6,6 @@ using System.Web.UI.HtmlControls;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.Core;
-using Welririx.Core.Server;
-using Welririx.Security;
 
 
 namespace  Welririx.CDR.Building 

@@ -1,19 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Utilities;
 using Welririx.Resources;
-using Welririx.Security;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Controls.WebGrid;
 using Welririx.UI.Web;
-using Welririx.Core.Connector;
-using Welririx.Core.Connector.Util;
 using Welririx.CDR.Building;
 using ServerApplication = Welririx.Core.ServerApplication;
-using ServerEvent = Welririx.Core.ServerEvent;
 
 
 

@@ -3,13 +3,10 @@ using System.Collections;
 using System.Xml;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.CDR;
-using Welririx.CDR.Search;
-using Welririx.AddressControl;
 
 namespace Welririx.CDR.Building
 {

@@ -1,28 +1,17 @@
 using Welririx.AssetManagement;
-using Welririx.AssetManagement.Building;
 using Welririx.CDR;
 using Welririx.CDR.Building;
-using Welririx.CDR.Planning;
 using Welririx.CDR.Project;
-using Welririx.Common.WS;
 using Welririx.Core;
-using Welririx.Core.Attachments;
 using Welririx.Core.Business;
-using Welririx.Core.Collections;
-using Welririx.Core.Messages;
 using Welririx.Core.Security;
 using Welririx.Property;
 using Welririx.Resources;
-using Welririx.Security.DataObjects;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Grids;
-using Welririx.UI.Web.Logic;
-using Welririx.UtilityObjects;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using Welririx.CDR.Inspection;
 
 namespace Welririx.CDR.Building
 {

@@ -4,19 +4,13 @@ using Welririx.Resources;
 using Welririx.Property;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Detailpages;
 using System;
-using Welririx.UI.Web.DetailPages;
 using System.Web.UI;
-using Welririx.Core.Forecasting;
-using Welririx.UI.Charting;
 using System.Collections;
-using Welririx.UI.Charting.Serializer;
 using Welririx.UI.Web.Controls;
 using System.Web.UI.WebControls;
 using Welririx.AssetManagement;
 using Welririx.CDR;
-using Welririx.Security;
 using System.Collections.Generic;
 namespace Welririx.CDR.Building
 {

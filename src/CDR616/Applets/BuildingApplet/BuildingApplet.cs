@@ -9,7 +9,6 @@ using Welririx.CDR.Building;
 using Welririx.CDR.Planning;
 
 using Welririx.Core.Security;
-using Welririx.Diagnostics;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 

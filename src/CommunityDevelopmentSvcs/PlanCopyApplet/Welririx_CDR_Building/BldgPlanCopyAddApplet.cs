@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 
-using Welririx.Common;
 using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;

@@ -4,7 +4,7 @@ namespace Welririx.CDR
 	using System.Web;
 	using System.Web.SessionState;
 	using Welririx.Core;
-	using Welririx.Common;
+	
 	using Welririx.UI.Web;
 	using Welririx.UI.Web.Controls;
 	using Welririx.UI.Web.Events;

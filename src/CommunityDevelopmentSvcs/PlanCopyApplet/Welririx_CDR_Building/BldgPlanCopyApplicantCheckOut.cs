@@ -6,7 +6,6 @@ using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Common;
 
 namespace Welririx.CDR.Building
 {
@@ -14,7 +13,6 @@ namespace Welririx.CDR.Building
 	using System.Web;
 	using System.Web.SessionState;
 	using Welririx.Core;
-	using Welririx.Common;
 	using Welririx.UI.Web;
 	using Welririx.UI.Web.Controls;
 	using Welririx.UI.Web.Events;

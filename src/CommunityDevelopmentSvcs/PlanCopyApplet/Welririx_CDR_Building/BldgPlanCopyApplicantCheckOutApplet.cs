@@ -1,5 +1,4 @@
 using System;
-using Welririx.Common;
 using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;

@@ -1,22 +1,13 @@
 using Welririx.Core;
 using Welririx.UI.Web;
-using Welririx.UI.Web.Base;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using Welririx.Core.Types;
-using Welririx.Core.Userinformation;
-using Welririx.Core.Utility;
 using Welririx.Property;
-using Welririx.Property.SqlObject;
 using Welririx.AssetManagement;
-using Welririx.AssetManagement.Building;
-using Welririx.UIEdit.Base;
-using Welririx.Core.UserInformation.SqlObject;
 using Welririx.CDR;
-using Welririx.CDR.SqlObject;
 
 
 //BuildingApplicationApplet  --------------

@@ -3,13 +3,8 @@ using System.Collections;
 using Welririx.CDR;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.DataObject;
-using Welririx.Data;
 using Welririx.Property;
 using Welririx.AssetManagement;
-using Welririx.Admin;
-using Welririx.CDR.Web;
-using Welririx.BusinessRule;
 
 namespace Welririx.CDR.Building
 {

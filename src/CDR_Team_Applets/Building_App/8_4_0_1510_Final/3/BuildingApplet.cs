@@ -11,16 +11,9 @@ using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
 
 using Welririx.CDR;
-using Welririx.CDR.Activity;
 
 using Welririx.AssetManagement;
-using Welririx.AssetManagement.Roadway;
-using Welririx.Common.DataMiner;
-using Welririx.Common.Security;
 using Welririx.Property;
-using Welririx.Data;
-using Comp = Welririx.CDR.CDRComponents;
-using WebUtility = Welririx.UI.Web.Utility;
 
 namespace Welririx.CDR.Building
 {

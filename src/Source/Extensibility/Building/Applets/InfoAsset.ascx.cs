@@ -2,17 +2,10 @@ using System;
 
 using Welririx.Core;
 using Welririx.Core.Data;
-using Welririx.Core.Data.CollectionFilter;
 using Welririx.UI.Web;
-using Welririx.UI.Web.Actions;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Controls.Actions;
 using Welririx.CDR;
-using Welririx.CDR.Actions;
 using Welririx.Core.Security;
-using Welririx.Core.DataManager;
-using Welririx.Core.DataManager.Actions;
-using Welririx.Extensibility.Web;
 using System.Web.UI;
 
 namespace Welririx.CDR.Building

@@ -7,7 +7,6 @@ using System.Xml;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Logging;
 
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;

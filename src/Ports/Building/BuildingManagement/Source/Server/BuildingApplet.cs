@@ -3,7 +3,6 @@ using System.Collections;
 using System.Data;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.Collections;
 using Welririx.Core.Data;
 using Welririx.CDR;
 using Welririx.Resources;
