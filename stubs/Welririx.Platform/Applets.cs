@@ -249,7 +249,7 @@ namespace Welririx.UI.Web
 		protected object NewComponent(string moniker, User user) { return ServerApplication.NewComponent(moniker, null, user); }
 
 		// The component of an interface IX is the stand-in class X beside it.
-		protected T NewComponent<T>() { return (T)Activator.CreateInstance(BusinessComponent.ComponentType(typeof(T))); }
+		protected T NewComponent<T>() { return ServerApplication.NewComponent<T>(); }
 		#endregion
 
 		#region windows

@@ -710,6 +710,13 @@ namespace Welririx.CDR.Building
 
 		public Result UpdateApplicant() { return Save(); }
 
+		// Saves the applicant with its capacity found by its code.
+		public override Result Save()
+		{
+			if (Capacity.CapacityKey == 0 && Capacity.Code.Trim().Length > 0) Capacity.LoadByID();
+			return base.Save();
+		}
+
 		public Result DeleteApplicant() { return Delete(); }
 
 		public Result CopyFrom(IApplicant other)
@@ -769,7 +776,7 @@ namespace Welririx.CDR.Building
 
 		public bool AutoLoad { set { } }
 
-		public Result CopyFrom(IApplicantCollection source) { return CopyFrom(source, false); }
+		public Result CopyFrom(IApplicantCollection source) { return CopyFrom(source, true); }
 
 		public Result FindByKey<T>(object key, ref T item)
 		{
@@ -1592,6 +1599,9 @@ namespace Welririx.CDR.Building
 			Result result = record.Save();
 			Application = record;
 			m_processCollections = true;
+			// what the application holds is new with it, whatever keys the screen numbered it by
+			foreach (IEnumerable collection in new IEnumerable[] { m_sites, m_applicants, m_valuations, m_planCopies, m_models, m_projectLinks, m_details, m_planning }.Where(c => c != null))
+				foreach (BusinessComponent item in collection) item.KeyValue = 0;
 			result += UpdateApplication();
 			foreach (PlanningCondition condition in m_newPlanningConditions)
 			{

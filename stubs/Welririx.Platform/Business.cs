@@ -202,7 +202,9 @@ namespace Welririx.Core.Business
 		public virtual Result Load()
 		{
 			bool hasId = IdProperties.Length > 0 && IdProperties.All(name => IsSet(Property(GetType(), name).GetValue(this)));
-			return LoadFirst(hasId ? IdProperties : SetProperties());
+			string[] given = hasId ? IdProperties : SetProperties();
+			// nothing given finds nothing
+			return given.Length == 0 ? Result.NoDataFound : LoadFirst(given);
 		}
 
 		// Loads the first record that meets the criteria.

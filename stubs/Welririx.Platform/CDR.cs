@@ -299,7 +299,12 @@ namespace Welririx.CDR
 		public ApplicationSiteOption PropertyOption { get; set; }
 		public CDRStartTab StartTab { get; set; }
 		protected override string[] IdProperties { get { return new[] { "CDRProductFamily" }; } }
-		public override Result LoadByKey() { return LoadByID(); }
+		// The setup's key is its family where the caller gives only that.
+		public override Result LoadByKey()
+		{
+			if (CDRProductFamily == CDRProductFamily.CDRPFUnknown) CDRProductFamily = (CDRProductFamily)TemplateSetupKey;
+			return LoadByID();
+		}
 	}
 
 	public interface IApplicationGroup : IComponent

@@ -455,9 +455,30 @@ namespace Welririx.Resources
 
 		public object PrimaryKey { get { return Key > 1 ? (object)Key : null; } }
 
-		// A contact chosen must be one the store holds.
+		// Whether a contact must be chosen.
+		private bool m_required;
+		public Result SetRequired(bool required)
+		{
+			m_required = required;
+			return Result.Success;
+		}
+
+		// Shows the contact of that key (none: 0).
+		public Result LoadContact(int key)
+		{
+			string[] path = RelatedKey.Split(new[] { '.' }, 2);
+			BusinessComponent.SetPath(ParentDelegate.Applet.CompList.GetByID(path[0]), path[1], key);
+			return Result.Success;
+		}
+
+		// A contact chosen must be one the store holds; a required one must be chosen.
 		public override Result OnValidate()
 		{
+			if (m_required && Key <= 1)
+			{
+				SetValidationMessage("uccApplicantSwap", "A contact is required.");
+				return new Result(this, 2, ResultSeverity.Error, "A contact is required.");
+			}
 			if (Key <= 1 || !new Contact { ContactKey = Key }.LoadByKey().IsNoDataFound) return Result.Success;
 			SetValidationMessage("uccApplicantSwap", "Contact " + Key + " does not exist.");
 			return new Result(this, 1, ResultSeverity.Error, "Contact " + Key + " does not exist.");

@@ -164,7 +164,12 @@ namespace Welririx.Core
 		// The module's strings (LoadLocalString reads them from the seed data).
 		public static LocalStrings Strings { get { return new LocalStrings(); } }
 
-		public static T NewComponent<T>() { return (T)Activator.CreateInstance(BusinessComponent.ComponentType(typeof(T))); }
+		// The component (or collection) of an interface IX is the stand-in class X beside it.
+		public static T NewComponent<T>()
+		{
+			Type type = BusinessComponent.ComponentType(typeof(T)) ?? typeof(T).Assembly.GetType(typeof(T).Namespace + "." + typeof(T).Name.Substring(1));
+			return (T)Activator.CreateInstance(type);
+		}
 
 		// The agency's event handlers and formulas: the stand-in's agency has none, so no event changes the answer.
 		public static Result InvokeSpecificEvent(int handlerKey, User user, ref object result, object[] args) { return Result.NoDataFound; }

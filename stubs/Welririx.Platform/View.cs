@@ -45,10 +45,14 @@ namespace Welririx.UI.Web
 			Type type = assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(System.Web.UI.Control).IsAssignableFrom(t));
 			if (type == null) throw new ArgumentException("No page " + url);
 			object page = Activator.CreateInstance(type.IsAbstract ? Concrete(type) : type);
-			// the request of the page, with the arguments of its URL (Mono's page keeps it in _request)
-			if (page is System.Web.UI.Page)
-				typeof(System.Web.UI.Page).GetField("_request", BindingFlags.Instance | BindingFlags.NonPublic)
-					.SetValue(page, new System.Web.HttpRequest(Path.GetFileName(url), "http://localhost/" + Path.GetFileName(url), query));
+			// the request of the page, with the arguments of its URL (Mono's page keeps it in _request); a user control
+			// has the request of a page that holds it
+			System.Web.HttpRequest request = new System.Web.HttpRequest(Path.GetFileName(url), "http://localhost/" + Path.GetFileName(url), query);
+			System.Web.UI.Page holder = page as System.Web.UI.Page ?? new System.Web.UI.Page();
+			typeof(System.Web.UI.Page).GetField("_request", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(holder, request);
+			typeof(System.Web.UI.Page).GetField("_context", BindingFlags.Instance | BindingFlags.NonPublic)
+				.SetValue(holder, new System.Web.HttpContext(request, new System.Web.HttpResponse(TextWriter.Null)));
+			if (holder != page) ((System.Web.UI.Control)page).Page = holder;
 			string prefix = container != null ? container + "_" : url.EndsWith(".ascx") ? name + "_" : "";
 			var controls = new List<IWelririxControl>();
 			for (Type declaring = type; declaring.Assembly == type.Assembly; declaring = declaring.BaseType)
@@ -87,6 +91,8 @@ namespace Welririx.UI.Web
 				markup = reader.ReadToEnd();
 			Grid grid = null;
 			TabPane pane = null;
+			TextTemplate template = null;
+			int templateEnd = -1;
 			// a tag's prefix names the namespace of its control (<%@ Register TagPrefix="wx" Namespace="..." %>)
 			var namespaces = Regex.Matches(markup, "TagPrefix=\"(\\w+)\"\\s+Namespace=\"([\\w.]+)\"").Cast<Match>()
 				.ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
@@ -117,6 +123,13 @@ namespace Welririx.UI.Web
 				}
 				if (control is Grid) grid = (Grid)control;
 				if (control is TabPane) pane = (TabPane)control;
+				// a label between a text template's tags is one of its labels
+				if (control is Controls.Label && template != null && tag.Index < templateEnd) template.Labels.Add((Controls.Label)control);
+				if (control is TextTemplate && !tag.Value.EndsWith("/>"))
+				{
+					template = (TextTemplate)control;
+					templateEnd = markup.IndexOf("</" + tag.Groups[1].Value + ":TextTemplate>", tag.Index);
+				}
 				foreach (var attribute in attributes.Where(a => a.Key != "id" && a.Key != "runat"))
 				{
 					PropertyInfo property = control.GetType().GetProperty(attribute.Key);

@@ -26,7 +26,7 @@ namespace Welririx.CDR.Building
 		protected Welririx.UI.Web.Controls.EditBox ebCapacityType;
 		protected Welririx.UI.Web.Controls.EditBox ebEffectiveDate;
 		protected Welririx.UI.Web.Controls.EditBox ebExpireDate;
-		protected Welririx.UI.Web.Controls.UserControlContainer uccPrimaryApplicant;
+		protected Welririx.UI.Web.Controls.UserControlContainer uccApplicantSwap;
 		protected Welririx.UI.Web.Controls.Grid gBldgApplicantGrid;
 		protected Welririx.UI.Web.Controls.GridColumn ColAPLKey;
 		protected Welririx.UI.Web.Controls.GridColumn ColPrimary;
