@@ -314,8 +314,9 @@ namespace Welririx.UI.Web
 					GridState state = ((Grid)control).State;
 					string[] selected = state.SelectedRows.Cast<GridState.GridRow>().Select(row => Converter.CastToString(row.Key)).ToArray();
 					string[] filter = (((Grid)control).Filter ?? "").Split('=');
-					state.Load(DBOperativeCollection.Table(((IEnumerable)value).Cast<BusinessComponent>()
-						.Where(item => filter.Length < 2 || Converter.CastToString(BusinessComponent.GetPath(item, filter[0])) == filter[1]).ToList(), ""));
+					List<BusinessComponent> items = ((IEnumerable)value).Cast<BusinessComponent>()
+						.Where(item => filter.Length < 2 || Converter.CastToString(BusinessComponent.GetPath(item, filter[0])) == filter[1]).ToList();
+					state.Load(DBOperativeCollection.Table(items, ""), items);
 					state.Select(selected);
 				}
 				else

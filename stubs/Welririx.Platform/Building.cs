@@ -904,7 +904,7 @@ namespace Welririx.CDR.Building
 		CopyStatus CopyStatus { get; set; }
 		DateTime? CopyStatusDateTime { get; set; }
 		PlanCopyLocation CurrentLocation { get; set; }
-		DateTime? CurrentLocationDateTime { get; set; }
+		DateTime CurrentLocationDateTime { get; set; }
 		Result CopyFrom(ICommonPlanCopy other);
 		bool IsLocationInUse();
 	}
@@ -937,6 +937,12 @@ namespace Welririx.CDR.Building
 	{
 		public ICommonPlanCopy CommonPlanCopy { get { return this; } }
 		int ICommonPlanCopy.CommonPlanCopyKey { get { return PlanCopyKey; } set { PlanCopyKey = value; } }
+		// No date is the earliest date.
+		DateTime ICommonPlanCopy.CurrentLocationDateTime
+		{
+			get { return CurrentLocationDateTime ?? DateTime.MinValue; }
+			set { CurrentLocationDateTime = value == DateTime.MinValue ? (DateTime?)null : value; }
+		}
 		private IApplication m_application;
 		IApplication IPlanCopy.Application { get { return m_application ?? BuildingApplication.Application; } set { m_application = value; } }
 
@@ -945,6 +951,7 @@ namespace Welririx.CDR.Building
 		{
 			int key = PlanCopyKey;
 			IBuildingApplication application = BuildingApplication;
+			((PlanCopy)other).FindCodes();
 			Fill(((BusinessComponent)other).Record());
 			PlanCopyKey = key;
 			BuildingApplication = application;
@@ -972,6 +979,19 @@ namespace Welririx.CDR.Building
 		public PlanCopyLocation CurrentLocation { get; set; }
 		public DateTime? CurrentLocationDateTime { get; set; }
 		public string LogComments { get; set; }
+
+		// A copy is saved (or copied) with its type and location found by their codes.
+		private void FindCodes()
+		{
+			if (PlanCopyType.PlanCopyTypeKey == 0 && PlanCopyType.Code.Trim().Length > 0) PlanCopyType.LoadByID();
+			if (CurrentLocation.PlanCopyLocationKey == 0 && CurrentLocation.Code.Trim().Length > 0) CurrentLocation.LoadByID();
+		}
+
+		public override Result Save()
+		{
+			FindCodes();
+			return base.Save();
+		}
 
 		// Saves the copy with its type and location found by their codes.
 		public Result Add()

@@ -187,8 +187,10 @@ namespace Welririx.Core.Business
 			set { KeyProperty(GetType()).SetValue(this, value); }
 		}
 
+		// A component given no key but its id is loaded by its id.
 		public virtual Result LoadByKey()
 		{
+			if (KeyValue == 0 && IdProperties.Length > 0 && IdProperties.All(name => IsSet(Property(GetType(), name).GetValue(this)))) return LoadByID();
 			Dictionary<string, object> record;
 			if (!Store.Records(Entity).TryGetValue(KeyValue, out record)) return Result.NoDataFound;
 			Fill(record);
@@ -421,7 +423,12 @@ namespace Welririx.Core.Business
 			if (owner == null) return;
 			PropertyInfo property = Property(owner.GetType(), path.Substring(dot + 1));
 			if (property == null) throw new ArgumentException("No property " + path);
-			property.SetValue(owner, ConvertTo(value, property.PropertyType));
+			object converted = ConvertTo(value, property.PropertyType);
+			// another id typed into a loaded component makes it stand for that id: its key is no longer known
+			BusinessComponent loaded = owner as BusinessComponent;
+			if (loaded != null && loaded.IdProperties.Contains(Name(property)) && !Equal(property.GetValue(owner), converted) && KeyProperty(owner.GetType()) != null)
+				loaded.KeyValue = 0;
+			property.SetValue(owner, converted);
 		}
 
 		// The component's fields as paths and values, a component property one level down.

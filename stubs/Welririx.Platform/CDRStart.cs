@@ -219,3 +219,15 @@ namespace Welririx.AssetManagement
 		int AssetKey { get; set; }
 	}
 }
+
+namespace Welririx.CDR
+{
+	// The plan copy of any CDR application: the Building plan copy of the store.
+	public class PlanCopy : Welririx.CDR.Building.PlanCopy
+	{
+	}
+
+	public class PlanCopyCollection : Welririx.CDR.Building.PlanCopyCollection
+	{
+	}
+}

@@ -392,7 +392,7 @@ namespace Welririx.UI.Web.Controls
 		internal List<GridColumn> Declared = new List<GridColumn>();
 
 		// The rows of a table, keyed by the key column; a column's caption is the component path it shows.
-		internal void Load(DataTable table)
+		internal void Load(DataTable table, List<Welririx.Core.Business.BusinessComponent> items = null)
 		{
 			if (Declared.Count > 0)
 			{
@@ -401,6 +401,18 @@ namespace Welririx.UI.Web.Controls
 				foreach (GridColumn declared in Declared)
 				{
 					DataColumn column = table.Columns.Cast<DataColumn>().FirstOrDefault(c => c.Caption == declared.Bind || c.Caption == declared.Bind + ".Code");
+					// a path through a part of the items that is not one of their fields (CommonPlanCopy.CopyNumber)
+					if (column == null && items != null && items.Count > 0 && items.Count == table.Rows.Count)
+					{
+						column = table.Columns.Add(declared.Bind + "#", typeof(object));
+						column.Caption = declared.Bind;
+						for (int i = 0; i < items.Count; i++)
+						{
+							object value = Welririx.Core.Business.BusinessComponent.GetPath(items[i], declared.Bind);
+							if (value is Welririx.Core.Business.BusinessComponent) value = value.GetType().GetProperty("Code") != null ? value.GetType().GetProperty("Code").GetValue(value) : value.ToString();
+							table.Rows[i][column] = value is Enum ? Converter.CastToString(value) : Welririx.Core.Business.BusinessComponent.NullDate(value) ?? DBNull.Value;
+						}
+					}
 					if (column == null) continue;
 					columns.Add(column);
 					shown.Columns.Add(declared.ID, column.DataType).Caption = declared.Bind;

@@ -117,7 +117,7 @@ namespace Welririx.CDR.Building
                         {
                             if (bValidate)
                             {
-                                SetValidationMessage(GetDecoratedName("ebPlanNumber"), "Invalid Project Number");
+                                SetValidationMessage(GetDecoratedName("ebPlanNumber"), "Invalid Planning Number");
                                 lobjResult = Core.Result.NoDataFound;
                             }
                         }
