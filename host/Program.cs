@@ -1,6 +1,7 @@
 // The start of the program: does the platform's part for the Building module's applets, one command a line.
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -91,11 +92,21 @@ namespace Welririx.Host
 			bool flag;
 			if (int.TryParse(word, out number)) return number;
 			if (bool.TryParse(word, out flag)) return flag;
+			if (word == "null") return null;
+			double point;
+			if (word.Contains(".") && double.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out point)) return point;
 			if (word.StartsWith("[") && word.EndsWith("]"))
-				return new ArrayList(word.Trim('[', ']').Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(Argument).ToArray());
+			{
+				object[] items = word.Trim('[', ']').Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(Argument).ToArray();
+				if (items.Length == 0 || !items.All(item => item is BusinessComponent)) return new ArrayList(items);
+				// a list of components is a component list, each by its class name and place
+				ComponentList components = new ComponentList();
+				for (int i = 0; i < items.Length; i++) components.Add(items[i], items[i].GetType().Name + (i + 1));
+				return components;
+			}
 			string[] parts = word.Split(':');
 			BusinessComponent component = parts.Length == 2 && int.TryParse(parts[1], out number)
-				? ServerApplication.NewComponent("Welririx.CDR.Building." + parts[0], null, m_run.CurrentUser) as BusinessComponent : null;
+				? ServerApplication.NewComponent((parts[0].Contains(".") ? "" : "Welririx.CDR.Building.") + parts[0], null, m_run.CurrentUser) as BusinessComponent : null;
 			if (component == null) return word;
 			component.KeyValue = number;
 			component.LoadByKey();

@@ -409,12 +409,14 @@ namespace Welririx.UI.Web
 			return ReturnToParent(info);
 		}
 
-		// The parent's callback gets what the applet returns; the parent's grids show their collections as they are then
-		// (its fields the controls the callback set).
+		// The parent's callback gets what the applet returns; the parent's page shows its components as they are then,
+		// but for the controls the callback set.
 		private Result ReturnToParent(object[] values)
 		{
+			VisualApplet parent = ParentDelegate == null ? null : ParentDelegate.Applet;
+			Dictionary<IWelririxControl, object> before = parent == null ? null : parent.Controls.ToDictionary(c => c, c => c.Value);
 			Result result = ParentCallback == null ? Result.Success : ParentCallback(values);
-			if (ParentDelegate != null && ParentDelegate.Applet.View != null) ParentDelegate.Applet.FillBoundControls(c => c is Grid);
+			if (parent != null && parent.View != null) parent.FillBoundControls(c => c is Grid || Unchanged(before, c));
 			return result;
 		}
 

@@ -113,9 +113,18 @@ namespace Welririx.Core.Business
 
 		public int Count { get { return m_items.Count; } }
 
-		public IEnumerator<object> GetEnumerator() { return m_items.Select(item => item.Value).GetEnumerator(); }
+		// The components by their ids, in the order added.
+		public IDictionaryEnumerator GetEnumerator()
+		{
+			System.Collections.Specialized.OrderedDictionary items = new System.Collections.Specialized.OrderedDictionary();
+			foreach (KeyValuePair<string, object> item in m_items) items[item.Key] = item.Value;
+			return items.GetEnumerator();
+		}
 
-		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+		// As a sequence (LINQ, a typed query) the list is its components.
+		IEnumerator<object> IEnumerable<object>.GetEnumerator() { return m_items.Select(item => item.Value).GetEnumerator(); }
+
+		IEnumerator IEnumerable.GetEnumerator() { return m_items.Select(item => item.Value).GetEnumerator(); }
 	}
 
 	public interface IReadOnlyComponent

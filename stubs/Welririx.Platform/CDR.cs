@@ -391,9 +391,9 @@ namespace Welririx.CDR
 		public Result Add(int applicationKey, CDRProductFamily family)
 		{
 			ApplicationRelatedLink link = new ApplicationRelatedLink();
-			var record = Store.Records(family == CDRProductFamily.Building ? "BuildingApplication" : family.ToString() + "Application").Values
-				.FirstOrDefault(r => Converter.CastToInt(r.Values.First()) == applicationKey);
-			if (record == null || !record.ContainsKey("Application")) return Result.NoDataFound;
+			Dictionary<string, object> record;
+			if (!Store.Records(family == CDRProductFamily.Building ? "BuildingApplication" : family.ToString() + "Application").TryGetValue(applicationKey, out record)
+				|| !record.ContainsKey("Application")) return Result.NoDataFound;
 			link.Application2.ApplicationKey = Converter.CastToInt(record["Application"]);
 			link.Application2.LoadByKey();
 			return Add(link);
@@ -475,6 +475,9 @@ namespace Welririx.CDR
 
 	public interface IFee : IComponent
 	{
+		string Description { get; }
+		string Paid { get; set; }
+		Result Update();
 	}
 
 	// A fee charged to an application, paid ("Y") or not.
@@ -484,6 +487,8 @@ namespace Welririx.CDR
 		public int Application { get; set; }
 		public string Description { get; set; }
 		public string Paid { get; set; }
+
+		public Result Update() { return Save(); }
 	}
 
 	public interface IFeeCollection : IEnumerable

@@ -528,7 +528,8 @@ namespace Welririx.UI.Web.Controls
 			SelectRowByKey(Rows[row.Table.Rows.IndexOf(row)].Key, select);
 		}
 
-		// The cell of the row of that id in the column of that id, the column added where the grid has none.
+		// The cell of the row of that id in the column of that id (as the browser's grid holds it: text), the column
+		// added where the grid has none.
 		public void SetCellData(string rowId, string columnId, object value)
 		{
 			m_data = null;
@@ -537,7 +538,7 @@ namespace Welririx.UI.Web.Controls
 			foreach (GridRow row in Rows.Cast<GridRow>().Where(r => Convert.ToString(r.Key) == rowId))
 			{
 				row.Cells.Remove(columnId);
-				row.Cells.Add(new GridCell(column, value));
+				row.Cells.Add(new GridCell(column, value == null ? null : Convert.ToString(value)));
 			}
 		}
 

@@ -113,7 +113,7 @@ namespace Welririx.CDR.Building
 
             if ((prodfam != CDRProductFamily.CDRPFUnknown) && (col != null))
             {
-                for (int i = 1; i < obj.Length - 1; i++)
+                for (int i = 1; i < obj.Length; i++)
                 {
                     col.Add((int)obj[i], prodfam);
                 }
