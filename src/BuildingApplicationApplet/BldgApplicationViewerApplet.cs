@@ -1,8 +1,6 @@
 using Welririx.UI.Web;
 using Welririx.Core;
-using Welririx.Core.Persistence;
 using Welririx.Core.Business;
-using Welririx.UI.Web.Data;
 using Welririx.UI.Web.Controls;
 using Welririx.CDR;
 using Welririx.CDR.Project;
@@ -11,10 +9,6 @@ using System.Collections;
 using System.Data;
 using System.Linq;
 using Welririx.UI.Web.Events;
-using Welririx.CDR.Common.Managers;
-using Welririx.Addresses.Business;
-using Welririx.Addresses.Business.AddrBO;
-using Welririx.CDR.Business;
 using Unit = System.Web.UI.WebControls.Unit;
 
 namespace Welririx.CDR.Building

@@ -467,9 +467,9 @@ namespace Welririx.UI.Web
 		}
 
 		// Runs the parent's public method of that name.
-		protected Result CallParentDelegate(string method)
+		protected Result CallParentDelegate(string method, params object[] args)
 		{
-			return ParentDelegate.Applet.Dispatch(method, new object[0]);
+			return ParentDelegate.Applet.Dispatch(method, args ?? new object[0]);
 		}
 
 		// Adds an applet into the container of the page, showing the key at the component path given.
@@ -548,7 +548,7 @@ namespace Welririx.UI.Web
 
 		internal IEnumerable<IWelririxControl> Controls { get { return View == null ? new IWelririxControl[0] : (IEnumerable<IWelririxControl>)View.Controls; } }
 
-		protected System.Web.UI.Control FindControl(string id)
+		protected object FindControl(string id)
 		{
 			return View == null ? null : View.Find(id) as System.Web.UI.Control;
 		}
@@ -558,11 +558,25 @@ namespace Welririx.UI.Web
 		// Sets an attribute of a control (Visible, Enabled, Required): the control's property of that name.
 		protected Result SetControlAttribute(string id, string attribute, object value)
 		{
-			System.Web.UI.Control control = id == null ? null : FindControl(id);
+			object control = id == null ? null : FindControl(id);
 			PropertyInfo property = control == null ? null : control.GetType().GetProperty(attribute);
 			if (property == null) return Result.NoDataFound;
 			property.SetValue(control, BusinessComponent.ConvertTo(value, property.PropertyType));
 			return Result.Success;
+		}
+
+		// The attribute of the page's script where the control has no property of that name.
+		protected Result SetControlAttribute(string id, string attribute, string scriptAttribute, object value)
+		{
+			return SetControlAttribute(id, attribute, value);
+		}
+
+		// The tab of that title is shown or hidden.
+		internal void ShowTab(CmdShowTab command)
+		{
+			TabPane pane = FindControl(command.TabPaneId) as TabPane;
+			TabPage tab = pane == null ? null : pane.Pages.FirstOrDefault(page => page.Title == command.Title);
+			if (tab != null) tab.Visible = command.Show;
 		}
 
 		protected Result EnableControl(string id, bool enabled) { return SetControlAttribute(id, "Enabled", enabled); }
@@ -632,7 +646,7 @@ namespace Welririx.UI.Web
 			return value == null ? default(T) : (T)System.Convert.ChangeType(value, typeof(T));
 		}
 
-		protected Result SetControlValue(string id, object value)
+		protected internal Result SetControlValue(string id, object value)
 		{
 			IWelririxControl control = View == null ? null : View.Find(id);
 			if (control == null) return new Result(-1, ResultSeverity.Error, "No control " + id + " on the page");
@@ -708,7 +722,7 @@ namespace Welririx.UI.Web
 
 		protected Result ShowControl(string id, bool show)
 		{
-			System.Web.UI.Control control = FindControl(id);
+			System.Web.UI.Control control = FindControl<System.Web.UI.Control>(id);
 			if (control == null) return Result.NoDataFound;
 			control.Visible = show;
 			return Result.Success;

@@ -26,8 +26,10 @@ namespace Welririx.CDR.Building
 		int ApplicationTypeKey { get; set; }
 		CDRAccountTypeConfiguration AccountTypeConfiguration { get; }
 		bool UseEstimation { get; }
+		string Description { get; }
 		bool IsForModelHomes { get; }
 		string StandardOperatingProcedure { get; }
+		bool HasSupervisorOverride { get; }
 		DateTime ExpireDate { get; }
 		IApplicationDetailTypeCollection ApplicationDetailTypes { get; }
 		CDRConstraintsEnum GetConstraintSetting(CDRConstraintControlEnum control);
@@ -46,6 +48,7 @@ namespace Welririx.CDR.Building
 		IApplicationType ApplicationType { get; set; }
 		IStatusCode BuildingApplicationStatus { get; }
 		bool IsInitialProcessState { get; }
+		bool IsCompletedProcessState { get; }
 		IEnumerable ProcessStateStatusChecks { get; }
 	}
 
@@ -119,6 +122,16 @@ namespace Welririx.CDR.Building
 		public int BuildingApplicationKey { get; set; }
 		public string Description { get; set; }
 		public string Status { get; set; }
+	}
+
+	public class InspectionCollection : ComponentCollection<Inspection>
+	{
+		public int BuildingApplicationKey { get; set; }
+	}
+
+	public class ReviewCollection : ComponentCollection<Review>
+	{
+		public int BuildingApplicationKey { get; set; }
 	}
 
 	public interface ICondition : IComponent
@@ -221,6 +234,7 @@ namespace Welririx.CDR.Building
 		Result AddValuation();
 		Result UpdateValuation();
 		Result CopyFrom(IValuation other, bool keepKey);
+		Result DeleteValuation();
 	}
 
 	// A valuation of an application's building: its area at the multiplier of a valuation setup.
@@ -249,6 +263,12 @@ namespace Welririx.CDR.Building
 			if (!keepKey) ValuationKey = 0;
 			return Result.Success;
 		}
+
+		public Result DeleteValuation()
+		{
+			LoadByKey();
+			return Delete();
+		}
 	}
 
 	public class ValuationCollection : ComponentCollection<IValuation>
@@ -275,7 +295,10 @@ namespace Welririx.CDR.Building
 	{
 		int ApplicationDetailKey { get; set; }
 		IApplicationDetailType ApplicationDetailType { get; }
-		IBuildingApplication BuildingApplication { set; }
+		IBuildingApplication BuildingApplication { get; set; }
+		Result AddApplicationDetail();
+		Result Update();
+		Result RemoveAgencyChildren();
 	}
 
 	// A kind of detail that an application type asks for (shown on the start screen through its page, ClassName).
@@ -287,6 +310,15 @@ namespace Welririx.CDR.Building
 		IApplicationProcessState AddOnProcessState { get; }
 		bool IsEffective { get; }
 		Formula AddOnConditionFormula { get; }
+		string Description { get; }
+		AccessItem AccessItem { get; }
+	}
+
+	// The access path that guards a kind of detail, by its id.
+	public class AccessItem : BusinessComponent
+	{
+		public int AccessItemKey { get; set; }
+		public int AccessId { get; set; }
 	}
 
 	// A formula of the agency's, run by its handler.
@@ -300,6 +332,8 @@ namespace Welririx.CDR.Building
 	{
 		public int ApplicationDetailTypeKey { get; set; }
 		public int ApplicationType { get; set; }
+		public string Description { get; set; }
+		public AccessItem AccessItem { get; set; }
 		public string ClassName { get; set; }
 		public bool IsShownInStartApplication { get; set; }
 		public int DisplayOrder { get; set; }
@@ -333,12 +367,25 @@ namespace Welririx.CDR.Building
 		public int BuildingApplicationKey { get; set; }
 		public string Description { get; set; }
 		public IApplicationDetailType ApplicationDetailType { get; set; }
-		IBuildingApplication IApplicationDetail.BuildingApplication { set { BuildingApplicationKey = value.BuildingApplicationKey; } }
+		IBuildingApplication IApplicationDetail.BuildingApplication
+		{
+			get { BuildingApplication application = new BuildingApplication { BuildingApplicationKey = BuildingApplicationKey }; application.LoadByKey(); return application; }
+			set { BuildingApplicationKey = value.BuildingApplicationKey; }
+		}
+
+		public Result AddApplicationDetail()
+		{
+			ApplicationDetailKey = 0;
+			return Save();
+		}
+
+		public Result Update() { return Save(); }
 	}
 
 	public interface IApplicationDetailTypeCollection : IComponentCollection
 	{
 		Result RemoveByKey(int key);
+		Result Load();
 		Result GetSortedListByDisplayOrder(out IApplicationDetailCollection sorted);
 	}
 
@@ -470,6 +517,7 @@ namespace Welririx.CDR.Building
 	public interface IConstraint : IComponent
 	{
 		CDRConstraintsEnum Setting { get; }
+		CDRConstraintControlEnum ConstraintControlType { get; }
 		Result Load(DBOperativeCollection wheres);
 	}
 
@@ -484,6 +532,14 @@ namespace Welririx.CDR.Building
 		public CDRConstraintsEnum Setting { get; set; }
 	}
 
+	public interface IConstraintCollection : IEnumerable { }
+
+	// The constraints of a milestone.
+	public class ConstraintCollection : ComponentCollection<IConstraint>, IConstraintCollection
+	{
+		public int Milestone { get; set; }
+	}
+
 	public interface IAssociatedProperty : IComponent
 	{
 		int AssociatedPropertyKey { get; set; }
@@ -496,6 +552,9 @@ namespace Welririx.CDR.Building
 		IBaseAsset Asset { get; set; }
 		string PropertyGroup { get; set; }
 		string PropertyOccupancy { get; set; }
+		IBuildingApplication BuildingApplication { get; set; }
+		Result Add();
+		Result Update();
 		FloorDetail BuildingFloor { get; set; }
 		RoomDetail BuildingRoom { get; set; }
 		double LinearFromFeet { get; set; }
@@ -550,6 +609,14 @@ namespace Welririx.CDR.Building
 		}
 
 		public Result DeleteAssociatedProperty() { return Delete(); }
+
+		public Result Add()
+		{
+			AssociatedPropertyKey = 0;
+			return Save();
+		}
+
+		public Result Update() { return Save(); }
 	}
 
 	// How a site relates to the application (adjacent, on), and its state, by their codes.
@@ -813,7 +880,11 @@ namespace Welririx.CDR.Building
 		IBuildingApplication ChildApplication { get; set; }
 		Capacity Capacity { get; }
 		string Comments { get; set; }
+		int ParentChildRelationshipKey { get; set; }
 		Result AddParentChildRelationship();
+		Result UpdateParentChildRelationship();
+		Result DeleteParentChildRelationship();
+		int GetInheritedPlanningConditionCount();
 		Result Update();
 	}
 
@@ -836,11 +907,32 @@ namespace Welririx.CDR.Building
 		}
 
 		public Result Update() { return Save(); }
+
+		public Result UpdateParentChildRelationship()
+		{
+			if (ParentApplication.BuildingApplicationKey == 0 && ParentApplication.LoadByID().IsNoDataFound)
+				return new Result(this, 1, ResultSeverity.Error, "Application does not exist.");
+			return Save();
+		}
+
+		public Result DeleteParentChildRelationship()
+		{
+			LoadByKey();
+			return Delete();
+		}
+
+		// The planning conditions the child has that the parent has too.
+		public int GetInheritedPlanningConditionCount()
+		{
+			LoadByKey();
+			return PlanningConditionCollection.Inherited(ParentApplication.BuildingApplicationKey, ChildApplication.BuildingApplicationKey);
+		}
 	}
 
 	public interface IParentChildRelationshipCollection : IComponentCollection
 	{
 		int ChildApplication { set; }
+		int ParentApplication { set; }
 		Result LoadByID();
 	}
 
@@ -852,7 +944,29 @@ namespace Welririx.CDR.Building
 
 	public interface IPlanningCondition : IComponent
 	{
-		int PlanningConditionKey { get; }
+		int PlanningConditionKey { get; set; }
+		PlanningConditionStatus Status { get; }
+		PlanningConditionLogCollection PlanningConditionLogEntries { get; }
+	}
+
+	// The state of a planning condition: whether its text may still change.
+	public class PlanningConditionStatus : BusinessComponent
+	{
+		public int PlanningConditionStatusKey { get; set; }
+		public string Code { get; set; }
+		public bool IsConditionTextEditable { get; set; }
+	}
+
+	public class PlanningConditionLog : BusinessComponent
+	{
+		public int PlanningConditionLogKey { get; set; }
+		public int PlanningCondition { get; set; }
+		public string Comments { get; set; }
+	}
+
+	public class PlanningConditionLogCollection : ComponentCollection<PlanningConditionLog>
+	{
+		public int PlanningCondition { get; set; }
 	}
 
 	// A condition that planning set on an application.
@@ -862,6 +976,9 @@ namespace Welririx.CDR.Building
 		public int BuildingApplication { get; set; }
 		public string Code { get; set; }
 		public string Description { get; set; }
+		public PlanningConditionStatus Status { get; set; }
+
+		public PlanningConditionLogCollection PlanningConditionLogEntries { get { return Children<PlanningConditionLogCollection>("PlanningCondition", PlanningConditionKey); } }
 	}
 
 	public interface IPlanningConditionCollection : IComponentCollection
@@ -872,6 +989,17 @@ namespace Welririx.CDR.Building
 	public class PlanningConditionCollection : ComponentCollection<IPlanningCondition>, IPlanningConditionCollection
 	{
 		public int BuildingApplication { get; set; }
+
+		// The planning conditions of the child whose code the parent's conditions have too.
+		internal static int Inherited(int parent, int child)
+		{
+			PlanningConditionCollection parents = new PlanningConditionCollection { BuildingApplication = parent };
+			PlanningConditionCollection children = new PlanningConditionCollection { BuildingApplication = child };
+			if (parent <= 1 || child <= 1) return 0;
+			parents.Load();
+			children.Load();
+			return children.Cast<PlanningCondition>().Count(c => parents.Cast<PlanningCondition>().Any(p => p.Code == c.Code));
+		}
 	}
 
 	// Where a plan copy of an application is.
@@ -1034,6 +1162,8 @@ namespace Welririx.CDR.Building
 
 	public interface IBuildingApplicationCollection : IComponentCollection
 	{
+		new IBuildingApplication this[int index] { get; }
+		Result LoadByLinkedAssociatedAddress(DBOperativeCollection applications, DBOperativeCollection buildings, DBOperativeCollection addresses, DBOperativeCollection sites, int maximum);
 		Result Add(IBuildingApplication application);
 		Result BeginTransaction(string name);
 		Result CommitTransaction(string name);
@@ -1044,6 +1174,26 @@ namespace Welririx.CDR.Building
 	// Applications gathered by the caller (those a change failed on).
 	public class BuildingApplicationCollection : ComponentCollection<IBuildingApplication>, IBuildingApplicationCollection
 	{
+		public new IBuildingApplication this[int index] { get { return (IBuildingApplication)base[index]; } }
+
+		// The applications that meet the application criteria and, where given, those of their primary address or of
+		// their linked sites; at most that many.
+		public Result LoadByLinkedAssociatedAddress(DBOperativeCollection applications, DBOperativeCollection buildings, DBOperativeCollection addresses, DBOperativeCollection sites, int maximum)
+		{
+			DBOperativeCollection wheres = new DBOperativeCollection();
+			wheres.AddRange(buildings);
+			if (addresses.Count > 0 || sites.Count > 0)
+			{
+				DBOperativeCollection where = new DBOperativeCollection();
+				if (addresses.Count > 0) where.Add(new IDOpNestCollection(addresses, Concatinator.And, Concatinator.Or));
+				if (sites.Count > 0) where.Add(new IDOpNestCollection(sites, Concatinator.And, Concatinator.Or));
+				wheres.Add(where);
+			}
+			Result result = Load(wheres);
+			while (Count > maximum) RemoveAt(Count - 1);
+			return result;
+		}
+
 		// Gives each application a copy of the applicant; those it cannot be saved on go into the failed ones.
 		public Result AddApplicantToAll(IApplicant applicant, ISupervisorApproval approval, BillingAccountChangeTransferType transferType, ref IBuildingApplicationCollection failed)
 		{
@@ -1075,10 +1225,19 @@ namespace Welririx.CDR.Building
 		IAddress Address { get; set; }
 		IModelHomeBatch ModelHomeBatch { get; set; }
 		Welririx.CDR.Project.IProjectApplication ModelHomeProject { get; set; }
+		IApplicationType ApplicationType { get; set; }
+		IStatusCode BuildingApplicationStatus { get; }
+		IApplication Application { get; }
 	}
 
 	public interface IBuildingApplication : IBuildingApplicationBase, ICommonApplication
 	{
+		new IApplication Application { get; }
+		DateTime FinalizedDateTime { get; }
+		InspectionCollection Inspections { get; }
+		ReviewCollection Reviews { get; }
+		PlanningConditionCollection PlanningConditions { get; }
+		Result VoidPayment(IFeePayment payment);
 		ILocation ModelHomeLocation { get; set; }
 		ModelCollection BuildingModels { get; }
 		string BaseModel { get; }
@@ -1129,8 +1288,6 @@ namespace Welririx.CDR.Building
 		Result GroupAddParentChildLinks(ArrayList parents, ArrayList children);
 		Result ClearAgencyChildren();
 		Result AddNewPlanningConditions(IPlanningConditionCollection conditions);
-		IApplicationType ApplicationType { get; set; }
-		IStatusCode BuildingApplicationStatus { get; }
 		IApplicationProcessState ProcessState { get; }
 		IApplicantCollection Applicants { get; }
 		IPlanCopyCollection PlanCopies { get; }
@@ -1187,6 +1344,8 @@ namespace Welririx.CDR.Building
 		public DateTime? ExpireDate { get; set; }
 		// The text that tells how an application of the type goes on.
 		public string StandardOperatingProcedure { get; set; }
+		// Whether a supervisor may move an application of the type past a milestone.
+		public bool HasSupervisorOverride { get; set; }
 		protected override string[] IdProperties { get { return new[] { "ApplicationType" }; } }
 
 		// The key that stands for no type.
@@ -1261,6 +1420,16 @@ namespace Welririx.CDR.Building
 		public int ProcessStateKey { get; set; }
 		public string Comments { get; set; }
 		protected override string[] IdProperties { get { return new[] { "Code", "ApplicationType" }; } }
+
+		// The last milestone of its type: none follows it.
+		public bool IsCompletedProcessState
+		{
+			get
+			{
+				return !Store.Records(Entity).Values.Any(r => r.ContainsKey("ApplicationType") && Converter.CastToInt(r["ApplicationType"]) == ApplicationType.ApplicationTypeKey
+					&& Converter.CastToInt(r["ProcessStateKey"]) > ProcessStateKey);
+			}
+		}
 
 		// The first milestone of its type.
 		public bool IsInitialProcessState
@@ -1471,6 +1640,7 @@ namespace Welririx.CDR.Building
 			m_projectLinks = null;
 			m_details = null;
 			m_planning = null;
+			m_planningConditions = null;
 		}
 		public decimal Valuation { get; set; }
 		public DepositAccountCollection DepositAccounts { get { return Children<DepositAccountCollection>(); } }
@@ -1558,6 +1728,33 @@ namespace Welririx.CDR.Building
 
 		public bool AutoLoad { set { } }
 		public int GroupKey { get; set; }
+		public DateTime FinalizedDateTime { get; set; }
+
+		public InspectionCollection Inspections { get { return Children<InspectionCollection>(); } }
+		public ReviewCollection Reviews { get { return Children<ReviewCollection>(); } }
+
+		// The planning conditions, loaded once for the application's key.
+		private PlanningConditionCollection m_planningConditions;
+		public PlanningConditionCollection PlanningConditions
+		{
+			get { return m_planningConditions ?? (m_planningConditions = Children<PlanningConditionCollection>("BuildingApplication", BuildingApplicationKey)); }
+		}
+
+		// Voids the application's payment: its fees are unpaid again.
+		public Result VoidPayment(IFeePayment payment)
+		{
+			FeePayment stored = new FeePayment { PaymentKey = payment.PaymentKey };
+			if (stored.LoadByKey().IsNoDataFound || stored.Application != Application.ApplicationKey) return Result.NoDataFound;
+			stored.PaymentStatus = PaymentStatus.VOID;
+			Result result = stored.Save();
+			Fee fee = new Fee { FeeKey = stored.Fee };
+			if (!fee.LoadByKey().IsNoDataFound)
+			{
+				fee.Paid = "N";
+				result += fee.Save();
+			}
+			return result;
+		}
 		public int PropertyConveyance { get; set; }
 		public int PropertyCraneDerrick { get; set; }
 		public int PropertyEquipment { get; set; }

@@ -14,6 +14,7 @@ namespace Welririx.CDR
 	public enum CDRProductFamily
 	{
 		CDRPFUnknown = 0, Building = 1, Planning, Project, AssetManagement, Enforcement, License, Use, TradeLicense, CDRPFBuilding = Building,
+		ComplianceCase = Enforcement, Licensing = License, Permits = Use, TradeLicensing = TradeLicense,
 		kBuilding = Building, cdrPlanning = Planning, cdrProject = Project, cdrAssetManagement = AssetManagement,
 		cdrEnforcement = Enforcement, cdrLicense = License, cdrUse = Use, cdrTradeLicense = TradeLicense
 	}
@@ -35,7 +36,9 @@ namespace Welririx.CDR
 	{
 		Application = 1, kCustomConstraint3 = 3, kCustomConstraint4, kCustomConstraint6 = 6, kCustomConstraint7, kCustomConstraint8,
 		kCustomConstraint9, kCustomConstraint10, kCustomConstraint11, kCustomConstraint12, kCustomConstraint13,
-		Site, AssociatedSites, View, Asset, cdrAsset = Asset
+		Site, AssociatedSites, View, Asset, cdrAsset = Asset,
+		Applicants, AssocApplicants, BuildingArea, CalculatedValuation, Comment, DeclaredValuation, DesiredJobDescription,
+		LinkedSite, NumberOfPages, NumberOfPlans, OccupancyTypeRef, PriorityRef, PropertyTypeSite, WorkTypeRef
 	}
 
 	// What a milestone's constraint does to an action or a field; not set is 0, no constraint.
@@ -44,7 +47,9 @@ namespace Welririx.CDR
 		kPassThrough = 0, RestrictAction, NotifyAndContinue, CancelAction, kSetRequired, kSetHidden, kSetReadOnly, kSetEnabled,
 		Allowed = kPassThrough, Required = kSetRequired, NotVisible = kSetHidden, DisplayOnly = kSetReadOnly, NotRequired = kSetEnabled,
 		PreventVisibility = kSetHidden, PreventUpdate = kSetReadOnly, cdrRequired = kSetRequired,
-		Hide = kSetHidden, NotDisplayed = kSetHidden, Unlocked = kSetReadOnly
+		Hide = kSetHidden, NotDisplayed = kSetHidden, Unlocked = kSetReadOnly,
+		C_HIDE = kSetHidden, C_MANDATORY = kSetRequired, C_DISABLE = kSetReadOnly, Off = kPassThrough, Never = kSetHidden,
+		Optional = kSetEnabled, Conditional = NotifyAndContinue
 	}
 
 	// The fields of the start screen that a type's constraints set (their numbers follow CDRConstraintControlEnum's).
@@ -62,7 +67,8 @@ namespace Welririx.CDR
 	{
 		Generic = 0, Address = 1, Parcel, Property, Asset,
 		cdrAsscAddress = Address, cdrAsscParcel = Parcel, cdrAsscPropInfo = Property, cdrAsscAsset = Asset,
-		optAddress = Address, AddressKey = Address, PROPERTY = Property, PropertyKey = Property
+		optAddress = Address, AddressKey = Address, PROPERTY = Property, PropertyKey = Property,
+		ACTION_ADDRESS = Address, ACTION_PARCEL = Parcel, ACTION_PROPERTY = Property, ACTION_ASSET = Asset
 	}
 
 	// What moves to the new billing account when an application's account changes.
@@ -168,9 +174,52 @@ namespace Welririx.CDR
 		IFeeCollection Fees { get; }
 		Result LoadFeeTransactionsBilling(ref DataTable transactions);
 		string ApplicationNumber { get; }
+		FeePaymentCollection FeePayments { get; }
+		decimal TotalUnpaidFees { get; }
 		ApplicationAttachmentCollection ApplicationAttachments { get; }
 		ApplicationPropertyCollection ApplicationProperties { get; }
 		Welririx.CDR.Building.PlanCopyCollection PlanCopies { get; }
+	}
+
+	// What a payment did: paid a fee, was paid ahead of the fee, or was voided.
+	public enum PaymentStatus { PAID = 1, ADVANCE_TOPAY, VOID }
+
+	public interface IFeePayment : IComponent
+	{
+		int PaymentKey { get; set; }
+		PaymentStatus PaymentStatus { get; }
+	}
+
+	// A payment of a fee of an application.
+	public class FeePayment : BusinessComponent, IFeePayment
+	{
+		public int PaymentKey { get; set; }
+		public int Application { get; set; }
+		public int Fee { get; set; }
+		public decimal Amount { get; set; }
+		public PaymentStatus PaymentStatus { get; set; }
+	}
+
+	public class FeePaymentCollection : ComponentCollection<IFeePayment>
+	{
+		public int Application { get; set; }
+	}
+
+	public interface IBondApplication : IComponent
+	{
+		int BondApplicationKey { get; set; }
+		Result DeleteBondApplication();
+	}
+
+	// A bond posted for an application.
+	public class BondApplication : BusinessComponent, IBondApplication
+	{
+		public int BondApplicationKey { get; set; }
+		public int Application { get; set; }
+		public string BondNumber { get; set; }
+		public decimal Amount { get; set; }
+
+		public Result DeleteBondApplication() { return Delete(); }
 	}
 
 	// What every CDR application has: its attachments.
@@ -244,6 +293,8 @@ namespace Welririx.CDR
 
 		public ApplicationAttachmentCollection ApplicationAttachments { get { return Children<ApplicationAttachmentCollection>("Application", ApplicationKey); } }
 
+		public FeePaymentCollection FeePayments { get { return Children<FeePaymentCollection>("Application", ApplicationKey); } }
+
 		// The properties, loaded once for the record's key.
 		private ApplicationPropertyCollection m_properties;
 		public ApplicationPropertyCollection ApplicationProperties
@@ -273,12 +324,20 @@ namespace Welririx.CDR
 			}
 		}
 
+		// What the fees not paid come to.
+		public decimal TotalUnpaidFees { get { return Fees.Cast<Fee>().Where(fee => fee.Paid != "Y").Sum(fee => fee.Amount); } }
+
 		// The fees charged to the application.
 		public Result LoadFeeTransactionsBilling(ref DataTable transactions)
 		{
 			transactions = new DBOperativeCollection().Search(new Fee { Application = ApplicationKey });
 			return transactions.Rows.Count == 0 ? Result.NoDataFound : Result.Success;
 		}
+	}
+
+	public interface ITemplateSetupBase : IComponent
+	{
+		bool IsAutomaticConfirmationOn { get; }
 	}
 
 	public interface ITemplateSetup : IComponent
@@ -290,8 +349,10 @@ namespace Welririx.CDR
 	}
 
 	// The setup of a product family, found by the family.
-	public class TemplateSetup : BusinessComponent, ITemplateSetup
+	public class TemplateSetup : BusinessComponent, ITemplateSetup, ITemplateSetupBase
 	{
+		// Whether a change asks the user to confirm it.
+		public bool IsAutomaticConfirmationOn { get; set; }
 		public int TemplateSetupKey { get; set; }
 		public CDRProductFamily CDRProductFamily { get; set; }
 		public bool ShowAsset { get; set; }
@@ -487,6 +548,7 @@ namespace Welririx.CDR
 		public int Application { get; set; }
 		public string Description { get; set; }
 		public string Paid { get; set; }
+		public decimal Amount { get; set; }
 
 		public Result Update() { return Save(); }
 	}
@@ -742,6 +804,7 @@ namespace Welririx.Resources
 		IIdentity Identity { get; }
 		string LastName { get; }
 		string FirstName { get; }
+		Result CopyFrom(IContact other);
 	}
 
 	public class Contact : BusinessComponent, IContact
@@ -750,6 +813,12 @@ namespace Welririx.Resources
 		public string LastName { get; set; }
 		public string FirstName { get; set; }
 		public IIdentity Identity { get; set; }
+
+		public Result CopyFrom(IContact other)
+		{
+			Fill(((BusinessComponent)other).Record());
+			return Result.Success;
+		}
 	}
 }
 
@@ -759,6 +828,7 @@ namespace Welririx.Billing
 	public interface IAccount : Welririx.Core.Business.IComponent
 	{
 		int AccountKey { get; set; }
+		string Number { get; }
 		Welririx.Resources.IIdentity Identity { get; }
 	}
 }

@@ -355,7 +355,7 @@ namespace Welririx.CDR
 		protected Result SetRespAccountHolderCheckBoxProperties(ICommonApplicationType type, string controlId)
 		{
 			string id = GetDecoratedName(controlId);
-			if (id != null) FindControl(id).Visible = HasCDRBillingLicense;
+			if (id != null) FindControl<System.Web.UI.Control>(id).Visible = HasCDRBillingLicense;
 			return Result.Success;
 		}
 

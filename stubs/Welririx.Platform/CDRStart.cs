@@ -43,6 +43,11 @@ namespace Welririx.CDR
 			command = new CmdSwapAgencyView(containerId);
 			return extensions.Count == 0 ? Result.NoDataFound : Result.Success;
 		}
+
+		public static Result AddPageExtensionCollection(AgencyPageExtensionColl extensions, string page, System.Web.UI.Control container)
+		{
+			return extensions.Count == 0 ? Result.NoDataFound : Result.Success;
+		}
 	}
 
 	public abstract class CDRStartApplicationAppletBase : ChildVisualApplet

@@ -17,6 +17,9 @@ namespace Welririx.UI.Web.Controls
 	public class Page : System.Web.UI.Page
 	{
 		public string HeaderTitle { get; set; }
+		// The applet that owns the page, and the page's file.
+		public string Applet { get; set; }
+		public string ViewPage { get; internal set; } = "";
 
 		internal Welririx.UI.Web.VisualApplet Owner { get; set; }
 
@@ -29,6 +32,8 @@ namespace Welririx.UI.Web.Controls
 			m_commands.Items.Add(command);
 			if (command is CmdFillTab) ((CmdFillTab)command).Preload = Owner.FillTab;
 			if (command is CmdSetValidationMsg) Owner.SetValidationMessage(((CmdSetValidationMsg)command).ControlId, ((CmdSetValidationMsg)command).Message);
+			if (command is CmdSetControlValue) Owner.SetControlValue(((CmdSetControlValue)command).ControlId, ((CmdSetControlValue)command).Value);
+			if (command is CmdShowTab) Owner.ShowTab((CmdShowTab)command);
 			return Result.Success;
 		}
 	}
@@ -36,7 +41,7 @@ namespace Welririx.UI.Web.Controls
 	// A page that shows a record, naming the applet that owns it.
 	public class InfoViewerPage : Page
 	{
-		public string Applet { get; set; }
+		public bool HasHeader { get; set; }
 	}
 
 	// What the platform reads and writes on every control: its id, its value and the component path it is bound to.
@@ -60,6 +65,9 @@ namespace Welririx.UI.Web.Controls
 		public object Value { get { return DataType == DataType.Number ? (object)Converter.CastToInt(Text) : Text; } set { Text = Converter.CastToString(value); } }
 		public string Bind { get; set; }
 		public bool Required { get; set; }
+		// Where the box stands on the page ("12px").
+		public string Top { get; set; }
+		public string Left { get; set; }
 	}
 
 	public class TextButton : LinkButton, IWelririxControl
@@ -90,6 +98,8 @@ namespace Welririx.UI.Web.Controls
 	public class SearchRange : WelririxControl
 	{
 		public SearchRange() { Value = ""; }
+		// The from and to boxes: the host types the range into the control itself.
+		public ArrayList Items { get { return new ArrayList(); } }
 	}
 
 	public class NavigationBar : WelririxControl { }
@@ -97,6 +107,8 @@ namespace Welririx.UI.Web.Controls
 	// A control removed from a group box is no longer shown.
 	public class GroupBox : WelririxControl
 	{
+		public string GroupBoxTitle { get { return Converter.CastToString(Value); } set { Value = value; } }
+
 		protected override ControlCollection CreateControlCollection() { return new GroupControls(this); }
 
 		private class GroupControls : ControlCollection
@@ -123,7 +135,11 @@ namespace Welririx.UI.Web.Controls
 
 	public class SearchGridLayout : WelririxControl { }
 
-	public class UserControlContainer : WelririxControl { }
+	public class UserControlContainer : WelririxControl
+	{
+		public string AppletId { get; set; }
+		public string AppletMoniker { get; set; }
+	}
 
 	public class MapDrawer : WelririxControl { }
 
@@ -161,7 +177,16 @@ namespace Welririx.UI.Web.Controls
 
 	public class TabPage : WelririxControl
 	{
+		public TabPage() { }
+		public TabPage(string id) { ID = id; }
+
 		public string Title { get; set; }
+		// The tab's id, icon, and the applet method that fills it.
+		public string TabId { get; set; }
+		public string Icon { get; set; }
+		public string AppletId { get; set; }
+		public string Method { get; set; }
+		public string Moniker { get; set; }
 	}
 
 	// A box that shows a text of the server's (its Inner HTML).
@@ -170,7 +195,13 @@ namespace Welririx.UI.Web.Controls
 		public string Inner { get { return Converter.CastToString(Value); } set { Value = value; } }
 	}
 
-	public class AttachmentsCtl : WelririxControl { }
+	// The attachments of a record, and the rights (0 granted, -1 refused) to see, add and delete them.
+	public class AttachmentsCtl : WelririxControl
+	{
+		public int ViewAccessId { get; set; }
+		public int AddAccessId { get; set; }
+		public int DeleteAccessId { get; set; }
+	}
 
 	// A container whose user control binds to another component than its page's.
 	public class UCCBindOverride : WelririxControl { }
@@ -218,6 +249,16 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	// Commands that a handler gives the page in the browser: set the focus on a control, show a tab.
+	// The scripts the page runs in the browser.
+	public static class ControlUtils
+	{
+		// A script that finds the control of that id and names it by the variable.
+		public static string GetFindControlScript(string variable, string controlId)
+		{
+			return "var " + variable + " = document.getElementById(\"" + controlId + "\");";
+		}
+	}
+
 	public abstract class Command { }
 
 	public class CommandCollection
@@ -290,14 +331,54 @@ namespace Welririx.UI.Web.Controls
 	// A message box: its kind and the buttons it answers with.
 	public class CmdShowMessageBox : PageCommand
 	{
-		public enum MessageBoxType { OK, YesNo, Question, Information, mbYesNo = YesNo, OkOnly = OK }
+		public enum MessageBoxType { OK, YesNo, Question, Information, Stop, mbYesNo = YesNo, OkOnly = OK }
 		public enum MessageBoxButton { OK, Yes, No, mbNo = No }
 	}
 
 	// Shows or hides the tab of that title.
 	public class CmdShowTab : PageCommand
 	{
-		public CmdShowTab(string tabPaneId, string title, bool show) { }
+		public CmdShowTab(string tabPaneId, string title, bool show)
+		{
+			TabPaneId = tabPaneId;
+			Title = title;
+			Show = show;
+		}
+
+		internal string TabPaneId { get; private set; }
+		internal string Title { get; private set; }
+		internal bool Show { get; private set; }
+	}
+
+	// Sets a control's value in the browser.
+	public class CmdSetControlValue : PageCommand
+	{
+		public CmdSetControlValue(string controlId, object value)
+		{
+			ControlId = controlId;
+			Value = value;
+		}
+
+		internal string ControlId { get; private set; }
+		internal object Value { get; private set; }
+	}
+
+	// Sets the title of a group box.
+	public class CmdSetGroupTitle : CmdSetControlValue
+	{
+		public CmdSetGroupTitle(string groupBoxId, string title) : base(groupBoxId, title) { }
+	}
+
+	// Shows or hides an item of an action button's menu.
+	public class CmdSetActionButtonCommandsVisibility : PageCommand
+	{
+		public CmdSetActionButtonCommandsVisibility(string buttonId, bool action, string commandId, bool visible) { }
+	}
+
+	// Runs a script in the browser; the host runs none.
+	public class CmdRenderScript : PageCommand
+	{
+		public CmdRenderScript(string script) { }
 	}
 
 	// Sets an attribute of an action button of the page's header.
@@ -385,6 +466,14 @@ namespace Welririx.UI.Web.Controls
 		public bool CanDelete { get; set; }
 		public bool CanEdit { get; set; }
 		internal string KeyColumn { get; set; }
+		// The id of the column that keys the rows.
+		public Result ClearSelections()
+		{
+			Select(new string[0]);
+			return Result.Success;
+		}
+
+		public string PrimaryColumn { get { return KeyColumn ?? (Columns.Count > 0 ? ((GridColumn)Columns[0]).ID : null); } }
 		public string ID { get; internal set; }
 
 		// The columns that the markup declares in the grid, by the paths they show (a component's path shows its code);

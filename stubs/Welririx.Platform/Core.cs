@@ -72,6 +72,9 @@ namespace Welririx.Core
 		public bool IsNoDataFound { get { return Code == NoDataCode; } }
 		public bool HasFailed { get { return !IsSuccess; } }
 
+		// A failed result is written to the server's log.
+		public void Assert() { if (!IsSuccess) ServerApplication.LogEntry(Severity, Description); }
+
 		// Keeps the worse of the two; of two alike, the one that says more.
 		public static Result operator +(Result left, Result right)
 		{

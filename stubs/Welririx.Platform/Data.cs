@@ -34,7 +34,7 @@ namespace Welririx.Core.Data
 		NotEquals, Like, NotIn, NOTIN = NotIn,
 		IsNULL, IsNull = IsNULL, First = IsNULL,
 		LessThanOrEqual, LessThanOrEqualTo = LessThanOrEqual, IsLessThanOrEqualTo = LessThanOrEqual,
-		StartingWith, GreaterThanOrEqual, GreaterThanOrEqualTo = GreaterThanOrEqual, FirstGreaterEqual = GreaterThanOrEqual,
+		StartingWith, GreaterThanOrEqual, Contains, GreaterThanOrEqualTo = GreaterThanOrEqual, FirstGreaterEqual = GreaterThanOrEqual,
 		IsGreaterThan
 	}
 
@@ -70,6 +70,15 @@ namespace Welririx.Core.Data
 
 	public class IDOperativeByCommonID : IDOperative
 	{
+		// A column the search returns, which no record fails.
+		public IDOperativeByCommonID(string productFamily, string path) : base(productFamily, path)
+		{
+			Comparison = ComparisonOperator.IsNULL;
+			Selected = true;
+		}
+
+		private bool Selected { get; set; }
+
 		public IDOperativeByCommonID(string productFamily, string path, ComparisonOperator comparison, object value) : base(productFamily, path)
 		{
 			Comparison = comparison;
@@ -82,6 +91,7 @@ namespace Welririx.Core.Data
 		// holds where one of them meets it; NotEquals and NotIn where none is excluded.
 		internal override bool Evaluate(BusinessComponent component)
 		{
+			if (Selected) return true;
 			string path = Column.StartsWith(component.Entity + ".") ? Column.Substring(component.Entity.Length + 1) : Column;
 			List<object> fields = Values(component, path.Split('.'), 0).ToList();
 			if (Comparison == ComparisonOperator.IsNULL) return fields.Count == 0 || fields.Any(f => Converter.CastToString(f).Length == 0);
@@ -99,6 +109,8 @@ namespace Welririx.Core.Data
 					return !BusinessComponent.Equal(field, BusinessComponent.ConvertTo(Value, field == null ? typeof(string) : field.GetType()));
 				case ComparisonOperator.NotIn:
 					return !((IEnumerable)Value).Cast<object>().Any(value => BusinessComponent.Equal(field, value));
+				case ComparisonOperator.Contains:
+					return Converter.CastToString(field).IndexOf(Converter.CastToString(Value), StringComparison.OrdinalIgnoreCase) >= 0;
 				case ComparisonOperator.Like:
 				case ComparisonOperator.StartingWith:
 					string pattern = "^" + Regex.Escape(Converter.CastToString(Value)).Replace("%", ".*").Replace("_", ".") + (Comparison == ComparisonOperator.Like ? "$" : "");

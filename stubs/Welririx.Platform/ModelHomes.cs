@@ -212,7 +212,10 @@ namespace Welririx.CDR.Project
 
 	public interface IProjectBuildingApplication : IComponent
 	{
+		int ProjectBuildingApplicationKey { get; set; }
 		IProjectApplication ProjectApplication { get; set; }
+		Result DeleteProjectBuilding();
+		int GetInheritedPlanningConditionCount();
 	}
 
 	// The link of a building application to a project application.
@@ -221,6 +224,16 @@ namespace Welririx.CDR.Project
 		public int ProjectBuildingApplicationKey { get; set; }
 		public Welririx.CDR.Building.IBuildingApplication BuildingApplication { get; set; }
 		public IProjectApplication ProjectApplication { get; set; }
+
+		public Result DeleteProjectBuilding()
+		{
+			LoadByKey();
+			return Delete();
+		}
+
+		// The planning conditions of the building application that came with the project: the stand-in keeps none on
+		// projects.
+		public int GetInheritedPlanningConditionCount() { return 0; }
 	}
 
 	public class ProjectBuildingApplicationCollection : ComponentCollection<IProjectBuildingApplication>
@@ -238,6 +251,7 @@ namespace Welririx.CDR.Building
 		IProjectModel ProjectModel { get; set; }
 		Result CopyFrom(IModel other, bool keepKey);
 		Result AddModel();
+		Result RemoveModel();
 	}
 
 	// A project model (a base model or an option) built on a building application.
@@ -272,10 +286,20 @@ namespace Welririx.CDR.Building
 			BuildingModelKey = 0;
 			return Save();
 		}
+
+		public Result RemoveModel()
+		{
+			LoadByKey();
+			return Delete();
+		}
+	}
+
+	public interface IModelCollection : IComponentCollection
+	{
 	}
 
 	// The models of a building application.
-	public class ModelCollection : ComponentCollection<IModel>
+	public class ModelCollection : ComponentCollection<IModel>, IModelCollection
 	{
 		public int BuildingApplication { get; set; }
 

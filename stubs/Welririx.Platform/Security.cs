@@ -89,6 +89,15 @@ namespace Welririx.Core.AccessControl
 			return s_accessPaths.IndexOf(path) + 1;
 		}
 
+		// The segments of the access path of that id.
+		public Result GetAccessPath(int accessId, out IList<string> segments)
+		{
+			segments = accessId > 0 && accessId <= s_accessPaths.Count ? s_accessPaths[accessId - 1].Split('/').ToList() : null;
+			return segments == null ? Result.NoDataFound : Result.Success;
+		}
+
+		public bool HasAccess(IList<string> segments) { return HasAccess(segments.ToArray()); }
+
 		public bool HasAccess(int accessId) { return accessId > 0 && accessId <= s_accessPaths.Count && HaveAccRight(s_accessPaths[accessId - 1]); }
 	}
 }

@@ -53,6 +53,7 @@ namespace Welririx.UI.Web
 			typeof(System.Web.UI.Page).GetField("_context", BindingFlags.Instance | BindingFlags.NonPublic)
 				.SetValue(holder, new System.Web.HttpContext(request, new System.Web.HttpResponse(TextWriter.Null)));
 			if (holder != page) ((System.Web.UI.Control)page).Page = holder;
+			else if (page is Controls.Page) ((Controls.Page)page).ViewPage = Path.GetFileName(url);
 			string prefix = container != null ? container + "_" : url.EndsWith(".ascx") ? name + "_" : "";
 			var controls = new List<IWelririxControl>();
 			for (Type declaring = type; declaring.Assembly == type.Assembly; declaring = declaring.BaseType)

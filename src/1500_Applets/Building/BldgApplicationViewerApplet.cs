@@ -4,7 +4,6 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.AccessControl;
 using Welririx.Property;
-using Welririx.Elements;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;

@@ -4,11 +4,9 @@ namespace Welririx.CDR.Building
 	using Welririx.Core;
 	using Welririx.Core.Business;
 	using Welririx.Property;
-	using Welririx.WebForm;
 	using Welririx.UI.Web;
 	using Welririx.UI.Web.Controls;
 	using Welririx.UI.Web.Events;
-	using Welririx.Elements;
 
 	/// <summary>
 	/// Page showing the parcel information of a building application.

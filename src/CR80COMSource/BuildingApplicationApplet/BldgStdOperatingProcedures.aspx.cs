@@ -42,4 +42,7 @@ namespace Welririx.CDR.Building
 		}
 		#endregion
 	}
+
+	// The viewer's page of the type's procedure shows the same control.
+	public class BldgApplViewerSOP : BldgStdOperatingProcedures { }
 }

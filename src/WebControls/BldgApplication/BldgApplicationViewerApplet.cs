@@ -8,16 +8,8 @@ using System.Drawing;
 using Welririx.Core.Business;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.DataGridPlus;
 using Welririx.Core;
 using Welririx.CDR;
-using Welririx.CDR.Xml;
-using Welririx.Core.Parameter;
-using Welririx.LD.Common;
-using Welririx.Search.Business;
-using Welririx.Search.UI.Web;
-using Welririx.Security.Business.Authentication;
-using Welririx.Security.Business.Authorization;
 using Label = Welririx.UI.Web.Controls.Label;
 
 namespace Welririx.CDR.Building

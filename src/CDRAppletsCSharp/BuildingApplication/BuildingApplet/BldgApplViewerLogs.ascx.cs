@@ -5,7 +5,6 @@ using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Core;
 
 namespace Welririx.CDR.Building
 {

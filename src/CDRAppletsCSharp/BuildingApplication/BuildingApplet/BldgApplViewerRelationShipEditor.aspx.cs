@@ -5,9 +5,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Welririx.Core;
 using Welririx.Core.Data;
-using Welririx.UI.Core;
-using Welririx.TemplateProcConfig;
-using Welririx.TemplateConfig;
 using Welririx.UI.Web.Controls;
 
 namespace Welririx.CDR.Building {

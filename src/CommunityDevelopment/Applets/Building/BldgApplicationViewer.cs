@@ -2,7 +2,6 @@
 using System;
 using System.Web;
 using Welririx.CDR;
-using Welririx.CDR.Address;
 using Welririx.CDR.Building;
 using Welririx.Core;
 using Welririx.Property;

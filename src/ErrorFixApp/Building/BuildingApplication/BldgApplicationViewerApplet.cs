@@ -6,12 +6,7 @@ using System.Web.UI.HtmlControls;
 
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Data;
-using Welririx.User.Interfaces;
-using Welririx.Util.Log;
-using Welririx.Shared.Business;
 using Welririx.UI.Web.Controls;
-using Welririx.Util;
 using Welririx.CDR;
 
 namespace Welririx.CDR.Building

@@ -8,7 +8,6 @@ using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.Core.Security;
-using Welririx.Core.Configuration;
 
 namespace Welririx.CDR.Building
 {

@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Core.Configuration;
 
 namespace Welririx.CDR.Building
 {

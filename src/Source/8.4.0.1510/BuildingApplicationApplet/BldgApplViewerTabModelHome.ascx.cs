@@ -4,11 +4,9 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using Welririx.Core;
-using Welririx.CDR.Common.Controls;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Core.Configuration;
 
 namespace Welririx.CDR
 {

@@ -10,9 +10,7 @@ using Welririx.CDR.Project;
 using Welririx.CDR.Building;
 using Welririx.CDR.Planning;
 
-using Welririx.AssetManagement.Building;
 
-using Welririx.Security;
 
 namespace Welririx.CDR.Building
 {
