@@ -168,6 +168,13 @@ namespace Welririx.Host
 			{
 				if (control is System.Web.UI.Control && !((System.Web.UI.Control)control).Visible) continue;
 				GridState state = control.Value as GridState;
+				if (control is TabPane)
+				{
+					// the tabs shown, * on the current one
+					TabPane pane = (TabPane)control;
+					m_output.WriteLine("  " + control.ID + ": " + string.Join(" | ", pane.Pages.Where(p => p.Visible).Select(p => (p == pane.Current ? "*" : "") + p.Title)));
+					continue;
+				}
 				if (state == null)
 				{
 					if (control.Value != null) m_output.WriteLine("  " + control.ID + " = " + Text(control.Value));

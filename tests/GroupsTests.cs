@@ -55,7 +55,7 @@ namespace Welririx.CDR.Building.Tests
 					"set ebAppNo B2026-0002", "click OnApplicationChanged", "select gPlanConds 3", "click OnCopyConditions" },
 				Search("B2026-0001", "B2026-0005"), new[] { "click OnCopyPlanningConditions", "set ebAppNo B2026-0004", "click OnApplicationChanged", "show" }));
 			Assert.Contains("gPlanConds: \n  ebAppNo = B2026-9999", Lines(output));
-			Assert.Contains("    5 | HOURS | Work only from 7 to 19\n  ebAppNo = B2026-0004", Lines(output));
+			Assert.Contains("    6 | HOURS | Work only from 7 to 19\n  ebAppNo = B2026-0004", Lines(output));
 		}
 	
 

@@ -267,13 +267,14 @@ namespace Welririx.UI.Web
 			return SwapView(containerId, url);
 		}
 
-		// Loads a user control into the container of that id, in place of the one it held, and runs its initial load.
+		// Loads a user control into the container of that id, in place of the one it held, and runs its initial load with
+		// the container's own id (undecorated).
 		protected Result SwapView(string containerId, string url)
 		{
 			View control = View.Load(GetType().Assembly, url, containerId);
 			View.Controls.RemoveAll(c => c.ID.StartsWith(containerId + "_"));
 			View.Controls.AddRange(control.Controls);
-			Result result = InitialLoad(containerId);
+			Result result = InitialLoad(containerId.Substring(containerId.LastIndexOf('_') + 1));
 			FillBoundControls();
 			return result;
 		}

@@ -35,9 +35,8 @@ namespace Welririx.CDR.Building
 		CDRConstraintsEnum GetConstraintSetting(CDRConstraintControlEnum control);
 	}
 
-	public interface IStatusCode : IComponent
+	public interface IStatusCode : IComponentCode
 	{
-		string Code { get; set; }
 	}
 
 	public interface IApplicationProcessState : IComponent
@@ -897,11 +896,12 @@ namespace Welririx.CDR.Building
 		public Capacity Capacity { get; set; }
 		public string Comments { get; set; }
 
-		// Saves the relationship, the parent found by its application number.
+		// Saves the relationship, the other application found by its application number.
 		public Result AddParentChildRelationship()
 		{
-			if (ParentApplication.BuildingApplicationKey == 0 && ParentApplication.LoadByID().IsNoDataFound)
-				return new Result(this, 1, ResultSeverity.Error, "Application does not exist.");
+			foreach (IBuildingApplication application in new[] { ParentApplication, ChildApplication })
+				if (application.BuildingApplicationKey == 0 && application.LoadByID().IsNoDataFound)
+					return new Result(this, 1, ResultSeverity.Error, "Application does not exist.");
 			ParentChildRelationshipKey = 0;
 			return Save();
 		}
@@ -974,6 +974,8 @@ namespace Welririx.CDR.Building
 	{
 		public int PlanningConditionKey { get; set; }
 		public int BuildingApplication { get; set; }
+		// The project application the condition came from, where it did.
+		public int ProjectApplication { get; set; }
 		public string Code { get; set; }
 		public string Description { get; set; }
 		public PlanningConditionStatus Status { get; set; }
@@ -1463,6 +1465,11 @@ namespace Welririx.CDR.Building
 	{
 	}
 
+	public class StatusLogCollection : ComponentCollection<StatusLog>
+	{
+		public int BuildingApplicationKey { get; set; }
+	}
+
 	// A change of an application's status and milestone.
 	public class StatusLog : BusinessComponent, IStatusLog
 	{
@@ -1731,6 +1738,9 @@ namespace Welririx.CDR.Building
 		public DateTime FinalizedDateTime { get; set; }
 
 		public InspectionCollection Inspections { get { return Children<InspectionCollection>(); } }
+		// The application's event log and the changes of its status.
+		public LogCollection Logs { get { return Children<LogCollection>("BuildingApplication"); } }
+		public StatusLogCollection StatusLogs { get { return Children<StatusLogCollection>(); } }
 		public ReviewCollection Reviews { get { return Children<ReviewCollection>(); } }
 
 		// The planning conditions, loaded once for the application's key.

@@ -222,6 +222,11 @@ namespace Welririx.CDR
 		public Result DeleteBondApplication() { return Delete(); }
 	}
 
+	public class BondApplicationCollection : ComponentCollection<IBondApplication>
+	{
+		public int Application { get; set; }
+	}
+
 	// What every CDR application has: its attachments.
 	public interface IApplicationBase : IApplication
 	{
@@ -294,6 +299,8 @@ namespace Welririx.CDR
 		public ApplicationAttachmentCollection ApplicationAttachments { get { return Children<ApplicationAttachmentCollection>("Application", ApplicationKey); } }
 
 		public FeePaymentCollection FeePayments { get { return Children<FeePaymentCollection>("Application", ApplicationKey); } }
+
+		public BondApplicationCollection BondApplications { get { return Children<BondApplicationCollection>("Application", ApplicationKey); } }
 
 		// The properties, loaded once for the record's key.
 		private ApplicationPropertyCollection m_properties;

@@ -250,7 +250,9 @@ namespace Welririx.Core.Data
 				object sample = rows.Select(row => row[i].Value).FirstOrDefault(value => value != null);
 				if (sample is Enum) sample = Converter.CastToString(sample);
 				string path = rows[0][i].Key;
-				table.Columns.Add(ColumnName(componentType, path.Substring(prefix.Length)) ?? path, sample == null ? typeof(string) : sample.GetType()).Caption = path;
+				// a database column that two components share (a parent and a child application) is named by its path
+				string name = ColumnName(componentType, path.Substring(prefix.Length));
+				table.Columns.Add(name == null || table.Columns.Contains(name) ? path : name, sample == null ? typeof(string) : sample.GetType()).Caption = path;
 			}
 			if (orderBy != null && table.Columns.Contains(orderBy))
 			{

@@ -231,9 +231,14 @@ namespace Welririx.CDR.Project
 			return Delete();
 		}
 
-		// The planning conditions of the building application that came with the project: the stand-in keeps none on
-		// projects.
-		public int GetInheritedPlanningConditionCount() { return 0; }
+		// The planning conditions of the building application that came with the project.
+		public int GetInheritedPlanningConditionCount()
+		{
+			LoadByKey();
+			Welririx.CDR.Building.PlanningConditionCollection conditions = new Welririx.CDR.Building.PlanningConditionCollection { BuildingApplication = BuildingApplication.BuildingApplicationKey };
+			conditions.Load();
+			return conditions.Cast<Welririx.CDR.Building.PlanningCondition>().Count(c => c.ProjectApplication == ProjectApplication.ProjectApplicationKey);
+		}
 	}
 
 	public class ProjectBuildingApplicationCollection : ComponentCollection<IProjectBuildingApplication>

@@ -69,11 +69,12 @@ namespace Welririx.Core.AccessControl
 			return Result.Success;
 		}
 
-		// True where the user holds every path given; a held right grants the paths below it.
+		// True where the user holds every path given; a held right grants the paths below it. A path with an empty part
+		// (no type, no status) names no right.
 		public bool HaveAccRight(params string[] paths)
 		{
 			string[] rights = Rights.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
-			return paths.All(path => rights.Any(right => path == right || path.StartsWith(right + "/")));
+			return paths.All(path => !path.Contains("//") && rights.Any(right => path == right || path.StartsWith(right + "/")));
 		}
 
 		// True where the user holds the path of the segments.

@@ -28,10 +28,10 @@ namespace Welririx.UI.Web
 		public string Title { get; set; }
 		public List<IWelririxControl> Controls { get; private set; }
 
-		// The control of that id, or whose decorated id ends with it.
+		// The control of that id, or whose decorated id ends with it (of several, the one loaded last: the tab shown).
 		public IWelririxControl Find(string id)
 		{
-			return Controls.FirstOrDefault(c => c.ID == id) ?? Controls.FirstOrDefault(c => c.ID.EndsWith("_" + id));
+			return id == null ? null : Controls.FirstOrDefault(c => c.ID == id) ?? Controls.LastOrDefault(c => c.ID.EndsWith("_" + id));
 		}
 
 		// Loads the page of the URL: its class by name, its request with the URL's arguments, its declared controls created

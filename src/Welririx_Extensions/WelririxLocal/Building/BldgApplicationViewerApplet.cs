@@ -72,6 +72,8 @@ namespace Welririx.CDR.Building
                 sr = DeleteParentBldgLink();
             else if (linkDeleteType == BldgApplicationViewerApplet.m_LINKDELETETYPE_Child)
                 sr = DeleteChildBldgLink();
+            else if (linkDeleteType == BldgApplicationViewerApplet.m_LINKDELETETYPE_Project)
+                sr = DeleteBldgProjLink();
 
             return sr;
         }

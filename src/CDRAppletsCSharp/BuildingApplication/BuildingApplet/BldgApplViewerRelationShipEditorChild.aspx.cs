@@ -8,7 +8,7 @@ using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
 
 namespace Welririx.CDR.Building {
-	public class BldgApplViewerRelationShipEditor : Welririx.UI.Web.Controls.Page {
+	public class BldgApplViewerRelationShipEditorChild : Welririx.UI.Web.Controls.Page {
 		protected Welririx.UI.Web.Controls.GroupBox GroupBox1;
 		protected Welririx.UI.Web.Controls.GroupBox GroupBox2;
 		protected Welririx.UI.Web.Controls.EditBox ebAppNo;

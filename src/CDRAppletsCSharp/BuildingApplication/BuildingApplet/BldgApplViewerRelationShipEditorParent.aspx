@@ -1,0 +1,4 @@
+<%@ Page Language="c#" Inherits="Welririx.CDR.Building.BldgApplViewerRelationShipEditorParent" %>
+<%@ Register TagPrefix="wx" Namespace="Welririx.UI.Web.Controls" Assembly="Welririx.UI.Web" %>
+<wx:EditBox id="ebAppNo" runat="server" Bind="ParentChildRelationship.ParentApplication.ApplicationNumber" />
+<wx:HTMLComments id="HTMLComments1" runat="server" Bind="ParentChildRelationship.Comments" />

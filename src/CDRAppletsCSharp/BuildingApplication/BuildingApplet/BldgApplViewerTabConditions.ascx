@@ -1,0 +1,8 @@
+<%@ Control Language="c#" Inherits="Welririx.CDR.Building.BldgApplViewerTabConditions" %>
+<%@ Register TagPrefix="wx" Namespace="Welririx.UI.Web.Controls" Assembly="Welririx.UI.Web" %>
+<wx:Grid id="gConditions" runat="server" Bind="BuildingApplication.Conditions">
+	<wx:GridColumn id="gcConditionKey" runat="server" Bind="ConditionKey" />
+	<wx:GridColumn id="gcCondType" runat="server" Bind="ConditionType.Code" />
+	<wx:GridColumn id="gcCondDescription" runat="server" Bind="Description" />
+	<wx:GridColumn id="gcCondApproved" runat="server" Bind="IsApproved" />
+</wx:Grid>

@@ -1,0 +1,12 @@
+<%@ Control Language="c#" Inherits="Welririx.CDR.Building.BldgApplViewerTabRelatedRecords" %>
+<%@ Register TagPrefix="wx" Namespace="Welririx.UI.Web.Controls" Assembly="Welririx.UI.Web" %>
+<wx:UserControlContainer id="uccRelatedApplications" runat="server" />
+<wx:Grid id="grProjects" runat="server" Bind="BuildingApplication.AssociatedProjectApplications">
+	<wx:GridColumn id="gcProjectLinkKey" runat="server" Bind="ProjectBuildingApplicationKey" />
+	<wx:GridColumn id="gcProjectNumber" runat="server" Bind="ProjectApplication.ApplicationNumber" />
+</wx:Grid>
+<wx:Grid id="gPlanConds" runat="server" Bind="BuildingApplication.PlanningConditions">
+	<wx:GridColumn id="gcPlanCondKey" runat="server" Bind="PlanningConditionKey" />
+	<wx:GridColumn id="gcPlanCondCode" runat="server" Bind="Code" />
+	<wx:GridColumn id="gcPlanCondDescription" runat="server" Bind="Description" />
+</wx:Grid>

@@ -1,0 +1,6 @@
+<%@ Control Language="c#" Inherits="Welririx.CDR.Building.BldgApplicationViewerDetails" %>
+<%@ Register TagPrefix="wx" Namespace="Welririx.UI.Web.Controls" Assembly="Welririx.UI.Web" %>
+<wx:Grid id="gridApplicationDetails" runat="server" Bind="BuildingApplication.ApplicationDetails">
+	<wx:GridColumn id="gcDetailKey" runat="server" Bind="ApplicationDetailKey" />
+	<wx:GridColumn id="gcDetailDescription" runat="server" Bind="Description" />
+</wx:Grid>

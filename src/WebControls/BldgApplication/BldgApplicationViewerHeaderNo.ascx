@@ -1,0 +1,3 @@
+<%@ Control Language="c#" Inherits="Welririx.CDR.Building.BldgApplicationViewerHeaderNo" %>
+<%@ Register TagPrefix="wx" Namespace="Welririx.UI.Web.Controls" Assembly="Welririx.UI.Web" %>
+<wx:Label id="labelNoAccess" runat="server" Text="You do not have the right to view this application." />

@@ -1,0 +1,5 @@
+<%@ Control Language="c#" Inherits="Welririx.CDR.Building.BldgApplicationViewerPropertyBrowser" %>
+<%@ Register TagPrefix="wx" Namespace="Welririx.UI.Web.Controls" Assembly="Welririx.UI.Web" %>
+<wx:EditBox id="ebProperty" runat="server" Bind="BuildingApplication.Property.PropertyID" />
+<wx:EditBox id="ebAddress" runat="server" Bind="BuildingApplication.Address.FullAddress" />
+<wx:EditBox id="ebLocation" runat="server" Bind="BuildingApplication.Location" />
