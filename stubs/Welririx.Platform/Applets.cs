@@ -621,15 +621,21 @@ namespace Welririx.UI.Web
 			return control == null ? null : control.Value;
 		}
 
+		// The value of the control whose id holds the part: the one named so (its id ends with it) before others.
 		protected object GetControlValueContaining(string part)
 		{
-			IWelririxControl control = Controls.FirstOrDefault(c => c.ID.Contains(part)) ?? (m_left == null ? null : m_left.Controls.FirstOrDefault(c => c.ID.Contains(part)));
+			IWelririxControl control = Containing(View, part) ?? Containing(m_left, part);
 			return control == null ? null : control.Value;
+		}
+
+		private static IWelririxControl Containing(View view, string part)
+		{
+			return view == null || part == null ? null : view.Find(part) ?? view.Controls.FirstOrDefault(c => c.ID.Contains(part));
 		}
 
 		protected Result SetControlValueContaining(string part, object value)
 		{
-			IWelririxControl control = Controls.FirstOrDefault(c => c.ID.Contains(part));
+			IWelririxControl control = Containing(View, part);
 			return control == null ? SetControlValue(part, value) : SetControlValue(control.ID, value);
 		}
 

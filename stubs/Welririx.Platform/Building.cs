@@ -955,6 +955,7 @@ namespace Welririx.CDR.Building
 		public int PlanningConditionStatusKey { get; set; }
 		public string Code { get; set; }
 		public bool IsConditionTextEditable { get; set; }
+		protected override string[] IdProperties { get { return new[] { "Code" }; } }
 	}
 
 	public class PlanningConditionLog : BusinessComponent

@@ -94,7 +94,23 @@ namespace Welririx.CDR
 		protected virtual Result SetHeaderAreaText() { return Result.Success; }
 		protected virtual Result SetAccessOnFeesArea() { return Result.Success; }
 		protected virtual Result SetAccessFromApType(TabPane tp) { return Result.Success; }
-		protected virtual Result DeleteGridRows(GridState gs) { return Result.Success; }
+		// The rows the user deleted leave the store and the grid's bound collection.
+		protected virtual Result DeleteGridRows(GridState gs)
+		{
+			Grid grid = FindControl(gs.ID) as Grid;
+			string[] path = grid == null || grid.Bind == null ? new string[0] : grid.Bind.Split(new[] { '.' }, 2);
+			object items = path.Length == 0 ? null : CompList.GetByID(path[0]);
+			if (items != null && path.Length > 1) items = BusinessComponent.GetPath(items, path[1]);
+			Result result = Result.Success;
+			foreach (object key in gs.DeletedKeys)
+			{
+				BusinessComponent item = ((IEnumerable)items ?? new object[0]).OfType<BusinessComponent>().FirstOrDefault(i => i.KeyValue == Converter.CastToInt(key));
+				if (item == null) continue;
+				result += item.Delete();
+				if (items is IComponentCollection) ((IComponentCollection)items).RemoveByKey(item.KeyValue);
+			}
+			return result;
+		}
 		public virtual Result OnApplicationReload(params object[] keys) { return Result.Success; }
 
 		// Whether the user may see the application; the prefix of the ids of the tab pages' and header's controls; whether

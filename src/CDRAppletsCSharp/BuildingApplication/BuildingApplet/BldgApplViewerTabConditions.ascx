@@ -6,3 +6,9 @@
 	<wx:GridColumn id="gcCondDescription" runat="server" Bind="Description" />
 	<wx:GridColumn id="gcCondApproved" runat="server" Bind="IsApproved" />
 </wx:Grid>
+<wx:Grid id="gPlanConds" runat="server" Bind="BuildingApplication.PlanningConditions">
+	<wx:GridColumn id="gcKey" runat="server" Bind="PlanningConditionKey" />
+	<wx:GridColumn id="gcPlanCondCode" runat="server" Bind="Code" />
+	<wx:GridColumn id="gcPlanCondDescription" runat="server" Bind="Description" />
+	<wx:GridColumn id="gcPlanCondStatus" runat="server" Bind="Status.Code" />
+</wx:Grid>

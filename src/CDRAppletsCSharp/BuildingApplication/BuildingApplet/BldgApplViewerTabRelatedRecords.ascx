@@ -5,8 +5,3 @@
 	<wx:GridColumn id="gcProjectLinkKey" runat="server" Bind="ProjectBuildingApplicationKey" />
 	<wx:GridColumn id="gcProjectNumber" runat="server" Bind="ProjectApplication.ApplicationNumber" />
 </wx:Grid>
-<wx:Grid id="gPlanConds" runat="server" Bind="BuildingApplication.PlanningConditions">
-	<wx:GridColumn id="gcPlanCondKey" runat="server" Bind="PlanningConditionKey" />
-	<wx:GridColumn id="gcPlanCondCode" runat="server" Bind="Code" />
-	<wx:GridColumn id="gcPlanCondDescription" runat="server" Bind="Description" />
-</wx:Grid>

@@ -1,7 +1,7 @@
 namespace Welririx.CDR.Building
 {
 	/// <summary>
-	///		The Related Records tab: the projects and planning applications linked to the application, and its planning conditions.
+	///		The Related Records tab: the projects linked to the application.
 	/// </summary>
 	public class BldgApplViewerTabRelatedRecords : System.Web.UI.UserControl
 	{

@@ -6,7 +6,7 @@ namespace Welririx.CDR.Building
 {
 	/// <summary>
 	/// Adds a condition to an application or changes one of its conditions: InitView(key, application key, "Add" or
-	/// "Update"). An approval code approves the condition, by the user's employee.
+	/// "Update"). An approval code approves the condition, by the user's employee. Closing hands back the application key, which the viewer reloads.
 	/// </summary>
 	public class BldgConditionApplet : ChildVisualApplet
 	{
@@ -82,7 +82,7 @@ namespace Welririx.CDR.Building
 				}
 				if (result.IsSuccess)
 				{
-					result = CloseView(BldgCond.ConditionKey);
+					result = CloseView(BldgApplication.BuildingApplicationKey);
 				}
 			}
 			return result;

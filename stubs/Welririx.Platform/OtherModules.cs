@@ -1,0 +1,96 @@
+// Stand-ins of other modules' applets that the Building viewer opens: the Planning module's planning-condition
+// screens and the CDR bond lookup, doing their work on the store; the Property, Asset Management and GIS viewers, which
+// show the record they are opened on.
+using System;
+using System.Linq;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.CDR.Building;
+
+namespace Welririx.CDR.Planning
+{
+	// The page of a planning condition's code and text.
+	public abstract class PlanConditionEditApplet : ChildVisualApplet
+	{
+		// The condition gets the code and text typed in (a code is needed) and the first status; the caller updates.
+		protected Result Save(PlanningCondition condition)
+		{
+			condition.Code = Converter.CastToString(GetControlValue("ebCode"));
+			condition.Description = Converter.CastToString(GetControlValue("ebDescription"));
+			if (condition.Code.Length == 0) return SetValidationMessage("ebCode", "Enter the condition's code");
+			if (condition.Status == null || condition.Status.PlanningConditionStatusKey == 0) condition.Status = new PlanningConditionStatus { PlanningConditionStatusKey = 2 };
+			return condition.Save() + CloseView("Update");
+		}
+	}
+
+	// Adds a planning condition (code and text) to the application; only a user with the right may create one.
+	public class PlanConditionSelectApplet : PlanConditionEditApplet
+	{
+		public Result InitView(CDRProductFamily family, int applicationKey, bool canCreate)
+		{
+			SaveStateValue("ApplicationKey", applicationKey);
+			SaveStateValue("CanCreate", canCreate);
+			return OpenWindow("/PlanCondition.aspx", 500, 300);
+		}
+
+		public Result OnSave()
+		{
+			if (!GetStateValue<bool>("CanCreate")) return SetValidationMessage("ebCode", "No right to create planning conditions");
+			PlanningCondition condition = new PlanningCondition { BuildingApplication = GetStateValue<int>("ApplicationKey") };
+			return Save(condition);
+		}
+	}
+
+	// Changes the code and text of one planning condition.
+	public class PlanConditionEditorBLDGApplet : PlanConditionEditApplet
+	{
+		public Result InitView(bool modal, bool readOnly, int conditionKey, int applicationKey, IBuildingApplication application)
+		{
+			PlanningCondition condition = new PlanningCondition { PlanningConditionKey = conditionKey };
+			Result result = condition.LoadByKey();
+			CompList.Add(condition, "PlanningCondition");
+			return result + OpenWindow("/PlanCondition.aspx", 500, 300) + SetControlValue("ebCode", condition.Code) + SetControlValue("ebDescription", condition.Description);
+		}
+
+		public Result OnSave() { return Save((PlanningCondition)CompList.GetByID("PlanningCondition")); }
+	}
+
+	// Gives the planning conditions another status, with a log entry each.
+	public class PlanConditionStatusChangeApplet : ChildVisualApplet
+	{
+		public Result InitView(CDRProductFamily family, int[] conditionKeys)
+		{
+			SaveStateValue("Keys", conditionKeys);
+			return OpenWindow("/PlanConditionStatusChange.aspx", 500, 300);
+		}
+
+		public Result OnSave()
+		{
+			PlanningConditionStatus status = new PlanningConditionStatus { Code = Converter.CastToString(GetControlValue("ebStatus")) };
+			if (status.Code.Length == 0 || status.Load().IsNoDataFound) return SetValidationMessage("ebStatus", "No such status");
+			Result result = Result.Success;
+			foreach (int key in GetStateValue<int[]>("Keys"))
+			{
+				PlanningCondition condition = new PlanningCondition { PlanningConditionKey = key };
+				result += condition.LoadByKey();
+				condition.Status = status;
+				result += condition.Save();
+				result += new PlanningConditionLog { PlanningCondition = key, Comments = "Status " + status.Code }.Save();
+			}
+			return result + CloseView("Update");
+		}
+	}
+
+	public class PlanCondition : Page
+	{
+		protected EditBox ebCode;
+		protected EditBox ebDescription;
+	}
+
+	public class PlanConditionStatusChange : Page
+	{
+		protected EditBox ebStatus;
+	}
+}
