@@ -313,11 +313,12 @@ namespace Welririx.CDR.Building
 		AccessItem AccessItem { get; }
 	}
 
-	// The access path that guards a kind of detail, by its id.
+	// The access path that guards a kind of detail ("CDR/Building/Application Detail/Sprinkler/View"), by its id.
 	public class AccessItem : BusinessComponent
 	{
 		public int AccessItemKey { get; set; }
-		public int AccessId { get; set; }
+		public string AccessPath { get; set; }
+		public int AccessId { get { return Welririx.Core.AccessControl.AccessUser.AccessIdOf(AccessPath); } }
 	}
 
 	// A formula of the agency's, run by its handler.
@@ -363,12 +364,21 @@ namespace Welririx.CDR.Building
 	public class ApplicationDetail : BusinessComponent, IApplicationDetail
 	{
 		public int ApplicationDetailKey { get; set; }
-		public int BuildingApplicationKey { get; set; }
 		public string Description { get; set; }
+		public string Comments { get; set; }
 		public IApplicationDetailType ApplicationDetailType { get; set; }
+
+		// The application the detail belongs to, loaded when asked for; its key is the detail's.
+		private BuildingApplication m_application = new BuildingApplication();
+		public int BuildingApplicationKey
+		{
+			get { return m_application.BuildingApplicationKey; }
+			set { if (value != m_application.BuildingApplicationKey) m_application = new BuildingApplication { BuildingApplicationKey = value }; }
+		}
+
 		IBuildingApplication IApplicationDetail.BuildingApplication
 		{
-			get { BuildingApplication application = new BuildingApplication { BuildingApplicationKey = BuildingApplicationKey }; application.LoadByKey(); return application; }
+			get { if (!m_application.IsLoaded && m_application.BuildingApplicationKey > 1) m_application.LoadByKey(); return m_application; }
 			set { BuildingApplicationKey = value.BuildingApplicationKey; }
 		}
 

@@ -543,6 +543,7 @@ namespace Welririx.CDR
 
 	public interface IFee : IComponent
 	{
+		int Application { get; set; }
 		string Description { get; }
 		string Paid { get; set; }
 		Result Update();

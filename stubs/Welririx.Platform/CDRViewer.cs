@@ -94,6 +94,9 @@ namespace Welririx.CDR
 		protected virtual Result SetHeaderAreaText() { return Result.Success; }
 		protected virtual Result SetAccessOnFeesArea() { return Result.Success; }
 		protected virtual Result SetAccessFromApType(TabPane tp) { return Result.Success; }
+		// The grid's delete event: the rows the user marked deleted are deleted.
+		public Result OnDeleteGridRows(string gridId) { return DeleteGridRows((GridState)GetControlValue(gridId)); }
+
 		// The rows the user deleted leave the store and the grid's bound collection.
 		protected virtual Result DeleteGridRows(GridState gs)
 		{

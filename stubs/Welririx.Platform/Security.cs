@@ -80,26 +80,34 @@ namespace Welririx.Core.AccessControl
 		// True where the user holds the path of the segments.
 		public bool HasAccess(params string[] segments) { return HaveAccRight(string.Join("/", segments)); }
 
-		// The access paths the run has asked about, numbered from 1; 0 is none.
+		// The access paths the run has asked about, numbered from 2 (as keys are); 0 and 1 are none.
 		private static readonly List<string> s_accessPaths = new List<string>();
 
 		public int GetAccessId(string path, out Result result)
 		{
-			if (!s_accessPaths.Contains(path)) s_accessPaths.Add(path);
 			result = Result.Success;
-			return s_accessPaths.IndexOf(path) + 1;
+			return AccessIdOf(path);
+		}
+
+		internal static int AccessIdOf(string path)
+		{
+			if (string.IsNullOrEmpty(path)) return 0;
+			if (!s_accessPaths.Contains(path)) s_accessPaths.Add(path);
+			return s_accessPaths.IndexOf(path) + 2;
 		}
 
 		// The segments of the access path of that id.
 		public Result GetAccessPath(int accessId, out IList<string> segments)
 		{
-			segments = accessId > 0 && accessId <= s_accessPaths.Count ? s_accessPaths[accessId - 1].Split('/').ToList() : null;
+			segments = PathOf(accessId) == null ? null : PathOf(accessId).Split('/').ToList();
 			return segments == null ? Result.NoDataFound : Result.Success;
 		}
 
 		public bool HasAccess(IList<string> segments) { return HasAccess(segments.ToArray()); }
 
-		public bool HasAccess(int accessId) { return accessId > 0 && accessId <= s_accessPaths.Count && HaveAccRight(s_accessPaths[accessId - 1]); }
+		public bool HasAccess(int accessId) { return PathOf(accessId) != null && HaveAccRight(PathOf(accessId)); }
+
+		private static string PathOf(int accessId) { return accessId > 1 && accessId - 2 < s_accessPaths.Count ? s_accessPaths[accessId - 2] : null; }
 	}
 }
 

@@ -10,6 +10,7 @@ namespace Welririx.CDR.Building
 {
 	public class BldgApplicationViewerDetailCommentsTab : System.Web.UI.UserControl
 	{
+		protected Welririx.UI.Web.Controls.HTMLComments hcComments;
 	
 		protected void Page_Load(object sender, System.EventArgs e)
 		{

@@ -2,5 +2,6 @@
 <%@ Register TagPrefix="wx" Namespace="Welririx.UI.Web.Controls" Assembly="Welririx.UI.Web" %>
 <wx:Grid id="gridApplicationDetails" runat="server" Bind="BuildingApplication.ApplicationDetails">
 	<wx:GridColumn id="gcDetailKey" runat="server" Bind="ApplicationDetailKey" />
+	<wx:GridColumn id="gcDetailType" runat="server" Bind="ApplicationDetailType.Description" />
 	<wx:GridColumn id="gcDetailDescription" runat="server" Bind="Description" />
 </wx:Grid>
