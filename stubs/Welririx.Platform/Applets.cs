@@ -180,6 +180,9 @@ namespace Welririx.UI.Web
 			m_invalid.Clear();
 			Result result = RetrieveStateSettings();
 			MethodInfo method = FindMethod(handler, args);
+			// an event of a contained applet's control goes to that applet
+			VisualDelegate contained = method != null ? null : m_children.Cast<VisualDelegate>().FirstOrDefault(c => c.Applet.View != null && c.Applet.FindMethod(handler, args) != null);
+			if (contained != null) return contained.Applet.Dispatch(handler, args);
 			if (method == null) throw new ArgumentException("No handler " + handler + " in " + GetType().Name + " takes " + args.Length + " such arguments");
 			m_pageOpened = false;
 			result += PostBoundControls();
@@ -480,7 +483,15 @@ namespace Welririx.UI.Web
 			child.ParentDelegate = new VisualDelegate(this);
 			child.RelatedKey = relatedKey;
 			m_children.Add(new VisualDelegate(child));
-			return Result.Success;
+			// a contained applet handed a key shows its page in the container, as part of this page
+			UserControlContainer container = FindControl(containerId) as UserControlContainer;
+			if (container == null || args.Length == 0 || !(args[0] is int) || !(child is ContainedVisualApplet)) return Result.Success;
+			Result result = child.SetDefaultValues() + ((ContainedVisualApplet)child).InitViewEx(args[0], container);
+			View.Controls.AddRange(child.Controls);
+			result += child.InitialLoad();
+			child.FillBoundControls();
+			child.SaveStateSettings(false);
+			return result;
 		}
 
 		// Each applet contained in the page validates what it holds; the worst of their results.
