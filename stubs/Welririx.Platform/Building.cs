@@ -1071,12 +1071,14 @@ namespace Welririx.CDR.Building
 		Result CheckInCopy();
 		Result CheckOutToApplicant();
 		Result CheckOutToOutsource();
+		Result Update();
 	}
 
 	// A copy of an application's plans: its id, version, type and number, where it is and with whom.
 	public class PlanCopy : BusinessComponent, IPlanCopy, ICommonPlanCopy
 	{
 		public ICommonPlanCopy CommonPlanCopy { get { return this; } }
+		public Result Update() { return Save(); }
 		int ICommonPlanCopy.CommonPlanCopyKey { get { return PlanCopyKey; } set { PlanCopyKey = value; } }
 		// No date is the earliest date.
 		DateTime ICommonPlanCopy.CurrentLocationDateTime
@@ -2082,8 +2084,10 @@ namespace Welririx.CDR.Building
 
 		// Moves the application on to the next milestone of its type, with the status that goes with it, once every status
 		// check of its milestone is met.
+		// The stored application goes on, as the server reads it.
 		public Result ProcessNextState()
 		{
+			if (BuildingApplicationKey > 1) LoadByKey();
 			DataTable status = null;
 			CheckApplicationStatus(false, ref status, new ArrayList());
 			if (status.Rows.Cast<DataRow>().Any(row => (string)row[0] != "Successful")) return Result.Success;

@@ -94,3 +94,94 @@ namespace Welririx.CDR.Planning
 		protected EditBox ebStatus;
 	}
 }
+
+namespace Welririx.CDR
+{
+	// The bonds posted; the caller gets the key of the one selected.
+	public class BondLookupApplet : ChildVisualApplet
+	{
+		public Result InitView(bool modal, bool single)
+		{
+			BondApplicationCollection bonds = new BondApplicationCollection();
+			Result result = bonds.Load();
+			CompList.Add(bonds, "Records");
+			return result + OpenWindow("/RecordViewer.aspx", 600, 400);
+		}
+
+		public Result OnSelect()
+		{
+			object key = ((GridState)GetControlValue("gRecord")).SelectedKey;
+			return key == null ? OpenMessageBox("Select a bond.") : CloseView(Converter.CastToInt(key));
+		}
+	}
+}
+
+namespace Welririx.UI.Web
+{
+	// A viewer of another module's records: it shows the one it is opened on.
+	public abstract class RecordViewerApplet<T> : ChildVisualApplet where T : BusinessComponent, new()
+	{
+		public Result InitView(int key) { return InitView(key, true); }
+
+		public Result InitView(int key, bool modal)
+		{
+			T record = new T();
+			record.KeyValue = key;
+			return Show(record, record.LoadByKey());
+		}
+
+		protected Result Show(T record, Result loaded)
+		{
+			CompList.Add(new[] { record }, "Records");
+			return loaded + OpenWindow("/RecordViewer.aspx", 600, 400);
+		}
+	}
+
+	// A list of records, all their fields.
+	public class RecordViewer : Controls.Page
+	{
+		protected Grid gRecord;
+
+		protected override void OnInit(EventArgs e)
+		{
+			gRecord.Bind = "Records";
+			base.OnInit(e);
+		}
+	}
+}
+
+namespace Welririx.Property
+{
+	public class AddressViewerApplet : RecordViewerApplet<Address> { }
+
+	public class ParcelViewerApplet : RecordViewerApplet<Parcel> { }
+
+	public class PropertyViewerApplet : RecordViewerApplet<PropertyInformation> { }
+}
+
+namespace Welririx.AssetManagement
+{
+	public class AssetInfoViewerApplet : RecordViewerApplet<BaseAsset> { }
+}
+
+namespace Welririx.AssetManagement.Roadway
+{
+	// A roadway asset, from and to the distances given.
+	public class RoadwayInfoViewerApplet : AssetInfoViewerApplet
+	{
+		public Result InitView(int key, double fromFeet, double toFeet, bool modal) { return InitView(key, modal); }
+	}
+}
+
+namespace Welririx.GIS
+{
+	// The notifications of an application, opened on the application of the number given.
+	public class BldgNotificationsApplet : RecordViewerApplet<BuildingApplication>
+	{
+		public Result InitView(string applicationNumber)
+		{
+			BuildingApplication application = new BuildingApplication { ApplicationNumber = applicationNumber };
+			return Show(application, application.Load());
+		}
+	}
+}

@@ -5,3 +5,4 @@
 	<wx:GridColumn id="gcBondNumber" runat="server" Bind="BondNumber" />
 	<wx:GridColumn id="gcBondAmount" runat="server" Bind="Amount" />
 </wx:Grid>
+<wx:EditBox id="ebBondApplication" runat="server" />
