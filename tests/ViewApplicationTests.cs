@@ -25,6 +25,8 @@ namespace Welririx.CDR.Building.Tests
 			Assert.Contains("uccHeader_labelNoAccess = You do not have the right to view this application.", denied);
 			Assert.DoesNotContain("tpApplInfo", denied);
 			Assert.Contains("uccHeader_labelAppStat1 = Status: INREVIEW", output.Substring(denied.Length));
+			// the tabs need their own view rights, which intake does not hold
+			Assert.Contains("uccTabPages_tpApplInfo: Job Description\n", output.Substring(denied.Length).Replace("\r", ""));
 		}
 
 		[Fact]
