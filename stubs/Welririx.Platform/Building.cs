@@ -1528,17 +1528,7 @@ namespace Welririx.CDR.Building
 		private ILocation m_location = new Location();
 		ILocation IBuildingApplication.ModelHomeLocation { get { return m_location; } set { m_location = value; } }
 
-		// The models (base model and options), loaded once for the application's key.
-		private ModelCollection m_models;
-		public ModelCollection BuildingModels
-		{
-			get
-			{
-				if (m_models == null || m_models.BuildingApplication != BuildingApplicationKey)
-					m_models = Children<ModelCollection>("BuildingApplication", BuildingApplicationKey);
-				return m_models;
-			}
-		}
+		public ModelCollection BuildingModels { get { return Collection<ModelCollection>(); } }
 
 		// The title of the base model, and those of the options.
 		public string BaseModel { get { return string.Join(", ", Titles(Welririx.CDR.Project.ModelType.Base)); } }
@@ -1548,17 +1538,7 @@ namespace Welririx.CDR.Building
 			return BuildingModels.Cast<IModel>().Where(m => m.ProjectModel.ModelType == type).Select(m => m.ProjectModel.ModelTitle);
 		}
 
-		// The links to project applications, loaded once for the application's key.
-		private Welririx.CDR.Project.ProjectBuildingApplicationCollection m_projectLinks;
-		public Welririx.CDR.Project.ProjectBuildingApplicationCollection AssociatedProjectApplications
-		{
-			get
-			{
-				if (m_projectLinks == null || m_projectLinks.BuildingApplication != BuildingApplicationKey)
-					m_projectLinks = Children<Welririx.CDR.Project.ProjectBuildingApplicationCollection>("BuildingApplication", BuildingApplicationKey);
-				return m_projectLinks;
-			}
-		}
+		public Welririx.CDR.Project.ProjectBuildingApplicationCollection AssociatedProjectApplications { get { return Collection<Welririx.CDR.Project.ProjectBuildingApplicationCollection>(); } }
 
 		// Takes the other application's fields (its key too where asked) and its batch.
 		public Result CopyFrom(IBuildingApplication other, bool keepKey)
@@ -1572,52 +1552,12 @@ namespace Welririx.CDR.Building
 
 		public Result CopyFrom(IBuildingApplication other) { return CopyFrom(other, false); }
 
-		// The sites as the user changes them, loaded once for the application's key.
-		private AssociatedPropertyCollection m_sites;
-		public IAssociatedPropertyCollection AssociatedProperties
-		{
-			get
-			{
-				if (m_sites == null || m_sites.BuildingApplication != BuildingApplicationKey)
-					m_sites = Children<AssociatedPropertyCollection>("BuildingApplication", BuildingApplicationKey);
-				return m_sites;
-			}
-		}
-		// The applicants as the user changes them, loaded once for the application's key.
-		private ApplicantCollection m_applicants;
-		public IApplicantCollection Applicants
-		{
-			get
-			{
-				if (m_applicants == null || m_applicants.BuildingApplication != BuildingApplicationKey)
-					m_applicants = Children<ApplicantCollection>("BuildingApplication", BuildingApplicationKey);
-				return m_applicants;
-			}
-		}
+		public IAssociatedPropertyCollection AssociatedProperties { get { return Collection<AssociatedPropertyCollection>(); } }
+		public IApplicantCollection Applicants { get { return Collection<ApplicantCollection>(); } }
 
-		// The plan copies, loaded once for the application's key.
-		private PlanCopyCollection m_planCopies;
-		public IPlanCopyCollection PlanCopies
-		{
-			get
-			{
-				if (m_planCopies == null || m_planCopies.BuildingApplication != BuildingApplicationKey)
-					m_planCopies = Children<PlanCopyCollection>("BuildingApplication", BuildingApplicationKey);
-				return m_planCopies;
-			}
-		}
+		public IPlanCopyCollection PlanCopies { get { return Collection<PlanCopyCollection>(); } }
 
-		// The conditions, loaded once for the application's key.
-		private ConditionCollection m_conditions;
-		public IConditionCollection Conditions
-		{
-			get
-			{
-				if (m_conditions == null || m_conditions.BuildingApplication != BuildingApplicationKey)
-					m_conditions = Children<ConditionCollection>("BuildingApplication", BuildingApplicationKey);
-				return m_conditions;
-			}
-		}
+		public IConditionCollection Conditions { get { return Collection<ConditionCollection>(); } }
 
 		// A new condition of one of the application type's condition types.
 		public Result AddCondition(ICondition condition)
@@ -1651,17 +1591,24 @@ namespace Welririx.CDR.Building
 
 		protected override void Loaded()
 		{
-			m_sites = null;
-			m_applicants = null;
-			m_planCopies = null;
-			m_conditions = null;
-			m_valuations = null;
-			m_models = null;
-			m_projectLinks = null;
-			m_details = null;
-			m_planning = null;
+			m_collections.Clear();
 			m_planningConditions = null;
 		}
+
+		// The collections of the application's records (its sites, applicants, models, …), each loaded once for the
+		// application's key, which its filter property holds.
+		private readonly Dictionary<Type, IEnumerable> m_collections = new Dictionary<Type, IEnumerable>();
+
+		private T Collection<T>(string filter = "BuildingApplication") where T : IEnumerable, new()
+		{
+			IEnumerable loaded;
+			if (!m_collections.TryGetValue(typeof(T), out loaded) || Converter.CastToInt(typeof(T).GetProperty(filter).GetValue(loaded)) != BuildingApplicationKey)
+				m_collections[typeof(T)] = loaded = Children<T>(filter, BuildingApplicationKey);
+			return (T)loaded;
+		}
+
+		// The collections saved with the application: the conditions are saved one at a time (AddCondition).
+		private IEnumerable<IEnumerable> SavedCollections { get { return m_collections.Values.Where(c => !(c is ConditionCollection)).ToList(); } }
 		public decimal Valuation { get; set; }
 		public DepositAccountCollection DepositAccounts { get { return Children<DepositAccountCollection>(); } }
 		public string ApplicationName { get; set; }
@@ -1674,16 +1621,7 @@ namespace Welririx.CDR.Building
 		public string Comments { get; set; }
 		public IPriority Priority { get; set; }
 
-		// The details, loaded once for the application's key.
-		private ApplicationDetailCollection m_details;
-		public IApplicationDetailTypeCollection ApplicationDetails
-		{
-			get
-			{
-				if (m_details == null || m_details.BuildingApplicationKey != BuildingApplicationKey) m_details = Children<ApplicationDetailCollection>();
-				return m_details;
-			}
-		}
+		public IApplicationDetailTypeCollection ApplicationDetails { get { return Collection<ApplicationDetailCollection>("BuildingApplicationKey"); } }
 
 		// A detail of each kind that the type asks for when an application starts.
 		public Result AddStartApplicationDetails()
@@ -1695,17 +1633,7 @@ namespace Welririx.CDR.Building
 			return Result.Success;
 		}
 
-		// The planning applications the application is linked to, loaded once for its key.
-		private BuildingPlanningApplicationCollection m_planning;
-		public BuildingPlanningApplicationCollection AssociatedPlanningApplications
-		{
-			get
-			{
-				if (m_planning == null || m_planning.BuildingApplication != BuildingApplicationKey)
-					m_planning = Children<BuildingPlanningApplicationCollection>("BuildingApplication", BuildingApplicationKey);
-				return m_planning;
-			}
-		}
+		public BuildingPlanningApplicationCollection AssociatedPlanningApplications { get { return Collection<BuildingPlanningApplicationCollection>(); } }
 
 		// The associated sites the user added, and those linked to the primary site.
 		public SiteCollection AssociatedSites { get { return new SiteCollection((AssociatedPropertyCollection)AssociatedProperties, false); } }
@@ -1787,17 +1715,7 @@ namespace Welririx.CDR.Building
 		public int PropertyVessel { get; set; }
 
 
-		// The valuations, loaded once for the application's key.
-		private ValuationCollection m_valuations;
-		public ValuationCollection Valuations
-		{
-			get
-			{
-				if (m_valuations == null || m_valuations.BuildingApplication != BuildingApplicationKey)
-					m_valuations = Children<ValuationCollection>("BuildingApplication", BuildingApplicationKey);
-				return m_valuations;
-			}
-		}
+		public ValuationCollection Valuations { get { return Collection<ValuationCollection>(); } }
 		public int NumberOfPlans { get; set; }
 		public decimal DeclaredValuation { get; set; }
 
@@ -1812,7 +1730,7 @@ namespace Welririx.CDR.Building
 			if (Priority.Code.Trim().Length > 0) ((Priority)Priority).LoadByID();
 			Result result = Save();
 			if (!m_processCollections) return result;
-			foreach (IEnumerable collection in new IEnumerable[] { m_sites, m_applicants, m_valuations, m_planCopies, m_models, m_projectLinks, m_details, m_planning }.Where(c => c != null))
+			foreach (IEnumerable collection in SavedCollections)
 			{
 				foreach (BusinessComponent item in collection)
 				{
@@ -1840,7 +1758,7 @@ namespace Welririx.CDR.Building
 			Application = record;
 			m_processCollections = true;
 			// what the application holds is new with it, whatever keys the screen numbered it by
-			foreach (IEnumerable collection in new IEnumerable[] { m_sites, m_applicants, m_valuations, m_planCopies, m_models, m_projectLinks, m_details, m_planning }.Where(c => c != null))
+			foreach (IEnumerable collection in SavedCollections)
 				foreach (BusinessComponent item in collection) item.KeyValue = 0;
 			result += UpdateApplication();
 			foreach (PlanningCondition condition in m_newPlanningConditions)
