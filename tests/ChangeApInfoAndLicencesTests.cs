@@ -18,7 +18,11 @@ namespace Welririx.CDR.Building.Tests
 				"click OnSelect",
 				"set BuildingApplication.OccupancyType.Code U",
 				"set APNameEditBox \"Garage for Okafor\"",
+				"set NoOfPgEditBox 12",
+				"set PriorityEditBox URGENT",
 				"click OnBldgChangeAPInfoSave",
+				"show",
+				"open BldgChangeAPInfoApplet 1001",
 				"show",
 				"open BldgChangeStatusStateApplet 1001",
 				"show BuildingApplication");
@@ -26,6 +30,8 @@ namespace Welririx.CDR.Building.Tests
 			Assert.Contains("WorkType.Code = ADDITION", output);
 			Assert.Contains("OccupancyType.Code = U", output);
 			Assert.Contains("ApplicationName = Garage for Okafor", output);
+			Assert.Contains("NoOfPgEditBox = 12", output);
+			Assert.Contains("Priority.PriorityKey = 0", output);
 		}
 
 		[Fact]

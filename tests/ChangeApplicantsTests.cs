@@ -41,7 +41,7 @@ namespace Welririx.CDR.Building.Tests
 				"show");
 			Assert.Contains("message: The applications were updated successfully.", output);
 			Assert.Contains("    5 | Contractor | False | ARCHITECT | 4 | Haddad | Omar\n", Lines(output));
-			Assert.Contains("ebApNumber = B2026-0003\n  gChangeApplicants: ApplicantKey | ApplicantType | IsPrimaryApplicant | Capacity.Code | Contact.ContactKey | LastName | FirstName\n    6 | Contractor | False | ARCHITECT | 4 | Haddad | Omar\n",
+			Assert.Contains("ebApNumber = B2026-0003\n  gChangeApplicants: ApplicantKey | ApplicantType | IsPrimaryApplicant | Capacity.Code | Contact.ContactKey | Contact.LastName | Contact.FirstName\n    6 | Contractor | False | ARCHITECT | 4 | Haddad | Omar\n",
 				Lines(output));
 		}
 

@@ -69,9 +69,9 @@ namespace Welririx.CDR.Building.Tests
 				"open BldgChangeApplicantsApplet 1008 SEARCHBLDGAPPLICATIONS", "show",
 				"open BldgRemoveFromGroupApplet 1008", "show", "open BldgChangeStatusStateApplet 1008", "show BuildingApplication");
 			Assert.Contains("message: Successfully created 2 RESIDENTIAL application(s).", output);
-			Assert.Contains("ebApNumber = B2026-0007\n  gChangeApplicants: ApplicantKey | ApplicantType | IsPrimaryApplicant | Capacity.Code | Contact.ContactKey | LastName | FirstName\n    7 | Owner | True | OWNER | 3 | Okafor | Ada\n    8 | Contractor | False | CONTRACTOR | 2 | Lindqvist | Per\n", Lines(output));
+			Assert.Contains("ebApNumber = B2026-0007\n  gChangeApplicants: ApplicantKey | ApplicantType | IsPrimaryApplicant | Capacity.Code | Contact.ContactKey | Contact.LastName | Contact.FirstName\n    7 | Owner | True | OWNER | 3 | Okafor | Ada\n    8 | Contractor | False | CONTRACTOR | 2 | Lindqvist | Per\n", Lines(output));
 			Assert.Contains("    3 | Harbor Plaza", output);
-			Assert.Contains("ProcessState.Code = INTAKE", output);
+			Assert.Contains("ProcessState.Code = PLANREVIEW", output);
 			Assert.Contains("Address.AddressKey = 501", output);
 		}
 

@@ -13,11 +13,14 @@ namespace Welririx.CDR.Building.Tests
 				"set APTypeEditBox RESIDENTIAL", "click OnApplicationTypeChange", "click OnSelectSitesTab",
 				"set ebParcelID 2200-010", "click OnParcelIDChanged", "click OnSelectApplicantsTab",
 				"set PrimaryApplicant.Contact.ContactKey 3", "set ebCapacityType OWNER", "click OnSelectJobDescriptionTab",
-				"set APNameEditBox \"Smith garage\"", "set SquareFtEditBox 400", "click OnSaveClick", "show",
+				"set APNameEditBox \"Smith garage\"", "set SquareFtEditBox 400", "set PriorityEditBox HIGH", "click OnSaveClick", "show",
+				"open BldgApplicationViewerApplet 1007", "show",
 				"open BldgChangeApplicantsApplet 1007 SEARCHBLDGAPPLICATIONS", "show",
 				"open BldgChangeStatusStateApplet 1007", "show BuildingApplication");
 			Assert.Contains("lblApplicationNumber = B2026-0006", output);
-			Assert.Contains("    5 | Applicant | True | OWNER | 3 |", output);
+			Assert.Contains("Status: APPLIED\n  uccHeader_labelAppStat2 = Milestone: INTAKE", Lines(output));
+			Assert.Contains("    5 | Applicant | True | OWNER | 3 | Okafor | Ada", output);
+			Assert.Contains("Priority.Code = HIGH", output);
 			Assert.Contains("ApplicationType.ApplicationType = RESIDENTIAL", output);
 			Assert.Contains("Parcel.ParcelID = 2200-010", output);
 			Assert.Contains("ApplicationName = Smith garage", output);

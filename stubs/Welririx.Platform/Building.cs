@@ -517,6 +517,7 @@ namespace Welririx.CDR.Building
 	{
 		public int PriorityKey { get; set; }
 		public string Code { get; set; }
+		protected override string[] IdProperties { get { return new[] { "Code" }; } }
 	}
 
 	public enum BuildingApplicantType { All = 0, Agent, Owner, Contractor, Individual, Organization, Agency, LicensedProfessional, ContractorAndOwner,
@@ -757,8 +758,6 @@ namespace Welririx.CDR.Building
 		public IBuildingApplication BuildingApplication { get; set; }
 		public BuildingApplicantType ApplicantType { get; set; }
 		public bool IsPrimaryApplicant { get; set; }
-		public string LastName { get; set; }
-		public string FirstName { get; set; }
 		public IContact Contact { get; set; }
 		public Capacity Capacity { get; set; }
 		public bool IsRespAccountHolder { get; set; }
@@ -795,9 +794,11 @@ namespace Welririx.CDR.Building
 
 		public Result DeleteApplicant() { return Delete(); }
 
+		// The other applicant's fields; a capacity typed by its code, not found yet, keeps its code.
 		public Result CopyFrom(IApplicant other)
 		{
 			Fill(((BusinessComponent)other).Record());
+			Capacity.Code = ((Applicant)other).Capacity.Code;
 			return Result.Success;
 		}
 
@@ -1509,6 +1510,8 @@ namespace Welririx.CDR.Building
 		public IWorkType WorkType { get; set; }
 		public IOccupancyType OccupancyType { get; set; }
 		public DateTime ExpireDateTime { get; set; }
+		public DateTime TempCOOIssuedDate { get; set; }
+		public string ProjectNumber { get; set; }
 		public IParcel Parcel { get; set; }
 		public IPropertyInformation Property { get; set; }
 		public IBaseAsset Asset { get; set; }
@@ -1613,7 +1616,6 @@ namespace Welririx.CDR.Building
 		public DepositAccountCollection DepositAccounts { get { return Children<DepositAccountCollection>(); } }
 		public string ApplicationName { get; set; }
 		public string DescriptionOfWork { get; set; }
-		public double SquareFootage { get; set; }
 		public double BuildingArea { get; set; }
 		public decimal CalculatedValuation { get; set; }
 		public decimal ActualValuation { get; set; }
@@ -1743,8 +1745,9 @@ namespace Welririx.CDR.Building
 			return result;
 		}
 
-		// Saves the application as a new one, with the next number of the year and a CDR application record of its
-		// own, its collections and the planning conditions copied to it.
+		// Saves the application as a new one, with the next number of the year, at its type's first milestone with the
+		// status linked to it, with a CDR application record of its own, its collections and the planning conditions
+		// copied to it.
 		public Result AddApplication()
 		{
 			string year = "B" + ServerApplication.GetDateToday().Year + "-";
@@ -1752,6 +1755,12 @@ namespace Welririx.CDR.Building
 				.Where(number => number.StartsWith(year)).Select(number => Converter.CastToInt(number.Substring(year.Length))).DefaultIfEmpty(0).Max();
 			BuildingApplicationKey = 0;
 			ApplicationNumber = year + (last + 1).ToString("0000");
+			ApplicationProcessState first = Milestones().FirstOrDefault();
+			if (first != null)
+			{
+				ProcessState = first;
+				BuildingApplicationStatus = first.BuildingApplicationStatus;
+			}
 			foreach (PlanCopy copy in ((Application)Application).PlanCopies) PlanCopies.Add(copy);
 			Application record = new Application { CDRProductFamily = CDRProductFamily.Building, Account = Application.Account };
 			Result result = record.Save();

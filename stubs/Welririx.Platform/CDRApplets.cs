@@ -247,7 +247,7 @@ namespace Welririx.CDR
 			return result.IsSuccess ? result + CheckContinue() : result;
 		}
 
-		// Saves the applicant on its application: its capacity found by code, its name from its contact; one made
+		// Saves the applicant on its application: its capacity found by code; one made
 		// primary takes the place of the application's primary applicant, which a replace removes.
 		protected Result AddOrUpdateContactLinkInformation()
 		{
@@ -257,11 +257,6 @@ namespace Welririx.CDR
 			{
 				SetValidationMessage("ebCapacityType", "Capacity " + applicant.Capacity.Code + " does not exist.");
 				return new Result(this, 2, ResultSeverity.Validation, "Capacity " + applicant.Capacity.Code + " does not exist.");
-			}
-			if (applicant.Contact.LoadByKey().IsSuccess && applicant.Contact.IsLoaded)
-			{
-				applicant.LastName = applicant.Contact.LastName;
-				applicant.FirstName = applicant.Contact.FirstName;
 			}
 			Result result = Result.Success;
 			if (applicant.IsPrimaryApplicant)

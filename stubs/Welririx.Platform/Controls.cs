@@ -62,7 +62,8 @@ namespace Welririx.UI.Web.Controls
 	public class EditBox : TextBox, IWelririxControl
 	{
 		public DataType DataType { get; set; }
-		public object Value { get { return DataType == DataType.Number ? (object)Converter.CastToInt(Text) : Text; } set { Text = Converter.CastToString(value); } }
+		// an empty date shows as an empty box
+		public object Value { get { return DataType == DataType.Number ? (object)Converter.CastToInt(Text) : Text; } set { Text = Converter.CastToString(Welririx.Core.Business.BusinessComponent.NullDate(value)); } }
 		public string Bind { get; set; }
 		public bool Required { get; set; }
 		// Where the box stands on the page ("12px").

@@ -6,8 +6,8 @@
 <wx:EditBox id="ebOccupancyType" runat="server" Bind="BuildingApplication.OccupancyType.Code" />
 <wx:EditBox id="ebApplStatus" runat="server" Bind="BuildingApplication.BuildingApplicationStatus.Code" />
 <wx:EditBox id="ebProcessState" runat="server" Bind="BuildingApplication.ProcessState.Code" />
-<wx:EditBox id="ebLastName" runat="server" Bind="BuildingApplication.Applicants.LastName" />
-<wx:EditBox id="ebFirstName" runat="server" Bind="BuildingApplication.Applicants.FirstName" />
+<wx:EditBox id="ebLastName" runat="server" Bind="BuildingApplication.Applicants.Contact.LastName" />
+<wx:EditBox id="ebFirstName" runat="server" Bind="BuildingApplication.Applicants.Contact.FirstName" />
 <wx:EditBox id="ebGroupName" runat="server" Bind="BuildingApplication.ApplicationGroupLinks.ApplicationGroup.ApplicationGroupName" />
 <wx:SearchRange id="srExpireDate" runat="server" Bind="BuildingApplication.ExpireDateTime" />
 <wx:DropDownBox id="ddbLocationType" runat="server" Value="Y" />

@@ -7,6 +7,6 @@
 	<wx:GridColumn id="gcPrimaryApplicant" runat="server" Bind="IsPrimaryApplicant" />
 	<wx:GridColumn id="gcCapacity" runat="server" Bind="Capacity.Code" />
 	<wx:GridColumn id="gcContact" runat="server" Bind="Contact.ContactKey" />
-	<wx:GridColumn id="gcLastName" runat="server" Bind="LastName" />
-	<wx:GridColumn id="gcFirstName" runat="server" Bind="FirstName" />
+	<wx:GridColumn id="gcLastName" runat="server" Bind="Contact.LastName" />
+	<wx:GridColumn id="gcFirstName" runat="server" Bind="Contact.FirstName" />
 </wx:Grid>

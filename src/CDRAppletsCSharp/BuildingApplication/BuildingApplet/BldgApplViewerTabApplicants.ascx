@@ -3,8 +3,8 @@
 <wx:Grid id="gApplicants" runat="server" Bind="BuildingApplication.Applicants">
 	<wx:GridColumn id="gcApplicantKey" runat="server" Bind="ApplicantKey" />
 	<wx:GridColumn id="gcApplicantType" runat="server" Bind="ApplicantType" />
-	<wx:GridColumn id="gcApplicantLastName" runat="server" Bind="LastName" />
-	<wx:GridColumn id="gcApplicantFirstName" runat="server" Bind="FirstName" />
+	<wx:GridColumn id="gcApplicantLastName" runat="server" Bind="Contact.LastName" />
+	<wx:GridColumn id="gcApplicantFirstName" runat="server" Bind="Contact.FirstName" />
 	<wx:GridColumn id="gcPrimaryApplicant" runat="server" Bind="IsPrimaryApplicant" />
 	<wx:GridColumn id="gcApplicantCapacity" runat="server" Bind="Capacity.Code" />
 </wx:Grid>

@@ -10,7 +10,7 @@
 <wx:EditBox id="ebBuildingArea" runat="server" Bind="BuildingApplication.BuildingArea" />
 <wx:EditBox id="ebNoOfPlans" runat="server" />
 <wx:EditBox id="ebNoOfPages" runat="server" Bind="BuildingApplication.NumberOfPages" />
-<wx:EditBox id="ebDeclaredValuation" runat="server" Bind="BuildingApplication.Valuation" />
+<wx:EditBox id="ebDeclaredValuation" runat="server" Bind="BuildingApplication.DeclaredValuation" />
 <wx:EditBox id="ebCalculatedValuation" runat="server" Bind="BuildingApplication.CalculatedValuation" />
 <wx:Label id="lblComments" runat="server" />
 <wx:HTMLComments id="ebComments" runat="server" Bind="BuildingApplication.DescriptionOfWork" />
