@@ -60,6 +60,8 @@ namespace Welririx.Host
 					case "select": Grid(words[0]).State.Select(words.Skip(1).ToArray()); break;
 					case "delete": Grid(words[0]).State.Delete(words.Skip(1).ToArray()); break;
 					case "click": Report(Screen().Dispatch(words[0], words.Skip(1).Select(Argument).ToArray())); break;
+					case "zoom": Report(Screen().Zoom(Grid(words[0]), words[1])); break;
+					case "close": Report(Screen().Close()); break;
 					case "show": Show(words.FirstOrDefault()); break;
 					case "quit": return false;
 					default: m_output.WriteLine("host: unknown command " + command); break;

@@ -35,6 +35,16 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
+		public void TheOccupancyPopupListsTheWorkTypesOccupanciesOrWithoutOneTheApplicationTypes()
+		{
+			string output = HostScript.Run("open BldgChangeAPInfoApplet 1003", "set OccupancyTypeEditBox \"\"", "click OnOccupancyTypePopup",
+				"show", "select gdSearch R-3", "click OnSelect", "show", "set WorkTypeEditBox \"\"", "click OnOccupancyTypePopup", "show");
+			Assert.Contains("gdSearch: FilterCode.Code | FilterCode.Description | FilterCode.GroupType | FilterCode.ParentCode | FilterCode.FilterCodeKey\n    R-3 | One and two family dwellings | Occupancy | NEW | 5\n  ", output.Replace("\r", ""));
+			Assert.Contains("OccupancyTypeEditBox = R-3", output);
+			Assert.Contains("    U | Garages and sheds | ApplTypeOccType | RESIDENTIAL | 9\n", output.Replace("\r", ""));
+		}
+
+		[Fact]
 		public void AWorkOrOccupancyTypeNotCodedForTheTypeSavesNothing()
 		{
 			string output = HostScript.Run(

@@ -22,6 +22,16 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
+		public void AReviewRowZoomsIntoItsReviewAndTheCheckComesBackWhenItCloses()
+		{
+			string output = HostScript.Run("open BldgCheckApplicationStatusApplet true 1003", "zoom grevStatus 2", "show", "close", "show",
+				"zoom grevStatus 9", "show");
+			Assert.Contains("[BldgActivityViewer] BldgReviewViewerApplet\n  ebDescription = Structural review\n  ebStatus = Approved\n", output.Replace("\r", ""));
+			Assert.Contains("[BldgCheckApplicationStatus] BldgCheckApplicationStatusApplet", output.Substring(output.IndexOf("ebStatus = Approved")));
+			Assert.Contains("error: No row 9 to zoom into in uccStatusGrids_grevStatus", output);
+		}
+
+		[Fact]
 		public void TheStatusWindowOfAChangeOpensTheCheck()
 		{
 			string output = HostScript.Run(

@@ -49,6 +49,17 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
+		public void TheSetupPickedInItsPopupGivesTheValuationItsMultiplier()
+		{
+			string output = HostScript.Run("open BldgValuationApplet 1 1002 Add", "click OnValuationSetupPopup", "set ebModifier HIGH",
+				"click PerformSearch", "show", "select gdSearch 3", "click OnSelect", "show Valuation");
+			Assert.Contains("    3 | 2 | R-3 | 2 | V-B | 3 | HIGH |", output);
+			Assert.DoesNotContain("    2 | 2 | R-3 |", output);
+			Assert.Contains("ValuationSetup.ValuationSetupKey = 3", output);
+			Assert.Contains("\n  Multiplier = 120.5", output.Replace("\r", ""));
+		}
+
+		[Fact]
 		public void TheDepositAccountsOfTheApplicationAreListed()
 		{
 			string output = HostScript.Run("open BldgViewDepositsApplet 1001", "show");

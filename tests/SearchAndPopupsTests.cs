@@ -192,6 +192,19 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
+		public void ThePlanningConditionsOfTheSelectedApplicationsGetTheStatus()
+		{
+			string output = HostScript.Run("open SearchBldgApplicationsApplet", "click PerformSearch", "click OnChangePlanningConditions", "show",
+				"select gdSearch B2026-0002 B2026-0003", "click OnChangePlanningConditions", "set ebStatus DONE", "click OnSave", "show",
+				"set ebStatus MET", "click OnSave", "open BldgApplicationViewerApplet 1003", "click Rule_swpConditions tpgConditions", "show",
+				"open BldgApplicationViewerApplet 1002", "click Rule_swpConditions tpgConditions", "show");
+			Assert.Contains("message: Select an entry from the grid first.", output);
+			Assert.Contains("validation ebStatus: No such status", output);
+			Assert.Contains("    4 | TRAFFIC | Traffic plan of the project | MET", output);
+			Assert.Contains("    3 | HOURS | Work only from 7 to 19 | MET", output);
+		}
+
+		[Fact]
 		public void TheSelectedApplicationsJoinTheGroupOnce()
 		{
 			HostScript.Run(

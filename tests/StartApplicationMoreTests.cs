@@ -103,8 +103,10 @@ namespace Welririx.CDR.Building.Tests
 		public void AGroupAddFromTheSavedApplicationListsTheApplicationsItCreated()
 		{
 			string output = Run(Started, "click OnSaveClick", "click OnGroupAdd", "set ddbSite CopyPrimarySite", "click OnSelectSiteRule",
-				"set ebNumberToCreate 2", "set APTypeEditBox RESIDENTIAL", "click OnCreateApplicationGroup", "show");
-			Assert.Contains("    3902 | B2026-0007 | Building\n    3903 | B2026-0008 | Building\n", Lines(output));
+				"set ebNumberToCreate 2", "set APTypeEditBox RESIDENTIAL", "click OnCreateApplicationGroup", "show",
+				"select uccBulkAddApplications_gdApplication 1009", "click OnZoomLinkedApp 0", "show");
+			Assert.Contains("    1008 | B2026-0007 | Building\n    1009 | B2026-0008 | Building\n", Lines(output));
+			Assert.Contains("GBInformation = Application B2026-0008", output);
 		}
 
 		[Fact]
@@ -128,11 +130,21 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
+		public void TheProjectPopupFillsTheProjectNumberPicked()
+		{
+			string output = Run(Started, "set ebProjNumber \"\"", "click OnProjectPopup", "set ebApplicationNumber PRJ-9", "click PerformSearch", "show",
+				"set ebApplicationNumber PRJ%", "click PerformSearch", "select gdSearch 2", "click OnSelect", "show");
+			Assert.Contains("ProjApplicationsPopup_gdSearch: \n", Lines(output));
+			Assert.Contains("ebProjNumber = PRJ-1", output);
+		}
+
+		[Fact]
 		public void TheTypesOperatingProcedureIsShown()
 		{
 			string output = HostScript.Run("open BuildingApplet", "set APTypeEditBox COMMERCIAL", "click OnApplicationTypeChange",
-				"click OpenStartInstructions", "show");
+				"click OpenStartInstructions", "show", "close", "set APTypeEditBox RESIDENTIAL", "show");
 			Assert.Contains("spbStdOpProc = A commercial permit goes to fire review before plan review.", output);
+			Assert.Contains("[Start Application] BuildingApplet\n  APTypeEditBox = RESIDENTIAL", Lines(output));
 		}
 	}
 }

@@ -64,8 +64,10 @@ namespace Welririx.CDR.Building.Tests
 			string output = HostScript.Run("open BuildingApplet", "click Rule_swpSites tpgApplSites",
 				"set APTypeEditBox COMMERCIAL", "click OnApplicationTypeChange", "click OnSelectSitesTab",
 				"set ebParcelID 1234-002", "click OnParcelIDChanged", "set PrimaryApplicant.Contact.ContactKey 4",
+				"click OnSaveClick", "show", "close", "click OnSelectJobDescriptionTab", "set WorkTypeEditBox ALTER", "set SquareFtEditBox 900",
 				"click OnSaveClick", "show");
 			Assert.Contains("[Building Application Errors] StartBldgErrorsApplet\n  gdErrors: colError | colDescription\n    Constraint | Work Type is required\n    Constraint | Square Footage is required\n", Lines(output));
+			Assert.Contains("lblApplicationNumber = B2026-0006", output);
 		}
 	}
 }

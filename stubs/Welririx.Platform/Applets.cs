@@ -256,12 +256,11 @@ namespace Welririx.UI.Web
 		#endregion
 
 		#region windows
+		// Opens the page in a window: over the applet's page where one is open, which shows again when the window closes.
 		protected Result OpenWindow(string url, int width, int height)
 		{
-			if (View != null) m_left = View;
-			View = View.Load(GetType().Assembly, url);
-			m_pageOpened = true;
-			return Result.Success;
+			if (View != null) m_underModal.Push(View);
+			return SetViewPage(url);
 		}
 
 		protected Result SwapView(string containerId, string url, out CmdSwapView command)
@@ -356,7 +355,10 @@ namespace Welririx.UI.Web
 		// Shows another page in the applet's window.
 		protected Result SetViewPage(string url)
 		{
-			return OpenWindow(url, 0, 0);
+			if (View != null) m_left = View;
+			View = View.Load(GetType().Assembly, url);
+			m_pageOpened = true;
+			return Result.Success;
 		}
 
 		protected Result SetViewPage(string url, bool keepState) { return SetViewPage(url); }
@@ -367,7 +369,7 @@ namespace Welririx.UI.Web
 		protected Result OpenModalWindow(string url, int width, int height, string title)
 		{
 			m_underModal.Push(View);
-			Result result = OpenWindow(url, width, height);
+			Result result = SetViewPage(url);
 			View.Title = title ?? View.Title;
 			return result;
 		}
@@ -401,6 +403,31 @@ namespace Welririx.UI.Web
 		}
 
 		protected Result CloseModalView() { return CloseModalView(true); }
+
+		// The window's close box: a page open over another of the applet's pages closes; else the applet closes by its
+		// default close rule, its parent's callback getting nothing back.
+		internal Result Close()
+		{
+			if (CloseModal()) return Result.Success;
+			ChildVisualApplet child = this as ChildVisualApplet;
+			return child != null ? child.DefaultCloseRule() : CloseView();
+		}
+
+		// A click on a cell of a grid's zoom column: the column's applet opens on the ZoomColumn value of the row of that
+		// key (a master row, or a sub-grid's row keyed by the sub-grid's first column); when it closes, the applet's
+		// method that the column's ZoomDelegate names runs.
+		internal Result Zoom(Grid grid, string key)
+		{
+			GridSubColumnBind sub = grid.Columns.OfType<GridSubColumnBind>().FirstOrDefault();
+			GridColumn column = grid.Columns.Cast<GridColumn>().Concat(sub == null ? new GridColumn[0] : sub.Columns.Cast<GridColumn>()).FirstOrDefault(c => c.Zoom != null);
+			Func<GridState.GridRow, GridColumn, bool> keyed = (r, keyColumn) => Convert.ToString(keyColumn == null ? r.Key : r.Cells[keyColumn.ID] == null ? null : r.Cells[keyColumn.ID].Value) == key;
+			GridState.GridRow row = column == null ? null : grid.State.Rows.Cast<GridState.GridRow>().Where(r => keyed(r, null))
+				.Concat(grid.State.Rows.Cast<GridState.GridRow>().SelectMany(r => r.Children.Cast<GridState.GridRow>()).Where(r => keyed(r, sub.Columns.Cast<GridColumn>().First())))
+				.FirstOrDefault(r => r.Cells[column.ZoomColumn] != null);
+			if (row == null) return new Result(-1, ResultSeverity.Error, "No row " + key + " to zoom into in " + grid.ID);
+			return CallChildApplet(column.Zoom, info => column.ZoomDelegate == null ? Result.Success : Invoke(FindMethod(column.ZoomDelegate, new object[0]), new object[0]),
+				row.Cells[column.ZoomColumn].Value);
+		}
 
 		// Closes the applet's window (or only its modal page, where one is open); the parent's callback gets what it returns.
 		protected Result CloseView(params object[] info)

@@ -11,7 +11,7 @@ using Welririx.Core.Data;
 
 namespace Welririx.CDR
 {
-	public enum CDRProductFamily
+	public enum CDRProductFamily : short
 	{
 		CDRPFUnknown = 0, Building = 1, Planning, Project, AssetManagement, Enforcement, License, Use, TradeLicense, CDRPFBuilding = Building,
 		ComplianceCase = Enforcement, Licensing = License, Permits = Use, TradeLicensing = TradeLicense,
@@ -285,6 +285,16 @@ namespace Welririx.CDR
 		public int ApplicationKey { get; set; }
 		public CDRProductFamily CDRProductFamily { get; set; }
 		public int Account { get; set; }
+
+		// The key of the application of its family that has this record.
+		public int ProductKey
+		{
+			get
+			{
+				return Store.Records("BuildingApplication").Where(r => r.Value.ContainsKey("Application") && Converter.CastToInt(r.Value["Application"]) == ApplicationKey && ApplicationKey > 1)
+					.Select(r => r.Key).FirstOrDefault();
+			}
+		}
 
 		// The number of the application of its family that has this record.
 		public string ApplicationNumber

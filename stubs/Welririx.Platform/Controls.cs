@@ -491,8 +491,10 @@ namespace Welririx.UI.Web.Controls
 				foreach (GridColumn declared in Declared)
 				{
 					DataColumn column = table.Columns.Cast<DataColumn>().FirstOrDefault(c => c.Caption == declared.Bind || c.Caption == declared.Bind + ".Code");
-					// a path through a part of the items that is not one of their fields (CommonPlanCopy.CopyNumber)
-					if (column == null && items != null && items.Count > 0 && items.Count == table.Rows.Count)
+					// a path through a part of the items that is not one of their fields (CommonPlanCopy.CopyNumber), or to an
+					// enum, whose value the cell holds
+					if (items != null && items.Count > 0 && items.Count == table.Rows.Count
+						&& (column == null || Welririx.Core.Business.BusinessComponent.GetPath(items[0], declared.Bind) is Enum))
 					{
 						column = table.Columns.Add(declared.Bind + "#", typeof(object));
 						column.Caption = declared.Bind;
@@ -500,7 +502,7 @@ namespace Welririx.UI.Web.Controls
 						{
 							object value = Welririx.Core.Business.BusinessComponent.GetPath(items[i], declared.Bind);
 							if (value is Welririx.Core.Business.BusinessComponent) value = value.GetType().GetProperty("Code") != null ? value.GetType().GetProperty("Code").GetValue(value) : value.ToString();
-							table.Rows[i][column] = value is Enum ? Converter.CastToString(value) : Welririx.Core.Business.BusinessComponent.NullDate(value) ?? DBNull.Value;
+							table.Rows[i][column] = Welririx.Core.Business.BusinessComponent.NullDate(value) ?? DBNull.Value;
 						}
 					}
 					if (column == null) continue;

@@ -1,7 +1,10 @@
 // Stand-ins of other modules' applets that the Building viewer opens: the Planning module's planning-condition
 // screens and the CDR bond lookup, doing their work on the store; the Property, Asset Management and GIS viewers, which
-// show the record they are opened on.
+// show the record they are opened on; the Code Enforcement case viewer, which shows the key of the case; the Project
+// module's popup of its project applications.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
@@ -66,6 +69,19 @@ namespace Welririx.CDR.Planning
 			return OpenWindow("/PlanConditionStatusChange.aspx", 500, 300);
 		}
 
+		// All the planning conditions of the applications.
+		public Result InitView(CDRProductFamily family, ArrayList applicationKeys, bool byApplication)
+		{
+			return InitView(family, applicationKeys.Cast<object>().SelectMany(key => Children(Converter.CastToInt(key))).ToArray());
+		}
+
+		private static IEnumerable<int> Children(int applicationKey)
+		{
+			PlanningConditionCollection conditions = new PlanningConditionCollection { BuildingApplication = applicationKey };
+			conditions.Load();
+			return conditions.Cast<PlanningCondition>().Select(condition => condition.PlanningConditionKey);
+		}
+
 		public Result OnSave()
 		{
 			PlanningConditionStatus status = new PlanningConditionStatus { Code = Converter.CastToString(GetControlValue("ebStatus")) };
@@ -92,6 +108,52 @@ namespace Welririx.CDR.Planning
 	public class PlanConditionStatusChange : Page
 	{
 		protected EditBox ebStatus;
+	}
+}
+
+namespace Welririx.CDR.Project
+{
+	// The project applications whose number is like the one typed (or given); the caller gets the grid's state, whose
+	// ProjectApplication.ApplicationNumber column it reads.
+	public class ProjApplicationsPopupApplet : Welririx.Search.SearchApplet
+	{
+		public Result InitView(bool modal) { return InitView(modal, true, "/ProjApplicationsPopup.ascx"); }
+
+		public Result InitView(bool modal, string number, bool modelHomes, bool readOnly)
+		{
+			return InitView(modal, false, "/ProjApplicationsPopup.ascx") + SetControlValue("ebApplicationNumber", number);
+		}
+	}
+
+	public class ProjApplicationsPopup : System.Web.UI.UserControl
+	{
+		protected EditBox ebApplicationNumber;
+		protected Grid gdSearch;
+
+		protected override void OnInit(EventArgs e)
+		{
+			ebApplicationNumber.Bind = "ProjectApplication.ApplicationNumber";
+			gdSearch.Moniker = typeof(ProjectApplication).FullName;
+			base.OnInit(e);
+		}
+	}
+}
+
+namespace Welririx.CDR.CodeEnforcement
+{
+	// The Code Enforcement module's case viewer: its cases are that module's, not here; it shows the key of the case it is
+	// opened on.
+	public class CaseViewerApplet : ChildVisualApplet
+	{
+		public override Result InitView(object key)
+		{
+			return OpenWindow("/CaseViewer.aspx", 600, 400) + SetControlValue("ebCaseKey", key);
+		}
+	}
+
+	public class CaseViewer : Page
+	{
+		protected EditBox ebCaseKey;
 	}
 }
 

@@ -134,7 +134,7 @@ namespace Welririx.CDR.Building
             {                         
                 loResult = CallChildApplet("Welririx.CDR.Building.BldgFilterCodePopupApplet",
 									   new EventDelegate(OnFilterCodePopupClosed), 
-									 	new object[] { CDRFilterCodeGroupType.GenCDSub, GetControlValue(GetDecoratedName("WorkTypeEditBox")), GetControlValue(GetDecoratedName("OccupancyTypeEditBox")) });
+									 	new object[] { GetControlValue(GetDecoratedName("APTypeEditBox")), GetControlValue(GetDecoratedName("WorkTypeEditBox")), GetControlValue(GetDecoratedName("OccupancyTypeEditBox")) });
             }
             else
             {

@@ -9,6 +9,7 @@ namespace Welririx.CDR.Building
 	/// <summary>
 	/// The Work Type / Occupancy Type popup: lists the codes of a filter list, under the parent code the caller gives
 	/// (the application type of a work type, the work type of an occupancy type); the caller gets the code selected.
+	/// Given an application type and a work type, it lists the occupancy types of that work type under that type.
 	/// </summary>
 	public class BldgFilterCodePopupApplet : SearchApplet
 	{
@@ -40,6 +41,15 @@ namespace Welririx.CDR.Building
 			this.SaveStateValue(m_GROUPTYPE, groupType);
 			this.SaveStateValue(m_PARENTCODE, Converter.CastToString(parentCode).Trim());
 			return base.InitView(true, true, PageUrl, new DBOperativeCollection());
+		}
+
+		// The occupancy types of the work type, where the work type is one of the application type's.
+		public Result InitView(string applicationType, string workType, string currentCode)
+		{
+			this.SaveStateValue(m_GROUPTYPE, CDRFilterCodeGroupType.Occupancy);
+			this.SaveStateValue(m_PARENTCODE, workType.Trim());
+			bool typesWorkType = CDRUtils.ValidateFilterCode(CDRProductFamily.Building, CDRFilterCodeGroupType.WorkType, applicationType, workType, CurrentUser);
+			return base.InitView(true, typesWorkType, PageUrl, new DBOperativeCollection());
 		}
 
 		protected override Result PerformSearch(DBOperativeCollection wheres, bool substitute)
