@@ -95,8 +95,12 @@ namespace Welririx.CDR.Building.Tests
 				"click OnContractorLicenseAdd",
 				"select gdSearch 2",
 				"click OnSelect",
+				"show",
+				"open BldgApplicationViewerApplet 1001",
+				"click Rule_swpProfLicense tpgProfLic",
 				"show");
 			Assert.Contains("message: There is no selected applicant.", output);
+			Assert.Contains("    2 | GC-4411 | Lindqvist | 2027-06-30", output);
 			Assert.Contains("    GC-4411 | GENERAL | Lindqvist | Per |", output);
 			Assert.Single(Store.Records("ApplicantLicenseCheck").Values, check => (int)check["BuildingApplication"] == 1001 && (int)check["RequiredContractorLicense"] == 2);
 			HostScript.Run(

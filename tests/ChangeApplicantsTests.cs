@@ -24,6 +24,16 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
+		public void OneApplicationFromTheSearchOpensWhereItsMilestoneLetsIt()
+		{
+			string output = HostScript.Run("open SearchBldgApplicationsApplet", "click PerformSearch", "select gdSearch B2026-0001",
+				"click OnChangeApplicants", "show", "open SearchBldgApplicationsApplet", "click PerformSearch", "select gdSearch B2026-0003",
+				"click OnChangeApplicants", "show");
+			Assert.Contains("[Change Applicants] BldgChangeApplicantsApplet\n  ebApNumber = B2026-0001", Lines(output));
+			Assert.Contains("message: User has restricted constraint to Change Applicant.", output);
+		}
+
+		[Fact]
 		public void AnApplicantIsAddedToTheApplicationsSelectedInTheSearch()
 		{
 			string output = HostScript.Run(

@@ -76,6 +76,15 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
+		public void TheSourcesBondsGoWithTheApplicationsWhereTicked()
+		{
+			string output = HostScript.Run("open BldgBulkAddApplet 1003", "set ddbSite CopyPrimarySite", "click OnSelectSiteRule",
+				"set ebNumberToCreate 1", "set APTypeEditBox RESIDENTIAL", "set cbBonds true", "click OnSelectCheckBox", "click OnCreateApplicationGroup",
+				"open BldgApplicationViewerApplet 1007", "click Rule_swpBonds tpgBonds", "show");
+			Assert.Contains(" | BND-100 | 5000.00\n", Lines(output));
+		}
+
+		[Fact]
 		public void EachSiteTypedInGetsAnApplicationOfAKnownTypeWithoutTheUncheckedParts()
 		{
 			string output = HostScript.Run("open BldgBulkAddApplet 1001", "set ddbSite EnterPrimarySites", "click OnSelectSiteRule",

@@ -25,11 +25,12 @@ namespace Welririx.CDR.Building.Tests
 		{
 			string output = Run(NewBatchRow, "set ModelProjectApplicationEditBox PRJ-1", "click OnModelProjectTextChanged",
 				"select ModelOptionsGrid 12", "click OnNewLocation", "set ucAddress 505", "click OnBatchAddressSave",
-				"click OnBatchApplicationSave", "click GenerateApplications", "show",
+				"click OnNewLocation", "set ddbSiteType parcel", "click OnSelectSiteRule", "set ebParcelID 4400-001", "click OnSearchLotBlock",
+				"select gParcelList 8", "click OnBatchAddressSave", "click OnBatchApplicationSave", "click GenerateApplications", "show",
 				"open AddModelOptionsApplet BuildingApplication:1007", "show",
 				"open BldgChangeApplicantsApplet 1007 SEARCHBLDGAPPLICATIONS", "show");
-			Assert.Contains("GeneratedLabel = 1 model home application(s) generated in batch 2.", output);
-			Assert.Contains("    1007 | B2026-0006 | PRJ-1 | 2 Maple Ct | \n", Lines(output));
+			Assert.Contains("GeneratedLabel = 2 model home application(s) generated in batch 2.", output);
+			Assert.Contains("    1007 | B2026-0006 | PRJ-1 | 2 Maple Ct | \n    1008 | B2026-0007 | PRJ-1 |  | 4400-001\n  Gen", Lines(output));
 			// base model 11 and option 12 are on it: of 11's options only 13 is left to add
 			Assert.Contains("gModelOptions: ModelKey | ModelOption | Bedrooms | Comments\n    13 | Patio | 0 | \n", Lines(output));
 			Assert.Contains(" | Developer | True | OWNER | 3 | ", output);

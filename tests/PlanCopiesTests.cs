@@ -12,8 +12,16 @@ namespace Welririx.CDR.Building.Tests
 		public void TheCopiesOfAnApplicationAreListedAndOneIsDeleted()
 		{
 			string output = HostScript.Run(Status, "show", "delete gPlanCopy 4", "click OnDeletePlanCopy", "show");
-			Assert.Contains("    4 | B | 1 | 3 | STR | Outsource | OUTS |  | \n[Plan Copy Status]", Lines(output));
-			Assert.EndsWith("    3 | A | 1 | 2 | ARCH | CheckedIn | INTAKE |  | \n", Lines(output));
+			Assert.Contains("    4 | B | 1 | 3 | STR | Outsource | OUTS |  |  | 4\n[Plan Copy Status]", Lines(output));
+			Assert.EndsWith("    3 | A | 1 | 2 | ARCH | CheckedIn | INTAKE |  |  | 3\n", Lines(output));
+		}
+
+		[Fact]
+		public void AUserWithoutTheLogRightSeesTheCopiesWithoutTheLogColumn()
+		{
+			string output = HostScript.RunAs("intake", Status, "show");
+			Assert.Contains("    4 | B | 1 | 3 | STR | Outsource | OUTS |  |  | 4\n", Lines(output));
+			Assert.DoesNotContain("error", output);
 		}
 
 		[Fact]

@@ -31,6 +31,18 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
+		public void TheCriteriaOnTheApplicantsAreMetByOneApplicant()
+		{
+			string output = HostScript.Run("open SearchBldgApplicationsApplet", "set ebLastName Okafor", "set ddbApplicantType Contractor",
+				"click PerformSearch", "show", "set ebLastName Lindqvist", "set ddbApplicantType \"\"", "set cbPrimaryOnly true", "click PerformSearch",
+				"show", "set ebLastName Okafor", "click PerformSearch", "show");
+			string[] shows = output.Split(new[] { "[SearchBldgApplications]" }, System.StringSplitOptions.RemoveEmptyEntries);
+			Assert.DoesNotContain("B2026-0001", shows[0]);
+			Assert.DoesNotContain("B2026-0001", shows[1]);
+			Assert.Contains("B2026-0001", shows[2]);
+		}
+
+		[Fact]
 		public void ASaveOfSeveralApplicationsReportedBackRefreshesTheSearch()
 		{
 			string output = HostScript.Run(
@@ -308,14 +320,23 @@ namespace Welririx.CDR.Building.Tests
 				"set ebApplicationState FINALED",
 				"set ebStateReason \"all inspections passed\"",
 				"click OnBulkChangeStateSave",
+				"show",
+				"set ebApplType \"\"",
+				"click PerformSearch",
+				"select gdSearch B2026-0002",
+				"click OnChangeAPState",
+				"set ebApplicationState FINALED",
+				"click OnBulkChangeStateSave",
 				"show");
 			Assert.Contains("message: Select at least one entry from the grid.", output);
 			Assert.Contains("validation ebApplicationState: Invalid Status Code", output);
-			Assert.Contains("[BldgBulkStateChangeSearch] BldgBulkStateChangeSearchApplet", output.Substring(output.LastIndexOf("validation")));
+			Assert.Contains("[BldgBulkStateChangeSearch] BldgBulkStateChangeSearchApplet", output.Substring(output.IndexOf("validation ebApplicationState")));
+			Assert.EndsWith("validation ebApplicationState: Invalid Status Code" + System.Environment.NewLine, output);
 			var logs = Store.Records("StatusLog").Values.ToList();
 			Assert.Equal(new[] { 1001, 1003 }, logs.Select(log => (int)log["BuildingApplicationKey"]).OrderBy(key => key));
 			Assert.All(logs, log => Assert.Equal("all inspections passed", log["Comments"]));
 			Assert.Equal(5, Store.Records("BuildingApplication")[1003]["BuildingApplicationStatus"]);
+			Assert.Equal("3", Store.Records("BuildingApplication")[1002]["BuildingApplicationStatus"]);
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace Welririx.CDR.Building.Tests
 				"click Rule_swpReviews tpgReviews", "show"));
 			Assert.Contains("GBInformation = Application B2026-0003\n  uccHeader_labelAppStat1 = Status: INREVIEW\n  uccHeader_labelAppStat2 = Milestone: PLANREVIEW\n  uccHeader_labelAppStat3 = Unpaid fees: 350.00\n", output);
 			Assert.Contains("uccTabPages_tpApplInfo: Job Description | Application Details | Reviews | Inspections | Conditions | Required Licenses | Fees | Bonds | Valuations | Applicants | Sites | Employees | Related Records | Logs | Attachments\n", output);
-			Assert.Contains("    3 | ZONING | Zoning variance for the garage | False\n", output);
+			Assert.Contains("    3 | ZONING | Zoning variance for the garage | False | ", output);
 			Assert.Contains("    2 | Structural review | Approved\n", output);
 		}
 

@@ -15,7 +15,18 @@ namespace Welririx.CDR.Building.Tests
 			string output = Run("open BldgApplicationViewerApplet 1003", "click Rule_swpConditions tpgConditions", "click OnConditionAdd",
 				"set ebConditionType SETBACK", "set ebDescription \"Side setback 3 m\"", "click OnConditionSave", "click OnConditionChange 2",
 				"set ebDescription \"Keep the setbacks (rev)\"", "click OnConditionSave", "delete gConditions 3", "click OnConditionDelete", "show");
-			Assert.Contains("gConditions: ConditionKey | ConditionType.Code | Description | IsApproved\n    2 | SETBACK | Keep the setbacks (rev) | False\n    5 | SETBACK | Side setback 3 m | False\n", output);
+			Assert.Contains("\n    2 | SETBACK | Keep the setbacks (rev) | False | ", output);
+			Assert.Contains("\n    5 | SETBACK | Side setback 3 m | False | ", output);
+			Assert.DoesNotContain("ZONING", output.Substring(output.LastIndexOf("[BldgApplicationViewer]")));
+		}
+
+		[Fact]
+		public void TheConditionTypePickedInThePopupGoesIntoTheGrid()
+		{
+			string output = Run("open BldgApplicationViewerApplet 1003", "click Rule_swpConditions tpgConditions", "click BldgConditionTypePopup",
+				"show", "select gdSearch 2", "click OnSelect", "show");
+			Assert.Contains("[BldgConditionTypePopup]", output);
+			Assert.DoesNotContain("error", output);
 		}
 
 		[Fact]
@@ -25,7 +36,8 @@ namespace Welririx.CDR.Building.Tests
 				"select tpgConditions_gConditions 2 3", "click OnMultiCondApprv", "set ebApproval APPR", "click OnConditionSave",
 				"set ebUserName boss", "set ebPassword pw", "click OnConditionSuperSave", "show");
 			Assert.Contains("message: At least one condition must be selected.", output);
-			Assert.Contains("   *2 | SETBACK | Keep the setbacks | True\n   *3 | ZONING | Zoning variance for the garage | True\n", output);
+			Assert.Contains("   *2 | SETBACK | Keep the setbacks | True | APPR | ", output);
+			Assert.Contains("   *3 | ZONING | Zoning variance for the garage | True | APPR | ", output);
 		}
 
 		[Fact]
@@ -70,10 +82,11 @@ namespace Welririx.CDR.Building.Tests
 		public void AFeeIsAddedAndTheLastPaymentReversedOrVoided()
 		{
 			string output = Run("open BldgApplicationViewerApplet 1003", "click Rule_swpFees tpgFees", "click OnFeeAddRow", "click OnSaveFee",
-				"set ebFeeDescription \"Reinspection fee\"", "set ebFeeAmount 75.50", "click OnSaveFee", "click OnVoidLastPayment",
+				"set ebFeeDescription \"Reinspection fee\"", "set ebFeeAmount abc", "click OnSaveFee", "set ebFeeAmount 75.50", "click OnSaveFee", "click OnVoidLastPayment",
 				"click OnReverseLastPayment", "click OnReversePayment", "show", "open BldgApplicationViewerApplet 1002",
 				"click OnReverseLastPayment", "click OnVoidLastPayment", "click OnManageAccount", "show");
 			Assert.Contains("validation ebFeeDescription: Enter the fee's description", output);
+			Assert.Contains("validation ebFeeAmount: Enter the fee's amount", output);
 			Assert.Contains("message: Only a payment made ahead of its fee can be voided.", output);
 			Assert.Contains("uccHeader_labelAppStat3 = Unpaid fees: 1,625.50", output);
 			Assert.Contains("    5 | Reinspection fee | 75.50 | N\n", output);
@@ -99,10 +112,12 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void PlanCopiesAreMovedFromTheViewer()
 		{
-			string output = Run("open BldgApplicationViewerApplet 1001", "click OnCopyInfo", "select gPlanCopy 1 2", "set cbLocation true",
-				"set ebLocation VAULT", "set ebLocationDate 2026-12-09", "click OnSavePlanCopy", "click OnClosePlanCopy", "click OnCopyStatus", "show");
+			string output = Run("open BldgApplicationViewerApplet 1001", "click OnCopyInfo", "select gPlanCopy 1 3", "set cbLocation true",
+				"set ebLocation VAULT", "set ebLocationDate 2026-12-09", "click OnSavePlanCopy", "select gPlanCopy 2", "set ebLocation INTAKE",
+				"click OnSavePlanCopy", "set ebLocation DESK", "click OnSavePlanCopy", "click OnClosePlanCopy", "click OnCopyStatus", "show");
 			Assert.Contains("    2 | A | 1 | 1 | ARCH | CheckedOut | VAULT |", output);
-			Assert.Contains("    4 | B | 1 | 3 | STR | Outsource | OUTS |", output);
+			Assert.Contains("    3 | A | 1 | 2 | ARCH | CheckedIn | INTAKE |", output);
+			Assert.Contains("    4 | B | 1 | 3 | STR | Outsource | VAULT |", output);
 		}
 
 		[Fact]

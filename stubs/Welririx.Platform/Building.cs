@@ -416,13 +416,14 @@ namespace Welririx.CDR.Building
 			return Result.Success;
 		}
 
-		// Saves a copy of each of the other details as one of this collection's application.
+		// Saves a copy of each of the other details that the collection does not hold yet, as one of its application.
 		public Result CopyFrom(IApplicationDetailTypeCollection source)
 		{
 			Result result = Result.Success;
 			foreach (ApplicationDetail detail in source)
 			{
-				ApplicationDetail copy = new ApplicationDetail { BuildingApplicationKey = BuildingApplicationKey, Description = detail.Description };
+				if (this.Cast<ApplicationDetail>().Any(held => held.ApplicationDetailType.PrimaryKey.Equals(detail.ApplicationDetailType.PrimaryKey) && held.Description == detail.Description)) continue;
+				ApplicationDetail copy = new ApplicationDetail { BuildingApplicationKey = BuildingApplicationKey, ApplicationDetailType = detail.ApplicationDetailType, Description = detail.Description };
 				result += copy.Save() + Add(copy);
 			}
 			return result;
@@ -1763,7 +1764,7 @@ namespace Welririx.CDR.Building
 			}
 			foreach (PlanCopy copy in ((Application)Application).PlanCopies) PlanCopies.Add(copy);
 			Application record = new Application { CDRProductFamily = CDRProductFamily.Building, Account = Application.Account };
-			Result result = record.Save();
+			Result result = record.Save() + ((Application)Application).SaveCopies(record.ApplicationKey);
 			Application = record;
 			m_processCollections = true;
 			// what the application holds is new with it, whatever keys the screen numbered it by

@@ -326,10 +326,37 @@ namespace Welririx.CDR
 		// Saves the application with what it holds.
 		public bool ProcessCollectionsRecursively { set { } }
 
-		// The stand-in keeps no attachments or bonds: a new application has none of the source's to copy.
-		public Result GroupAddAttachments(IApplication source) { return Result.Success; }
+		// Copies of the source's attachments and bonds, saved on the application's record when it is added.
+		private readonly List<BusinessComponent> m_copies = new List<BusinessComponent>();
 
-		public Result GroupAddBonds(IApplication source) { return Result.Success; }
+		public Result GroupAddAttachments(IApplication source) { return Copy(((Application)source).ApplicationAttachments); }
+
+		public Result GroupAddBonds(IApplication source) { return Copy(((Application)source).BondApplications); }
+
+		private Result Copy(IEnumerable items)
+		{
+			foreach (BusinessComponent item in items)
+			{
+				BusinessComponent copy = (BusinessComponent)Activator.CreateInstance(item.GetType());
+				copy.Fill(item.Record());
+				copy.KeyValue = 0;
+				m_copies.Add(copy);
+			}
+			return Result.Success;
+		}
+
+		// Saves the copies on the record of that key.
+		internal Result SaveCopies(int applicationKey)
+		{
+			Result result = Result.Success;
+			foreach (BusinessComponent copy in m_copies)
+			{
+				BusinessComponent.SetPath(copy, "Application", applicationKey);
+				result += copy.Save();
+			}
+			m_copies.Clear();
+			return result;
+		}
 
 		public IFeeCollection Fees
 		{

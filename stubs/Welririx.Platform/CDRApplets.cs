@@ -503,7 +503,7 @@ namespace Welririx.CDR
 
 		protected Result CreateAgencyApplicationData(IBuildingApplication application, IBuildingApplication source, bool copy) { return Result.Success; }
 
-		protected Result CopyStartDetails<T>(T details, T sourceDetails, bool copy) { return Result.Success; }
+		protected Result CopyStartDetails<T>(T details, T sourceDetails, bool copy) { return new CopyEnhancedCompDetails(this).CopyStartDetails(details, sourceDetails, copy); }
 
 		// Gives the new application a copy of each detail of the source.
 		protected Result CopyDetails(IApplicationDetailTypeCollection details, IApplicationDetailTypeCollection sourceDetails)

@@ -65,7 +65,10 @@ namespace Welririx.Core.Data
 		// How this criterion joins the ones before it.
 		internal Concatinator Concatinator { get; set; }
 
-		internal virtual bool Evaluate(BusinessComponent component) { return true; }
+		internal virtual bool Evaluate(BusinessComponent component, Dictionary<string, object> row) { return true; }
+
+		// The paths below the component that the criterion reads.
+		internal virtual IEnumerable<string> Paths(BusinessComponent component) { return new string[0]; }
 	}
 
 	public class IDOperativeByCommonID : IDOperative
@@ -87,13 +90,18 @@ namespace Welririx.Core.Data
 
 		private ComparisonOperator Comparison { get; set; }
 
-		// A path through a collection (Applicants.ApplicantType) holds the values of each of its items: the criterion
-		// holds where one of them meets it; NotEquals and NotIn where none is excluded.
-		internal override bool Evaluate(BusinessComponent component)
+		internal override IEnumerable<string> Paths(BusinessComponent component)
+		{
+			return Selected ? new string[0] : new[] { Column.StartsWith(component.Entity + ".") ? Column.Substring(component.Entity.Length + 1) : Column };
+		}
+
+		// A path through a collection (Applicants.ApplicantType) holds the value of the item that the row of the join
+		// binds to the collection, or else the values of each of its items: the criterion holds where one of them meets
+		// it; NotEquals and NotIn where none is excluded.
+		internal override bool Evaluate(BusinessComponent component, Dictionary<string, object> row)
 		{
 			if (Selected) return true;
-			string path = Column.StartsWith(component.Entity + ".") ? Column.Substring(component.Entity.Length + 1) : Column;
-			List<object> fields = Values(component, path.Split('.'), 0).ToList();
+			List<object> fields = Values(component, Paths(component).First().Split('.'), 0, row).ToList();
 			if (Comparison == ComparisonOperator.IsNULL) return fields.Count == 0 || fields.Any(f => Converter.CastToString(f).Length == 0);
 			if (Comparison == ComparisonOperator.NotEquals || Comparison == ComparisonOperator.NotIn) return fields.All(Holds);
 			return fields.Any(Holds);
@@ -122,16 +130,32 @@ namespace Welririx.Core.Data
 			}
 		}
 
-		private static IEnumerable<object> Values(object owner, string[] names, int index)
+		private static IEnumerable<object> Values(object owner, string[] names, int index, Dictionary<string, object> row)
 		{
 			// a component at the end of the path stands for its key (none where it has none)
 			if (index == names.Length && owner is BusinessComponent) return new[] { ((BusinessComponent)owner).KeyValue == 0 ? null : (object)((BusinessComponent)owner).KeyValue };
 			if (index == names.Length) return new[] { BusinessComponent.NullDate(owner) };
-			if (owner is IEnumerable && !(owner is string)) return ((IEnumerable)owner).Cast<object>().SelectMany(item => Values(item, names, index));
+			object bound;
+			if (owner is IEnumerable && !(owner is string) && row != null && row.TryGetValue(string.Join(".", names.Take(index)), out bound))
+				return bound == null ? new object[0] : Values(bound, names, index, null);
+			if (owner is IEnumerable && !(owner is string)) return ((IEnumerable)owner).Cast<object>().SelectMany(item => Values(item, names, index, null));
 			if (owner == null) return new object[0];
 			PropertyInfo property = BusinessComponent.Property(owner.GetType(), names[index]) ?? owner.GetType().GetProperty(names[index]);
 			if (property == null) throw new ArgumentException("No property " + names[index] + " in " + owner.GetType().Name);
-			return Values(property.GetValue(owner), names, index + 1);
+			return Values(property.GetValue(owner), names, index + 1, row);
+		}
+
+		// The path of the first collection that the path goes through, or null.
+		internal static string CollectionPath(object owner, string path)
+		{
+			string[] names = path.Split('.');
+			for (int index = 0; owner != null && index < names.Length; index++)
+			{
+				PropertyInfo property = BusinessComponent.Property(owner.GetType(), names[index]) ?? owner.GetType().GetProperty(names[index]);
+				owner = property == null ? null : property.GetValue(owner);
+				if (owner is IEnumerable && !(owner is string)) return string.Join(".", names.Take(index + 1));
+			}
+			return null;
 		}
 	}
 
@@ -149,10 +173,12 @@ namespace Welririx.Core.Data
 			Concatinator = outerConcatinator;
 		}
 
-		internal override bool Evaluate(BusinessComponent component)
+		internal override bool Evaluate(BusinessComponent component, Dictionary<string, object> row)
 		{
-			return m_inner.Evaluate(component, m_innerConcatinator);
+			return m_inner.Evaluate(component, m_innerConcatinator, row);
 		}
+
+		internal override IEnumerable<string> Paths(BusinessComponent component) { return m_inner.SelectMany(criterion => criterion.Paths(component)); }
 	}
 
 	// The tables of a query and its order; the store's components reach their related records through their paths,
@@ -207,12 +233,26 @@ namespace Welririx.Core.Data
 		// A group of criteria, joined to the ones before it by And.
 		public void Add(DBOperativeCollection group) { Add(new IDOpNestCollection(group, Concatinator.Nothing, Concatinator.And)); }
 
-		internal bool Evaluate(BusinessComponent component, Concatinator joiner = Concatinator.Nothing)
+		// A component meets the criteria where a row of the join does: the criteria through one collection are met by one
+		// item of it together (one applicant, one site), as the server's search joins the tables.
+		internal bool Evaluate(BusinessComponent component)
+		{
+			var rows = new List<Dictionary<string, object>> { new Dictionary<string, object>() };
+			foreach (string path in this.SelectMany(criterion => criterion.Paths(component)).Select(path => IDOperativeByCommonID.CollectionPath(component, path)).Where(path => path != null).Distinct())
+			{
+				// an empty collection joins as no item
+				List<object> items = ((IEnumerable)BusinessComponent.GetPath(component, path)).Cast<object>().DefaultIfEmpty(null).ToList();
+				rows = rows.SelectMany(row => items.Select(item => new Dictionary<string, object>(row) { { path, item } })).ToList();
+			}
+			return rows.Any(row => Evaluate(component, Concatinator.Nothing, row));
+		}
+
+		internal bool Evaluate(BusinessComponent component, Concatinator joiner, Dictionary<string, object> row)
 		{
 			bool result = true;
 			for (int i = 0; i < Count; i++)
 			{
-				bool value = this[i].Evaluate(component);
+				bool value = this[i].Evaluate(component, row);
 				Concatinator join = joiner != Concatinator.Nothing ? joiner : this[i].Concatinator;
 				result = i == 0 ? value : (join == Concatinator.Or ? result || value : result && value);
 			}

@@ -11,6 +11,7 @@ using Welririx.UI.Web.Events;
 
 // Extra NAMESPACES
 using Welririx.CDR.Project;
+using Welririx.CDR.Planning;
 
 #endregion
 

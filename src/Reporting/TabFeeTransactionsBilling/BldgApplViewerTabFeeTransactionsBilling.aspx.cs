@@ -2,6 +2,7 @@ namespace Welririx.CDR.Building
 {
   using System;
   using Welririx.Core;
+  using Welririx.Core.AccessControl;
   using Welririx.Core.Business;
   using Welririx.UI.Web;
   using Welririx.UI.Web.Controls;

@@ -1,6 +1,7 @@
 using Welririx.AssetManagement;
 using Welririx.CDR;
 using Welririx.CDR.Building;
+using Welririx.CDR.Planning;
 using Welririx.CDR.Project;
 using Welririx.Core;
 using Welririx.Core.Business;

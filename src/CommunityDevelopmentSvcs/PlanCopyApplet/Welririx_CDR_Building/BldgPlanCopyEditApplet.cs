@@ -26,7 +26,8 @@ namespace Welririx.CDR.Building
 			Result result = Result.Success;
 			IPlanCopy values = (IPlanCopy)CompList.GetByID(m_COMPID_PLANCOPY);
 			GridState grid = (GridState)GetControlValue("gPlanCopy");
-			foreach (IPlanCopy copy in (IPlanCopyCollection)CompList.GetByID(m_COMPID_PLANCOPIES))
+			IPlanCopyCollection copies = (IPlanCopyCollection)CompList.GetByID(m_COMPID_PLANCOPIES);
+			foreach (IPlanCopy copy in copies)
 			{
 				foreach (GridState.GridRow row in grid.SelectedRows)
 				{
@@ -36,14 +37,20 @@ namespace Welririx.CDR.Building
 					}
 					if ((bool)GetControlValue("cbCopyId")) copy.CopyId = values.CopyId;
 					if ((bool)GetControlValue("cbVersion")) copy.Version = values.Version;
-					if ((bool)GetControlValue("cbType")) copy.PlanCopyType = values.PlanCopyType;
+					// each copy gets the type and location of the codes typed, found by their codes
+					if ((bool)GetControlValue("cbType")) copy.PlanCopyType = new PlanCopyType { Code = values.PlanCopyType.Code };
 					if ((bool)GetControlValue("cbLocation"))
 					{
-						copy.CurrentLocation = values.CurrentLocation;
+						copy.CurrentLocation = new PlanCopyLocation { Code = values.CurrentLocation.Code };
 						copy.CurrentLocationDateTime = values.CurrentLocationDateTime;
 					}
-					result += copy.Update();
+					result += copy.Add();
 				}
+			}
+			if (!result.IsSuccess)
+			{
+				// the copies show what is saved
+				copies.Load();
 			}
 			return result;
 		}

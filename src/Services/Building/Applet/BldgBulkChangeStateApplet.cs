@@ -58,6 +58,25 @@ namespace Welririx.CDR.Building
 				base.SetValidationMessage("ebApplicationState", "Invalid Status Code");
 				return success;
 			}
+			// the status must be one of each application's type, as the status screen checks
+			IStatusCodeLinkCollection links = (IStatusCodeLinkCollection)base.NewComponent("Welririx.CDR.Building.StatusCodeLinkCollection");
+			links.Load();
+			foreach (object key in (ArrayList)base.GetStateValue("BulkKeys"))
+			{
+				IBuildingApplication application = (IBuildingApplication)base.NewComponent("Welririx.CDR.Building.BuildingApplication");
+				application.BuildingApplicationKey = Converter.CastToInt(key);
+				application.LoadByKey();
+				bool linked = false;
+				foreach (IStatusCodeLink link in links)
+				{
+					linked |= link.BuildingTypeKey.ApplicationTypeKey == application.ApplicationType.ApplicationTypeKey && link.StatusCode.Code == statusCode;
+				}
+				if (!linked)
+				{
+					base.SetValidationMessage("ebApplicationState", "Invalid Status Code");
+					return success;
+				}
+			}
 			IBuildingApplication buildingApplication = (IBuildingApplication)base.CompList.GetByID(m_APBLDG);
 			buildingApplication.BuildingApplicationStatus.Code = statusCode;
 			IStatusLog statusLog = (IStatusLog)base.CompList.GetByID(m_STATLOG);

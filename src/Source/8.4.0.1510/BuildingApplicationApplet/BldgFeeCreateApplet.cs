@@ -31,6 +31,11 @@ namespace Welririx.CDR.Building
       {
         return SetValidationMessage(GetDecoratedName("ebFeeDescription"), "Enter the fee's description");
       }
+      decimal amount;
+      if (!decimal.TryParse(Converter.CastToString(GetControlValue(GetDecoratedName("ebFeeAmount"))), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out amount))
+      {
+        return SetValidationMessage(GetDecoratedName("ebFeeAmount"), "Enter the fee's amount");
+      }
       fee.Application = ((IBuildingApplication)CompList.GetByID(m_Building)).Application.ApplicationKey;
       fee.Paid = "N";
       Result result = fee.Update();

@@ -837,6 +837,7 @@ namespace Welririx.CDR.Building
             {
                 foreach (ILocation loc in buildingApplication.ModelHomeBatch.Locations)
                 {
+                    if (loc == buildingApplication.ModelHomeBatch.Locations[0]) continue;
                     IBuildingApplication newApp = (IBuildingApplication)Welririx.Core.ServerApplication.NewComponent(BuildingApplicationClass, null, this.CurrentUser);
                     result = result + newApp.CopyFrom(buildingApplication, false);
                     newApp.BuildingApplicationKey = BldgGenerateModelHomeBatchApplet.TempBatchApplicationKey;

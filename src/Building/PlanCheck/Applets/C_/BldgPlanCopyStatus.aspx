@@ -10,4 +10,5 @@
 	<wx:GridColumn id="gcCurrentLocation" runat="server" Bind="CurrentLocation" />
 	<wx:GridColumn id="gcCopyStatusDate" runat="server" Bind="CopyStatusDateTime" />
 	<wx:GridColumn id="gcLogComments" runat="server" Bind="LogComments" />
+	<wx:GridColumn id="gcLogHistory" runat="server" Bind="PlanCopyKey" />
 </wx:Grid>

@@ -13,6 +13,7 @@ using Welririx.UI.Web.Controls;
 using Welririx.CDR;
 
 using Welririx.AssetManagement;
+using Welririx.AssetManagement.Roadway;
 using Welririx.Property;
 
 namespace Welririx.CDR.Building
