@@ -2,6 +2,7 @@ using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Xunit;
+using static Welririx.CDR.Building.Tests.HostScript;
 
 namespace Welririx.CDR.Building.Tests
 {
@@ -10,7 +11,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheJobDescriptionIsSavedWithTheWorkTypePickedFromItsPopup()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeAPInfoApplet 1001",
 				"set WorkTypeEditBox \"\"",
 				"click OnWorkTypePopup",
@@ -37,7 +38,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheOccupancyPopupListsTheWorkTypesOccupanciesOrWithoutOneTheApplicationTypes()
 		{
-			string output = HostScript.Run("open BldgChangeAPInfoApplet 1003", "set OccupancyTypeEditBox \"\"", "click OnOccupancyTypePopup",
+			string output = Run("open BldgChangeAPInfoApplet 1003", "set OccupancyTypeEditBox \"\"", "click OnOccupancyTypePopup",
 				"show", "select gdSearch R-3", "click OnSelect", "show", "set WorkTypeEditBox \"\"", "click OnOccupancyTypePopup", "show");
 			Assert.Contains("gdSearch: FilterCode.Code | FilterCode.Description | FilterCode.GroupType | FilterCode.ParentCode | FilterCode.FilterCodeKey\n    R-3 | One and two family dwellings | Occupancy | NEW | 5\n  ", output.Replace("\r", ""));
 			Assert.Contains("OccupancyTypeEditBox = R-3", output);
@@ -47,7 +48,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AWorkOrOccupancyTypeNotCodedForTheTypeSavesNothing()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeAPInfoApplet 1001",
 				"set WorkTypeEditBox ALTER",
 				"click OnBldgChangeAPInfoSave",
@@ -67,7 +68,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void ManyApplicationsGetTheJobDescriptionButThoseWhoseMilestoneMakesItReadOnly()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"click PerformSearch",
 				"select gdSearch B2026-0001 B2026-0003 B2026-0002",
@@ -86,7 +87,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AContractorLicenceIsAddedToAndRemovedFromTheApplication()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeContractorLicenseApplet 1001",
 				"click OnChangeContractorLicenseNext",
 				"show",
@@ -103,7 +104,7 @@ namespace Welririx.CDR.Building.Tests
 			Assert.Contains("    2 | GC-4411 | Lindqvist | 2027-06-30", output);
 			Assert.Contains("    GC-4411 | GENERAL | Lindqvist | Per |", output);
 			Assert.Single(Store.Records("ApplicantLicenseCheck").Values, check => (int)check["BuildingApplication"] == 1001 && (int)check["RequiredContractorLicense"] == 2);
-			HostScript.Run(
+			Run(
 				"open BldgChangeContractorLicenseApplet 1001",
 				"select GDBldgContractorLicenseGrid0 3",
 				"click OnChangeContractorLicenseNext",
@@ -118,7 +119,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void ManyApplicationsOfOneTypeGetTheStatusAndMilestoneWithALogEach()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"click PerformSearch",
 				"select gdSearch B2026-0001 B2026-0003",
@@ -135,7 +136,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheStatusOfManyApplicationsChangesOnlyWhereTheUserMay()
 		{
-			string output = HostScript.RunAs("intake",
+			string output = RunAs("intake",
 				"open BldgChangeStatusStateApplet [1001,1003] true 2",
 				"set BuildingApplication.BuildingApplicationStatus.Code ISSUED",
 				"click OnChangeStateStatusSave",

@@ -1,15 +1,14 @@
 using Xunit;
+using static Welririx.CDR.Building.Tests.HostScript;
 
 namespace Welririx.CDR.Building.Tests
 {
 	public class ChangeApplicantsTests
 	{
-		private static string Lines(string output) { return output.Replace("\r", ""); }
-
 		[Fact]
 		public void AnApplicantIsAddedToAnApplication()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
 				"click OnAddApplicant",
 				"set Applicant.Contact.ContactKey 4",
@@ -20,23 +19,23 @@ namespace Welririx.CDR.Building.Tests
 				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
 				"show");
 			Assert.Contains("(no open screen)", output);
-			Assert.Contains("    5 | Owner | False | ARCHITECT | 4 | Haddad | Omar\n", Lines(output));
+			Assert.Contains("    5 | Owner | False | ARCHITECT | 4 | Haddad | Omar\n", output);
 		}
 
 		[Fact]
 		public void OneApplicationFromTheSearchOpensWhereItsMilestoneLetsIt()
 		{
-			string output = HostScript.Run("open SearchBldgApplicationsApplet", "click PerformSearch", "select gdSearch B2026-0001",
+			string output = Run("open SearchBldgApplicationsApplet", "click PerformSearch", "select gdSearch B2026-0001",
 				"click OnChangeApplicants", "show", "open SearchBldgApplicationsApplet", "click PerformSearch", "select gdSearch B2026-0003",
 				"click OnChangeApplicants", "show");
-			Assert.Contains("[Change Applicants] BldgChangeApplicantsApplet\n  ebApNumber = B2026-0001", Lines(output));
+			Assert.Contains("[Change Applicants] BldgChangeApplicantsApplet\n  ebApNumber = B2026-0001", output);
 			Assert.Contains("message: User has restricted constraint to Change Applicant.", output);
 		}
 
 		[Fact]
 		public void AnApplicantIsAddedToTheApplicationsSelectedInTheSearch()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"click PerformSearch",
 				"select gdSearch B2026-0001 B2026-0003",
@@ -50,15 +49,15 @@ namespace Welririx.CDR.Building.Tests
 				"open BldgChangeApplicantsApplet 1003 SEARCHBLDGAPPLICATIONS",
 				"show");
 			Assert.Contains("message: The applications were updated successfully.", output);
-			Assert.Contains("    5 | Contractor | False | ARCHITECT | 4 | Haddad | Omar\n", Lines(output));
+			Assert.Contains("    5 | Contractor | False | ARCHITECT | 4 | Haddad | Omar\n", output);
 			Assert.Contains("ebApNumber = B2026-0003\n  gChangeApplicants: ApplicantKey | ApplicantType | IsPrimaryApplicant | Capacity.Code | Contact.ContactKey | Contact.LastName | Contact.FirstName\n    6 | Contractor | False | ARCHITECT | 4 | Haddad | Omar\n",
-				Lines(output));
+				output);
 		}
 
 		[Fact]
 		public void AnApplicantWithoutAKnownContactOrCapacityIsNotSaved()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
 				"click OnAddApplicant",
 				"click OnBldgApplicantEditSave",
@@ -77,7 +76,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void ASecondPrimaryApplicantIsSavedOnlyOnceTheUserConfirms()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
 				"click OnAddApplicant",
 				"set Applicant.Contact.ContactKey 4",
@@ -90,16 +89,16 @@ namespace Welririx.CDR.Building.Tests
 				"click OnBldgApplicantEditSave",
 				"click OnPrimaryCheckYesClick",
 				"show");
-			Assert.Contains("[Primary Applicant Confirmation] BldgChangeApplicantsApplet\nnotice: Displaying Change Applicant confirmation message box.", Lines(output));
+			Assert.Contains("[Primary Applicant Confirmation] BldgChangeApplicantsApplet\nnotice: Displaying Change Applicant confirmation message box.", output);
 			Assert.Contains("[Building Applicant] BldgChangeApplicantsApplet", output);
 			Assert.Contains("PrimaryApplCheckBox = False", output);
-			Assert.Contains("    2 | Owner | False | OWNER | 3 | Okafor | Ada\n    3 | Contractor | False | CONTRACTOR | 2 | Lindqvist | Per\n    5 | Owner | True |  | 4 | Haddad | Omar\n", Lines(output));
+			Assert.Contains("    2 | Owner | False | OWNER | 3 | Okafor | Ada\n    3 | Contractor | False | CONTRACTOR | 2 | Lindqvist | Per\n    5 | Owner | True |  | 4 | Haddad | Omar\n", output);
 		}
 
 		[Fact]
 		public void AnApplicantIsDeletedButThePrimaryOneStays()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
 				"delete gChangeApplicants 2 3",
 				"click OnDeleteApplicant",
@@ -107,14 +106,14 @@ namespace Welririx.CDR.Building.Tests
 				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
 				"show");
 			Assert.Contains("message: The primary applicant cannot be deleted.", output);
-			Assert.Contains("    2 | Owner | True | OWNER | 3 | Okafor | Ada\n", Lines(output));
+			Assert.Contains("    2 | Owner | True | OWNER | 3 | Okafor | Ada\n", output);
 			Assert.DoesNotContain("Lindqvist", output);
 		}
 
 		[Fact]
 		public void RemovingAContactListsTheApplicationsItIsNotOn()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeApplicantsApplet [1001,1003]",
 				"set Applicant.Contact.ContactKey 2",
 				"set ddbChangeType Remove",
@@ -122,7 +121,7 @@ namespace Welririx.CDR.Building.Tests
 				"show",
 				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
 				"show");
-			Assert.Contains("[Failed Applications] BldgChangeApplicantsApplet\n  ebApNumber = \n  gApplicants: ApplicationNumber\n    B2026-0003\n", Lines(output));
+			Assert.Contains("[Failed Applications] BldgChangeApplicantsApplet\n  ebApNumber = \n  gApplicants: ApplicationNumber\n    B2026-0003\n", output);
 			Assert.DoesNotContain("Lindqvist", output);
 		}
 	}

@@ -1,4 +1,5 @@
 using Xunit;
+using static Welririx.CDR.Building.Tests.HostScript;
 
 namespace Welririx.CDR.Building.Tests
 {
@@ -9,7 +10,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AParcelBecomesThePrimarySiteWithItsLinkedSitesAndTheSearchShowsTheOutcome()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"set ebAPNo B2026-0005",
 				"click PerformSearch",
@@ -34,7 +35,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AnAssociatedSiteIsPickedAddedAndSavedWithTheScreen()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeSitePropertyApplet 1006",
 				"click OnAssocPropAdd",
 				"set ddbSiteType parcel",
@@ -49,7 +50,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void APrimarySiteThatIsAlsoAnAssociatedSiteOrAnUnknownAddressSavesNothing()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeSitePropertyApplet 1006",
 				"set ctlInfo_uccBldgApplicationAddress 999",
 				"click OnBldgChangeSitePropertySave",
@@ -69,7 +70,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AnUnknownParcelLeavesNoPrimarySiteAndNoLinkedSites()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeSitePropertyApplet 1006",
 				"set ddbSiteType parcel",
 				"click OnSelectSiteRule",
@@ -86,7 +87,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheSameSiteOrThePrimarySiteIsNotAddedTwice()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeSitePropertyApplet 1006",
 				"click OnAssocPropAdd",
 				"set ebSiteID 502",
@@ -105,7 +106,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AStoredSiteDeletedFromTheGridIsDeletedOnSave()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeSitePropertyApplet 1006",
 				"delete grAssocProp 4",
 				"click OnAssocPropDelete",

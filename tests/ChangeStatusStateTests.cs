@@ -1,5 +1,6 @@
 using Welririx.Core.Business;
 using Xunit;
+using static Welririx.CDR.Building.Tests.HostScript;
 
 namespace Welririx.CDR.Building.Tests
 {
@@ -8,7 +9,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void SavesTheNewStatusAndMilestoneWithALogAndClosesTheWindow()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeStatusStateApplet 1001",
 				"set ebProcessStatus PERMIT",
 				"click OnProcessStateTextChanged",
@@ -30,7 +31,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AStatusNotLinkedToTheTypeSavesNothing()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeStatusStateApplet 1002",
 				"set BuildingApplication.ProcessState.Code FINALINSP",
 				"set BuildingApplication.BuildingApplicationStatus.Code FINALED",
@@ -46,7 +47,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AProcessStatusThatDoesNotExistLeavesTheApplicationStatusAsItWas()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeStatusStateApplet 1001",
 				"set ebApplicationState APPLIED",
 				"set ebProcessStatus NOSUCHSTEP",
@@ -58,7 +59,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void ThePopupListsOnlyTheStatusesLinkedToTheTypeAndFillsTheFieldThatOpenedIt()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeStatusStateApplet 1002",
 				"set ebApplicationState \"\"",
 				"click OnApplicationStatusPopup",
@@ -77,7 +78,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void ThePopupSearchesTheStatusCodeTypedIn()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeStatusStateApplet 1001",
 				"set ebApplicationState \"\"",
 				"click OnApplicationStatusPopup",
@@ -91,7 +92,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheMilestonePopupListsTheMilestonesOfTheTypeAndFillsTheMilestoneAndItsStatus()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgChangeStatusStateApplet 1002",
 				"set ebProcessStatus \"\"",
 				"click ProcessStatePopup",

@@ -1,4 +1,5 @@
 using Xunit;
+using static Welririx.CDR.Building.Tests.HostScript;
 
 namespace Welririx.CDR.Building.Tests
 {
@@ -7,7 +8,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AnUnpaidFeeShowsRedInTheFeeGridAndKeepsTheMilestone()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgCheckApplicationStatusApplet true 1003",
 				"show",
 				"show BuildingApplication");
@@ -24,7 +25,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AReviewRowZoomsIntoItsReviewAndTheCheckComesBackWhenItCloses()
 		{
-			string output = HostScript.Run("open BldgCheckApplicationStatusApplet true 1003", "zoom grevStatus 2", "show", "close", "show",
+			string output = Run("open BldgCheckApplicationStatusApplet true 1003", "zoom grevStatus 2", "show", "close", "show",
 				"zoom grevStatus 9", "show");
 			Assert.Contains("[BldgActivityViewer] BldgReviewViewerApplet\n  ebDescription = Structural review\n  ebStatus = Approved\n", output.Replace("\r", ""));
 			Assert.Contains("[BldgCheckApplicationStatus] BldgCheckApplicationStatusApplet", output.Substring(output.IndexOf("ebStatus = Approved")));
@@ -34,7 +35,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheStatusWindowOfAChangeOpensTheCheck()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"click PerformSearch",
 				"select gdSearch B2026-0003",
@@ -49,7 +50,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AnApplicationWhoseChecksAllPassMovesOn()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgCheckApplicationStatusApplet true 1002",
 				"show BuildingApplication");
 			Assert.Contains("ProcessState.Code = FINALINSP", output);
@@ -59,7 +60,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void ShowAllListsTheRowsOfEveryMilestone()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgCheckApplicationStatusApplet true 1003",
 				"set cbShowAll true",
 				"click OnShowAllChecked",
@@ -71,7 +72,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AMilestoneNotOfTheTypeShowsOnlyTheMiscellaneousGrid()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgCheckApplicationStatusApplet true 1005",
 				"show");
 			Assert.Contains("Milestone INTAKE is not one of type RESIDENTIAL | Pending", output);

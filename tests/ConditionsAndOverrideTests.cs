@@ -1,4 +1,5 @@
 using Xunit;
+using static Welririx.CDR.Building.Tests.HostScript;
 
 namespace Welririx.CDR.Building.Tests
 {
@@ -9,7 +10,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AConditionOfOneOfTheApplicationTypesConditionTypesIsAdded()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgConditionApplet 1 1003 Add",
 				"set ebConditionType FENCEX", "set ebDescription \"Fence the site\"", "click OnConditionSave", "show",
 				"set ebConditionType SETBACK", "click OnConditionSave", "show",
@@ -22,7 +23,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void ConditionsNeedingASupervisorAreApprovedWithTheSupervisorsSignOff()
 		{
-			string output = HostScript.Run(Approve,
+			string output = Run(Approve,
 				"set ebApproval APPR", "set HTMLComments2 \"checked on site\"", "click OnConditionSave", "show",
 				"set ebUserName boss", "set ebPassword pw", "click OnConditionSuperSave", "show",
 				"open BldgConditionApplet 2 1003 Update", "show", "open BldgConditionApplet 3 1003 Update", "show");
@@ -35,7 +36,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void ConditionsWithoutASupervisorTypeAreApprovedAtOnceAndTheApplicationGoesOn()
 		{
-			string output = HostScript.Run("open BldgConditionMultiApprovalApplet [4] 1001",
+			string output = Run("open BldgConditionMultiApprovalApplet [4] 1001",
 				"set ebApproval APPR", "click OnConditionSave", "show",
 				"open BldgChangeStatusStateApplet 1001", "show BuildingApplication");
 			Assert.DoesNotContain("Supervisor Approval", output);
@@ -45,7 +46,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheSupervisorMustBeNamedKnowTheirPasswordBeASupervisorAndNotHaveExpired()
 		{
-			string output = HostScript.Run(Approve, "set ebApproval APPR", "click OnConditionSave",
+			string output = Run(Approve, "set ebApproval APPR", "click OnConditionSave",
 				"click OnConditionSuperSave",
 				"set ebUserName boss", "set ebPassword nope", "click OnConditionSuperSave",
 				"set ebUserName clerk", "set ebPassword clerk1", "click OnConditionSuperSave",
@@ -61,7 +62,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void ASupervisorMovesAnApplicationToItsNextMilestone()
 		{
-			string output = HostScript.Run("open BldgSupervisorOverrideApplet 1", "open BldgSupervisorOverrideApplet 1003", "show",
+			string output = Run("open BldgSupervisorOverrideApplet 1", "open BldgSupervisorOverrideApplet 1003", "show",
 				"click OnSupervisorOverrideSave", "open BldgChangeStatusStateApplet 1003", "show BuildingApplication");
 			Assert.Contains("message: Invalid Building Application Key", output);
 			Assert.Contains("ebUserName = clerk\n  ebPassword = *********\n  ebMilestoneFrom = PLANREVIEW\n  ebMilestoneTo = PERMIT", output.Replace("\r", ""));
@@ -71,7 +72,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void WithoutTheRightASupervisorSignsTheOverrideAndThereMustBeANextMilestone()
 		{
-			string output = HostScript.RunAs("intake", "open BldgSupervisorOverrideApplet 1001", "show",
+			string output = RunAs("intake", "open BldgSupervisorOverrideApplet 1001", "show",
 				"set ebUserName boss", "set ebPassword wrong", "click OnSupervisorOverrideSave", "show",
 				"set ebPassword pw", "click OnSupervisorOverrideSave", "show",
 				"open BldgSupervisorOverrideApplet 1005", "show", "set ebUserName boss", "set ebPassword pw", "click OnSupervisorOverrideSave", "show");

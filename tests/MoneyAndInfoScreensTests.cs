@@ -1,6 +1,7 @@
 using System.Linq;
 using Welririx.Core.Business;
 using Xunit;
+using static Welririx.CDR.Building.Tests.HostScript;
 
 namespace Welririx.CDR.Building.Tests
 {
@@ -9,7 +10,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AValuationIsCalculatedSavedAndAddedToTheApplication()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgValuationApplet 1 1003 Add",
 				"set EBUseGroup R-3",
 				"set EBConstructionType V-B",
@@ -31,7 +32,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheFormulaCountsTheAreaOnlyWhereTheSetupUsesSquareFootageAndASetupThatIsNotThereGivesNothing()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgValuationApplet 1 1003 Add",
 				"set Valuation.BuildingArea 2000",
 				"set EBUseGroup B",
@@ -51,7 +52,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheSetupPickedInItsPopupGivesTheValuationItsMultiplier()
 		{
-			string output = HostScript.Run("open BldgValuationApplet 1 1002 Add", "click OnValuationSetupPopup", "set ebModifier HIGH",
+			string output = Run("open BldgValuationApplet 1 1002 Add", "click OnValuationSetupPopup", "set ebModifier HIGH",
 				"click PerformSearch", "show", "select gdSearch 3", "click OnSelect", "show Valuation");
 			Assert.Contains("    3 | 2 | R-3 | 2 | V-B | 3 | HIGH |", output);
 			Assert.DoesNotContain("    2 | 2 | R-3 |", output);
@@ -62,7 +63,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheDepositAccountsOfTheApplicationAreListed()
 		{
-			string output = HostScript.Run("open BldgViewDepositsApplet 1001", "show");
+			string output = Run("open BldgViewDepositsApplet 1001", "show");
 			Assert.Contains("[Deposits] BldgViewDepositsApplet", output);
 			Assert.Contains("2 | 1001 | D-1001-1 | Plan review deposit | 500.00", output);
 			Assert.Contains("3 | 1001 | D-1001-2 | Street cleaning bond | 1200.00", output);
@@ -71,7 +72,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void WithoutTheBillingLicenceTheTransactionsPageOpensEmpty()
 		{
-			string output = HostScript.Run("open BuildingViewTransactionApplet 1003", "show");
+			string output = Run("open BuildingViewTransactionApplet 1003", "show");
 			Assert.Contains("[Transactions] BuildingViewTransactionApplet", output);
 			Assert.EndsWith("gFeeTransactions: " + System.Environment.NewLine, output);
 		}
@@ -79,7 +80,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheOutcomeWindowShowsItsMessagesAndOpensTheCheck()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BuildingApplicationStatusApplet true true 1003 \"Changed the sites of application #\" B2026-0003 \"\" Welririx.CDR.Building.BldgApplicationViewerApplet 1003",
 				"show",
 				"click OnCheckStatus",
@@ -93,7 +94,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheApplicationsAtAnAddressOrOfAContractorAreListedLessTheStatusesTheUserMayNotView()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgAPInfoExternalApplet",
 				"click DMTabBldgAppAddr tpBldgApps 501",
 				"show",
@@ -107,7 +108,7 @@ namespace Welririx.CDR.Building.Tests
 			Assert.Contains("B2026-0001", shows[1]);
 			Assert.DoesNotContain("B2026-0002", shows[1]);
 			Assert.DoesNotContain("B2026-", shows[2]);
-			string intake = HostScript.RunAs("intake", "open BldgAPInfoExternalApplet", "click DMTabBldgAppAddr tpBldgApps 501", "show");
+			string intake = RunAs("intake", "open BldgAPInfoExternalApplet", "click DMTabBldgAppAddr tpBldgApps 501", "show");
 			Assert.Contains("B2026-0002", intake);
 			Assert.DoesNotContain("B2026-0001", intake);
 		}
@@ -115,7 +116,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void ThePermitBrowserShowsTheApplicationOfAKeyOrOfAnApplicantOrTheBlankPage()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgPermitBrowserInfoApplet 1003 row 1",
 				"show",
 				"open BldgPermitBrowserInfoApplet 2 row 0",
@@ -125,7 +126,7 @@ namespace Welririx.CDR.Building.Tests
 			Assert.Contains("BldgPermitBrowserInfo_ebAPNo = B2026-0003", output);
 			Assert.Contains("BldgPermitBrowserInfo_ebAPNo = B2026-0001", output);
 			Assert.Contains("message: Check the key's type.", output);
-			string intake = HostScript.RunAs("intake", "open BldgPermitBrowserInfoApplet 1001 row 1", "show");
+			string intake = RunAs("intake", "open BldgPermitBrowserInfoApplet 1001 row 1", "show");
 			Assert.Contains("BldgPermitBrowserInfoBlank_labelNoAccess", intake);
 			Assert.DoesNotContain("ebState", intake);
 		}
@@ -133,7 +134,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheChangeLogOfADetailIsListed()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgApplicationDetailLogApplet 31",
 				"show",
 				"open BldgApplicationDetailLogApplet x",
@@ -146,7 +147,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheNextStateTaskKeepsAConfigurationWhoseTypeWorkTypeAndPriorityExist()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open ProcessNextStateControlApplet 1 tasks \"\"",
 				"set ebApplType RESIDENTIAL",
 				"set ebWorkType NEW",

@@ -1,6 +1,7 @@
 using System.Linq;
 using Welririx.Core.Business;
 using Xunit;
+using static Welririx.CDR.Building.Tests.HostScript;
 
 namespace Welririx.CDR.Building.Tests
 {
@@ -14,7 +15,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheSearchListsTheApplicationsThatMeetTheCriteria()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"set ebAPNo B2026-0001",
 				"click PerformSearch",
@@ -33,7 +34,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheCriteriaOnTheApplicantsAreMetByOneApplicant()
 		{
-			string output = HostScript.Run("open SearchBldgApplicationsApplet", "set ebLastName Okafor", "set ddbApplicantType Contractor",
+			string output = Run("open SearchBldgApplicationsApplet", "set ebLastName Okafor", "set ddbApplicantType Contractor",
 				"click PerformSearch", "show", "set ebLastName Lindqvist", "set ddbApplicantType \"\"", "set cbPrimaryOnly true", "click PerformSearch",
 				"show", "set ebLastName Okafor", "click PerformSearch", "show");
 			string[] shows = output.Split(new[] { "[SearchBldgApplications]" }, System.StringSplitOptions.RemoveEmptyEntries);
@@ -45,7 +46,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void ASaveOfSeveralApplicationsReportedBackRefreshesTheSearch()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"set ebAPNo B2026-0002",
 				"click OnCallApplicationStatus true Save",
@@ -57,7 +58,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheGroupNameFindsTheApplicationsOfThatGroup()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"click PerformSearch",
 				"select gdSearch B2026-0003",
@@ -74,7 +75,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AParcelFindsTheApplicationsOnItAndThoseWithASiteOnIt()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"set ebParcel 1234",
 				"click PerformSearch",
@@ -94,7 +95,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheLookupsBesideTheCriteriaFillTheirField()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"set ebApplType RESIDENTIAL",
 				"set ebWorkType \"\"",
@@ -122,7 +123,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AUserSeesAndChangesOnlyWhatTheRightsAllow()
 		{
-			string output = HostScript.RunAs("intake",
+			string output = RunAs("intake",
 				"open SearchBldgApplicationsApplet",
 				"click PerformSearch",
 				"show",
@@ -146,7 +147,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AStatusChangedFromTheSearchShowsTheOutcome()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"click PerformSearch",
 				"select gdSearch B2026-0001",
@@ -163,7 +164,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void ApplicationsOfDifferentTypesDoNotOpenTheStatusChange()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"click PerformSearch",
 				"select gdSearch B2026-0001 B2026-0002",
@@ -180,7 +181,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void DeletingAnApplicationAsksFirstAndKeepsTheFeesOfOneThatHasThem()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"click PerformSearch",
 				"select gdSearch B2026-0001 B2026-0003",
@@ -206,7 +207,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void ThePlanningConditionsOfTheSelectedApplicationsGetTheStatus()
 		{
-			string output = HostScript.Run("open SearchBldgApplicationsApplet", "click PerformSearch", "click OnChangePlanningConditions", "show",
+			string output = Run("open SearchBldgApplicationsApplet", "click PerformSearch", "click OnChangePlanningConditions", "show",
 				"select gdSearch B2026-0002 B2026-0003", "click OnChangePlanningConditions", "set ebStatus DONE", "click OnSave", "show",
 				"set ebStatus MET", "click OnSave", "open BldgApplicationViewerApplet 1003", "click Rule_swpConditions tpgConditions", "show",
 				"open BldgApplicationViewerApplet 1002", "click Rule_swpConditions tpgConditions", "show");
@@ -219,7 +220,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheSelectedApplicationsJoinTheGroupOnce()
 		{
-			HostScript.Run(
+			Run(
 				"open SearchBldgApplicationsApplet",
 				"click PerformSearch",
 				"select gdSearch B2026-0001 B2026-0003",
@@ -239,7 +240,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void LinkingToAProjectMovesTheApplicationOnAndNamesThoseLinkedAlready()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open SearchBldgApplicationsApplet",
 				"click PerformSearch",
 				"select gdSearch B2026-0001 B2026-0002",
@@ -261,7 +262,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheApplicationPopupLeavesOutExpiredApplicationsWhenAsked()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgApplicationsPopupApplet true false",
 				"show",
 				"open BldgApplicationsPopupApplet true",
@@ -275,7 +276,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheTypePopupListsEffectiveTypesAndModelHomeTypesWhenAsked()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgApplTypePopupApplet true \"/Application/Start Application/Start Application\"",
 				"show",
 				"open BldgApplTypePopupApplet true /x true",
@@ -290,7 +291,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheConditionTypePopupListsTheTypesConditionsInEffectOrAll()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgConditionTypePopupApplet true 2",
 				"show",
 				"set cbEffectiveOnly false",
@@ -306,7 +307,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheBulkChangeGivesEachSelectedApplicationTheStatusWithALog()
 		{
-			string output = HostScript.Run(
+			string output = Run(
 				"open BldgBulkStateChangeSearchApplet",
 				"click OnChangeAPState",
 				"show",

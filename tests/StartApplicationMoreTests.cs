@@ -1,25 +1,16 @@
 using Xunit;
+using static Welririx.CDR.Building.Tests.HostScript;
 
 namespace Welririx.CDR.Building.Tests
 {
 	public class StartApplicationMoreTests
 	{
-		private static string Lines(string output) { return output.Replace("\r", ""); }
-
 		// A RESIDENTIAL application on parcel 2200-010 for contact 3, not saved yet.
 		private static readonly string[] Started =
 		{
 			"open BuildingApplet", "click Rule_swpSites tpgApplSites", "set APTypeEditBox RESIDENTIAL", "click OnApplicationTypeChange",
 			"click OnSelectSitesTab", "set ebParcelID 2200-010", "click OnParcelIDChanged", "set PrimaryApplicant.Contact.ContactKey 3"
 		};
-
-		private static string Run(string[] first, params string[] then)
-		{
-			string[] lines = new string[first.Length + then.Length];
-			first.CopyTo(lines, 0);
-			then.CopyTo(lines, first.Length);
-			return HostScript.Run(lines);
-		}
 
 		[Fact]
 		public void AnAssociatedSiteIsAddedAndSavedButNotThePrimarySite()
@@ -28,13 +19,13 @@ namespace Welririx.CDR.Building.Tests
 				"click OnAssocPropAdd", "set ddbSiteType parcel", "set ebSiteID 2200-010", "click OnAssocPropSelectOk", "show",
 				"click OnSaveClick", "open BldgChangeSitePropertyApplet 1007", "show");
 			Assert.Contains("message: The primary site cannot also be an associated site.", output);
-			Assert.Contains("grAssocProp: AssociatedPropertyKey | Type | Address.AddressKey | Parcel.ParcelKey | Property.PropertyKey\n    5 | Parcel | 0 | 3 | 0\n", Lines(output));
+			Assert.Contains("grAssocProp: AssociatedPropertyKey | Type | Address.AddressKey | Parcel.ParcelKey | Property.PropertyKey\n    5 | Parcel | 0 | 3 | 0\n", output);
 		}
 
 		[Fact]
 		public void AProjectGivesItsSiteWhereNoneIsEnteredAndAPlanningNumberMustBeKnownAndCurrent()
 		{
-			string output = HostScript.Run("open BuildingApplet", "click Rule_swpSites tpgApplSites", "set APTypeEditBox RESIDENTIAL",
+			string output = Run("open BuildingApplet", "click Rule_swpSites tpgApplSites", "set APTypeEditBox RESIDENTIAL",
 				"click OnApplicationTypeChange", "set ebProjNumber PRJ-9", "click OnProjectNumberValidate",
 				"set ebProjNumber PRJ-1", "click OnProjectNumberValidate", "set ebPlanNumber PL-0000", "click OnPlanningNumberValidate",
 				"set ebPlanNumber PL-2025-9", "click OnPlanningNumberValidate", "show", "show BuildingApplication");
@@ -47,7 +38,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheWorkTypeAndOccupancyPopupsFillTheirFields()
 		{
-			string output = HostScript.Run("open BuildingApplet", "set APTypeEditBox RESIDENTIAL", "click OnApplicationTypeChange",
+			string output = Run("open BuildingApplet", "set APTypeEditBox RESIDENTIAL", "click OnApplicationTypeChange",
 				"set WorkTypeEditBox \"\"", "click OnWorkTypePopup", "select gdSearch ADDITION", "click OnSelect",
 				"set OccupancyTypeEditBox \"\"", "click OnOccupancyTypePopup", "select gdSearch U", "click OnSelect", "show");
 			Assert.Contains("tpgApplJobDescription_WorkTypeEditBox = ADDITION", output);
@@ -57,7 +48,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AnEstimateOfTheTypeFillsTheJobDescriptionAndAnUnknownOneIsNamed()
 		{
-			string output = HostScript.Run("open BuildingApplet", "set APTypeEditBox RESIDENTIAL", "click OnApplicationTypeChange",
+			string output = Run("open BuildingApplet", "set APTypeEditBox RESIDENTIAL", "click OnApplicationTypeChange",
 				"set ebEstimateName NOPE", "click OnEstimationChange", "set ebEstimateName \"\"", "click OnEstimationPopup",
 				"click PerformSearch", "show", "select gdSearch 2", "click OnSelect", "show");
 			Assert.Contains("validation tpgApplJobDescription_ebEstimateName: Invalid Job Estimation Name", output);
@@ -83,20 +74,20 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AModelHomeApplicationIsSavedWithTheBaseModelAndOptionChosen()
 		{
-			string output = HostScript.Run("open BuildingApplet", "click Rule_swpSites tpgApplSites", "set APTypeEditBox MODELHOME",
+			string output = Run("open BuildingApplet", "click Rule_swpSites tpgApplSites", "set APTypeEditBox MODELHOME",
 				"click OnApplicationTypeChange", "click OnSelectSitesTab", "set ebParcelID 4400-001", "click OnParcelIDChanged",
 				"set PrimaryApplicant.Contact.ContactKey 3", "click Rule_swpModels tpgApplModels", "click OnSelectModelsTab",
 				"set ebModelProject PRJ-1", "click OnModelProjectChange", "select gModelHomeBase 21", "click OnSelectBaseModel",
 				"select gModelHomeOptions 22", "click OnSaveClick", "open ChangeModelHomeApplet BuildingApplication:1007", "click OnNext", "show");
-			Assert.EndsWith("   *21 | Birch | 2 | Single storey\n  gModelHomeOptions: ProjectModelKey | Option | Bedrooms | Comments\n   *22 | Loft | 1 | \n", Lines(output));
+			Assert.EndsWith("   *21 | Birch | 2 | Single storey\n  gModelHomeOptions: ProjectModelKey | Option | Bedrooms | Comments\n   *22 | Loft | 1 | \n", output);
 		}
 
 		[Fact]
 		public void TheDetailsTabHasADetailOfEachKindTheTypeAsksForAtStart()
 		{
-			string output = HostScript.Run("open BuildingApplet", "set APTypeEditBox COMMERCIAL", "click OnApplicationTypeChange",
+			string output = Run("open BuildingApplet", "set APTypeEditBox COMMERCIAL", "click OnApplicationTypeChange",
 				"click Rule_swpDetails tpgApplDetails", "click OnSelectWorkbenchTab", "show");
-			Assert.Contains("tpgApplDetails_gDetails: ApplicationDetailKey | ApplicationDetailType.ApplicationDetailTypeKey | Description\n    2 | 2 | \n", Lines(output));
+			Assert.Contains("tpgApplDetails_gDetails: ApplicationDetailKey | ApplicationDetailType.ApplicationDetailTypeKey | Description\n    2 | 2 | \n", output);
 		}
 
 		[Fact]
@@ -105,8 +96,8 @@ namespace Welririx.CDR.Building.Tests
 			string output = Run(Started, "click OnSaveClick", "click OnGroupAdd", "set ddbSite CopyPrimarySite", "click OnSelectSiteRule",
 				"set ebNumberToCreate 2", "set APTypeEditBox RESIDENTIAL", "click OnCreateApplicationGroup", "show",
 				"select uccBulkAddApplications_gdApplication 1009", "click OnZoomLinkedApp 0", "show");
-			Assert.Contains("    1008 | B2026-0007 | Building\n    1009 | B2026-0008 | Building\n", Lines(output));
-			Assert.Contains("GBInformation = Application B2026-0008", output);
+			Assert.Contains("    1008 | " + NewNumber(2) + " | Building\n    1009 | " + NewNumber(3) + " | Building\n", output);
+			Assert.Contains("GBInformation = Application " + NewNumber(3), output);
 		}
 
 		[Fact]
@@ -115,17 +106,17 @@ namespace Welririx.CDR.Building.Tests
 			string output = Run(Started, "click OnSaveClick", "click NewAppSameInfo", "show BuildingApplication",
 				"open BldgFeePayApplet 1003", "show", "click OnPayFees", "open BldgFeePayApplet 1003", "show");
 			Assert.Contains("Parcel.ParcelID = 2200-010", output);
-			Assert.Contains("ApplicationNumber = \n", Lines(output));
-			Assert.Contains("gFees: FeeKey | Description | Paid\n    3 | Plan check fee | N\n", Lines(output));
-			Assert.EndsWith("gFees: \n", Lines(output));
+			Assert.Contains("ApplicationNumber = \n", output);
+			Assert.Contains("gFees: FeeKey | Description | Paid\n    3 | Plan check fee | N\n", output);
+			Assert.EndsWith("gFees: \n", output);
 		}
 
 		[Fact]
 		public void TheStartScreenOpensOnSitesOrKeysGivenElsewhere()
 		{
-			string output = HostScript.Run("open BuildingApplet [Welririx.Property.Parcel:4,Welririx.Property.Address:501] false false",
+			string output = Run("open BuildingApplet [Welririx.Property.Parcel:4,Welririx.Property.Address:501] false false",
 				"click Rule_swpSites tpgApplSites", "show", "open BuildingApplet 501 0 0 3 2", "show BuildingApplication");
-			Assert.Contains("    1 | Parcel | 0 |  | \n    2 | Address | 501 |  | \n", Lines(output));
+			Assert.Contains("    1 | Parcel | 0 |  | \n    2 | Address | 501 |  | \n", output);
 			Assert.Contains("Address.AddressKey = 501", output);
 		}
 
@@ -134,17 +125,17 @@ namespace Welririx.CDR.Building.Tests
 		{
 			string output = Run(Started, "set ebProjNumber \"\"", "click OnProjectPopup", "set ebApplicationNumber PRJ-9", "click PerformSearch", "show",
 				"set ebApplicationNumber PRJ%", "click PerformSearch", "select gdSearch 2", "click OnSelect", "show");
-			Assert.Contains("ProjApplicationsPopup_gdSearch: \n", Lines(output));
+			Assert.Contains("ProjApplicationsPopup_gdSearch: \n", output);
 			Assert.Contains("ebProjNumber = PRJ-1", output);
 		}
 
 		[Fact]
 		public void TheTypesOperatingProcedureIsShown()
 		{
-			string output = HostScript.Run("open BuildingApplet", "set APTypeEditBox COMMERCIAL", "click OnApplicationTypeChange",
+			string output = Run("open BuildingApplet", "set APTypeEditBox COMMERCIAL", "click OnApplicationTypeChange",
 				"click OpenStartInstructions", "show", "close", "set APTypeEditBox RESIDENTIAL", "show");
 			Assert.Contains("spbStdOpProc = A commercial permit goes to fire review before plan review.", output);
-			Assert.Contains("[Start Application] BuildingApplet\n  APTypeEditBox = RESIDENTIAL", Lines(output));
+			Assert.Contains("[Start Application] BuildingApplet\n  APTypeEditBox = RESIDENTIAL", output);
 		}
 	}
 }

@@ -1,16 +1,15 @@
 using Xunit;
+using static Welririx.CDR.Building.Tests.HostScript;
 
 namespace Welririx.CDR.Building.Tests
 {
 	public class ViewApplicationTests
 	{
-		private static string Lines(string output) { return output.Replace("\r", ""); }
-
 		[Fact]
 		public void AnApplicationOpensWithItsHeaderAndTabs()
 		{
-			string output = Lines(HostScript.Run("open BldgApplicationViewerApplet 1003", "click Rule_swpConditions tpgConditions",
-				"click Rule_swpReviews tpgReviews", "show"));
+			string output = Run("open BldgApplicationViewerApplet 1003", "click Rule_swpConditions tpgConditions",
+				"click Rule_swpReviews tpgReviews", "show");
 			Assert.Contains("GBInformation = Application B2026-0003\n  uccHeader_labelAppStat1 = Status: INREVIEW\n  uccHeader_labelAppStat2 = Milestone: PLANREVIEW\n  uccHeader_labelAppStat3 = Unpaid fees: 350.00\n", output);
 			Assert.Contains("uccTabPages_tpApplInfo: Job Description | Application Details | Reviews | Inspections | Conditions | Required Licenses | Fees | Bonds | Valuations | Applicants | Sites | Employees | Related Records | Logs | Attachments\n", output);
 			Assert.Contains("    3 | ZONING | Zoning variance for the garage | False | ", output);
@@ -20,7 +19,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void WithoutTheViewRightTheHeaderlessViewOpens()
 		{
-			string output = HostScript.RunAs("intake", "open BldgApplicationViewerApplet 1001", "show", "open BldgApplicationViewerApplet 1003", "show");
+			string output = RunAs("intake", "open BldgApplicationViewerApplet 1001", "show", "open BldgApplicationViewerApplet 1003", "show");
 			string denied = output.Substring(0, output.LastIndexOf("[BldgApplicationViewer]"));
 			Assert.Contains("uccHeader_labelNoAccess = You do not have the right to view this application.", denied);
 			Assert.DoesNotContain("tpApplInfo", denied);
@@ -32,8 +31,8 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheSearchFindsApplicationsAndStepsThroughThemInOrder()
 		{
-			string output = Lines(HostScript.Run("open BldgApplicationViewerApplet", "click OnSearchApplications", "set EBApplicationNumber B2025",
-				"click OnSearchApplications", "click OnViewNext", "show", "click OnViewNext", "click OnViewPrevious", "click OnViewPrevious", "show"));
+			string output = Run("open BldgApplicationViewerApplet", "click OnSearchApplications", "set EBApplicationNumber B2025",
+				"click OnSearchApplications", "click OnViewNext", "show", "click OnViewNext", "click OnViewPrevious", "click OnViewPrevious", "show");
 			Assert.Contains("message: Enter an application number or name to search for.", output);
 			string last = output.Substring(output.LastIndexOf("[BuildingInformationViewerSearch]"));
 			Assert.Contains("GBSearch = 2 application(s) found", output);
@@ -45,9 +44,9 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AParentIsLinkedButNeverTheApplicationItselfOrAnUnknownOne()
 		{
-			string output = Lines(HostScript.Run("open BldgApplicationViewerApplet 1001", "click Rule_swpJobDescription tpgApplViewer1", "click OnParentAdd",
+			string output = Run("open BldgApplicationViewerApplet 1001", "click Rule_swpJobDescription tpgApplViewer1", "click OnParentAdd",
 				"set ebAppNo B2026-0001", "click OnParentChildSave Parent", "set ebAppNo B2099-0001", "click OnParentChildSave Parent",
-				"set ebAppNo B2026-0002", "click OnParentChildSave Parent", "click OnChildAdd", "set ebAppNo B2026-0003", "click OnParentChildSave Child", "show"));
+				"set ebAppNo B2026-0002", "click OnParentChildSave Parent", "click OnChildAdd", "set ebAppNo B2026-0003", "click OnParentChildSave Child", "show");
 			Assert.Contains("validation ebAppNo: Cannot make an application a parent or a child of itself.", output);
 			Assert.Contains("validation ebAppNo: No application exists with this number.", output);
 			Assert.Contains("grParents: ParentChildRelationshipKey | ParentApplication.ApplicationNumber | Comments\n    2 | B2026-0002 | \n", output);
@@ -57,8 +56,8 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AProjectLinkWithInheritedConditionsIsDeletedOnceConfirmed()
 		{
-			string output = Lines(HostScript.Run("open BldgApplicationViewerApplet 1003", "click Rule_swpRelatedRecords tpgRelatedRecords",
-				"delete grProjects 2", "click OnProjectDelete", "delete grProjects 3", "click OnProjectDelete", "show", "click OnLinkDeleteConfirmOK", "show"));
+			string output = Run("open BldgApplicationViewerApplet 1003", "click Rule_swpRelatedRecords tpgRelatedRecords",
+				"delete grProjects 2", "click OnProjectDelete", "delete grProjects 3", "click OnProjectDelete", "show", "click OnLinkDeleteConfirmOK", "show");
 			Assert.Contains("[Delete the project link] BldgApplicationViewerApplet", output);
 			Assert.DoesNotContain("    2 | PRJ-1", output.Substring(output.IndexOf("[Delete")));
 			Assert.DoesNotContain("PRJ-2", output.Substring(output.LastIndexOf("[BldgApplicationViewer]")));
@@ -67,9 +66,9 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void AnEventLogEntryIsAddedAndChanged()
 		{
-			string output = Lines(HostScript.Run("open BldgApplicationViewerApplet 1001", "click Rule_swpLogs tpgLogs", "click OngEventLogRowAdd",
+			string output = Run("open BldgApplicationViewerApplet 1001", "click Rule_swpLogs tpgLogs", "click OngEventLogRowAdd",
 				"set ebLogType SITEVISIT", "set ebTotalTime 3h", "click OnClickSaveEventLog", "click OngEventLogRowChange 2", "set ebTotalTime 4h",
-				"click OnClickSaveEventLog", "show"));
+				"click OnClickSaveEventLog", "show");
 			Assert.Contains("gEventLog: LogKey | LogType | FromDate | ToDate | StartedBy | StoppedBy | TotalTime | Comments\n    2 | SITEVISIT |  |  |  |  | 4h | \n", output);
 			Assert.Contains("uccHeader_labelAppStat2 = Milestone: PERMIT", output);
 		}
@@ -77,7 +76,7 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void TheTypesProcedureOpens()
 		{
-			string output = HostScript.Run("open BldgApplicationViewerApplet 1002", "click OpenSOP", "show");
+			string output = Run("open BldgApplicationViewerApplet 1002", "click OpenSOP", "show");
 			Assert.Contains("spbStdOpProc = A commercial permit goes to fire review before plan review.", output);
 		}
 	}

@@ -1,11 +1,10 @@
 using Xunit;
+using static Welririx.CDR.Building.Tests.HostScript;
 
 namespace Welririx.CDR.Building.Tests
 {
 	public class ViewerActionsTests
 	{
-		private static string Run(params string[] lines) { return HostScript.Run(lines).Replace("\r", ""); }
-
 		// What the host printed from the last page shown on.
 		private static string Last(string output, string page) { return output.Substring(output.LastIndexOf(page)); }
 
