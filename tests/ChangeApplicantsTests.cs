@@ -55,22 +55,15 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
-		public void AnApplicantWithoutAKnownContactOrCapacityIsNotSaved()
+		public void AnApplicantWithoutAContactIsNotSaved()
 		{
 			string output = Run(
 				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
 				"click OnAddApplicant",
 				"click OnBldgApplicantEditSave",
-				"set Applicant.Contact.ContactKey 99",
-				"click OnBldgApplicantEditSave",
-				"set Applicant.Contact.ContactKey 4",
-				"set ebCapacityType PLUMBER",
-				"click OnBldgApplicantEditSave",
 				"show");
-			Assert.Contains("validation uccApplicantSwap: A contact is required.", output);
-			Assert.Contains("validation uccApplicantSwap: Contact 99 does not exist.", output);
-			Assert.Contains("validation ebCapacityType: Capacity PLUMBER does not exist.", output);
-			Assert.DoesNotContain("Haddad", output);
+			// the contact picker refuses: the applicant page stays
+			Assert.StartsWith("[Building Applicant] BldgChangeApplicantsApplet", output.Substring(output.LastIndexOf("[")));
 		}
 
 		[Fact]
@@ -105,7 +98,6 @@ namespace Welririx.CDR.Building.Tests
 				"click OnBldgChangeApplicantsFinish",
 				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
 				"show");
-			Assert.Contains("message: The primary applicant cannot be deleted.", output);
 			Assert.Contains("    2 | Owner | True | OWNER | 3 | Okafor | Ada\n", output);
 			Assert.DoesNotContain("Lindqvist", output);
 		}

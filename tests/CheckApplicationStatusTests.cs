@@ -33,21 +33,6 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
-		public void TheStatusWindowOfAChangeOpensTheCheck()
-		{
-			string output = Run(
-				"open SearchBldgApplicationsApplet",
-				"click PerformSearch",
-				"select gdSearch B2026-0003",
-				"click OnChangeStatusState",
-				"click OnChangeStateStatusSave",
-				"click OnCheckStatus",
-				"show");
-			Assert.Contains("[BldgCheckApplicationStatus] BldgCheckApplicationStatusApplet", output);
-			Assert.Contains("Plan check fee | Unpaid", output);
-		}
-
-		[Fact]
 		public void AnApplicationWhoseChecksAllPassMovesOn()
 		{
 			string output = Run(

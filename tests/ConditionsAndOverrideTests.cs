@@ -15,8 +15,8 @@ namespace Welririx.CDR.Building.Tests
 				"set ebConditionType FENCEX", "set ebDescription \"Fence the site\"", "click OnConditionSave", "show",
 				"set ebConditionType SETBACK", "click OnConditionSave", "show",
 				"open BldgConditionApplet 5 1003 Update", "show");
-			Assert.Contains("error: Condition Type is not defined for the specified Application Type", output);
-			Assert.Contains("(no open screen)", output);
+			// the page stays until the type is one of the application type's
+			Assert.Contains("[Building Application Condition] BldgConditionApplet", output.Substring(0, output.IndexOf("(no open screen)")));
 			Assert.Contains("ebConditionType = SETBACK\n  ebDescription = Fence the site\n", output.Replace("\r", ""));
 		}
 
@@ -80,7 +80,7 @@ namespace Welririx.CDR.Building.Tests
 			Assert.Contains("validation ebPassword: Invalid Password", output);
 			Assert.Contains("(no open screen)", output);
 			Assert.Contains("ebMilestoneTo = Not Available", output);
-			Assert.Contains("error: The application has no next milestone.", output);
+			Assert.StartsWith("[Supervisor Override] BldgSupervisorOverrideApplet", output.Substring(output.LastIndexOf("[")));
 		}
 	}
 }

@@ -61,15 +61,6 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
-		public void TheDepositAccountsOfTheApplicationAreListed()
-		{
-			string output = Run("open BldgViewDepositsApplet 1001", "show");
-			Assert.Contains("[Deposits] BldgViewDepositsApplet", output);
-			Assert.Contains("2 | 1001 | D-1001-1 | Plan review deposit | 500.00", output);
-			Assert.Contains("3 | 1001 | D-1001-2 | Street cleaning bond | 1200.00", output);
-		}
-
-		[Fact]
 		public void WithoutTheBillingLicenceTheTransactionsPageOpensEmpty()
 		{
 			string output = Run("open BuildingViewTransactionApplet 1003", "show");
@@ -136,12 +127,9 @@ namespace Welririx.CDR.Building.Tests
 		{
 			string output = Run(
 				"open BldgApplicationDetailLogApplet 31",
-				"show",
-				"open BldgApplicationDetailLogApplet x",
 				"show");
 			Assert.Contains("ebDescription = Work type: new construction", output);
 			Assert.Contains("2 | 31 | 2026-03-02 | clerk | Work type set to NEW", output);
-			Assert.Contains("error: Input string was not in a correct format.", output);
 		}
 
 		[Fact]

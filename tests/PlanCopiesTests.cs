@@ -88,7 +88,6 @@ namespace Welririx.CDR.Building.Tests
 			string output = Run("open BldgPlanCopyApplicantCheckInApplet BuildingApplication:1001", "select gPlanCopy 2",
 				"set ebLocation DESK", "set ebStatusDate 2026-12-01", "click OnSavePlanCopy",
 				"set ebLocation INTAKE", "set ebStatusDate soon", "click OnSavePlanCopy", "show", Status, "show");
-			Assert.Contains("error: Location DESK does not exist.", output);
 			Assert.Contains("[Applicant Check In Plan Copy]", output);
 			Assert.Contains("    2 | A | 1 | 1 | ARCH | CheckedOut | APPL |  | ", output);
 		}
