@@ -327,34 +327,24 @@ namespace Welririx.CDR
 		public bool ProcessCollectionsRecursively { set { } }
 
 		// Copies of the source's attachments and bonds, saved on the application's record when it is added.
-		private readonly List<BusinessComponent> m_copies = new List<BusinessComponent>();
+		private readonly ApplicationAttachmentCollection m_newAttachments = new ApplicationAttachmentCollection();
+		private readonly BondApplicationCollection m_newBonds = new BondApplicationCollection();
 
-		public Result GroupAddAttachments(IApplication source) { return Copy(((Application)source).ApplicationAttachments); }
+		public Result GroupAddAttachments(IApplication source) { return m_newAttachments.CopyFrom(((Application)source).ApplicationAttachments); }
 
-		public Result GroupAddBonds(IApplication source) { return Copy(((Application)source).BondApplications); }
-
-		private Result Copy(IEnumerable items)
-		{
-			foreach (BusinessComponent item in items)
-			{
-				BusinessComponent copy = (BusinessComponent)Activator.CreateInstance(item.GetType());
-				copy.Fill(item.Record());
-				copy.KeyValue = 0;
-				m_copies.Add(copy);
-			}
-			return Result.Success;
-		}
+		public Result GroupAddBonds(IApplication source) { return m_newBonds.CopyFrom(((Application)source).BondApplications); }
 
 		// Saves the copies on the record of that key.
 		internal Result SaveCopies(int applicationKey)
 		{
 			Result result = Result.Success;
-			foreach (BusinessComponent copy in m_copies)
+			foreach (BusinessComponent copy in m_newAttachments.Cast<BusinessComponent>().Concat(m_newBonds.Cast<BusinessComponent>()))
 			{
 				BusinessComponent.SetPath(copy, "Application", applicationKey);
 				result += copy.Save();
 			}
-			m_copies.Clear();
+			m_newAttachments.Clear();
+			m_newBonds.Clear();
 			return result;
 		}
 

@@ -1,5 +1,3 @@
-using System;
-using Welririx.UI.Web.Controls;
 namespace Welririx.CDR.Building
 {
 	/// <summary>
@@ -8,26 +6,5 @@ namespace Welririx.CDR.Building
 	/// </summary>
 	public abstract class BldgValuationSetupPopup : System.Web.UI.UserControl
 	{
-		protected EditBox ebUseGroup;
-		protected EditBox ebConstructionType;
-		protected EditBox ebModifier;
-		protected Grid gdSearch;
-
-		private void Page_Load(object sender, System.EventArgs e)
-		{
-		}
-
-		#region Web Form Designer generated code
-		protected override void OnInit(EventArgs e)
-		{
-			InitializeComponent();
-			base.OnInit(e);
-		}
-
-		private void InitializeComponent()
-		{
-			this.Load += new System.EventHandler(this.Page_Load);
-		}
-		#endregion
 	}
 }
