@@ -299,11 +299,7 @@ namespace Welririx.CDR
 		// The number of the application of its family that has this record.
 		public string ApplicationNumber
 		{
-			get
-			{
-				var record = Store.Records("BuildingApplication").Values.FirstOrDefault(r => r.ContainsKey("Application") && Converter.CastToInt(r["Application"]) == ApplicationKey && ApplicationKey > 1);
-				return record == null ? "" : Converter.CastToString(record["ApplicationNumber"]);
-			}
+			get { return ProductKey == 0 ? "" : Converter.CastToString(Store.Records("BuildingApplication")[ProductKey]["ApplicationNumber"]); }
 		}
 
 		public ApplicationAttachmentCollection ApplicationAttachments { get { return Children<ApplicationAttachmentCollection>("Application", ApplicationKey); } }

@@ -484,8 +484,8 @@ namespace Welririx.Resources
 namespace Welririx.CDR
 {
 	// The base of the screens that create applications as copies of one (group add): the steps of a copy that every
-	// product family shares. The stand-in keeps no agency fields, no start details of a type and no billing accounts:
-	// those steps find nothing to copy.
+	// product family shares. The stand-in keeps no agency fields and no billing accounts: those steps find nothing to
+	// copy; the start details are copied as the start copies them.
 	public abstract class BaseApplicationGroupAddApplet : ChildVisualApplet
 	{
 		protected bool HasCDRBillingLicense { get { return CurrentUser.HasPurchasedServerLicense("CDR Billing"); } }
