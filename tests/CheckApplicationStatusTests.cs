@@ -33,6 +33,20 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
+		public void OnTheLastMilestoneAnInspectionRowZoomsIntoItsInspectionAndConditionsAndLicencesAreListed()
+		{
+			string output = Run("open BldgChangeStatusStateApplet 1003", "set BuildingApplication.ProcessState.Code FINALINSP",
+				"set BuildingApplication.BuildingApplicationStatus.Code FINALED", "click OnChangeStateStatusSave",
+				"open BldgCheckApplicationStatusApplet true 1003", "show", "zoom gInspStatus 2", "show", "close", "show", "zoom gInspStatus 9", "show");
+			Assert.Contains("      > Failed | Final inspection | Footing | Pending | Inspection | 2 |", output);
+			Assert.Contains("      > Failed | Final inspection | Zoning variance for the garage | Not approved | Condition | 3 |", output);
+			Assert.Contains("    Successful | Final inspection | Required License | Successful | Required License | 0 |", output);
+			Assert.Contains("[BldgActivityViewer] BldgInspectionViewerApplet\n  ebDescription = Footing\n  ebStatus = Pending\n", output);
+			Assert.Contains("[BldgCheckApplicationStatus] BldgCheckApplicationStatusApplet", output.Substring(output.IndexOf("ebStatus = Pending")));
+			Assert.Contains("error: No row 9 to zoom into in uccStatusGrids_gInspStatus", output);
+		}
+
+		[Fact]
 		public void AnApplicationWhoseChecksAllPassMovesOn()
 		{
 			string output = Run(

@@ -243,10 +243,16 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
-		public void TheModelChangeOpensOnTheApplicationsProject()
+		public void TheModelHomesTabShowsTheProjectThatTheModelChangeGives()
 		{
-			string output = Run("open BldgApplicationViewerApplet 1000", "click Rule_swpModelHomes tpgModelHomes", "click OnChangeModel", "show");
+			string output = Run("open BldgApplicationViewerApplet 1000", "click Rule_swpModelHomes tpgModelHomes", "show", "click OnChangeModel", "show",
+				"set ebModelProject PRJ-2", "click OnNext", "click OnSave", "show");
+			Assert.Contains("tpgModelHomes_uccModelProject_ebProjNo = PRJ-1\n", output);
+			Assert.Contains("tpgModelHomes_uccModelProject_ebSubDiv = SUB1\n", output);
+			Assert.DoesNotContain("ebBatchNo", output);
 			Assert.Contains("ebModelProject = PRJ-1", output);
+			Assert.Contains("tpgModelHomes_uccModelProject_ebProjNo = PRJ-2\n", Last(output, "[BldgApplicationViewer]"));
+			Assert.Contains("tpgModelHomes_uccModelProject_ebSubDiv = SUB2\n", Last(output, "[BldgApplicationViewer]"));
 		}
 
 		[Fact]

@@ -595,10 +595,10 @@ namespace Welririx.UI.Web
 		protected T FindControl<T>(string id) where T : class { return FindControl(id) as T; }
 
 		// Sets an attribute of a control (Visible, Enabled, Required): the control's property of that name.
-		protected Result SetControlAttribute(string id, string attribute, object value)
+		protected internal Result SetControlAttribute(string id, string attribute, object value)
 		{
 			object control = id == null ? null : FindControl(id);
-			PropertyInfo property = control == null ? null : control.GetType().GetProperty(attribute);
+			PropertyInfo property = control == null ? null : control.GetType().GetProperty(attribute, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
 			if (property == null) return Result.NoDataFound;
 			property.SetValue(control, BusinessComponent.ConvertTo(value, property.PropertyType));
 			return Result.Success;

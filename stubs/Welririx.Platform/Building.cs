@@ -1595,6 +1595,8 @@ namespace Welririx.CDR.Building
 
 		protected override void Loaded()
 		{
+			// an application in no model-home batch has the platform's empty batch, key 1
+			if (ModelHomeBatch.ModelHomeBatchKey == 0) ModelHomeBatch.ModelHomeBatchKey = 1;
 			m_collections.Clear();
 			m_planningConditions = null;
 		}
@@ -2109,7 +2111,15 @@ namespace Welririx.CDR.Building
 				case BuildingCheckType.ConditionC: type = "Condition"; entity = "Condition"; passing = new[] { "True" }; break;
 				case BuildingCheckType.Inspection: type = "Inspection"; entity = "Inspection"; passing = new[] { "Passed" }; break;
 				case BuildingCheckType.Review: type = "Review"; entity = "Review"; passing = new[] { "Passed", "Approved" }; break;
-				case BuildingCheckType.ProfLicense: type = "Required License"; break;
+				case BuildingCheckType.ProfLicense:
+					// The required licences: each met while its licence is active and not expired.
+					type = "Required License";
+					DateTime today = ServerApplication.GetDateToday();
+					return ApplicantLicenseChecks.Cast<IApplicantLicenseCheck>().Select(check => check.RequiredContractorLicense).Select(license =>
+					{
+						string state = license.IsInactive ? "Inactive" : license.ExpireDate < today ? "Expired" : "Active";
+						return Tuple.Create(license.ContractorsLicenseKey, license.LicenseNumber, state, state == "Active");
+					}).ToList();
 				case BuildingCheckType.OpenCases: type = "Open Case"; break;
 				default: type = "Formula"; break;
 			}

@@ -34,6 +34,7 @@ namespace Welririx.UI.Web.Controls
 			if (command is CmdSetValidationMsg) Owner.SetValidationMessage(((CmdSetValidationMsg)command).ControlId, ((CmdSetValidationMsg)command).Message);
 			if (command is CmdSetControlValue) Owner.SetControlValue(((CmdSetControlValue)command).ControlId, ((CmdSetControlValue)command).Value);
 			if (command is CmdShowTab) Owner.ShowTab((CmdShowTab)command);
+			if (command is CmdSetControlAttribute) Owner.SetControlAttribute(((CmdSetControlAttribute)command).ControlId, ((CmdSetControlAttribute)command).Attribute, ((CmdSetControlAttribute)command).Value);
 			return Result.Success;
 		}
 	}
@@ -297,10 +298,19 @@ namespace Welririx.UI.Web.Controls
 		public CmdRemoveDropDownSelection(string dropDownId, string text) { }
 	}
 
-	// Sets an attribute of a control in the browser (enabled, required, checked).
+	// Sets an attribute of a control (visible, enabled, required, checked): the control's property of that name.
 	public class CmdSetControlAttribute : PageCommand
 	{
-		public CmdSetControlAttribute(string controlId, string attribute, object value) { }
+		public CmdSetControlAttribute(string controlId, string attribute, object value)
+		{
+			ControlId = controlId;
+			Attribute = attribute;
+			Value = value;
+		}
+
+		internal string ControlId { get; private set; }
+		internal string Attribute { get; private set; }
+		internal object Value { get; private set; }
 	}
 
 	// Puts a validation message on a control.
