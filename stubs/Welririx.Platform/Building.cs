@@ -1595,8 +1595,8 @@ namespace Welririx.CDR.Building
 
 		protected override void Loaded()
 		{
-			// an application in no model-home batch has the platform's empty batch, key 1
-			if (ModelHomeBatch.ModelHomeBatchKey == 0) ModelHomeBatch.ModelHomeBatchKey = 1;
+			// an application in no model-home batch has the platform's empty batch, the key that stands for no record
+			if (ModelHomeBatch.ModelHomeBatchKey == 0) ModelHomeBatch.ModelHomeBatchKey = ComponentBase.NullPrimaryKey;
 			m_collections.Clear();
 			m_planningConditions = null;
 		}
