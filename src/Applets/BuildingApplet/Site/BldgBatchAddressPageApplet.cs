@@ -170,7 +170,8 @@ namespace Welririx.CDR.Building
 						result = ValidateChildApplets();
 						IAddress address = ((IBuildingApplicationBase)tempApplication).Address;
 						address.AddressKey = ((IBuildingApplicationBase)tempApplication).Address.AddressKey;
-						result = ((IComponent)address).LoadByKey();
+						if (result.IsSuccess)
+							result = ((IComponent)address).LoadByKey();
 						if (result.IsSuccess && !result.IsNoDataFound && address.AddressKey > 1)
 						{
 							ILocation location = ((IBuildingApplicationBase)tempApplication).ModelHomeBatch.CreateLocation();
