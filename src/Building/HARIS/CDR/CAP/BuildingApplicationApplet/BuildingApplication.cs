@@ -669,7 +669,7 @@ namespace Welririx.CDR.Building
                 if ( applicant == null )
                 {
                     string str = LoadLocalString("AccountHolderRequired", this.GetType().BaseType);
-                    AddToValidationList(ValidationErrorList, ndx, eValidationErrors.ConstraintError, str, "");
+                    AddToValidationList(ValidationErrorList, ndx++, eValidationErrors.ConstraintError, str, "");
                     flag = false;
                 }
             }
