@@ -242,7 +242,7 @@ namespace Welririx.CDR.Building
             }
 
 
-            result = this.SetInitPrimarySite(copyApp);
+            result += this.SetInitPrimarySite(copyApp);
 
             result += this.SetViewPage(PagePath + "/StartBuildingApplication.aspx");
             AddCurrentPage("StartBuildingApplication.aspx");
