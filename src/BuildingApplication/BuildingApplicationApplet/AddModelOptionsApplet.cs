@@ -188,9 +188,12 @@ namespace Welririx.CDR.Building
 							}
 							oEntities[i] = model.Comments;
 							dtModel.Rows.Add(oEntities);
-							gridState.AddData(dtModel);
 						}
 					}
+				}
+				if(dtModel.Rows.Count > 0)
+				{
+					gridState.AddData(dtModel);
 				}
 			}
 
