@@ -360,6 +360,10 @@ namespace Welririx.CDR.Building
 						}
 						break;
 					}
+					if(!result.IsSuccess)
+					{
+						break;
+					}
 				}
 				if(result.IsSuccess)
 				{
@@ -367,7 +371,10 @@ namespace Welririx.CDR.Building
 						errorCode == ValidationErrors.AlreadyParent )
 					{
 						result = apps.CommitTransaction("UpdateParent");
-						result = CloseModalView(true);
+						if(result.IsSuccess)
+						{
+							result = CloseModalView(true);
+						}
 						return result;
 					}
 				}
