@@ -224,10 +224,14 @@ namespace Welririx.CDR.Building
 					if(result.IsSuccess && !result.IsNoDataFound)
 					{
 						result = app.LoadNewPlanningConditions( ref conds );
-						GridState state = (GridState)this.GetControlValueContaining("gPlanConds");
-						if(state != null && conds.Count > 0)
+					}
+					GridState state = (GridState)this.GetControlValueContaining("gPlanConds");
+					if(state != null)
+					{
+						Result refreshResult = state.Refresh( true );
+						if(result.IsSuccess)
 						{
-							result = state.Refresh( true );
+							result = refreshResult;
 						}
 					}
 				}
