@@ -174,7 +174,7 @@ namespace Welririx.CDR.Building
 				wheres.RemoveAt( 0 );
 			}
 			// Set the right product family and Table names
-			else if ( wheres.Count > 0 )
+			if ( wheres.Count > 0 )
 			{
 				foreach ( IDOperative wOp in wheres )
 				{
