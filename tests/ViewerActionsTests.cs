@@ -96,10 +96,13 @@ namespace Welririx.CDR.Building.Tests
 		}
 
 		[Fact]
-		public void AValuationDeletedLeavesTheSumOfTheOthers()
+		public void TheValuationsDeletedTogetherLeaveTheSumOfTheOthers()
 		{
-			string output = Run("open BldgApplicationViewerApplet 1001", "click Rule_swpValuations tpgValuations", "delete GDBldgValuation0 2",
+			string output = Run("open BldgApplicationViewerApplet 1001", "click Rule_swpValuations tpgValuations", "click OnValuationAdd",
+				"set EBUseGroup R-3", "set EBConstructionType V-B", "set EBModifier HIGH", "click OnValuationSetupChange",
+				"set Valuation.BuildingArea 200", "click OnAreaChange", "click OnValuationSave", "delete GDBldgValuation0 2 3",
 				"click OnValuationDelete", "click Rule_swpJobDescription tpgApplViewer1", "show");
+			Assert.Contains("tpgValuations_GDBldgValuation0: \n", output);
 			Assert.Contains("tpgApplViewer1_ebCalculatedValuation = 0.0\n", output);
 		}
 
@@ -126,6 +129,13 @@ namespace Welririx.CDR.Building.Tests
 				"delete gridApplicationDetails 31", "click OnDeleteGridRows gridApplicationDetails", "show");
 			Assert.Contains("gridApplicationDetails: ", output);
 			Assert.DoesNotContain("    31 |", output);
+			// one who may delete sprinkler details only: the solar panels detail stays
+			output = RunAs("sprinklers", "open BldgApplicationViewerApplet 1001", "click Rule_swpApplicationDetails tpgApplDetails", "click OnAddDetail",
+				"select gDetailTypes 5", "click OnSelectDetailType", "delete gridApplicationDetails 31 32",
+				"click OnDeleteGridRows gridApplicationDetails", "show");
+			Assert.Contains("    32 |", output);
+			Assert.DoesNotContain("    31 |", output);
+			Assert.Contains("User does not have access to delete Solar panels application details.", output);
 		}
 
 		[Fact]

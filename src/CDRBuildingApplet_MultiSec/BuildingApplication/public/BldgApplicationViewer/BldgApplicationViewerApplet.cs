@@ -373,6 +373,7 @@ namespace Welririx.CDR.Building
             Result result = Result.Success;
             if (gs.ID.IndexOf("gridApplicationDetails") != -1)
             {
+                ArrayList allowedKeys = new ArrayList();
                 foreach (int iAppDetail in gs.DeletedKeys)
                 {
                     IApplicationDetail appDetail = (IApplicationDetail)NewComponent("Welririx.CDR.Building.ApplicationDetail");
@@ -403,7 +404,7 @@ namespace Welririx.CDR.Building
 
                                     if (CurrentUser.HasAccess(appDetailAccessPath))
                                     {
-                                        result += base.DeleteGridRows(gs);
+                                        allowedKeys.Add(iAppDetail);
                                     }
                                     else
                                     {
@@ -425,6 +426,12 @@ namespace Welririx.CDR.Building
                             SetValidationMessage(gs.ID, "User does not have access to delete " + appDetail.ApplicationDetailType.Description + " application details.");
                         }
                     }
+                }
+                gs.DeletedKeys.Clear();
+                gs.DeletedKeys.AddRange(allowedKeys);
+                if (allowedKeys.Count > 0)
+                {
+                    result += base.DeleteGridRows(gs);
                 }
                 gs.Refresh(true);
             }
@@ -800,7 +807,10 @@ namespace Welririx.CDR.Building
                 {
                     string sConditionKey = GetGridCellData("ConditionKey", gridName, nAction);
                     condition.ConditionKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sConditionKey);
-                    result = bldgApp.UpdateCondition(condition);
+                    if (result.IsSuccess)
+                    {
+                        result = bldgApp.UpdateCondition(condition);
+                    }
                 }
                 else
                 {
