@@ -555,6 +555,11 @@ namespace Welririx.CDR.Building
 					catch (Exception eX)
 					{
 						this.OpenErrorBox(eX);
+						result = new Result(
+							this,
+							0,
+							ResultSeverity.Error,
+							eX.Message);
 					}
 
 					if (result.IsSuccess)
@@ -847,7 +852,7 @@ namespace Welririx.CDR.Building
 			sqlBuilder.InitializeQuery();
 			sqlBuilder.WhereOperatives.Add(new IDOperativeByCommonID("Property",
 				AddressKeyCommonID,
-				ComparisonOperator.NotEquals,
+				ComparisonOperator.Equals,
 				buildingApplication.Address.AddressKey));
 
 			buildingApplication.Address.GetSearchParams(
