@@ -723,7 +723,7 @@ namespace Welririx.CDR.Building
                             if (oOldProp != null)
                             {
                                 oOldProp.AssociatedPropertyKey = oProp.AssociatedPropertyKey;
-                                res = oOldProp.LoadByKey();
+                                res = res + oOldProp.LoadByKey();
                                 if (res.IsSuccess)
                                 {
                                     res = res + oOldProp.DeleteAssociatedProperty();
@@ -2052,6 +2052,10 @@ namespace Welririx.CDR.Building
                                             SetValidationMessage("ebSupPassword", strError);
                                             bContinue = false;
                                         }
+                                    }
+                                    else
+                                    {
+                                        bContinue = false;
                                     }
                                 }
                             }
