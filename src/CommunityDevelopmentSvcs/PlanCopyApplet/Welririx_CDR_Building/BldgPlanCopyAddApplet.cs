@@ -337,7 +337,7 @@ namespace Welririx.CDR.Building
                 retVal = args[0].ToString();
                 if (retVal == CmdShowMessageBox.MessageBoxButton.Yes.ToString())
                 {
-                    OnSaveAddlPlanCopy();
+                    result = OnSaveAddlPlanCopy();
                 }
             }
 
