@@ -510,7 +510,7 @@ namespace Welririx.CDR.Building
                 {
                     if (HasStartDetails(oApp))
                     {
-                        oRes = oApp.AddStartApplicationDetails();
+                        oRes = oRes + oApp.AddStartApplicationDetails();
                         oRes = oRes + CallEventProc(VContext, "Rule_swpDetails", null, new object[] { "tpgApplDetails" });
                     }
                 }
@@ -633,8 +633,10 @@ namespace Welririx.CDR.Building
 
             if (gsLinkedSites != null || gsAssocProp != null)
             {
-                ((GridState)gsLinkedSites).Refresh(true);
-                ((GridState)gsAssocProp).Refresh(true);
+                if (gsLinkedSites != null)
+                    ((GridState)gsLinkedSites).Refresh(true);
+                if (gsAssocProp != null)
+                    ((GridState)gsAssocProp).Refresh(true);
             }
             else
             {
