@@ -238,7 +238,7 @@ namespace Welririx.CDR.Building
                 strAppType = ((IApplicationTypeBase)(app.ApplicationType)).ApplicationType;
             }
 
-            if ((strAppType != null) && (objApplGrid != null))
+            if ((app != null) && (strAppType != null) && (objApplGrid != null))
             {
                 //View
                 myResult += ShowControl(GetDecoratedName("gApplicants") + "_Outer",
@@ -274,7 +274,7 @@ namespace Welririx.CDR.Building
                 strAppType = ((IApplicationTypeBase)(app.ApplicationType)).ApplicationType;
             }
 
-            if (strAppType != null)
+            if (app != null && strAppType != null)
             {
                 CDRConstraintsEnum nAssocLinkConstraint = GetConstraint(app.ProcessState.ProcessStateKey, CDRConstraintControlEnum.PropertyTypeSite);
                 CDRConstraintsEnum nLinkConstraint = GetConstraint(app.ProcessState.ProcessStateKey, CDRConstraintControlEnum.LinkedSite);
@@ -320,7 +320,7 @@ namespace Welririx.CDR.Building
                     if (objGrid != null)
                     {
                         bShowCtl = CurrentUser.HasAccess("CDR", "Building", "Application Types", strAppType, m_COMPID_Application, "View Application", "View Site Property", "View Linked Sites", "View Linked Sites");
-                        bShowCtl = bShowCtl & CurrentUser.HasAccess("CDR", "Building", "Status Codes", m_COMPID_Application, "View Application", "View Site Property", "View Linked Sites", "Status", strStateCode);
+                        bShowCtl = bShowCtl & CurrentUser.HasAccess("CDR", "Building", "Status Codes", m_COMPID_Application, "View Application", "View Site Property", "View Linked Sites", "View", "Status", strStateCode);
 
                         if (bIsAppInitial && nLinkConstraint == CDRConstraintsEnum.C_HIDE)
                         {
@@ -353,7 +353,7 @@ namespace Welririx.CDR.Building
                 strAppType = ((IApplicationTypeBase)(app.ApplicationType)).ApplicationType;
             }
 
-            if (strAppType != null)
+            if (app != null && strAppType != null)
             {
                 //Employee
                 //Set Grid Rights
@@ -394,7 +394,7 @@ namespace Welririx.CDR.Building
                 strAppType = ((IApplicationTypeBase)(app.ApplicationType)).ApplicationType;
             }
 
-            if (strAppType != null)
+            if (app != null && strAppType != null)
             {
                 //Parents
                 Grid objGrid = (Grid)FindControl(GetDecoratedName("grParents"));
@@ -487,7 +487,7 @@ namespace Welririx.CDR.Building
                 strAppType = ((IApplicationTypeBase)(app.ApplicationType)).ApplicationType;
             }
 
-            if (strAppType != null)
+            if (app != null && strAppType != null)
             {
                 //Event Log
                 Grid objGrid = (Grid)FindControl(GetDecoratedName("gEventLog"));
@@ -543,7 +543,7 @@ namespace Welririx.CDR.Building
                 strAppType = ((IApplicationTypeBase)(app.ApplicationType)).ApplicationType;
             }
 
-            if (strAppType != null)
+            if (app != null && strAppType != null)
             {
                 if (strAppType != null)
                 {
