@@ -89,8 +89,8 @@ namespace Welririx.CDR.Building
         string sZoom         = (string)GetStateValue("ZoomMessage");
         string sEndMessage   = (string)GetStateValue("EndMessage");
         string sZoomMoniker  = (string)GetStateValue("ZoomMoniker");
-        int TheKey           = (int)GetStateValue("TheKey");
-        int ZoomKey          = (int)GetStateValue("ZoomKey");
+        int TheKey           = GetStateValue("TheKey") as int? ?? 0;
+        int ZoomKey          = GetStateValue("ZoomKey") as int? ?? 0;
 
         TextButton tbBeginMsg = (TextButton)FindControl("tbBeginMsg");
         TextButton tbEndMsg = (TextButton)FindControl("tbEndMsg");
