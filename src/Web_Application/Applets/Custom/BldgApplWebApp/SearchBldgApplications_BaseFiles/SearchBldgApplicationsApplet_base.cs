@@ -965,9 +965,8 @@ namespace Welririx.CDR.Building
                 res = constraint.Load(oDBOpCol);
                 if (res.IsSuccess && !res.IsNoDataFound)
                 {
-                  if (constraint.Setting != CDRConstraintsEnum.RestrictAction &&
-                    constraint.Setting != CDRConstraintsEnum.NotifyAndContinue &&
-                    constraint.Setting != CDRConstraintsEnum.CancelAction)
+                  if (constraint.Setting == CDRConstraintsEnum.RestrictAction ||
+                    constraint.Setting == CDRConstraintsEnum.CancelAction)
                   {
                     OpenMessageBox("User has restricted constraint to Change Applicant.");
 
