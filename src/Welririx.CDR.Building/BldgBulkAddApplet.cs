@@ -1374,7 +1374,7 @@ namespace Welririx.CDR.Building
             NewApp.BuildingArea = SourceApp.BuildingArea;
             NewApp.Priority.Code = SourceApp.Priority.Code;
             if (SourceApp.WorkType.Code.Trim() != "" &&
-                CDRUtils.ValidateFilterCode(CDRProductFamily.cdrAssetManagement,
+                CDRUtils.ValidateFilterCode(CDRProductFamily.Building,
                                             CDRFilterCodeGroupType.cdrFilterTypeWorkType,
                                             NewApp.ApplicationType.ApplicationType,
                                             SourceApp.WorkType.Code,
@@ -1389,7 +1389,7 @@ namespace Welririx.CDR.Building
                 {
                     if (NewApp.ApplicationType.ApplicationType.Trim() != "")
                     {
-                        if (CDRUtils.ValidateAppTypeWorkTypeOccTypeFilterCode(CDRProductFamily.cdrAssetManagement,
+                        if (CDRUtils.ValidateAppTypeWorkTypeOccTypeFilterCode(CDRProductFamily.Building,
                                                                               NewApp.ApplicationType.ApplicationType,
                                                                               NewApp.WorkType.Code,
                                                                               SourceApp.OccupancyType.Code,
@@ -1398,7 +1398,7 @@ namespace Welririx.CDR.Building
                             NewApp.OccupancyType.Code = SourceApp.OccupancyType.Code;
                         }
                     }
-                    else if (CDRUtils.ValidateFilterCode(CDRProductFamily.cdrAssetManagement,
+                    else if (CDRUtils.ValidateFilterCode(CDRProductFamily.Building,
                                                          CDRFilterCodeGroupType.cdrFilterTypeWorkTypeToOccType,
                                                          NewApp.WorkType.Code,
                                                          SourceApp.OccupancyType.Code,
@@ -1408,7 +1408,7 @@ namespace Welririx.CDR.Building
                     }
 
                 }
-                else if (CDRUtils.ValidateFilterCode(CDRProductFamily.cdrAssetManagement,
+                else if (CDRUtils.ValidateFilterCode(CDRProductFamily.Building,
                                                      CDRFilterCodeGroupType.cdrFilterTypeAppTypeToOccType,
                                                      NewApp.ApplicationType.ApplicationType,
                                                      SourceApp.OccupancyType.Code,
