@@ -128,7 +128,6 @@ namespace Welririx.CDR.Project
 		string Comments { get; }
 		IProjectModelCollection Options { get; }
 		IProjectModelCharacteristicCollection ProjectModelCharacteristics { get; }
-		Welririx.CDR.Building.IModel BuildingModels { get; }
 	}
 
 	// A model of a project: a base model, or an option of one (BaseModel holds the base's key).
@@ -145,9 +144,6 @@ namespace Welririx.CDR.Project
 		public IProjectModelCollection Options { get { return Children<ProjectModelCollection>("BaseModel", ProjectModelKey); } }
 
 		public IProjectModelCharacteristicCollection ProjectModelCharacteristics { get { return Children<ProjectModelCharacteristicCollection>("Model", ProjectModelKey); } }
-
-		// The building model that is this project model.
-		public Welririx.CDR.Building.IModel BuildingModels { get { return new Welririx.CDR.Building.Model { ProjectModel = this }; } }
 	}
 
 	public interface IProjectModelCollection : IComponentCollection, IComponent

@@ -215,6 +215,8 @@ namespace Welririx.CDR.Building
             if (gridBase != null)
             {
                 res = oBldg.BuildingModels.RemoveModels();
+                if (!res.IsSuccess)
+                    return res;
                 oBldg.ModelHomeProject.ProjectApplicationKey = 1;
                 // call clear.
                 oBldg.BuildingModels.Clear();
@@ -421,7 +423,8 @@ namespace Welririx.CDR.Building
             for (int i = 0; i < keysList.Count; i++)
             {
                 DataRowView[] rows = gridState.Data.FindRows(keysList[i]);
-                gridState.SelectRow( rows[0].Row, true );
+                if (rows.Length > 0)
+                    gridState.SelectRow( rows[0].Row, true );
             }
             return res;
         }
@@ -577,7 +580,7 @@ namespace Welririx.CDR.Building
                         foreach (IProjectModel model in oModel.Options)
                         {
                             ArrayList row = new ArrayList();
-                            row.Add(model.BuildingModels.ProjectModel);
+                            row.Add(model.ProjectModelKey);
                             row.Add(model.ModelTitle);
                             foreach (IProjectModelCharacteristic mc in model.ProjectModelCharacteristics)
                             {
@@ -816,7 +819,7 @@ namespace Welririx.CDR.Building
                             }
                         }
                         bProcess = true;
-                        foreach (string title in OptionsTitles)
+                        foreach (string title in OptionsTitles ?? new ArrayList())
                         {
                             var col = new GridColumn();
                             if (col != null)
