@@ -626,23 +626,28 @@ namespace Welririx.CDR.Building
 
             if (oBldg != null)
             {
-                int iKey = Int32.Parse(gs.DeletedKeys[0].ToString());
+                bool bDeleted = false;
+                foreach (object key in gs.DeletedKeys)
+                {
+                int iKey = Int32.Parse(key.ToString());
                 if (iKey > 1)
                 {
+                    bDeleted = true;
                     if (oBldg.IsLoaded)
                     {
                         IValuation oValuation = (IValuation)ServerApplication.NewComponent("Welririx.CDR.Building.Valuation", null, base.CurrentUser);
                         if (oValuation != null)
                         {
                             oValuation.ValuationKey = iKey;
-                            sr = oValuation.DeleteValuation();
+                            sr += oValuation.DeleteValuation();
                         }
                     }
+                }
+                }
 
-                    if (sr.IsSuccess)
-                    {
-                        sr += this.LoadValuation(true);
-                    }
+                if (bDeleted && sr.IsSuccess)
+                {
+                    sr += this.LoadValuation(true);
                 }
             }
             return sr;
