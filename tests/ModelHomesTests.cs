@@ -30,10 +30,11 @@ namespace Welririx.CDR.Building.Tests
 		[Fact]
 		public void NothingIsGeneratedWithoutRowsNorFromAProjectOfAnotherSubdivision()
 		{
-			string output = Run(NewBatchRow, "set ModelProjectApplicationEditBox PRJ-2", "click OnModelProjectTextChanged", "show",
-				"click OnBatchApplicationSave", "click GenerateApplications", "show");
+			string output = Run(NewBatchRow, "set ModelProjectApplicationEditBox PRJ-2", "click OnModelProjectTextChanged",
+				"click OnBatchApplicationSave", "show", "close", "click GenerateApplications", "show");
 			Assert.Contains("validation ModelProjectApplicationEditBox: The model project is not in subdivision SUB1.", output);
 			Assert.Contains("  BaseModelsGrid: \n", output);
+			Assert.Contains("[BldgBatchApplicationPage]", output);
 			Assert.Contains("validation ApplicationsGrid: No applications generated - no Model Building Application criteria present", output);
 			Assert.DoesNotContain("[BldgGenerateModelHomeBatchSummaryPage]", output);
 		}

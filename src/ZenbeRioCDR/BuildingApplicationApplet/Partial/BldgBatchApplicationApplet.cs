@@ -234,9 +234,9 @@ namespace Welririx.CDR.Building
         {
             BusObjColl = new Welririx.UI.Web.BusObjPageCollection();
             BusObjColl.Add(new Welririx.UI.Web.BusObjPageItem(BatchApplicationPage, BuildingApplicationClass, BuildingApplicationID));
-            BusObjColl.Add(new Welririx.UI.Web.BusObjPageItem(BatchApplicationPage, AssociatedProjectApplicationID, ProjectApplicationClass));
-            BusObjColl.Add(new Welririx.UI.Web.BusObjPageItem(BatchApplicationPage, BaseModelsCollectionID, ProjectModelCollectionClass));
-            BusObjColl.Add(new Welririx.UI.Web.BusObjPageItem(BatchApplicationPage, ModelOptionsCollectionID, ProjectModelCollectionClass));
+            BusObjColl.Add(new Welririx.UI.Web.BusObjPageItem(BatchApplicationPage, ProjectApplicationClass, AssociatedProjectApplicationID));
+            BusObjColl.Add(new Welririx.UI.Web.BusObjPageItem(BatchApplicationPage, ProjectModelCollectionClass, BaseModelsCollectionID));
+            BusObjColl.Add(new Welririx.UI.Web.BusObjPageItem(BatchApplicationPage, ProjectModelCollectionClass, ModelOptionsCollectionID));
 
             return Result.Success;
         }
@@ -555,6 +555,11 @@ namespace Welririx.CDR.Building
         public Result OnBatchApplicationSave()
         {
             Result result = Result.Success;
+
+            if (!this.ValidatePageControls())
+            {
+                return result;
+            }
 
             IBuildingApplicationCollection tempBatchApplicationColl = (IBuildingApplicationCollection)Welririx.Core.ServerApplication.NewComponent(BldgBatchApplicationApplet.BuildingApplicationCollectionClass, null, CurrentUser);
 
