@@ -316,7 +316,8 @@ namespace Welririx.CDR.Building
 				{
 					string strConditionKey = GetGridCellData("ConditionKey", strGridID, nAction);
 					BldgCond.ConditionKey = (int) TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(strConditionKey);
-					result = BldgApplication.UpdateCondition(BldgCond);
+					if (result.IsSuccess)
+						result = BldgApplication.UpdateCondition(BldgCond);
 				}
 				else if (result.IsSuccess)
 					result = BldgApplication.AddCondition(BldgCond);
@@ -622,6 +623,7 @@ namespace Welririx.CDR.Building
 								break;
 							case "RecordResult":
 							case "InspectionViewer":
+							case "ReviewViewer":
 								accessType = "";
 								if(strBaseAccessPath.IndexOf("/Inspection/")>-1)
 									accessType = "Inspection";
