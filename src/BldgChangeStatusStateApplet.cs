@@ -116,9 +116,8 @@ namespace Welririx.CDR.Building
 			Result result = Result.Success;
 			try
 			{
-				int num = (int)objKey;
 				IBuildingApplication buildingApplication = (IBuildingApplication)base.CompList.GetByID("BuildingApplication");
-				buildingApplication.BuildingApplicationKey = num;
+				buildingApplication.BuildingApplicationKey = (int)objKey;
 				result = buildingApplication.LoadByKey();
 				if (result.IsSuccess)
 				{
@@ -166,8 +165,8 @@ namespace Welririx.CDR.Building
 		public Result OnProcessStateTextChanged()
 		{
 			Result success = Result.Success;
-			string text = (string)base.GetControlValueContaining("ebProcessStatus");
-			if (text.Length > 0)
+			string processStateCode = (string)base.GetControlValueContaining("ebProcessStatus");
+			if (processStateCode.Length > 0)
 			{
 				IBuildingApplication buildingApplication = (IBuildingApplication)base.CompList.GetByID("BuildingApplication");
 				if (buildingApplication != null)
@@ -176,7 +175,7 @@ namespace Welririx.CDR.Building
 					if (applicationProcessState != null)
 					{
 						applicationProcessState.ApplicationType.ApplicationTypeKey = buildingApplication.ApplicationType.ApplicationTypeKey;
-						applicationProcessState.Code = text;
+						applicationProcessState.Code = processStateCode;
 						success = applicationProcessState.Load();
 						if (success.IsSuccess && !success.IsNoDataFound && applicationProcessState.BuildingApplicationStatus.Code.Length > 0 && applicationProcessState.BuildingApplicationStatus.Code.Trim() != "")
 						{
@@ -218,46 +217,46 @@ namespace Welririx.CDR.Building
 			}
 			if (base.ValidatePageControls())
 			{
-				bool flag = false;
-				string stateValue = (string)base.GetStateValue("ChangeMode");
+				bool isStatusOfType = false;
+				string changeMode = (string)base.GetStateValue("ChangeMode");
 				IStatusCodeLinkCollection statusCodeLinkCollection = (IStatusCodeLinkCollection)base.NewComponent("Welririx.CDR.Building.StatusCodeLinkCollection");
-				if (statusCodeLinkCollection != null && buildingApplication != null && stateValue != null)
+				if (statusCodeLinkCollection != null && buildingApplication != null && changeMode != null)
 				{
 					statusCodeLinkCollection.Load();
 					string code = buildingApplication.BuildingApplicationStatus.Code;
-					int num;
-					if (stateValue.CompareTo("Single") == 0)
+					int applicationTypeKey;
+					if (changeMode.CompareTo("Single") == 0)
 					{
-						num = buildingApplication.ApplicationType.ApplicationTypeKey;
+						applicationTypeKey = buildingApplication.ApplicationType.ApplicationTypeKey;
 					}
 					else
 					{
-						num = Converter.CastToInt(base.GetStateValue("APType"));
+						applicationTypeKey = Converter.CastToInt(base.GetStateValue("APType"));
 					}
 					if (code.Length > 0)
 					{
 						foreach (IStatusCodeLink current in statusCodeLinkCollection)
 						{
-							if (current.BuildingTypeKey.ApplicationTypeKey == num && current.StatusCode.Code == code)
+							if (current.BuildingTypeKey.ApplicationTypeKey == applicationTypeKey && current.StatusCode.Code == code)
 							{
-								flag = true;
+								isStatusOfType = true;
 								break;
 							}
 						}
 					}
 					else
 					{
-						if (code.Length == 0 && stateValue.CompareTo("Multiple") == 0)
+						if (code.Length == 0 && changeMode.CompareTo("Multiple") == 0)
 						{
-							flag = true;
+							isStatusOfType = true;
 						}
 					}
-					if (flag)
+					if (isStatusOfType)
 					{
 						IStatusLog statusLog = (IStatusLog)base.CompList.GetByID("StatusLog");
 						if (statusLog != null)
 						{
-							if (stateValue.CompareTo("Single") == 0)
+							if (changeMode.CompareTo("Single") == 0)
 							{
 								success = buildingApplication.UpdateProcessState(statusLog);
 								if (success.IsSuccess)
@@ -281,31 +280,31 @@ namespace Welririx.CDR.Building
 							}
 							else
 							{
-								ArrayList array = new ArrayList();
-								ArrayList arrayList = new ArrayList();
-								if (array != null && arrayList != null)
+								ArrayList multiKeys = new ArrayList();
+								ArrayList permittedKeys = new ArrayList();
+								if (multiKeys != null && permittedKeys != null)
 								{
-									bool flag2 = (bool)base.GetStateValue("SameType");
-									array = (ArrayList)base.GetStateValue("MultiKeys");
-									for (int i = 0; i < array.Count; i++)
+									bool sameType = (bool)base.GetStateValue("SameType");
+									multiKeys = (ArrayList)base.GetStateValue("MultiKeys");
+									for (int i = 0; i < multiKeys.Count; i++)
 									{
-										IBuildingApplication buildingApplication2 = (IBuildingApplication)base.NewComponent("Welririx.CDR.Building.BuildingApplication");
-										if (buildingApplication2 != null)
+										IBuildingApplication selectedApplication = (IBuildingApplication)base.NewComponent("Welririx.CDR.Building.BuildingApplication");
+										if (selectedApplication != null)
 										{
-											buildingApplication2.BuildingApplicationKey = Converter.CastToInt(array[i]);
-											buildingApplication2.LoadByKey();
-											bool flag3 = base.CurrentUser.HaveAccRight("CDR/Building/Application Types/" + buildingApplication2.ApplicationType.ApplicationType + "/Application/View Application/Action Menu/Change Appl Status and State", "CDR/Building/Status Codes/Application/View Application/Action Menu/Change Appl Status and State/Status/" + buildingApplication2.BuildingApplicationStatus.Code);
-											if (flag3)
+											selectedApplication.BuildingApplicationKey = Converter.CastToInt(multiKeys[i]);
+											selectedApplication.LoadByKey();
+											bool hasAccess = base.CurrentUser.HaveAccRight("CDR/Building/Application Types/" + selectedApplication.ApplicationType.ApplicationType + "/Application/View Application/Action Menu/Change Appl Status and State", "CDR/Building/Status Codes/Application/View Application/Action Menu/Change Appl Status and State/Status/" + selectedApplication.BuildingApplicationStatus.Code);
+											if (hasAccess)
 											{
-												arrayList.Add(buildingApplication2.BuildingApplicationKey);
+												permittedKeys.Add(selectedApplication.BuildingApplicationKey);
 											}
 										}
 									}
-									if (arrayList.Count < array.Count)
+									if (permittedKeys.Count < multiKeys.Count)
 									{
 										base.OpenMessageBox("User has insufficient access to change all the applications' status");
 									}
-									success = buildingApplication.UpdateStatusMilestoneForMultipleApplications(arrayList, statusLog, !flag2);
+									success = buildingApplication.UpdateStatusMilestoneForMultipleApplications(permittedKeys, statusLog, !sameType);
 									if (success.IsSuccess)
 									{
 										success = base.CloseView(true, new object[]
@@ -352,12 +351,12 @@ namespace Welririx.CDR.Building
 			Result success = Result.Success;
 			if (info != null && info.Length > 0 && info[0] is GridState && base.VContext.Session[this.SessionPopupSource] != null)
 			{
-				string text = base.VContext.Session[this.SessionPopupSource].ToString();
+				string sourceControl = base.VContext.Session[this.SessionPopupSource].ToString();
 				base.VContext.Session.Remove(this.SessionPopupSource);
 				GridState gridState = info[0] as GridState;
 				if (gridState.SelectedKey != null)
 				{
-					success = base.SetControlValue(text, Converter.CastToString(gridState.SelectedKey));
+					success = base.SetControlValue(sourceControl, Converter.CastToString(gridState.SelectedKey));
 				}
 			}
 			return success;
@@ -366,12 +365,12 @@ namespace Welririx.CDR.Building
 		public Result ProcessStatePopup()
 		{
 			Result success = Result.Success;
-			object[] array = new object[2];
-			array[0] = true;
-			string text = (string)base.GetStateValue("ChangeMode");
-			if (text != null)
+			object[] popupArgs = new object[2];
+			popupArgs[0] = true;
+			string changeMode = (string)base.GetStateValue("ChangeMode");
+			if (changeMode != null)
 			{
-				if (text.CompareTo("Single") == 0)
+				if (changeMode.CompareTo("Single") == 0)
 				{
 					IBuildingApplication buildingApplication = (IBuildingApplication)base.CompList.GetByID("BuildingApplication");
 					if (buildingApplication != null)
@@ -380,20 +379,20 @@ namespace Welririx.CDR.Building
 						{
 							buildingApplication.LoadByKey();
 						}
-						array[1] = buildingApplication.ApplicationType.ApplicationTypeKey;
+						popupArgs[1] = buildingApplication.ApplicationType.ApplicationTypeKey;
 					}
 				}
 				else
 				{
-					int num = (int)base.GetStateValue("APType");
-					if (num > 1)
+					int applicationTypeKey = (int)base.GetStateValue("APType");
+					if (applicationTypeKey > 1)
 					{
-						array[1] = num;
+						popupArgs[1] = applicationTypeKey;
 					}
 				}
 			}
 			base.VContext.Session[this.SessionPopupSource] = base.VContext.SourceID;
-			success = base.CallChildApplet("Welririx.CDR.Building.BldgProcessStatePopupApplet", new EventDelegate(this.PopupClosed), array);
+			success = base.CallChildApplet("Welririx.CDR.Building.BldgProcessStatePopupApplet", new EventDelegate(this.PopupClosed), popupArgs);
 			return success;
 		}
 
@@ -402,28 +401,28 @@ namespace Welririx.CDR.Building
 			Result success = Result.Success;
 			if (info != null && info.Length > 0 && info[0] is GridState && base.VContext.Session[this.SessionPopupSource] != null)
 			{
-				string text = (string)base.VContext.Session[this.SessionPopupSource];
+				string sourceControl = (string)base.VContext.Session[this.SessionPopupSource];
 				base.VContext.Session.Remove(this.SessionPopupSource);
 				GridState gridState = info[0] as GridState;
 				if (gridState != null && gridState.SelectedRows.Count > 0)
 				{
-					foreach (GridState.GridRow gridRow in (CollectionBase)gridState.SelectedRows)
+					foreach (GridState.GridRow gridRow in gridState.SelectedRows)
 					{
-						foreach (GridState.GridCell gridCell in (CollectionBase)gridRow.Cells)
+						foreach (GridState.GridCell gridCell in gridRow.Cells)
 						{
 							if (gridCell.Column.ID != null && gridCell.Column.Bind.CompareTo("ApplicationProcessState.ProcessStateKey") == 0)
 							{
-								int num = int.Parse(gridCell.Value.ToString());
-								if (num > 1)
+								int processStateKey = int.Parse(gridCell.Value.ToString());
+								if (processStateKey > 1)
 								{
 									IBuildingApplication buildingApplication = (IBuildingApplication)base.CompList.GetByID("BuildingApplication");
 									if (buildingApplication != null)
 									{
-										buildingApplication.ProcessState.ProcessStateKey = num;
+										buildingApplication.ProcessState.ProcessStateKey = processStateKey;
 										IApplicationProcessState applicationProcessState = (IApplicationProcessState)ServerApplication.NewComponent("Welririx.CDR.Building.ApplicationProcessState", null, base.CurrentUser);
 										if (applicationProcessState != null)
 										{
-											applicationProcessState.ProcessStateKey = num;
+											applicationProcessState.ProcessStateKey = processStateKey;
 											success = applicationProcessState.LoadByKey();
 											if (!success.IsSuccess || success.IsNoDataFound || applicationProcessState.BuildingApplicationStatus.Code.Length <= 0 || !(applicationProcessState.BuildingApplicationStatus.Code.Trim() != ""))
 											{
@@ -445,7 +444,7 @@ namespace Welririx.CDR.Building
 				}
 				if (gridState.SelectedKey != null)
 				{
-					return base.SetControlValue(text, Converter.CastToString(gridState.SelectedKey));
+					return base.SetControlValue(sourceControl, Converter.CastToString(gridState.SelectedKey));
 				}
 			}
 			return success;
