@@ -37,7 +37,7 @@ namespace Welririx.CDR.Building
                     Welririx.UI.Web.Controls.Grid planCondGrid =
                         (Welririx.UI.Web.Controls.Grid)FindControl(GetDecoratedName("gPlanConds"));
                     
-                    if ((object)planCondGrid != null)
+                    if (planCondGrid != null)
                     {
                         planCondGrid.CanAdd = CurrentUser.HaveAccRight("CDR/Building/Application Types/" + apptype + "/Application/View Application/View Conditions/View Planning Conditions/Add", 
                             "CDR/Building/Status Codes/Application/View Application/View Conditions/View Planning Conditions/Add/Status/" + ((Welririx.Core.Business.IComponentCode)((IBuildingApplicationBase)app).BuildingApplicationStatus).Code);
@@ -56,7 +56,7 @@ namespace Welririx.CDR.Building
                     Label approveBtn = (Label)FindControl(GetDecoratedName("lbApprove")); 
                     planCondGrid = (Welririx.UI.Web.Controls.Grid)FindControl(GetDecoratedName("gConditions"));
                        
-                    if ((object)planCondGrid != null)
+                    if (planCondGrid != null)
                     {
                       planCondGrid.CanAdd = CurrentUser.HaveAccRight("CDR/Building/Application Types/" + apptype + "/Application/View Application/View Conditions/View Conditions/Add", 
                             "CDR/Building/Status Codes/Application/View Application/View Conditions/View Conditions/Add/Status/" + ((Welririx.Core.Business.IComponentCode)((IBuildingApplicationBase)app).BuildingApplicationStatus).Code);
@@ -101,7 +101,7 @@ namespace Welririx.CDR.Building
                 if(apptype != null)
                 {
                     Welririx.UI.Web.Controls.Grid profLicenseGrid = (Welririx.UI.Web.Controls.Grid)FindControl(GetDecoratedName("gRequiredLicenses"));
-                    if ((object)profLicenseGrid != null)
+                    if (profLicenseGrid != null)
                     {
                         profLicenseGrid.CanAdd = CurrentUser.HaveAccRight("CDR/Building/Application Types/" + apptype + "/Application/View Application/View Professional Licenses/View Required Licenses/Add", 
                             "CDR/Building/Status Codes/Application/View Application/View Professional Licenses/View Required Licenses/Add/Status/" + ((Welririx.Core.Business.IComponentCode)((IBuildingApplicationBase)app).BuildingApplicationStatus).Code);
@@ -120,7 +120,7 @@ namespace Welririx.CDR.Building
 
                     //associated licenses    
                     profLicenseGrid = (Welririx.UI.Web.Controls.Grid)FindControl(GetDecoratedName("gContractorLicenses"));
-                    if ((object)profLicenseGrid != null)
+                    if (profLicenseGrid != null)
                     {
                         //hide the grid
                         bool hasAccessToView = CurrentUser.HaveAccRight("CDR/Building/Application Types/" + apptype + "/Application/View Application/View Professional Licenses/View Associated Licenses/View Associated Licenses", 
@@ -286,7 +286,7 @@ namespace Welririx.CDR.Building
                 if(apptype != null)
                 {
                     Welririx.UI.Web.Controls.Grid bondGrid =(Welririx.UI.Web.Controls.Grid)FindControl(GetDecoratedName("grBonds"));
-                    if ((object)bondGrid != null)
+                    if (bondGrid != null)
                     {
                         bondGrid.CanAdd = CurrentUser.HaveAccRight("CDR/Building/Application Types/" + apptype + "/Application/View Application/View Bonds/Add", 
                             "CDR/Building/Status Codes/Application/View Application/View Bonds/Add/Status/" + ((Welririx.Core.Business.IComponentCode)((IBuildingApplicationBase)app).BuildingApplicationStatus).Code);
@@ -313,7 +313,7 @@ namespace Welririx.CDR.Building
                 if (apptype != null)
                 {
                     Welririx.UI.Web.Controls.Grid valuationsGrid = (Welririx.UI.Web.Controls.Grid)FindControl(GetDecoratedName("GDBldgValuation0"));
-                    if ((object)valuationsGrid != null)
+                    if (valuationsGrid != null)
                     {
                         valuationsGrid.CanAdd = CurrentUser.HaveAccRight("CDR/Building/Application Types/" + apptype + "/Application/View Application/View Valuations/Add", 
                             "CDR/Building/Status Codes/Application/View Application/View Valuations/Add/Status/" + ((Welririx.Core.Business.IComponentCode)((IBuildingApplicationBase)app).BuildingApplicationStatus).Code);

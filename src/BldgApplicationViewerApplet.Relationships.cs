@@ -40,7 +40,7 @@ namespace Welririx.CDR.Building
 						if (oGS != null)
 						{
 							Welririx.UI.Web.Controls.GridState.GridRowCollection aRows = null;
-							if (nActionFlag == 1)	//Add
+							if (nActionFlag == m_nActionAdd)
 							{
 								aRows = oGS.AddedRows;
 							}

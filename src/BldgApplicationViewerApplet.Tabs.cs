@@ -743,7 +743,7 @@ namespace Welririx.CDR.Building
                 string sConditionTypeKey = GetGridCellData("ConditionType.ConditionTypeKey", gridName, nAction);
                 int iConditionType = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sConditionTypeKey);
 
-                if (nAction == 2)
+                if (nAction == m_nActionUpd)
                 {
                     string sConditionKey = GetGridCellData("ConditionKey", gridName, nAction);
                     condition.ConditionKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sConditionKey);
@@ -803,7 +803,7 @@ namespace Welririx.CDR.Building
                     condition.Comments = GetGridCellData("Comments", gridName, nAction);
                 }
 
-                if (nAction == 2)
+                if (nAction == m_nActionUpd)
                 {
                     string sConditionKey = GetGridCellData("ConditionKey", gridName, nAction);
                     condition.ConditionKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sConditionKey);

@@ -37,7 +37,7 @@ namespace Welririx.CDR.Building
 			}
 			set
 			{
-				SaveStateValue("PrimarySite", (object)value);
+				SaveStateValue("PrimarySite", value);
 			}
 		}
 
@@ -74,7 +74,7 @@ namespace Welririx.CDR.Building
 				success = Page.AddCommand((Command)new CmdSetInternalButtonDisabled("BatchApplicationNavBar", "btnSearch", false));
 				IBuildingApplication buildingApplication = (IBuildingApplication)CompList.GetByID("BuildingApplication");
 				if (buildingApplication != null && ((IComponentCode)((IModelHomeBatchBase)((IBuildingApplicationBase)buildingApplication).ModelHomeBatch).SubDivisionCode).Code.Length > 0)
-					SetControlValue("ebSubdivision", (object)((IComponentCode)((IModelHomeBatchBase)((IBuildingApplicationBase)buildingApplication).ModelHomeBatch).SubDivisionCode).Code);
+					SetControlValue("ebSubdivision", ((IComponentCode)((IModelHomeBatchBase)((IBuildingApplicationBase)buildingApplication).ModelHomeBatch).SubDivisionCode).Code);
 			}
 			else
 			{
@@ -88,7 +88,7 @@ namespace Welririx.CDR.Building
 
 		public override Result InitView(object oBldg)
 		{
-			return InitView(oBldg, (object)"");
+			return InitView(oBldg, "");
 		}
 
 		public Result InitView(object oBldg, object oDlgTitle)
@@ -182,12 +182,12 @@ namespace Welririx.CDR.Building
 								if (address is IUSAddress)
 								{
 									IUSAddress usAddress = (IUSAddress)address;
-									location.Type = usAddress.Type != AddressType.Person ? "Address - " + (object)usAddress.Type : "Address";
+									location.Type = usAddress.Type != AddressType.Person ? "Address - " + usAddress.Type : "Address";
 								}
 								else if (address is IAUAddress)
 								{
 									IAUAddress auAddress = (IAUAddress)address;
-									location.Type = auAddress.Type != AddressType.Person ? "Address - " + (object)auAddress.Type : "Address";
+									location.Type = auAddress.Type != AddressType.Person ? "Address - " + auAddress.Type : "Address";
 								}
 								else
 									location.Type = "Address";
@@ -244,7 +244,7 @@ namespace Welririx.CDR.Building
 												location.Description = parcelId;
 												if (parcelName.Length > 0)
 													location.Description += " - " + parcelName;
-												location.EnumeratedType = Converter.CastToInt((object)ApplicationSiteOption.Parcel);
+												location.EnumeratedType = Converter.CastToInt(ApplicationSiteOption.Parcel);
 												location.Key = ((IParcelBase)parcel).ParcelKey;
 												location.Type = "Parcel";
 												((IBuildingApplicationBase)buildingApplication).ModelHomeBatch.Locations.Add(location);

@@ -343,7 +343,7 @@ namespace Welririx.CDR.Building
 				{
 					result = CallChildApplet("Welririx.CDR.Building.BldgConditionApplet", 
 						new EventDelegate(LoadCondition), 
-						new object[] {(object)m_nActionAdd, (object)BldgApplication.BuildingApplicationKey, "Add"});
+						new object[] {m_nActionAdd, BldgApplication.BuildingApplicationKey, "Add"});
 				}
 			}
 			catch (Exception e)
@@ -377,7 +377,7 @@ namespace Welririx.CDR.Building
 				{
 					result = CallChildApplet("Welririx.CDR.Building.BldgConditionApplet", 
 						new EventDelegate(LoadCondition), 
-						new object[] {key, (object)BldgApplication.BuildingApplicationKey, "Update"});
+						new object[] {key, BldgApplication.BuildingApplicationKey, "Update"});
 				}
 			}
 			catch (Exception e)

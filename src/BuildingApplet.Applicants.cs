@@ -386,7 +386,7 @@ namespace Welririx.CDR.Building
                     VisualDelegate childApplicantContact = this.FindChild("Welririx.Resources.ContactControlApplet");
                     if (childApplicantContact != null)
                     {
-                        result = CallChildApplet(childApplicantContact, "LoadContact", ((IApplicant)(object)primaryAppl).Contact.ContactKey);
+                        result = CallChildApplet(childApplicantContact, "LoadContact", ((IApplicant)primaryAppl).Contact.ContactKey);
                     }
                 }
                 else

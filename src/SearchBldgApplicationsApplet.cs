@@ -1386,7 +1386,7 @@ namespace Welririx.CDR.Building
 
       if (grpName != null)
       {
-        grpName = ((object)GetControlValue(GetDecoratedName("ebGroupName"))).ToString(); ;
+        grpName = GetControlValue(GetDecoratedName("ebGroupName")).ToString(); ;
         if (grpName.CompareTo(" ") == 0)
         {
           grpName = "";
@@ -1849,7 +1849,7 @@ namespace Welririx.CDR.Building
     {
       Result res = Result.Success;
 
-      string applTypeName = ((object)GetControlValueContaining("ebApplType")).ToString();
+      string applTypeName = GetControlValueContaining("ebApplType").ToString();
 
       VContext.Session[SessionPopupSource] = VContext.SourceID;
       if (applTypeName != null && applTypeName.Length > 0)
