@@ -228,11 +228,7 @@ namespace Welririx.CDR.Building
 					GridState state = (GridState)this.GetControlValueContaining("gPlanConds");
 					if(state != null)
 					{
-						Result refreshResult = state.Refresh( true );
-						if(result.IsSuccess)
-						{
-							result = refreshResult;
-						}
+						result += state.Refresh( true );
 					}
 				}
 			}
