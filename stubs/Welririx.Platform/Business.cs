@@ -187,9 +187,6 @@ namespace Welririx.Core.Business
 		// The entity of a component type.
 		internal static string EntityOf(Type type) { return ((BusinessComponent)Activator.CreateInstance(type)).Entity; }
 
-		// A component reads as its key.
-		public override string ToString() { return KeyValue.ToString(); }
-
 		internal int KeyValue
 		{
 			get { PropertyInfo key = KeyProperty(GetType()); return key == null ? 0 : (int)key.GetValue(this); }
