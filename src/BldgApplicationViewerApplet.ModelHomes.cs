@@ -94,9 +94,9 @@ namespace Welririx.CDR.Building
                                     }
                                     row[i] = mdl.ProjectModel.Comments;
                                     dt.Rows.Add(row);
-                                    gState.AddData(dt);
                                 }
                             }
+                            gState.AddData(dt);
                         }
                     }
                 }

@@ -515,7 +515,8 @@ namespace Welririx.CDR.Building
                                     if (iResult.Code != (int)ResultCodesApplet.PromptUser)
                                     {
                                         iResult = AddOrUpdateApplicantInfo();
-                                        iResult = CloseModalView("OnApplicantGridReload");
+                                        if (iResult.IsSuccess)
+                                            iResult = CloseModalView("OnApplicantGridReload");
                                     }
                                 }
                             }

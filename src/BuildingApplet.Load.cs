@@ -446,7 +446,7 @@ namespace Welririx.CDR.Building
             
             switch(oSetup.StartTab)
             {
-               case CDRStartTab.JobDescription:
+               case CDRStartTab.Applicant:
                   newTab = "tpgApplApplicants";
                   r += CallEventProc(VContext, "Rule_swpJobDescription", null, jdParams);
                   ApplyConstraintOnJobDecsriptionTab();
@@ -454,7 +454,7 @@ namespace Welririx.CDR.Building
                   ApplyConstraintOnSiteTab();
                   break;
 
-               case CDRStartTab.Applicant:
+               case CDRStartTab.JobDescription:
                   newTab = "tpgApplJobDescription";
                   r += CallEventProc(VContext, "Rule_swpApplicants", null, appParams);
                   ApplyConstraintOnApplicantTab(false);

@@ -1500,8 +1500,8 @@ namespace Welririx.CDR.Building
         
     #region OnCallApplicationStatus()
     /// <summary>
-    /// Handle the return value coming from a child applet. With more than two values the
-    /// application status applet is opened with values 2 to 9; with two values the
+    /// Handle the return value coming from a child applet. With ten values the
+    /// application status applet is opened with values 2 to 9; with two to nine values the
     /// success message is shown and the search is refreshed.
     /// </summary>
     /// <param name="keys">The values returned by the child applet.</param>
@@ -1510,7 +1510,7 @@ namespace Welririx.CDR.Building
     {
       Result res = Result.Success;
 
-      if (keys.Length > 2)
+      if (keys.Length > 9)
       {
         res = CallChildApplet("Welririx.CDR.Building.BuildingApplicationStatusApplet", null, keys[2], keys[3], keys[4], keys[5],
                               keys[6], keys[7], keys[8], keys[9]);

@@ -12,12 +12,18 @@ namespace Welririx.CDR.Building.Tests
 				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
 				"click OnAddApplicant",
 				"set Applicant.Contact.ContactKey 4",
+				"set ebCapacityType ARCHTECT",
+				"click OnBldgApplicantEditSave",
+				"show",
 				"set ebCapacityType ARCHITECT",
 				"click OnBldgApplicantEditSave",
 				"click OnBldgChangeApplicantsFinish",
 				"show",
 				"open BldgChangeApplicantsApplet 1001 SEARCHBLDGAPPLICATIONS",
 				"show");
+			// a capacity that does not exist keeps the applicant page open
+			Assert.Contains("[Building Applicant] BldgChangeApplicantsApplet", output);
+			Assert.Contains("validation ebCapacityType: Capacity ARCHTECT does not exist.", output);
 			Assert.Contains("(no open screen)", output);
 			Assert.Contains("    5 | Owner | False | ARCHITECT | 4 | Haddad | Omar\n", output);
 		}

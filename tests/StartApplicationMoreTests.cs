@@ -1,3 +1,6 @@
+using System.IO;
+using Welririx.Core.Business;
+using Welririx.Host;
 using Xunit;
 using static Welririx.CDR.Building.Tests.HostScript;
 
@@ -118,6 +121,19 @@ namespace Welririx.CDR.Building.Tests
 				"click Rule_swpSites tpgApplSites", "show", "open BuildingApplet 501 0 0 3 2", "show BuildingApplication");
 			Assert.Contains("    1 | Parcel | 0 |  | \n    2 | Address | 501 |  | \n", output);
 			Assert.Contains("Address.AddressKey = 501", output);
+		}
+
+		[Fact]
+		public void TheStartScreenOpensOnTheTabTheTemplateSetupNames()
+		{
+			foreach (string tab in new[] { "JobDescription", "Applicant" })
+			{
+				StringWriter output = new StringWriter();
+				CommandHost host = new CommandHost(output);
+				Store.Records("TemplateSetup")[2]["StartTab"] = tab;
+				host.Run(new StringReader("open BuildingApplet\nshow"));
+				Assert.Contains(tab == "Applicant" ? "tpApplInfo: Sites | *Applicants | Job Description" : "tpApplInfo: Sites | Applicants | *Job Description", output.ToString());
+			}
 		}
 
 		[Fact]
